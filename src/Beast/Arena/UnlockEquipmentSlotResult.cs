@@ -1,0 +1,9 @@
+namespace Beast.Arena
+{
+
+    public struct UnlockEquipmentSlotResult
+    {
+        public int itemId;
+        public int itemAmount;
+    }
+}

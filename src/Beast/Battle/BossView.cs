@@ -1,0 +1,22 @@
+using Beast.MVC;
+using UnityEngine;
+
+namespace Beast.Battle
+{
+    public class BossView : View
+    {
+        public BossView()
+        {
+
+        }
+
+        public void Show()
+        {
+            GameObject reseve = GameObject.Instantiate(Resources.Load<GameObject>(@"effect/UI_effect_067"), transform);
+            reseve.transform.localPosition = Vector3.zero;
+
+            Animator an = reseve.GetComponent<Animator>();
+            GameObject.Destroy(this.gameObject, 2f);
+        }
+    }
+}

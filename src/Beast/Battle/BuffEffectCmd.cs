@@ -1,0 +1,73 @@
+using Beast.Audio;
+using Beast.MVC;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using Beast.Unity;
+
+namespace Beast.Battle
+{
+	public class BuffEffectCmd : Command
+	{
+		public BuffEffectCmd ()
+		{
+
+		}
+
+		[Inject]
+		public SelfPlayer selfPlayer{ get; set; }
+
+		[Inject]
+		public RobotPlayer robotPlayer{ get; set; }
+
+		[Inject]
+		public global::Beast.Common.BattleModel battleModel{ get; set; }
+
+		public override void Execute ()
+		{
+			var buffdata = evt.data as global::Beast.Data.Buff;
+			int outputGroup = buffdata.outputGroup;
+			int outputObject = buffdata.outputObject;
+			int inputGroup = buffdata.inputGroup;
+			int inputObject = buffdata.inputObject;
+			int effectType = buffdata.effectType;
+
+			if (!string.IsNullOrEmpty (buffdata.sound)) {
+				MonoSingleton<AudioManager>.Instance.Sfx.Play ("Audios/" + buffdata.sound);
+			}
+
+			var outputPlayer = outputGroup == selfPlayer.group ? (global::Beast.Battle.PlayerBase)selfPlayer : robotPlayer;
+			var inputPlayer = inputGroup == selfPlayer.group ? (global::Beast.Battle.PlayerBase)selfPlayer : robotPlayer;
+			switch (effectType) {
+			case 221:
+				outputPlayer.SetAtk ((int)Calc.Eval (inputPlayer.originAtk, buffdata.effectValue, buffdata.effectOperator));
+				break;
+			case 222:
+				HeroBattleData heroBattleData = new HeroBattleData ();
+				heroBattleData.from = outputPlayer.group;
+				heroBattleData.to = outputPlayer.group;
+				heroBattleData.type = 222;
+				heroBattleData.value = (int)Calc.Eval (inputPlayer.originHp, buffdata.effectValue, buffdata.effectOperator);
+
+				outputPlayer.Heal (heroBattleData.value);
+				dispatcher.Dispatch (HeroEvent.Valid, heroBattleData);
+				break;
+			case 228:
+				HeroBattleData healData = new HeroBattleData ();
+				healData.from = outputPlayer.group;
+				healData.to = outputPlayer.group;
+				healData.type = 222;
+				healData.value = (int)Calc.Eval (inputPlayer.originHp, buffdata.effectValue, buffdata.effectOperator);
+
+				outputPlayer.Heal (healData.value);
+				dispatcher.Dispatch (HeroEvent.Valid, healData);
+				break;
+			case 223:
+                //收集x钱
+                var dice = (int)Calc.Eval(0, buffdata.effectValue, buffdata.effectOperator);
+                battleModel.coin += dice;
+                break;
+			default:
+				break;
+			}
+		}
+	}
+}

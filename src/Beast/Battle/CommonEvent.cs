@@ -1,0 +1,7 @@
+namespace Beast.Battle
+{
+	public enum CommonEvent
+	{
+		Condition
+	}
+}

@@ -1,0 +1,9 @@
+namespace Beast.Battle
+{
+	public enum GUIEvent
+	{
+		SuperClick,
+
+		UpdateSuper
+	}
+}

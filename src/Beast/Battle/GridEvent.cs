@@ -1,0 +1,15 @@
+namespace Beast.Battle
+{
+    public enum GridEvent
+    {
+        SimulateSwap,
+
+        SimulateTap,
+
+        Kill,
+
+        TouchLock,
+
+        TouchUnlock
+    }
+}

@@ -1,0 +1,21 @@
+namespace Beast.Battle
+{
+    public enum HeroEvent
+    {
+        SkillReady,
+
+        SkillCD,
+
+        AllDie,
+
+        Valid,
+
+        Transfrom,
+
+        Apply,
+
+        GoFight,
+
+        Die
+    }
+}

@@ -1,0 +1,12 @@
+namespace Beast.BattleResult
+{
+    internal enum BattleResultEvent
+    {
+
+        BattleComplete,
+
+        BattleCompleteSuccess,
+
+        BattleCompleteFailed
+    }
+}

@@ -1,0 +1,13 @@
+using LitJson;
+using Beast.MVC;
+
+namespace Beast.Common
+{
+    public class AlertCmd : Command
+    {
+        public override void Execute()
+        { 
+
+        }
+    }
+}

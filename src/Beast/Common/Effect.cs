@@ -1,0 +1,8 @@
+namespace Beast.Common
+{
+    public enum Effect
+    {
+        None,
+        Normal
+    }
+}

@@ -1,0 +1,7 @@
+namespace Beast.Common
+{
+    public interface IPaginationCellView
+    {
+        void SetData(object ob);
+    }
+}

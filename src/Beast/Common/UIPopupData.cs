@@ -1,0 +1,9 @@
+using System;
+
+namespace Beast.Common {
+	public struct UIPopupData
+	{
+		public string id;
+		public Action callback;
+	}
+}

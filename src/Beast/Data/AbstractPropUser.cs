@@ -1,0 +1,7 @@
+namespace Beast.Data
+{
+	public abstract class AbstractPropUser : AbstractProp
+	{
+		public int updated;
+	}
+}

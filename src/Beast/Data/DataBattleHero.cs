@@ -1,0 +1,9 @@
+namespace Beast.Data
+{
+
+    public class DataBattleHero
+    {
+        public int pos;
+        public VoUserHero hero;
+    }
+}

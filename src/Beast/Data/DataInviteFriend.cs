@@ -1,0 +1,8 @@
+namespace Beast.Data
+{
+    public class DataInviteFriend
+    {
+        public string facebookId;
+        public int status;
+    }
+}

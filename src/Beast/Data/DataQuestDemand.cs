@@ -1,0 +1,8 @@
+namespace Beast.Data
+{
+    public class DataQuestDemand
+    {
+        public int taskDemandId;
+        public int curNumber;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Beast.Data
+{
+	public class VoUserCareer
+	{
+		public int arenaWinCount;
+		public int arenaLoseCount;
+		public float arenaWinRate;
+	}
+}

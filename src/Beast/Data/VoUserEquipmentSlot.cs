@@ -1,0 +1,9 @@
+namespace Beast.Data
+{
+	public class VoUserEquipmentSlot : AbstractPropUser
+	{
+		public int pos;
+		public int status;
+		public VoUserEquipment equipment;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Beast.Data
+{
+	public class VoUserHeroShard : VoUserItem
+	{
+		public int combinedCount;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Beast.Data
+{
+	public class VoUserShopShardRefresh
+	{
+		public int times;
+		public string refreshAt;
+	}
+}

@@ -1,0 +1,18 @@
+namespace Beast.Friends
+{
+    public enum FriendEvent
+    {
+
+        ClaimFriendTaskReward,
+
+        ClaimFriendTaskRewardSuccess,
+
+        ClaimFriendTaskRewardFailed,
+
+        ClaimMileStonesReward,
+
+        ClaimMileStonesRewardSuccess,
+
+        ClaimMileStonesRewardFailed
+    }
+}

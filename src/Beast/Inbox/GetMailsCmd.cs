@@ -1,0 +1,17 @@
+using UnityEngine;
+using Beast.MVC;
+using strange.extensions.signal.impl;
+
+namespace Beast.Inbox
+{
+    public class GetMailsCmd : Command
+    {
+        [Inject]
+        public InboxModel model { get; set; }
+
+        public override void Execute()
+        {
+            model.GetMails();
+        }
+    }
+}

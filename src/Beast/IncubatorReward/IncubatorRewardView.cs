@@ -1,0 +1,287 @@
+using System.Collections;
+using System.Collections.Generic;
+using Beast.Common;
+using Beast.Data;
+using Beast.i18n;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using Beast.MVC;
+using UnityEngine.SceneManagement;
+namespace Beast.IncubatorReward {
+    public class TShard
+    {
+        public VoUserHeroShard vo;
+        public int total;
+    }
+
+
+    public class IncubatorRewardView : View
+    {
+        [SerializeField] GameObject stage1;
+        [SerializeField] GameObject stage2;
+        [SerializeField] GameObject stage3;
+        [SerializeField] GameObject itemGO;
+        [SerializeField] GameObject shardGO;
+        [SerializeField] GameObject effect2;
+        [SerializeField] GameObject effect3;
+        [SerializeField] Animator animator1;
+        [SerializeField] Animator animator2;
+        [SerializeField] Animator animator3;
+        [SerializeField] List<GameObject> rewardsGOs;
+        [SerializeField] List<GameObject> stage3Items;
+        [SerializeField] List<GameObject> stage3Shards;
+        [SerializeField] Text stage1NumTxt;
+        [SerializeField] Text numTxt;
+        [SerializeField] Text itemName;
+        [SerializeField] Text itemDes;
+        [SerializeField] Text itemNum;
+        [SerializeField] Text shardName;
+        [SerializeField] Text shardDes;
+        [SerializeField] ProgressBar shardPb;
+        [SerializeField] Text shardPbTxt;
+        [SerializeField] List<Text> numTxts;
+        [SerializeField] ImageSpriteSwapper egg;
+        [SerializeField] ImageSpriteSwapper eggOpen1;
+        [SerializeField] ImageSpriteSwapper eggOpen2;
+        [SerializeField] Button stage2Btn;
+
+        const float time1 = 1.5f, time2 =1.5f, time3 =2.5f;
+        private List<object> rewards = new List<object>();
+        public UnityEvent onComplete = new UnityEvent();
+        protected override void Awake() {
+            base.Awake();
+            stage1.SetActive (false);
+            stage2.SetActive (false);
+            stage3.SetActive (false);
+            effect2.SetActive(false);
+            effect3.SetActive(false);
+            itemGO.SetActive(false);
+            shardGO.SetActive(false);
+            rewardsGOs.ForEach( x => {
+                x.SetActive(false);
+			});
+            stage3Items.ForEach( x => {
+                x.SetActive(false);
+			});
+            stage3Shards.ForEach( x => {
+                x.SetActive(false);
+			});
+            numTxts.ForEach( x => {
+                x.gameObject.SetActive(false);
+			});
+            stage2Btn.onClick.AddListener(WaitForAnimation2);
+        }
+
+        public void Init(List<object> rewards)
+        {
+            this.rewards = rewards;
+            SetRewardsGOs();
+            Play();
+        }
+
+        public void SetEggIcon(int level)
+        {
+            egg.state = level;
+            eggOpen1.state = level;
+            eggOpen2.state = level;
+        }
+
+        void SetRewardsGOs()
+        {
+            for (int i = 0; i < rewards.Count; i++) {
+				rewardsGOs [i].SetActive (true);
+				stage3Items [i].SetActive (true);
+				stage3Shards [i].SetActive (true);
+				SetReward (rewards [i], i);
+            }
+        }
+
+        void Play()
+        {
+			stage1.SetActive (true);
+			animator1.Play ("IncubatorStage1");
+            stage1NumTxt.text = rewards.Count.ToString();
+            numTxt.text = rewards.Count.ToString();
+			StartCoroutine (WaitForAnimation1 ());
+        }
+
+		IEnumerator WaitForAnimation1()
+		{ 
+			yield return new WaitForSeconds(time1);
+			stage1.SetActive (false);
+			stage2.SetActive (true);
+			effect2.SetActive(true);
+            var reward = rewards[0];
+            rewards.RemoveAt(0);
+            SetReward(reward);
+            numTxt.text = rewards.Count.ToString();
+			animator2.Play ("IncubatorStage2");
+		}
+
+        void SetReward(object reward,int index = -1)
+        {
+            if (reward.GetType() == typeof(VoUserItem))
+            {
+                if (index >= 0)
+                {
+                    stage3Items[index].SetActive(true);
+                    stage3Shards[index].SetActive(false);
+                    stage3Items[index].GetComponent<Image>().sprite = Resources.Load<Sprite>(Res.Items((reward as VoUserItem).icon));
+                    numTxts[index].text = "X " + (reward as VoUserItem).amount;
+                    numTxts[index].gameObject.SetActive(true);
+                }
+                else
+                {
+                    SetItem(reward as VoUserItem);
+                }
+            }
+            else
+            {
+                if (index >= 0)
+                {
+                    stage3Shards[index].SetActive(true);
+                    stage3Items[index].SetActive(false);
+                    var heroshard = new HeroCardLite(stage3Shards[index]);
+                    var shard = rewards[index] as TShard;
+                    heroshard.Refresh(shard.vo);
+                    numTxts[index].text = "X " + shard.vo.amount;
+                    numTxts[index].gameObject.SetActive(true);
+                }
+                else
+                {
+                    SetShard(reward as TShard);
+                }
+            }
+        }
+
+        void SetItem(VoUserItem item)
+        {
+            itemGO.SetActive(true);
+            shardGO.SetActive(false);
+            itemGO.transform.Find("Item").GetComponent<Image>().sprite
+                = Resources.Load<Sprite>(Res.Items(item.icon));
+            itemName.text = item.name.i18n();
+            itemNum.text = "X " + item.amount;
+            
+            Debug.Log("SetItem");
+
+        }
+
+        void SetShard(TShard shard)
+        {
+            itemGO.SetActive(false);
+            shardGO.SetActive(true);
+            var heroshard = new HeroCardLite(shardGO.transform.Find("HeroRender").gameObject);
+            heroshard.Refresh(shard.vo);
+            shardName.text = shard.vo.name.i18n();
+            shardPb.SetValue((float)shard.vo.amount / shard.total);
+            shardPbTxt.text = shard.vo.amount + " / " + shard.total; 
+            Debug.Log("SetShard");
+        }
+
+		void WaitForAnimation2()
+		{
+			if(rewards.Count>0)
+			{
+				Debug.Log("Restart animator 2!!!!!!!!!!!!!!");
+				stage2.SetActive (false);
+				itemGO.SetActive (false);
+				shardGO.SetActive (false);
+                var reward = rewards[0];
+                rewards.RemoveAt(0);
+				stage2.SetActive (true);
+                SetReward(reward);
+                numTxt.text = rewards.Count.ToString();
+                animator2.Play ("IncubatorStage2");
+			}
+			else
+			{
+				stage2.SetActive (false);
+				stage3.SetActive (true);
+				effect2.SetActive(false);
+				effect3.SetActive(true);
+				animator3.Play ("IncubatorStage3");
+				StartCoroutine (WaitForAnimation3 ());
+			}
+		}
+
+		IEnumerator WaitForAnimation3()
+		{
+			yield return new WaitForSeconds(time3);
+			onComplete.Invoke ();
+			Debug.Log ("Animation Complete!!!!!");
+		}
+    }
+    
+
+    public class IncubatorRewardViewMediator : Mediator
+    {
+        [Inject]
+        public IncubatorRewardView view { get; set; }
+        [Inject]
+        public GlobalModel globalModel { get; set; }
+        [Inject]
+        public UserModel user { get; set; }
+        
+        public override void OnRegister() {
+            base.OnRegister();
+            view.onComplete.AddListener(()=>{
+                SceneManager.UnloadSceneAsync("Incubator");
+            });
+            view.SetEggIcon(globalModel.ClaimIncubatorLevel - 1);
+            
+            var rewards = new List<object>();
+            globalModel.rewards.ForEach(x => {
+                // 宝箱碎片
+                var hshard = user.shards.Find(xxx => { return xxx.itemId == x.itemId; } );
+                if(hshard != null)
+                {
+                    var shard = new TShard();
+                    shard.vo = hshard;
+                    var hero = CfgExt.Of<XlsShard>(CfgService._sheets.TbShard, hshard.itemId);
+                    var cshard = CfgExt.Of<XlsHeroSynthesis>(CfgService._sheets.TbHeroSynthesis, hero.star, hshard.combinedCount+1);
+                    shard.total = cshard.combineNum;
+                    hshard.name = hero.name;
+                    rewards.Add(shard);
+                }
+
+
+                var euu= user.equipmentUpgradeMaterials.Find(xxx => { return xxx.itemId == x.itemId; });
+                if(euu != null)
+                {
+                    euu.amount = x.amount;
+                    euu.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
+                    rewards.Add(euu);
+                }
+
+                // 进化材料
+                var heu = user.heroEvolveMaterials.Find(xxx => { return xxx.itemId == x.itemId; });
+                if (heu != null) {
+                    heu.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
+                    heu.amount = x.amount;
+                    rewards.Add(heu);
+                }
+                // 金币、钻石
+                var hp = user.properties.Find(xxx => { return xxx.itemId == x.itemId; });
+                if(hp!= null)
+                {
+                    hp.name = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).nameEn;
+                    hp.icon = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).pictureNumber;
+                    hp.amount = x.amount;
+                    rewards.Add(hp);
+                }
+                
+
+            });
+            view.Init(rewards);
+            
+        }
+        
+        public override void OnRemove() {
+            base.OnRemove();
+            view.onComplete.RemoveAllListeners();
+        }
+    }
+}

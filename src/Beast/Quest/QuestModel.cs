@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Beast.Common;
+using Beast.Common.Http;
+using Beast.Data;
+using Beast.MVC;
+using LitJson;
+using strange.extensions.command.api;
+using UnityEngine;
+
+namespace Beast.Quest
+{
+    public class QuestModel : HttpModel
+    {
+        [Inject] public GlobalModel globalModel { get; set; }
+
+        public void ClaimReward(int id)
+        {
+            var formData = new WWWForm();
+            formData.Add("task_reward_id", id);
+
+            http.Post("14001", formData).Success((res) =>
+            {
+                if (Success(res))
+                {
+                    var rewards = new List<VoUserItem>();
+                    var warr = res["display"]["awards"];
+
+                    if (warr.Count > 0)
+                    {
+                        foreach (JsonData w in warr)
+                        {
+                            rewards.Add(w.ToObject<VoUserItem>());
+                        }
+                    }
+
+                    globalModel.rewards = rewards;
+                    dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/RewardView");
+                    dispatcher.Dispatch(GlobalEvent.ClaimSuccess);
+                    dispatcher.Dispatch(QuestEvent.ClaimRewardSuccess);
+
+                }
+                else
+                {
+                    dispatcher.Dispatch(QuestEvent.ClaimRewardFailed);
+                }
+
+            });
+        }
+    }
+}

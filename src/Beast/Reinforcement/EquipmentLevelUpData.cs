@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Beast.Reinforcement {
+    public class EquipmentLevelUpData 
+    {
+        public int id;
+        public List<int> materialIds;
+        public List<int> materialNums;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Beast.MVC;
+
+namespace Beast.Reinforcement {
+    public class HeroEvolveCmd : Command
+    {
+        [Inject]
+        public HeroReinforcementModel model { get; set; }
+
+        public override void Execute()
+        {
+            var data = evt.data as HeroEvolveData;
+        }
+    }
+
+
+}

@@ -1,0 +1,7 @@
+namespace Beast.Reinforcement {
+    public class HeroEvolveData
+    {
+        public int heroId;
+        public int consuemHeroId;
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Beast.Reinforcement
+{
+    public class HeroLevelUpData
+    {
+
+        public int heroId;
+
+        public List<int> consuemHeroIds;
+
+    }
+}

@@ -1,0 +1,12 @@
+using Beast.MVC;
+
+namespace Beast.Shop
+{
+    public class BuyProductCmd : Command
+    {
+        public override void Execute()
+        {
+            base.Execute();
+        }
+    }
+}

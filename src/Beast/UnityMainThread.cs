@@ -1,0 +1,8 @@
+namespace Beast {
+	using Beast.Unity;
+	using UnityEngine;
+
+	public class UnityMainThread : MonoSingleton<UnityMainThread> {
+
+	}
+}

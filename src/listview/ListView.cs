@@ -1,0 +1,6 @@
+namespace listview {
+  /// <summary>
+  /// ListView
+  /// </summary>
+  public class ListView : ListViewBase < object > { }
+}

@@ -1,0 +1,6 @@
+/*
+ * Concrete list view over untyped data, built on ListViewDSBase.
+ */
+namespace listview {
+  public class ListViewDS : ListViewDSBase < object > { }
+}
