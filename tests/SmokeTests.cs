@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace Beast.Tests
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void BuildRuns() { Assert.True(true); }
+    }
+}
