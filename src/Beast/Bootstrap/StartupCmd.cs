@@ -33,7 +33,7 @@ namespace Beast.Bootstrap
         {
             // setup
             http.Setup(
-                     string.Format("https://api.arena-game.example/{0}/action/", Application.version),
+                     string.Format(Environment.GetEnvironmentVariable("BEAST_API_URL") ?? "https://api.arena-game.example/{0}/action/", Application.version),
                      (url, callback) => {
                          dispatcher.Dispatch(GlobalEvent.HttpError);
 

@@ -352,7 +352,7 @@ namespace Beast.Common
 			return starLevel == null ? -1 : starLevel.level;
 		}
 
-		public static void TryLevelUp(this VoUserHero userHero, int addExp, ref int newLevel, ref float newProgress)
+		public static void TryLevelUp(this VoUserHero userHero, int addExp, out int newLevel, out float newProgress)
 		{
 			int totalExp = addExp + userHero.exp;
 			newLevel = GetLevel(userHero.star, totalExp);
@@ -367,7 +367,7 @@ namespace Beast.Common
 			}
 		}
 
-		public static void TryConvert2Exp(this VoUserHero hero, ref int cost, ref int expGet)
+		public static void TryConvert2Exp(this VoUserHero hero, out int cost, out int expGet)
 		{
 			XlsHeroSynthesis syntheris = CfgService._sheets.TbHeroSynthesis.Find(delegate(XlsHeroSynthesis x)
 			{

@@ -1,8 +1,9 @@
 /*
  * Keeps a few login and setup values in Unity PlayerPrefs and mirrors them in properties. The
  * constructor reads every stored key once. Setters write to PlayerPrefs and return this so calls
- * can be chained, and Save flushes pending writes. Only SetOldAccount and SetUser3rd also update
- * their property; the other setters leave the properties as they were last read.
+ * can be chained, and Save flushes pending writes. The token, user3rd, old-account and
+ * tutorial-record setters also update their property; SetVersionConfig, DeleteVersionConfig and
+ * DeleteTutorialRecord leave theirs as last read.
  */
 using System.Text;
 using UnityEngine;
@@ -80,6 +81,7 @@ namespace Beast.Common
         {
             // Stored as 1; ReadLocalData treats any positive value as a tutorial record.
             PlayerPrefs.SetInt(TUTORIAL_RECORD, 1);
+            hasTutorialRecord = true;
             return this;
         }
 
@@ -90,7 +92,7 @@ namespace Beast.Common
 
         public PlayerPrefsHelper SetToken(string token)
         {
-            PlayerPrefs.SetString(TOKEN, token);
+            PlayerPrefs.SetString(TOKEN, this.token = token);
             return this;
         }
 
@@ -107,6 +109,7 @@ namespace Beast.Common
         public PlayerPrefsHelper DeleteToken()
         {
             PlayerPrefs.DeleteKey(TOKEN);
+            token = null;
             return this;
         }
 
@@ -134,6 +137,7 @@ namespace Beast.Common
         public PlayerPrefsHelper DeleteUser3rd()
         {
             PlayerPrefs.DeleteKey(USER3RD);
+            user3rd = null;
             return this;
         }
 

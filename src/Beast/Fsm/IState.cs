@@ -2,7 +2,7 @@ using System;
 
 namespace Beast.Fsm
 {
-    public interface IState<TContext> : IDisposable where TContext : Context
+    public interface IState<TContext> : IDisposable where TContext : MVC.Context
     {
         TContext context { get; set; }
 

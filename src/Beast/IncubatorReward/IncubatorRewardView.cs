@@ -240,8 +240,8 @@ namespace Beast.IncubatorReward {
                 {
                     var shard = new TShard();
                     shard.vo = hshard;
-                    var hero = CfgExt.Of<XlsShard>(CfgService._sheets.TbShard, hshard.itemId);
-                    var cshard = CfgExt.Of<XlsHeroSynthesis>(CfgService._sheets.TbHeroSynthesis, hero.star, hshard.combinedCount+1);
+                    var hero = CfgExt.Of(CfgService._sheets.TbShard, hshard.itemId);
+                    var cshard = CfgExt.Of(CfgService._sheets.TbHeroSynthesis, hero.star, hshard.combinedCount+1);
                     shard.total = cshard.combineNum;
                     hshard.name = hero.name;
                     rewards.Add(shard);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Beast.Common;
+using Beast.Data;
 
 namespace Beast.Reinforcement
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Beast.Common;
+using Beast.Data;
 
 namespace Beast.Reinforcement
 {

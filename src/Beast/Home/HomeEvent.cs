@@ -1,0 +1,8 @@
+namespace Beast.Home
+{
+    public enum HomeEvent
+    {
+        HomeLaunch,
+        ClearHint,
+    }
+}

@@ -1,0 +1,17 @@
+namespace Beast.Inbox
+{
+    public enum InboxEvent
+    {
+        GetMails,
+        Read,
+        ReadSuccess,
+        ReadFailed,
+        Claim,
+        ClaimSuccess,
+        ClaimFailed,
+        ClaimAll,
+        ClaimAllSuccess,
+        ClaimAllFailed,
+        SetUnread,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Beast.Login
+{
+    public enum LoginEvent
+    {
+        LoginSenceLaunch,
+        Login,
+        LoginSuccess,
+        LoginFailed,
+        SnsLogin,
+        SnsAuthorizationFailed,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Beast.Quest
+{
+    public enum QuestEvent
+    {
+        ClaimReward,
+        ClaimRewardSuccess,
+        ClaimRewardFailed,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Beast.Reinforcement
+{
+    public enum EquipmentReinforcementEvent
+    {
+        LevelUp,
+        LevelUpSuccess,
+        LevelUpFailed,
+    }
+}

@@ -1,0 +1,15 @@
+namespace Beast.Reinforcement
+{
+    public enum HeroReinforcementEvent
+    {
+        LevelUp,
+        LevelUpSuccess,
+        LevelUpFailed,
+        Evolve,
+        EvolveSuccess,
+        EvolveFailed,
+        Combine,
+        CombineSuccess,
+        CombineFailed,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Beast.Reinforcement
+{
+    public enum ReinforceEvent
+    {
+        SelectedEnhanceConsumeHero,
+        ShowMaterialInfo,
+    }
+}

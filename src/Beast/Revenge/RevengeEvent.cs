@@ -1,0 +1,10 @@
+namespace Beast.Revenge
+{
+    public enum RevengeEvent
+    {
+        Revenge,
+        ClaimReward,
+        ClaimRewardSuccess,
+        ClaimRewardFailed,
+    }
+}

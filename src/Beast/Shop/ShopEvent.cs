@@ -1,0 +1,11 @@
+namespace Beast.Shop
+{
+    public enum ShopEvent
+    {
+        BuyGem,
+        BuyHeart,
+        BuyShard,
+        RefreshShardShop,
+        TrackPurchase,
+    }
+}

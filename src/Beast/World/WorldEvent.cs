@@ -1,0 +1,31 @@
+namespace Beast.World
+{
+    public enum WorldEvent
+    {
+        BattleStart,
+        BattleStartSuccess,
+        BattleStartFailed,
+        ChangeEquipment,
+        ChangeEquipmentSuccess,
+        ChangeEquipmentFailed,
+        HeroCDFinish,
+        HeroCDFinishSuccess,
+        HeroCDFinishFailed,
+        WorldCDFinish,
+        WorldCDFinishSuccess,
+        WorldCDFinishFailed,
+        WorldUnlock,
+        WorldUnlockSuccess,
+        WorldUnlockFailed,
+        WorldUnlockFriend,
+        RemoveEquipment,
+        RemoveHero,
+        SelectEquipment,
+        SelectHero,
+        SendStar,
+        ShowEquipmentSelectPopup,
+        ShowWorldContent,
+        WorldHeroPreSelect,
+        WorldStagesViewOnEnable,
+    }
+}
