@@ -10,7 +10,7 @@ namespace Beast.Utils
 {
     public static class TimeUtils
     {
-        public const string FORMAT = "yyyy-MM-dd HH:mm:ss";
+        const string FORMAT = "yyyy-MM-dd HH:mm:ss";
 
         static DateTime Parse(string time)
         {
