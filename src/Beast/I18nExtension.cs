@@ -1,6 +1,6 @@
 /*
  * Text of a key: the texts come from Resources/i18n.json (key -> text), read once; args are
- * formatted into the text. A key with no text shows as the key itself.
+ * formatted into the text when given. A key with no text shows as the key itself.
  */
 using System.Collections.Generic;
 using LitJson;
@@ -17,7 +17,9 @@ namespace Beast
             if (texts == null)
                 texts = JsonMapper.ToObject<Dictionary<string, string>>(Resources.Load<TextAsset>("i18n").text);
             string text;
-            return key != null && texts.TryGetValue(key, out text) ? string.Format(text, args) : key;
+            if (key == null || !texts.TryGetValue(key, out text))
+                return key;
+            return args.Length > 0 ? string.Format(text, args) : text;
         }
     }
 }
