@@ -17,6 +17,7 @@ namespace Beast.Tests
         [Fact]
         public void TimerManagerCountdownTicksEachIntervalUntilItRemovesItself()
         {
+            Engine.Reset();
             int ticks = 0;
             TimerManager.Register(Config.TimerID.WORLD, 1f, () => { if (++ticks == 3) TimerManager.Remove(Config.TimerID.WORLD); });
             for (int i = 0; i < 20; i++) Engine.Frame(0.5f);
