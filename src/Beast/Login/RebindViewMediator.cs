@@ -3,7 +3,6 @@ using Beast.Common;
 using Beast.MVC;
 using Beast.Common.Http;
 using Beast.Data;
-using strange.extensions.promise.api;
 using Beast.Common.Modules;
 using LitJson;
 

@@ -12,7 +12,6 @@ using strange.extensions.injector.api;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.api;
-using strange.extensions.dispatcher.impl;
 
 namespace Beast.MVC {
 	public class Context : MVCSContext {
