@@ -61,7 +61,7 @@ namespace strange.extensions.injector.impl
 		internal object Resolve()
 		{
 			if (value != null) return value;
-			object o = Activator.CreateInstance(type);
+			object o = Activator.CreateInstance(type, true);
 			if (singleton) value = o; // kept before injecting, so singletons that inject each other resolve
 			binder.Inject(o);
 			return o;
