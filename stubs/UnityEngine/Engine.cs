@@ -206,8 +206,10 @@ namespace UnityEngine
 			{
 				if (c.stack.Count == 0) { c.done = true; coroutines.Remove(c); return; }
 				var top = c.stack.Peek();
-				bool moved = false;
-				Guard(() => moved = top.MoveNext());
+				bool moved;
+				try { moved = top.MoveNext(); }
+				catch (Exception e) { Debug.LogException(e); c.done = true; coroutines.Remove(c); return; }
+				if (c.done) return;
 				if (!moved) { c.stack.Pop(); if (c.stack.Count == 0) { c.done = true; coroutines.Remove(c); return; } continue; }
 				var y = top.Current;
 				if (y is IEnumerator e) { c.stack.Push(e); continue; }

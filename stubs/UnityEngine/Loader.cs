@@ -6,13 +6,14 @@
 //   Name: Full.Type.Name, Other.Type     an object: its name, ':' then its components (full type names,
 //                                        searched in all loaded assemblies; the list may be empty)
 //     Child: UnityEngine.UI.Button       two spaces of indentation per level: a child of the line above
-//       .field = 3                       a field of the object above, on the first of its components that
-//                                        has it: an array/List gets that many blank elements (components on
-//                                        blank children named field0, field1...; strings empty); a string,
-//                                        number, bool or enum gets the value (Vector2/3, Color: "x,y[,z[,w]]")
+//       .field = 3                       a field of the object one level less indented, on the first of
+//                                        its components that has it: an array/List gets that many blank
+//                                        elements (components on blank children named field0, field1...;
+//                                        strings empty); a string, number, bool or enum gets the value
+//                                        (Vector2/3, Color: "x,y[,z[,w]]")
 //       .field -> Some/Relative/Path     a reference: the object at that path relative to the prefab root
 //                                        ("." is the root), or its component of the field's type
-//       !inactive                        the object above starts inactive
+//       !inactive                        that object (one level less indented) starts inactive
 // A prefab file holds one root object. A scene table holds several scenes, each introduced by a line
 // [SceneName] followed by its root objects. Every object gets a RectTransform. After the explicit fields,
 // each null serialized field (public or [SerializeField]) of the objects' scripts is filled: a Component or
@@ -66,22 +67,22 @@ namespace UnityEngine
 			Engine.suspend++;
 			try
 			{
-				GameObject last = null;
 				foreach (var raw in text.Split('\n'))
 				{
 					var line = raw.TrimEnd('\r');
 					var t = line.Trim();
 					if (t.Length == 0 || t.StartsWith("#")) continue;
-					if (last != null && t == "!inactive") { inactive.Add(last); continue; }
-					if (last != null && t.StartsWith("."))
+					int depth = Math.Min((line.Length - line.TrimStart(' ').Length) / 2, stack.Count);
+					var owner = stack.Count == 0 ? null : stack[Math.Max(depth, 1) - 1];
+					if (owner != null && t == "!inactive") { inactive.Add(owner); continue; }
+					if (owner != null && t.StartsWith("."))
 					{
 						int arrow = t.IndexOf("->"), eq = t.IndexOf('=');
 						int at = arrow >= 0 && (eq < 0 || arrow < eq) ? arrow : eq;
 						if (at < 0) { Debug.LogWarning("Loader: bad field line: " + t); continue; }
-						sets.Add((last, t.Substring(1, at - 1).Trim(), at == arrow ? "->" : "=", t.Substring(at + (at == arrow ? 2 : 1)).Trim()));
+						sets.Add((owner, t.Substring(1, at - 1).Trim(), at == arrow ? "->" : "=", t.Substring(at + (at == arrow ? 2 : 1)).Trim()));
 						continue;
 					}
-					int depth = Math.Min((line.Length - line.TrimStart(' ').Length) / 2, stack.Count);
 					int colon = t.IndexOf(':');
 					var go = New(colon < 0 ? t : t.Substring(0, colon).Trim(), depth == 0 ? null : stack[depth - 1], asset, sceneHandle);
 					if (depth == 0) roots.Add(go);
@@ -93,7 +94,6 @@ namespace UnityEngine
 						if (ty == null) Debug.LogWarning("Loader: unknown component type " + n);
 						else go.AddComponent(ty);
 					}
-					last = go;
 				}
 				foreach (var s in sets) Set(s.obj, roots, s.field, s.op, s.value);
 				foreach (var r in roots) foreach (var g in Tree(r).ToArray()) Fill(g, 0);
