@@ -208,7 +208,7 @@ namespace UnityEngine
 				var top = c.stack.Peek();
 				bool moved;
 				try { moved = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); c.done = true; coroutines.Remove(c); return; }
+				catch (Exception ex) { Debug.LogException(ex); c.done = true; coroutines.Remove(c); return; }
 				if (c.done) return;
 				if (!moved) { c.stack.Pop(); if (c.stack.Count == 0) { c.done = true; coroutines.Remove(c); return; } continue; }
 				var y = top.Current;
