@@ -227,6 +227,7 @@ namespace UnityEngine
 		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load(path, typeof(T)) };
 
 		/// <summary>From the folder Resources next to the program: art is a blank placeholder named by its path;
 		/// a prefab comes from path.prefab, a TextAsset from a file path.* (any extension); else null.</summary>
