@@ -46,9 +46,13 @@ namespace strange.extensions.context.impl
 	{
 		public IContext context { get; set; }
 
+		// The context goes with its view: its views are removed (their mediators get OnRemove) before the
+		// views under this object hear of their own destruction.
 		protected virtual void OnDestroy()
 		{
-			if (context != null) context.OnRemove();
+			IContext c = context;
+			context = null;
+			if (c != null) c.OnRemove();
 		}
 	}
 
@@ -180,6 +184,7 @@ namespace strange.extensions.context.impl
 		{
 			base.OnRemove();
 			if (bridge != null) bridge.contexts.Remove(this);
+			if (mediations != null) foreach (MonoBehaviour view in mediations.Views) RemoveView(view);
 		}
 	}
 }

@@ -136,6 +136,8 @@ namespace strange.extensions.mediation.impl
 			}
 		}
 
+		internal MonoBehaviour[] Views { get { return new List<MonoBehaviour>(mediated.Keys).ToArray(); } }
+
 		internal void Remove(MonoBehaviour view)
 		{
 			List<Mediator> list;
