@@ -56,6 +56,8 @@ namespace BeastServer
 	public partial class GameServer
 	{
 		public const string DATE = "yyyy-MM-dd HH:mm:ss";
+		/// <summary>Codes answered without a logged-in player.</summary>
+		private static readonly string[] OPEN = { "01000", "01001", "01002", "01004" };
 		public int Port { get; private set; }
 		public JsonObject Cfg { get; private set; }
 
@@ -126,16 +128,18 @@ namespace BeastServer
 		{
 			var c = new Ctx { Form = form };
 			int rc;
+			JsonObject snapshot = null;
 			token = null;
 			try
 			{
 				Func<Ctx, int> h;
 				if (!handlers.TryGetValue(code, out h)) throw new Fail(404, "unknown code " + code);
-				if (!code.StartsWith("0100") || code == "01006")
+				if (Array.IndexOf(OPEN, code) < 0)
 				{
 					c.P = Find(form["token"]) ?? Find(cookieToken) ?? last;
 					if (c.P == null) throw new Fail(22, "not logged in");
 				}
+				snapshot = c.P == null ? null : c.P.U.DeepClone().AsObject();
 				rc = h(c);
 				if (c.P != null && (code == "01001" || code == "01002")) token = c.P.Token;
 			}
@@ -143,6 +147,15 @@ namespace BeastServer
 			{
 				Console.WriteLine("{0}: {1} ({2})", code, f.Message, f.Code);
 				rc = f.Code;
+				if (snapshot != null) c.P.U = snapshot;
+				c.User = new JsonObject();
+				c.Display = new JsonObject();
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("{0}: {1}", code, e);
+				rc = 500;
+				if (snapshot != null) c.P.U = snapshot;
 				c.User = new JsonObject();
 				c.Display = new JsonObject();
 			}

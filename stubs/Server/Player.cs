@@ -226,10 +226,8 @@ namespace BeastServer
 					["flag"] = I(Tb("TbFlag").First(), "flagId"), ["renameCount"] = 0, ["level"] = I(level1, "level"), ["exp"] = 0, ["heartUpdatedAt"] = Now() },
 				["arena"] = new JsonObject { ["score"] = 0, ["rank"] = I(Tb("TbRankdata").First(), "id"), ["ranking"] = uid, ["apm"] = 1.0, ["feverApm"] = 1.0, ["feverTimes"] = new JsonArray() },
 				["career"] = new JsonObject { ["arenaWinCount"] = 0, ["arenaLoseCount"] = 0, ["arenaWinRate"] = 0.0 },
-				["properties"] = new JsonArray(
-					new JsonObject { ["id"] = 1, ["updated"] = 1, ["itemId"] = 1, ["amount"] = I(level1, "maxHeart") },
-					new JsonObject { ["id"] = 2, ["updated"] = 1, ["itemId"] = 2, ["amount"] = 100 },
-					new JsonObject { ["id"] = 3, ["updated"] = 1, ["itemId"] = 3, ["amount"] = 1000 }),
+				["properties"] = new JsonArray(new JsonObject[] { new JsonObject { ["id"] = 1, ["updated"] = 1, ["itemId"] = 1, ["amount"] = I(level1, "maxHeart") } }
+					.Concat(new[] { 2, 3 }.Select(i => new JsonObject { ["id"] = i, ["updated"] = 1, ["itemId"] = i, ["amount"] = 0 })).ToArray()),
 				["avatars"] = new JsonArray(new JsonObject { ["id"] = 1, ["updated"] = 1, ["itemId"] = I(avatar, "id"), ["amount"] = 1 }),
 				["heroes"] = new JsonArray(heroes.Select(h => { h["updated"] = 1; return (JsonNode)h; }).ToArray()),
 				["arenaHeroTeam"] = team,
@@ -248,6 +246,7 @@ namespace BeastServer
 			};
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });
+			foreach (var r in Tb("TbInitialItem")) Give(c, I(r, "itemId"), I(r, "amount"));
 			RefreshShardShop(c);
 			Quests(c);
 			Mail(c, "Welcome", "A gift to start your journey.", 601);
