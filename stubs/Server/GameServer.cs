@@ -69,11 +69,12 @@ namespace BeastServer
 		private Player last;
 		private int nextUid = 1;
 
-		public static GameServer Start(int port)
+		/// <summary>Binds http://127.0.0.1:port/ and answers on a background thread; the tables come from configDir (default: Configs/ next to the program).</summary>
+		public static GameServer Start(int port, string configDir = null)
 		{
 			var s = new GameServer();
 			s.Port = port;
-			var dir = Path.Combine(AppContext.BaseDirectory, "Configs");
+			var dir = configDir ?? Path.Combine(AppContext.BaseDirectory, "Configs");
 			s.Cfg = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "XlsConf.json"))).AsObject();
 			s.Register();
 			s.listener = new HttpListener();
