@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's assets and plain components: Sprite, Texture(2D), AudioClip, TextAsset
 // (art is a blank placeholder named by its path), AudioSource, Animator, Animation, ParticleSystem,
-// SpriteRenderer, BoxCollider2D and Camera, with only the members the game uses.
+// SpriteRenderer, BoxCollider2D, Canvas (a marker) and Camera, with only the members the game uses.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -131,6 +131,8 @@ namespace UnityEngine
 		public Sprite sprite;
 		public Color color = Color.white;
 	}
+
+	public class Canvas : Behaviour { }
 
 	public class Collider2D : Behaviour { }
 	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one, offset; }

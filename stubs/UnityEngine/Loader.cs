@@ -11,6 +11,7 @@
 //                                        elements (components on blank children named field0, field1...;
 //                                        strings empty); a string, number, bool or enum gets the value
 //                                        (Vector2/3, Color: "x,y[,z[,w]]")
+//       .a.b = 2                         b of the value of field a (a blank one when a is null)
 //       .field -> Some/Relative/Path     a reference: the object at that path relative to the prefab root
 //                                        ("." is the root), or its component of the field's type
 //       !inactive                        that object (one level less indented) starts inactive
@@ -114,22 +115,50 @@ namespace UnityEngine
 			return go;
 		}
 
-		static void Set(GameObject obj, List<GameObject> roots, string name, string op, string value)
+		static void Set(GameObject obj, List<GameObject> roots, string path, string op, string value)
 		{
+			var parts = path.Split(new[] { '.' }, 2);
 			foreach (var c in obj.components)
-				for (var t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+				if (Member(c.GetType(), parts[0], out var f, out var p)) { Apply(c, obj, f, p, parts, roots, op, value); return; }
+			Debug.LogWarning("Loader: no field " + path + " on " + obj.name);
+		}
+
+		static bool Member(Type type, string name, out FieldInfo f, out PropertyInfo p)
+		{
+			f = null; p = null;
+			for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			{
+				f = t.GetField(name, All);
+				p = f == null ? t.GetProperty(name, All) : null;
+				if (f != null || (p != null && p.CanWrite)) return true;
+			}
+			return false;
+		}
+
+		// Sets target's member; "a.b" sets b on the value of a (a blank one when a is null).
+		static void Apply(object target, GameObject owner, FieldInfo f, PropertyInfo p, string[] parts, List<GameObject> roots, string op, string value)
+		{
+			var ft = f?.FieldType ?? p.PropertyType;
+			object v;
+			try
+			{
+				if (parts.Length == 2)
 				{
-					var f = t.GetField(name, All);
-					var p = f == null ? t.GetProperty(name, All) : null;
-					if (f == null && (p == null || !p.CanWrite)) continue;
-					var ft = f?.FieldType ?? p.PropertyType;
-					object v;
-					try { v = op == "->" ? Ref(obj, roots, value, ft) : Value(ft, value, obj, name); }
-					catch (Exception e) { Debug.LogWarning("Loader: ." + name + " = " + value + ": " + e.Message); return; }
-					if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+					v = f != null ? f.GetValue(target) : p.GetValue(target);
+					if (v == null) v = Blank(ft, owner, parts[0], 0);
+					if (v == null) throw new ArgumentException(parts[0] + " is null");
+					if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+					var sub = parts[1].Split(new[] { '.' }, 2);
+					var go = (v as Component)?.gameObject ?? v as GameObject;
+					if (Member(v.GetType(), sub[0], out var f2, out var p2)) Apply(v, go ?? owner, f2, p2, sub, roots, op, value);
+					else if (go != null) Set(go, roots, parts[1], op, value);
+					else throw new ArgumentException("no field " + sub[0]);
 					return;
 				}
-			Debug.LogWarning("Loader: no field " + name + " on " + obj.name);
+				v = op == "->" ? Ref(owner, roots, value, ft) : Value(ft, value, owner, parts[0]);
+			}
+			catch (Exception e) { Debug.LogWarning("Loader: ." + string.Join(".", parts) + " " + op + " " + value + " on " + owner.name + ": " + e.Message); return; }
+			if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
 		}
 
 		static object Ref(GameObject obj, List<GameObject> roots, string path, Type ft)
