@@ -17,7 +17,7 @@
 //       !inactive                        that object (one level less indented) starts inactive
 // A prefab file holds one root object. A scene table holds several scenes, each introduced by a line
 // [SceneName] followed by its root objects. Every object gets a RectTransform. After the explicit fields,
-// each null serialized field (public or [SerializeField]) of the objects' scripts is filled: a Component or
+// each null serialized field (public or [SerializeField]) of the game's scripts is filled: a Component or
 // GameObject field with a blank child named after the field carrying that component (filled the same way),
 // a UnityEvent with a new one, an array or List with an empty one, a string with "", art with a blank
 // placeholder, a [Serializable] class with a new instance. Then the active objects get Awake in tree order.
@@ -203,7 +203,7 @@ namespace UnityEngine
 		static void Fill(GameObject g, int depth)
 		{
 			foreach (var c in g.components.ToArray())
-				if (c is MonoBehaviour && c.GetType().Namespace != "UnityEngine") FillObject(c, g, depth);
+				if (c is MonoBehaviour && !(c.GetType().Namespace ?? "").StartsWith("UnityEngine")) FillObject(c, g, depth);
 		}
 
 		static void FillObject(object target, GameObject owner, int depth)
