@@ -21,7 +21,6 @@ namespace strange.framework.api
 	public interface IBinder
 	{
 		object Bind(object key);
-		object GetBinding(object key);
 	}
 }
 
@@ -104,7 +103,6 @@ namespace strange.extensions.context.impl
 		public CrossContextBridge() { dispatcher.bridge = Deliver; }
 
 		public object Bind(object key) { keys.Add(key); return key; }
-		public object GetBinding(object key) { return keys.Contains(key) ? key : null; }
 
 		// A bridged event goes to the cross-context dispatcher's listeners and to every context once.
 		internal bool Deliver(IEvent e)
