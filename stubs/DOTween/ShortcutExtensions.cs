@@ -2,11 +2,10 @@
 // transforms, UI graphics and sprite renderers, plus DOComplete/DORestart of a target's tweens.
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public static class ShortcutExtensions
+    public static partial class ShortcutExtensions
     {
         static Vector3 Lerp(Vector3 a, Vector3 b, float k) { return a + (b - a) * k; }
         static Color Lerp(Color a, Color b, float k)
@@ -109,23 +108,9 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOColor(this Graphic g, Color endValue, float duration)
-        {
-            return new Tweener(g, duration, () => { var a = g.color; return k => g.color = Lerp(a, endValue, k); });
-        }
-
         public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration)
         {
             return new Tweener(r, duration, () => { var a = r.color; return k => r.color = Lerp(a, endValue, k); });
-        }
-
-        public static Tweener DOFade(this Graphic g, float endValue, float duration)
-        {
-            return new Tweener(g, duration, () =>
-            {
-                var a = g.color;
-                return k => g.color = new Color(a.r, a.g, a.b, a.a + (endValue - a.a) * k);
-            });
         }
 
         // Jumps the target's running tweens to their end; returns how many there were.
