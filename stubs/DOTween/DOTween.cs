@@ -192,7 +192,7 @@ namespace DG.Tweening
             {
                 if (t.paused || t.killed || t.owned) continue;
                 try { t.Step(dt); }
-                catch (Exception e) { t.killed = true; Debug.LogError(e); }
+                catch (Exception e) { t.killed = true; Debug.LogException(e); }
             }
         }
 

@@ -72,7 +72,7 @@ namespace UniRx
                 due.left -= dt;
                 if (due.left > 0 || !dues.Remove(due)) continue;
                 try { due.action(); }
-                catch (Exception e) { Debug.LogError(e); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
     }
