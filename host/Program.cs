@@ -1,11 +1,121 @@
-// The host does the Unity player's part: filled by the start issue.
+// The host does the Unity player's part, and no more: it hands the engine stand-in the scene table
+// (scenes.txt, in the prefab format), loads the first scene, runs the frame loop at a steady pace
+// and, between frames, runs typed commands from standard input or from a file (--script FILE):
+//   tree [PATH]        the active objects under PATH (all roots without it), with their texts and toggles
+//   click PATH         clicks a Button, turns a Toggle on, or sends a pointer click to the object
+//   type PATH TEXT     fills an InputField and ends the edit
+//   wait SECONDS       lets the game run that long before the next command
+//   quit
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
 namespace Host
 {
     public static class Program
     {
+        public const float FrameTime = 1f / 30f;
+
         public static int Main(string[] args)
         {
+            var lines = new BlockingCollection<string>();
+            var script = Array.IndexOf(args, "--script");
+            var input = script >= 0 ? new StreamReader(args[script + 1]) : Console.In;
+            new Thread(() =>
+            {
+                string line;
+                while ((line = input.ReadLine()) != null) lines.Add(line);
+                lines.Add("quit");
+            }) { IsBackground = true }.Start();
+
+            Start();
+            float waitUntil = 0;
+            while (true)
+            {
+                var frameStart = DateTime.UtcNow;
+                if (Time.time >= waitUntil && lines.TryTake(out var line))
+                {
+                    if (line.Trim() == "quit") return 0;
+                    waitUntil = Run(line, Console.Out);
+                }
+                Engine.Frame(FrameTime);
+                var rest = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - frameStart);
+                if (rest > TimeSpan.Zero) Thread.Sleep(rest);
+            }
+        }
+
+        /// <summary>Hands in the scene table and loads the first scene, as the player does at launch.</summary>
+        public static void Start()
+        {
+            Engine.LoadScenes(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes.txt")));
+            SceneManager.LoadScene("GameStartup");
+        }
+
+        /// <summary>Runs one command; answers the game time until which the next one waits.</summary>
+        public static float Run(string line, TextWriter output)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return 0;
+            var arg = words.Length > 1 ? words[1] : null;
+            switch (words[0])
+            {
+                case "tree":
+                    var under = arg == null ? Engine.Roots : new[] { GameObject.Find(arg) }.Where(x => x != null);
+                    foreach (var go in under) Tree(go.transform, 0, output);
+                    break;
+                case "click":
+                    Click(Find(arg, output));
+                    break;
+                case "type":
+                    var field = Find(arg, output)?.GetComponent<InputField>();
+                    if (field == null) break;
+                    field.text = words.Length > 2 ? words[2] : "";
+                    field.onEndEdit.Invoke(field.text);
+                    break;
+                case "wait":
+                    return Time.time + float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
+                default:
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
             return 0;
+        }
+
+        static GameObject Find(string path, TextWriter output)
+        {
+            var go = path == null ? null : GameObject.Find(path);
+            if (go == null) output.WriteLine("no active object at " + path);
+            return go;
+        }
+
+        /// <summary>What a tap on the object does in the player: the Button's click, the Toggle turned on, or a pointer click.</summary>
+        public static void Click(GameObject go)
+        {
+            if (go == null) return;
+            var button = go.GetComponent<Button>();
+            var toggle = go.GetComponent<Toggle>();
+            if (button != null) { if (button.interactable) button.onClick.Invoke(); }
+            else if (toggle != null) toggle.isOn = true;
+            else ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        static void Tree(Transform t, int depth, TextWriter output)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            var line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+            var text = t.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text)) line.Append(" \"").Append(text.text).Append('"');
+            var toggle = t.GetComponent<Toggle>();
+            if (toggle != null) line.Append(toggle.isOn ? " [on]" : " [off]");
+            output.WriteLine(line);
+            for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), depth + 1, output);
         }
     }
 }
