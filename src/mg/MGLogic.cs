@@ -17,6 +17,7 @@ namespace mg
 		public const int green2 = 0b100000000;
 		public const int blue2 = 0b1000000000;
 		public const int yellow2 = 0b10000000000;
+		public const int BOMB = bomb, TNT = tnt, CANNON = cannon;
 
 		const int BOMB_ACTION = 1;
 		const int TNT_ACTION = 2;

@@ -16,7 +16,7 @@ namespace mg
 
 		public virtual List<List<MGCell>> Excute (List<MGCell> cells) {
 			List<List<MGCell>> result = new List<List<MGCell>> ();
-			var found = found = new List<MGCell> ();
+			var found = new List<MGCell> ();
 			foreach (var cell in cells) {
 				if (grid.IsIdle (cell) && !result.Contains2 (cell)) {
 					var n = logic.matchGroupSize.ContainsKey (cell.value) ?

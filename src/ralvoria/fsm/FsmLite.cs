@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Beast.Unity;
 
 namespace ralvoria.fsm  {
 	public class FsmLite<TState, TData> : Fsm<TState, FsmLite<TState, TData>, TData>, IContext<TState, FsmLite<TState, TData>, TData> {
