@@ -1,11 +1,9 @@
 using Beast.Unity.UI;
-using Rotorz.UI.ColorPicker;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;

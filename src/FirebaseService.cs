@@ -4,13 +4,8 @@ using Firebase.Analytics;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Staffs.UIComponent;
-using Staffs;
-using Staffs.Model;
-using Beast.Api;
 using Beast.Common;
 using Beast.Data;
-using Beast.Model;
 
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Beast.Data;
 using UnityEngine.UI;
 using Beast.Common;
-using Kernal;
 
 public class HeroCardLite
 {

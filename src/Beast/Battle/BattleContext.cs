@@ -1,7 +1,6 @@
 using Beast.Battle;
 using Beast.Common;
 using Beast.Data;
-using Beast.Model;
 using Beast.Tutorial;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using Beast.MVC;
-using LWJ.UI;
-using TS.New.Scripts;
 using Beast.Common;
 
 namespace Beast.Battle

@@ -4,7 +4,6 @@ using UnityEngine;
 using Beast.MVC;
 using DG.Tweening;
 using Beast.Common;
-using DG.Tweening.Core;
 using mg;
 using Beast.Parttern;
 using Beast.Unity;

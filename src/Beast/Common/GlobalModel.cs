@@ -3,7 +3,6 @@ using Beast.Audio;
 using Beast.Common;
 using Beast.Data;
 using Beast.MVC;
-using Beast.Scene;
 using Beast.Unity;
 using LitJson;
 using strange.extensions.context.impl;
@@ -14,7 +13,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Security.Cryptography;
-using UnityEngine.Networking;
 
 namespace Beast.Common
 {

@@ -1,6 +1,5 @@
 using System;
 using Beast.MVC;
-using Beast.MVC.Manager;
 using Beast.Unity;
 using Beast.Unity.UI;
 using UnityEngine;

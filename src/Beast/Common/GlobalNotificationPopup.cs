@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Beast.Managers;
-using Beast.MVC.Manager;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using Facebook.Unity;
 using LitJson;
 using strange.extensions.signal.impl;
 using UnityEngine;
-using Beast.QuestUI;
 
 namespace Beast.Common
 {

@@ -1,9 +1,7 @@
 using Beast.MVC;
-using Beast.Services;
 using LitJson;
 using UnityEngine;
 using Facebook.Unity;
-using Beast.Services.Http;
 using Beast.Common;
 using Beast.Data;
 

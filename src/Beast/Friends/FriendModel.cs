@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using Beast.MVC;
-using Beast.Services;
 using LitJson;
 using Beast.Data;
 using UnityEngine;
 using Facebook.Unity;
-using Beast.Services.Http;
 using Beast.Common;
 
 namespace Beast.Friends

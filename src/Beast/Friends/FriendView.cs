@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using Beast.Data;
 using System.Collections.Generic;
 using Beast.Login;
-using Beast.Unity.View;
-using Spine.Unity;
 
 namespace Beast.Friends
 {

@@ -4,7 +4,6 @@ using Beast.Common;
 using Beast.Data;
 using Beast.Login;
 using Beast.MVC;
-using Beast.Unity.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;

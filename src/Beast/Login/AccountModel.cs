@@ -7,7 +7,6 @@ using Beast.Tutorial;
 using Beast.Unity.UI;
 using LitJson;
 using UnityEngine;
-using UnityEngine.Networking;
 namespace Beast.Login {
     public class DataUser {
 		public string token;

@@ -1,7 +1,5 @@
-using Beast.Cache;
 using Beast.Common;
 using Beast.MVC;
-using Beast.Net;
 using Beast.Tutorial;
 using UnityEngine;
 using Beast.Login;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Beast.Common;
 using Beast.MVC;
-using Beast.Common.Http;
 using Beast.Data;
-using strange.extensions.promise.api;
-using Beast.Common.Modules;
 using LitJson;
 
 namespace Beast.Login

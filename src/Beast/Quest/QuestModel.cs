@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Beast.Common;
-using Beast.Common.Http;
 using Beast.Data;
 using Beast.MVC;
 using LitJson;

@@ -4,7 +4,6 @@ using Beast.Unity.UI;
 using System.Collections;
 using Beast.Data;
 using Beast.i18n;
-using Assets.Code.Beast.Hero;
 using Beast.Common;
 
 namespace Beast.Reinforcement

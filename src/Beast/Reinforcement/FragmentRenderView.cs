@@ -3,7 +3,6 @@ using UnityEngine;
 using Beast.Data;
 using UnityEngine.UI;
 using Beast.i18n;
-using Kernal;
 
 namespace Beast.Reinforcement
 {

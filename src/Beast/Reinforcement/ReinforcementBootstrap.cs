@@ -3,8 +3,6 @@
  */
 using UnityEngine;
 using Beast.MVC;
-using Framework;
-using Beast.Util;
 
 namespace Beast.Reinforcement
 {

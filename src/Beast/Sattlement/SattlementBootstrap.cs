@@ -2,18 +2,9 @@
  * Creates the settlement scene's context when Unity wakes this component, and passes the component
  * itself to the context's constructor.
  */
-using Beast.Framework;
-using Beast.Sattlement.SattlementDomain;
-using Beast.Sattlement.SattlementDomain.Model;
-using Beast.Sattlement.SattlementDomain.Tutorial;
-using Beast.Sattlement.SattlementInfrastructure;
-using Beast.Events;
-using Beast.Graph;
 using Beast.MVC;
-using Beast.Sattlement.SattlementMain;
 using System;
 using UnityEngine;
-using UnityEngine.Scripting;
 using Object = UnityEngine.Object;
 
 

@@ -3,7 +3,6 @@ using Beast.MVC;
 using strange.extensions.injector.api;
 using LitJson;
 using Beast.Common;
-using Beast.Common.Event;
 
 namespace Beast.World
 {

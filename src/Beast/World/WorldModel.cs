@@ -6,7 +6,6 @@ using Beast.Utils;
 using LitJson;
 using strange.extensions.injector.api;
 using Beast.Common;
-using Beast.Common.Event;
 using Beast.i18n;
 using Beast.Data;
 

@@ -15,7 +15,6 @@ using Beast.i18n;
 using Beast.MVC;
 using Beast.Unity;
 using Facebook.Unity;
-using UnityEngine.Purchasing;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using Random = UnityEngine.Random;
 
