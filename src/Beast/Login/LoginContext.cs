@@ -16,6 +16,7 @@ namespace Beast.Login {
 			mediationBinder.Bind<RebindView>().To<RebindViewMediator>();
             mediationBinder.Bind<LoginView>().To<LoginMediator>();
 			mediationBinder.Bind<Common.SettingView>().To<Common.SettingMediator>();
+			mediationBinder.Bind<AnnouncementView>().To<AnnounceViewMediator>();
 
 		}
 

@@ -30,6 +30,7 @@ namespace Beast.Shop
 
 		public void SetData(DataGemItemRender data)
 		{
+			buyBtn.onClick.RemoveAllListeners();
 			numTxt.text = "x" + data.num;
 			priceTxt.text = data.price;
 			productImage.LoadAsnyc(Res.Items(data.image));
