@@ -1,0 +1,43 @@
+/*
+ * One reward: a hero (portrait and stars) when the data names a hero image, else the item icon,
+ * with the shard mark for display type 16 (a hero shard) and the amount as x3.
+ */
+using Beast.Data;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Beast.Common
+{
+    public class RewardRender : MonoBehaviour
+    {
+        [SerializeField]
+        Image icon;
+        [SerializeField]
+        Image hero;
+        [SerializeField]
+        Image star;
+        [SerializeField]
+        GameObject shard;
+        [SerializeField]
+        Text amount;
+
+        public void SetData(ShowItemData data)
+        {
+            bool isHero = !string.IsNullOrEmpty(data.heroImage);
+            icon.gameObject.SetActive(!isHero);
+            hero.gameObject.SetActive(isHero);
+            star.gameObject.SetActive(isHero);
+            shard.SetActive(data.displayType == 16);
+            if (isHero)
+            {
+                hero.LoadAsnyc(Res.Items(data.heroImage));
+                star.LoadAsnyc(Res.Stars(data.star));
+            }
+            else
+            {
+                icon.LoadAsnyc(Res.Items(data.itemImage));
+            }
+            amount.text = "x" + data.amount;
+        }
+    }
+}
