@@ -13,7 +13,7 @@ namespace listview {
   public enum Alignment { Center, Top, Bottom, Left, Right }
 
   public abstract class IListView < TData > : MonoBehaviour {
-    [ SerializeField ] protected RectTransform content;
+    public RectTransform content;
     public Layout layout;
     public Vector2 spacing;
     public ListEvent dispatcher = new ListEvent ();
