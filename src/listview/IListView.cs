@@ -61,6 +61,7 @@ namespace listview {
       int count = Mathf.Min ( GetMaxShowItemNum (), lstData.Count - start );
       for ( int i = 0; i < count; i ++ ) {
         GameObject obj = GetItemGameObject ( i );
+        obj.SetActive ( true );
         ( obj.transform as RectTransform ).anchoredPosition = GetItemAnchorPos ( start + i );
         obj.GetComponent < IListItemView < TData > > ().SetVirtualData ( lstData[ start + i ] );
       }
