@@ -21,7 +21,6 @@ namespace strange.framework.api
 	public interface IBinder
 	{
 		object Bind(object key);
-		object GetBinding(object key);
 	}
 }
 
@@ -46,9 +45,13 @@ namespace strange.extensions.context.impl
 	{
 		public IContext context { get; set; }
 
+		// The context goes with its view: its views are removed (their mediators get OnRemove) before the
+		// views under this object hear of their own destruction.
 		protected virtual void OnDestroy()
 		{
-			if (context != null) context.OnRemove();
+			IContext c = context;
+			context = null;
+			if (c != null) c.OnRemove();
 		}
 	}
 
@@ -100,7 +103,6 @@ namespace strange.extensions.context.impl
 		public CrossContextBridge() { dispatcher.bridge = Deliver; }
 
 		public object Bind(object key) { keys.Add(key); return key; }
-		public object GetBinding(object key) { return keys.Contains(key) ? key : null; }
 
 		// A bridged event goes to the cross-context dispatcher's listeners and to every context once.
 		internal bool Deliver(IEvent e)
@@ -180,6 +182,7 @@ namespace strange.extensions.context.impl
 		{
 			base.OnRemove();
 			if (bridge != null) bridge.contexts.Remove(this);
+			if (mediations != null) foreach (MonoBehaviour view in mediations.Views) RemoveView(view);
 		}
 	}
 }
