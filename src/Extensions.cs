@@ -19,9 +19,10 @@ public static class ActionExtension
 
 public static class WWWFormExtension
 {
-    public static void Add(this WWWForm form, string key, object value)
+    public static WWWForm Add(this WWWForm form, string key, object value)
     {
         form.AddField(key, Convert.ToString(value));
+        return form;
     }
 }
 

@@ -9,13 +9,13 @@ namespace Beast.Battle
     {
         Dictionary<string, GameObject> id2prefab = new Dictionary<string, GameObject>();
 
-        public void Add(string id, GameObject prefab, int capacity = 1, int preallocate = 0)
+        public void Add(string id, GameObject prefab, int count = 1, int preload = 0)
         {
             if (!id2prefab.ContainsKey(id))
             {
                 id2prefab.Add(id, prefab);
-                this.capacity.Add(id, capacity);
-                Preallocate(preallocate, id);
+                this.capacity.Add(id, count);
+                Preallocate(preload, id);
             }
         }
 
