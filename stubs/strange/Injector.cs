@@ -58,12 +58,13 @@ namespace strange.extensions.injector.impl
 			Registry[(type, name)] = this;
 		}
 
-		internal object Resolve()
+		// A cross-context singleton is injected by the context that first asks for it (its dispatcher is that context's).
+		internal object Resolve(InjectionBinder requester)
 		{
 			if (value != null) return value;
 			object o = Activator.CreateInstance(type, true);
 			if (singleton) value = o; // kept before injecting, so singletons that inject each other resolve
-			binder.Inject(o);
+			requester.Inject(o);
 			return o;
 		}
 	}
@@ -91,7 +92,7 @@ namespace strange.extensions.injector.impl
 			InjectionBinding b;
 			if (!bindings.TryGetValue((type, name), out b) && !shared.TryGetValue((type, name), out b))
 				throw new InjectionException("No binding for " + type + (name == null ? "" : " named " + name));
-			return b.Resolve();
+			return b.Resolve(this);
 		}
 
 		public void Inject(object target) { Inject(target, null); }
