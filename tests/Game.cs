@@ -1,0 +1,66 @@
+// Test helper: the program as the host joins it (the engine's frame loop, the scene table, the real
+// contexts) against the server stand-in on a free local port, with a fresh PlayerPrefs.
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using BeastServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Beast.Tests
+{
+    public sealed class Game : IDisposable
+    {
+        public readonly GameServer Server;
+
+        /// <summary>Starts the server and the program; tutorialDone leaves the record that stops the automatic guest login.</summary>
+        public Game(bool tutorialDone = true)
+        {
+            Engine.Reset();
+            strange.extensions.context.impl.Context.firstContext = null; // a fresh start of the app
+            PlayerPrefs.DeleteAll();
+            if (tutorialDone) PlayerPrefs.SetInt("tutorialRecord", 1);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server = GameServer.Start(port);
+            Environment.SetEnvironmentVariable("BEAST_API_URL", "http://127.0.0.1:" + port + "/{0}/action/");
+            Host.Program.Start();
+        }
+
+        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time.</summary>
+        public void Until(Func<bool> done, float seconds = 20, string what = null)
+        {
+            for (float t = 0; t < seconds; t += Host.Program.FrameTime)
+            {
+                if (done()) return;
+                Engine.Frame(Host.Program.FrameTime);
+                Thread.Sleep(1); // lets the HTTP answers arrive
+            }
+            Assert.Fail("timed out waiting for " + (what ?? "the condition"));
+        }
+
+        public void Wait(float seconds) { for (float t = 0; t < seconds; t += Host.Program.FrameTime) Engine.Frame(Host.Program.FrameTime); }
+
+        public GameObject Find(string path) { return GameObject.Find(path); }
+
+        /// <summary>Waits for the object at path, then clicks it as the host does.</summary>
+        public void Click(string path)
+        {
+            Until(() => Find(path) != null, what: path);
+            Host.Program.Click(Find(path));
+        }
+
+        public string Text(string path) { var go = Find(path); return go == null ? null : go.GetComponent<Text>().text; }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            Engine.Reset();
+        }
+    }
+}

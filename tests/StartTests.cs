@@ -1,0 +1,53 @@
+using UnityEngine;
+using Xunit;
+
+namespace Beast.Tests
+{
+    [Collection("Engine")]
+    public class StartTests
+    {
+        const string TopBar = "Root/Canvas/HomeCommonView/";
+
+        [Fact]
+        public void BootReachesTheLoginScene()
+        {
+            using (var game = new Game())
+                game.Until(() => game.Find("Root/Canvas/LoginView") != null, what: "the login view");
+        }
+
+        [Fact]
+        public void FirstStartLogsInAsGuestAndShowsThePlayersCurrencies()
+        {
+            using (var game = new Game(tutorialDone: false))
+            {
+                game.Until(() => game.Find(TopBar + "coinNum") != null, what: "home");
+                Assert.Equal("1000", game.Text(TopBar + "coinNum"));
+                Assert.Equal("100", game.Text(TopBar + "gemNum"));
+                Assert.Equal("5", game.Text(TopBar + "heartNum"));
+                Assert.Equal(1, PlayerPrefs.GetInt("tutorialRecord"));
+            }
+        }
+
+        [Fact]
+        public void PlayInTheLoginViewReachesHome()
+        {
+            using (var game = new Game())
+            {
+                game.Click("Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Find(TopBar + "coinNum") != null, what: "home");
+                Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("token")));
+            }
+        }
+
+        [Fact]
+        public void AFailedConnectionRaisesTheNetworkFailureNotification()
+        {
+            using (var game = new Game())
+            {
+                game.Server.Stop();
+                game.Click("Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Find("Root/Canvas/GlobalNotificationPopup") != null, what: "the notification");
+            }
+        }
+    }
+}
