@@ -19,7 +19,13 @@ namespace NSUListView
             {
                 button = item.gameObject.AddComponent<Button>();
             }
-            button.onClick.AddListener(() => OnListClick.TryCall(index));
+            button.onClick.AddListener(() =>
+            {
+                if (OnListClick != null)
+                {
+                    OnListClick(index);
+                }
+            });
             return item;
         }
     }
