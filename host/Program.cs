@@ -1,13 +1,18 @@
 // The host does the Unity player's part, and no more: it hands the engine stand-in the scene table
 // (scenes.txt, in the prefab format), loads the first scene, runs the frame loop at a steady pace
 // and, between frames, runs typed commands from standard input or from a file (--script FILE):
-//   tree [PATH]        the active objects under PATH (all roots without it), with their texts and toggles
+//   tree [PATH]        the active objects under PATH (all roots without it), with their texts, toggles,
+//                      progress bars and named sprites (a board cell: its value and place)
 //   click PATH         clicks a Button, turns a Toggle on, or sends a pointer click to the object
 //   type PATH TEXT     fills an InputField and ends the edit
+//   swipe PATH DIR     presses the mouse on the object as the camera shows it, drags it up, down, left
+//                      or right by a twentieth of the screen and lets go (a board cell: a swap)
+//   tap PATH           presses the mouse on the object and lets go (a board cell: a bomb, TNT or cannon)
 //   wait SECONDS       lets the game run that long before the next command
 //   quit
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -79,6 +84,23 @@ namespace Host
                     field.text = words.Length > 2 ? words[2] : "";
                     field.onEndEdit.Invoke(field.text);
                     break;
+                case "swipe":
+                case "tap":
+                    var target = Find(arg, output);
+                    if (target == null || Camera.main == null) break;
+                    Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+                    Input.SetMouseButton(0, true);
+                    Engine.Frame(FrameTime);
+                    if (words[0] == "swipe")
+                    {
+                        var d = Screen.height / 20f;
+                        var dir = words.Length > 2 ? words[2] : "";
+                        Input.mousePosition += dir == "up" ? new Vector3(0, d, 0) : dir == "down" ? new Vector3(0, -d, 0) : dir == "left" ? new Vector3(-d, 0, 0) : new Vector3(d, 0, 0);
+                        Engine.Frame(FrameTime);
+                    }
+                    Input.SetMouseButton(0, false);
+                    Engine.Frame(FrameTime);
+                    break;
                 case "wait":
                     return Time.time + float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
                 default:
@@ -114,6 +136,12 @@ namespace Host
             if (text != null && !string.IsNullOrEmpty(text.text)) line.Append(" \"").Append(text.text).Append('"');
             var toggle = t.GetComponent<Toggle>();
             if (toggle != null) line.Append(toggle.isOn ? " [on]" : " [off]");
+            var bar = t.GetComponent<Beast.ProgressBar>();
+            if (bar != null) line.Append(" [").Append(bar.Value.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
+            var sprite = t.GetComponent<SpriteRenderer>();
+            if (sprite != null && sprite.sprite != null)
+                line.Append(" [").Append(sprite.sprite.name).Append(" at ").Append(t.localPosition.x.ToString("0.#", CultureInfo.InvariantCulture))
+                    .Append(',').Append(t.localPosition.y.ToString("0.#", CultureInfo.InvariantCulture)).Append(']');
             output.WriteLine(line);
             for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), depth + 1, output);
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (not an engine type: the driver that the host and tests call).
 // Engine.Frame(dt) runs one frame: the main-thread queue, pending scene loads, pending Starts,
-// FixedUpdate, Update, coroutines, WaitForEndOfFrame, then the destroys that are due. Messages are found
+// the mouse messages, FixedUpdate, Update, coroutines, WaitForEndOfFrame, then the destroys that are due. Messages are found
 // by reflection, private and inherited-private ones included. Also Time and the coroutine yield types.
 using System;
 using System.Collections;
@@ -43,6 +43,7 @@ namespace UnityEngine
 			}
 			behaviours.RemoveAll(b => b.destroyed);
 			var live = behaviours.ToArray();
+			MouseMessages();
 			foreach (var b in live) if (b.started && !b.destroyed && b.isActiveAndEnabled) Send(b, "FixedUpdate");
 			foreach (var b in live) if (b.started && !b.destroyed && b.isActiveAndEnabled) Send(b, "Update");
 			RunCoroutines(false);
@@ -50,6 +51,34 @@ namespace UnityEngine
 			foreach (var d in pendingDestroy.ToArray())
 				if (d.Value <= Time.time) { pendingDestroy.Remove(d); DestroyNow(d.Key); }
 			Input.EndFrame();
+		}
+
+		static GameObject mouseDown;
+
+		// OnMouseDown, OnMouseOver and OnMouseUp (to the object pressed) for the scripts on the active BoxCollider2D
+		// under Input.mousePosition, seen through Camera.main.
+		static void MouseMessages()
+		{
+			var cam = Camera.main;
+			if (cam == null) return;
+			var p = cam.ScreenToWorldPoint(Input.mousePosition);
+			var over = behaviours.OfType<BoxCollider2D>().LastOrDefault(c => !c.destroyed && c.isActiveAndEnabled && !c.go.asset && Hit(c, p))?.go;
+			if (Input.GetMouseButtonDown(0)) { mouseDown = over; SendTo(over, "OnMouseDown"); }
+			SendTo(over, "OnMouseOver");
+			if (Input.GetMouseButtonUp(0)) { SendTo(mouseDown, "OnMouseUp"); mouseDown = null; }
+		}
+
+		static bool Hit(BoxCollider2D c, Vector3 p)
+		{
+			var s = c.transform.lossyScale;
+			var centre = c.transform.position + new Vector3(c.offset.x * s.x, c.offset.y * s.y, 0);
+			return Math.Abs(p.x - centre.x) <= Math.Abs(c.size.x * s.x) / 2 && Math.Abs(p.y - centre.y) <= Math.Abs(c.size.y * s.y) / 2;
+		}
+
+		static void SendTo(GameObject g, string msg)
+		{
+			if (g == null || g.destroyed) return;
+			foreach (var b in g.components.OfType<MonoBehaviour>().ToArray()) if (!b.destroyed && b.isActiveAndEnabled) Send(b, msg);
 		}
 
 		/// <summary>Queues work (from any thread) for the start of the next frame.</summary>
@@ -76,6 +105,7 @@ namespace UnityEngine
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Input.Clear();
+			mouseDown = null;
 		}
 
 		internal static void Guard(Action a)

@@ -10,7 +10,7 @@
 //                                        its components that has it: an array/List gets that many blank
 //                                        elements (components on blank children named field0, field1...;
 //                                        strings empty); a string, number, bool or enum gets the value
-//                                        (Vector2/3, Color: "x,y[,z[,w]]")
+//                                        (Vector2/3, Color: "x,y[,z[,w]]"; a Sprite: a blank one of that name)
 //       .a.b = 2                         b of the value of field a (a blank one when a is null)
 //       .field -> Some/Relative/Path     a reference: the object at that path relative to the prefab root
 //                                        ("." is the root), or its component of the field's type
@@ -189,6 +189,7 @@ namespace UnityEngine
 			ft = Nullable.GetUnderlyingType(ft) ?? ft;
 			if (ft == typeof(string)) return value;
 			if (ft.IsEnum) return Enum.Parse(ft, value, true);
+			if (ft == typeof(Sprite)) return Sprite.Blank(value);
 			if (ft == typeof(Vector2) || ft == typeof(Vector3) || ft == typeof(Color))
 			{
 				var p = value.Trim('(', ')').Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).Concat(new[] { 0f, 0f, 1f }).ToArray();

@@ -9,7 +9,13 @@ namespace Beast.Battle
     {
         void Awake()
         {
-            context = new BattleContext(this);
+            context = new BattleContext(this, strange.extensions.context.api.ContextStartupFlags.MANUAL_LAUNCH);
+        }
+
+        // The battle launches once the scene's views have registered, so their mediators hear GameStartup.
+        void Start()
+        {
+            ((BattleContext)context).Launch();
         }
     }
 }

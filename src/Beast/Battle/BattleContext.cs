@@ -19,6 +19,10 @@ namespace Beast.Battle
 			
 		}
 
+		public BattleContext(MonoBehaviour view, ContextStartupFlags flags) : base(view, flags)
+		{
+		}
+
 		protected override void instantiateCoreComponents ()
 		{
 			base.instantiateCoreComponents ();
