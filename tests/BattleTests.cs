@@ -1,6 +1,10 @@
+using System.IO;
 using System.Linq;
 using Beast.Arena;
+using Beast.Battle;
 using Beast.Common;
+using Beast.World;
+using mg;
 using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,31 +15,207 @@ namespace Beast.Tests
     [Collection("Engine")]
     public class BattleTests
     {
-        static MVCSContext Context(string root) { return (MVCSContext)GameObject.Find(root).GetComponent<ContextView>().context; }
+        const int R = MGLogic.red, G = MGLogic.green, B = MGLogic.blue, Y = MGLogic.yellow;
+        const string Cells = "Root/Canvas/GridView/cellContainer/";
 
-        /// <summary>From Home, the arena's start event (as the arena page dispatches it) until the fight starts.</summary>
-        static Game ArenaBattle()
+        static BattleTests() { System.Console.SetOut(new StreamWriter("/tmp/a11/log.txt") { AutoFlush = true }); } // DEBUG
+        static MVCSContext Context() { return (MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context; }
+        static T Get<T>() { return Context().injectionBinder.GetInstance<T>(); }
+
+        /// <summary>From Home, the arena's start event (as the arena page dispatches it), until the fight starts.</summary>
+        static Game Arena()
+        {
+            var game = Home();
+            Context().dispatcher.Dispatch(ArenaEvent.BattleStart);
+            return Fight(game);
+        }
+
+        /// <summary>From Home, the world's start event for a stage with the player's first hero (as the ready page dispatches it).</summary>
+        static Game World(int stageId)
+        {
+            var game = Home();
+            var stage = Get<StageModel>();
+            stage.StageId = stageId;
+            stage.Hero = Get<UserModel>().heroes[0];
+            Context().dispatcher.Dispatch(WorldEvent.BattleStart, new DataBattleStart { stageId = stageId, heroId = stage.Hero.id });
+            return Fight(game);
+        }
+
+        static Game Home()
         {
             var game = new Game();
             game.Click("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, what: "home");
-            Context("Root").dispatcher.Dispatch(ArenaEvent.BattleStart);
-            game.Until(() => SceneManager.GetActiveScene().name == "Battle", what: "the battle scene");
-            game.Wait(3);
             return game;
         }
 
-        [Fact]
-        public void Explore()
+        static Game Fight(Game game)
         {
-            var sw = new System.IO.StringWriter();
-            var old = System.Console.Out; System.Console.SetOut(sw);
-            using (var game = ArenaBattle())
+            game.Until(() => SceneManager.GetActiveScene().name == "Battle" && GameObject.Find("Root") != null, what: "the battle scene");
+            game.Until(() => Get<SelfPlayer>().isRunning, what: "the fight");
+            return game;
+        }
+
+        /// <summary>No runs of three: rows alternate two colours, columns run through four.</summary>
+        static int[,] Plain()
+        {
+            var colours = new[] { R, G, B, Y };
+            var b = new int[6, 7];
+            for (int r = 0; r < 6; r++) for (int c = 0; c < 7; c++) b[r, c] = colours[(r + 2 * c) % 4];
+            return b;
+        }
+
+        static void SetBoard(int[,] b)
+        {
+            var grid = Get<GridModel>().grid;
+            for (int r = 0; r < 6; r++) for (int c = 0; c < 7; c++) grid.Get(r, c).value = b[r, c];
+        }
+
+        static string Cell(int row, int col) { return Cells + Get<GridModel>().grid.Get(row, col).cid; }
+
+        static string Host(string command)
+        {
+            var output = new StringWriter();
+            global::Host.Program.Run(command, output);
+            return output.ToString();
+        }
+
+        static bool HasRun(MGGrid grid)
+        {
+            for (int r = 0; r < grid.rows; r++)
+                for (int c = 0; c < grid.cols; c++)
+                {
+                    int v = grid.Get(r, c).value;
+                    if (c + 2 < grid.cols && grid.Get(r, c + 1).value == v && grid.Get(r, c + 2).value == v) return true;
+                    if (r + 2 < grid.rows && grid.Get(r + 1, c).value == v && grid.Get(r + 2, c).value == v) return true;
+                }
+            return false;
+        }
+
+        [Fact]
+        public void SetupLaysABoardWithoutRunsAndShowsItWithBothTeams()
+        {
+            using (var game = Arena())
             {
-                System.Console.SetOut(old);
-                Host.Program.Run("tree", sw);
-                System.Console.WriteLine(sw);
-                Assert.Fail(sw.ToString());
+                Assert.False(HasRun(Get<GridModel>().grid));
+                var tree = Host("tree Root/Canvas");
+                Assert.Equal(42, tree.Split('\n').Count(l => l.Contains(" at ")));
+                Assert.Contains("playerName \"Rival", tree);
+                Assert.Contains("hps1 [1]", tree);
+            }
+        }
+
+        [Fact]
+        public void TheFightStartsAfterTwoSecondsAndTheClockCountsDown()
+        {
+            using (var game = Home())
+            {
+                Context().dispatcher.Dispatch(ArenaEvent.BattleStart);
+                game.Until(() => SceneManager.GetActiveScene().name == "Battle" && GameObject.Find("Root") != null);
+                game.Wait(1.5f);
+                Assert.False(Get<SelfPlayer>().isRunning);
+                game.Wait(3);
+                Assert.True(Get<SelfPlayer>().isRunning && Get<RobotPlayer>().isRunning);
+                Assert.Equal((Get<BattleModel>().timeFull - 2).ToString(), game.Text("Root/Canvas/GUIView/txtClock"));
+            }
+        }
+
+        [Fact]
+        public void ASwipeThatMakesTwoRunsAttacksTheOpponent()
+        {
+            using (var game = Arena())
+            {
+                var b = Plain();
+                b[0, 0] = R; b[1, 0] = R; b[2, 0] = B;
+                b[0, 1] = B; b[1, 1] = B; b[2, 1] = R;
+                SetBoard(b);
+                var robot = Get<RobotPlayer>();
+                int hp = robot.hp, hero = robot.currentHeroIndex;
+                System.Console.WriteLine("SWIPE " + Cell(2, 0) + " hp " + hp);
+                System.Console.WriteLine(Host("swipe " + Cell(2, 0) + " right"));
+                game.Wait(2);
+                System.Console.WriteLine(Host("tree Root/Canvas") + " hp " + robot.hp + " kills " + Get<BattleModel>().cellKillNum);
+                Assert.True(robot.hp < hp || robot.currentHeroIndex > hero);
+                Assert.True(Get<BattleModel>().cellKillNum >= 6);
+            }
+        }
+
+        [Fact]
+        public void ASwipeWithoutAMatchSwapsBack()
+        {
+            using (var game = Arena())
+            {
+                SetBoard(Plain());
+                var grid = Get<GridModel>().grid;
+                var left = grid.Get(2, 0);
+                Host("swipe " + Cell(2, 0) + " right");
+                game.Wait(1);
+                Assert.Same(left, grid.Get(2, 0));
+                Assert.Equal(0, Get<BattleModel>().cellKillNum);
+            }
+        }
+
+        [Fact]
+        public void TappingABombClearsItsArea()
+        {
+            using (var game = Arena())
+            {
+                var b = Plain();
+                b[2, 2] = MGLogic.BOMB;
+                SetBoard(b);
+                Host("tap " + Cell(2, 2));
+                game.Wait(2);
+                Assert.True(Get<BattleModel>().cellKillNum >= 9);
+            }
+        }
+
+        [Fact]
+        public void TheBossStageShowsItsEffect()
+        {
+            using (var game = World(2))
+            {
+                Assert.True(Get<BattleModel>().isBossStage);
+                Assert.NotNull(game.Find("Root/Canvas/BossView/UI_effect_067(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void TimeOutEndsTheBattleIntoTheSettlement()
+        {
+            using (var game = World(1))
+            {
+                Get<BattleModel>().timeFull = 3;
+                game.Until(() => Get<BattleModel>().isGameOver, what: "the time-out");
+                Assert.Equal(0, Get<BattleModel>().winOrLose);
+                game.Wait(1);
+                game.Click("Root/Canvas/GUIView/winOrLose");
+                game.Until(() => SceneManager.GetActiveScene().name == "Sattlement", what: "the settlement");
+            }
+        }
+
+        [Fact]
+        public void TheRobotsHeroesAllDyingWinsTheBattle()
+        {
+            using (var game = World(1))
+            {
+                var robot = Get<RobotPlayer>();
+                for (int i = 0; i < 5 && !Get<BattleModel>().isGameOver; i++) { robot.Damage(robot.hp); game.Wait(0.1f); }
+                Assert.Equal(1, Get<BattleModel>().winOrLose);
+                game.Wait(1);
+                Assert.NotNull(game.Find("Root/Canvas/GUIView/winOrLose/imgWin"));
+            }
+        }
+
+        [Fact]
+        public void PauseStopsTheClockAndResumeRestartsIt()
+        {
+            using (var game = Arena())
+            {
+                game.Click("Root/Canvas/GUIView/btnPause");
+                var clock = game.Text("Root/Canvas/GUIView/txtClock");
+                game.Wait(3);
+                Assert.Equal(clock, game.Text("Root/Canvas/GUIView/txtClock"));
+                Assert.Contains("BattlePauseView", Host("tree Root/Canvas"));
             }
         }
     }

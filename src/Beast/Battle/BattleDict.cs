@@ -1,8 +1,8 @@
 /*
  * The battle's code tables. All values are this project's own choice, fitted to the codes the
  * battle code already spells out: groups 171 (self), 172 (opponent) and 173 (both), buff effects 221-235,
- * fight types 24 (attack), 28 (die), 222 (heal) and 232 (skill) as BuffModel and BuffEffectCmd read
- * them, condition 23 (gems killed) and Calc's 123 (divide). The battle data (Configs/BXlsSheet) is
+ * fight types 21 (go fight), 24 (attack), 28 (skill), 29 (die), 222 (heal) and 232 (damage) as GUIMediator,
+ * BuffModel and BuffEffectCmd read them, condition 23 (gems killed) and Calc's 123 (divide). The battle data (Configs/BXlsSheet) is
  * written with these codes.
  */
 using Beast.Common;
@@ -29,15 +29,15 @@ namespace Beast.Battle
 		public const int D1_SKILL_OBJECT_PLAYER = GroupUtils.SELF;
 		public const int D1_FIGHT_OBJECT_SELF = GroupUtils.SELF;
 
-		public const int D1_FIGHT_GO_FIGHT = 20;
-		public const int D1_FIGHT_MAKE_DAMAGE = 21;
+		public const int D1_FIGHT_GO_FIGHT = 21;
+		public const int D1_FIGHT_MAKE_DAMAGE = 232;
 		public const int D1_FIGHT_ATTACK = 24;
 		public const int D1_FIGHT_CHANGE_HP = 25;
 		public const int D1_FIGHT_CHANGE_ATK = 26;
 		public const int D1_FIGHT_RESURGENCE = 27;
-		public const int D1_FIGHT_DIE = 28;
+		public const int D1_FIGHT_DIE = 29;
 		public const int D1_FIGHT_HEAL = 222;
-		public const int D1_FIGHT_CHANGE_SKILL = 232;
+		public const int D1_FIGHT_CHANGE_SKILL = 28;
 
 		public const int D1_FIGHT_BUFF_ATK = 221;
 		public const int D1_FIGHT_BUFF_HP = 222;
