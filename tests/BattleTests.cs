@@ -18,7 +18,6 @@ namespace Beast.Tests
         const int R = MGLogic.red, G = MGLogic.green, B = MGLogic.blue, Y = MGLogic.yellow;
         const string Cells = "Root/Canvas/GridView/cellContainer/";
 
-        static BattleTests() { System.Console.SetOut(new StreamWriter("/tmp/a11/log.txt") { AutoFlush = true }); } // DEBUG
         static MVCSContext Context() { return (MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context; }
         static T Get<T>() { return Context().injectionBinder.GetInstance<T>(); }
 
@@ -45,13 +44,13 @@ namespace Beast.Tests
         {
             var game = new Game();
             game.Click("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, what: "home");
+            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home");
             return game;
         }
 
         static Game Fight(Game game)
         {
-            game.Until(() => SceneManager.GetActiveScene().name == "Battle" && GameObject.Find("Root") != null, what: "the battle scene");
+            game.Until(() => SceneManager.GetActiveScene().name == "Battle" && GameObject.Find("Root") != null, 60, "the battle scene");
             game.Until(() => Get<SelfPlayer>().isRunning, what: "the fight");
             return game;
         }
@@ -131,10 +130,8 @@ namespace Beast.Tests
                 SetBoard(b);
                 var robot = Get<RobotPlayer>();
                 int hp = robot.hp, hero = robot.currentHeroIndex;
-                System.Console.WriteLine("SWIPE " + Cell(2, 0) + " hp " + hp);
-                System.Console.WriteLine(Host("swipe " + Cell(2, 0) + " right"));
+                Host("swipe " + Cell(2, 0) + " right");
                 game.Wait(2);
-                System.Console.WriteLine(Host("tree Root/Canvas") + " hp " + robot.hp + " kills " + Get<BattleModel>().cellKillNum);
                 Assert.True(robot.hp < hp || robot.currentHeroIndex > hero);
                 Assert.True(Get<BattleModel>().cellKillNum >= 6);
             }
@@ -217,6 +214,110 @@ namespace Beast.Tests
                 Assert.Equal(clock, game.Text("Root/Canvas/GUIView/txtClock"));
                 Assert.Contains("BattlePauseView", Host("tree Root/Canvas"));
             }
+        }
+        [Fact]
+        public void FourInARowCombineIntoABomb()
+        {
+            using (var game = Arena())
+            {
+                var b = Plain();
+                b[0, 0] = R; b[1, 0] = R; b[2, 0] = B; b[3, 0] = R; b[4, 0] = G; b[2, 1] = R;
+                SetBoard(b);
+                Host("swipe " + Cell(2, 0) + " right");
+                game.Wait(2);
+                var grid = Get<GridModel>().grid;
+                Assert.Equal(1, grid.FindAll(x => x.value == MGLogic.BOMB).Count);
+                Assert.True(Get<BattleModel>().cellKillNum >= 3);
+            }
+        }
+
+        [Fact]
+        public void TheNextRobotHeroComesWhenOneDies()
+        {
+            using (var game = Arena())
+            {
+                var robot = Get<RobotPlayer>();
+                robot.Damage(robot.hp);
+                game.Wait(1);
+                Assert.Equal(1, robot.currentHeroIndex);
+                Assert.Equal(robot.originHp, robot.hp);
+                Assert.Contains("20002(Clone)", Host("tree Root/Canvas/VSHeroView/containers1"));
+            }
+        }
+
+        [Fact]
+        public void TwoOwnAttacksReadyTheSuperWhichStrikesTheOpponent()
+        {
+            using (var game = Arena())
+            {
+                var self = Get<SelfPlayer>();
+                var robot = Get<RobotPlayer>();
+                robot.CollectAttackPower(6);
+                game.Wait(1);
+                Assert.False(game.Find("Root/Canvas/GUIView/btnSuper").GetComponent<UnityEngine.UI.Button>().interactable);
+                for (int i = 0; i < 2; i++) { self.CollectAttackPower(6); game.Wait(1); }
+                game.Wait(3);
+                Assert.True(game.Find("Root/Canvas/GUIView/btnSuper").GetComponent<UnityEngine.UI.Button>().interactable);
+                int hp = robot.hp;
+                game.Click("Root/Canvas/GUIView/btnSuper");
+                game.Wait(2);
+                Assert.True(robot.hp <= hp - robot.originHp / 10 + 1);
+            }
+        }
+
+        [Fact]
+        public void TheGuardSkillHealsAndItsBuffGathersCoinsFromKilledCells()
+        {
+            using (var game = Arena())
+            {
+                var self = Get<SelfPlayer>();
+                self.Damage(10);
+                self.Damage(10);
+                game.Wait(2);
+                Assert.Equal(self.originHp, self.hp);
+                var cells = Get<GridModel>().grid.FindAll(x => x.row == 0 || (x.row == 1 && x.col < 2));
+                Context().dispatcher.Dispatch(GridEvent.Kill, cells);
+                Assert.Equal(5, Get<BattleModel>().coin);
+            }
+        }
+
+        [Fact]
+        public void ResumeRestartsTheClockAndQuitEndsTheBattle()
+        {
+            using (var game = Arena())
+            {
+                game.Click("Root/Canvas/GUIView/btnPause");
+                game.Wait(1);
+                game.Click("Root/Canvas/BattlePauseView/BtnResume");
+                var clock = game.Text("Root/Canvas/GUIView/txtClock");
+                game.Wait(2);
+                Assert.NotEqual(clock, game.Text("Root/Canvas/GUIView/txtClock"));
+                game.Click("Root/Canvas/GUIView/btnPause");
+                game.Click("Root/Canvas/BattlePauseView/btnQuit");
+                Assert.True(Get<BattleModel>().isGameOver);
+                Assert.Equal(0, Get<BattleModel>().winOrLose);
+            }
+        }
+
+        [Fact]
+        public void CalcDividesWithoutDividingByZeroAndTakesTheValueForOtherOperators()
+        {
+            Assert.Equal(2.5f, Calc.Eval(10, 4, 123));
+            Assert.Equal(0f, Calc.Eval(10, 0, 123));
+            Assert.Equal(4f, Calc.Eval(10, 4, 0));
+        }
+
+        [Fact]
+        public void LogicMatchesSimilarColoursAndCombinesOnlyFromFive()
+        {
+            var logic = new MGLogic();
+            Assert.True(logic.Match(G, MGLogic.green2));
+            Assert.False(logic.Match(G, B));
+            Assert.False(logic.Match(MGLogic.BOMB, MGLogic.BOMB));
+            Assert.Equal(logic.nil, logic.Combine(R, 4));
+            Assert.Equal(MGLogic.BOMB, logic.Combine(R, 5));
+            Assert.Equal(MGLogic.CANNON, logic.Combine(R, 9));
+            Assert.Equal(logic.nil, logic.Combine(MGLogic.BOMB, 5));
         }
     }
 }
