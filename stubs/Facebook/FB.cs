@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service, not rebuilt. When
-// asked it signs in one local test user (an id, a name, no friends) and answers the profile query
+// asked it signs in one local test user (an id, a name, one test friend) and answers the profile query
 // for that user; publishing, sharing, invites and app requests come back cancelled; purchase
 // logging is only written to the log. Callbacks run on a later frame, as the SDK's do.
 using System;
@@ -47,6 +47,8 @@ namespace Facebook.Unity
     public static class FB
     {
         const string TestUserId = "100000000000001", TestUserName = "Local Test User";
+        // the test user's one friend: the server stand-in gives each new player this friend
+        const string TestFriendId = "100000000000002", TestFriendName = "Local Test Friend";
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
@@ -98,7 +100,8 @@ namespace Facebook.Unity
             if (method != HttpMethod.GET || !query.StartsWith("me?")) { Answer(callback, Cancelled("graph " + method + " " + query)); return; }
             if (!IsLoggedIn) { Answer(callback, new Result { Error = "not logged in" }); return; }
             var raw = "{\"locale\":\"en_US\",\"id\":\"" + TestUserId + "\",\"name\":\"" + TestUserName +
-                "\",\"picture\":{\"data\":{\"url\":\"\"}},\"friends\":{\"data\":[]}}";
+                "\",\"picture\":{\"data\":{\"url\":\"\"}},\"friends\":{\"data\":[{\"id\":\"" + TestFriendId +
+                "\",\"name\":\"" + TestFriendName + "\",\"picture\":{\"data\":{\"url\":\"\"}}}]}}";
             Answer(callback, new Result { RawResult = raw });
         }
 

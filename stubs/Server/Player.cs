@@ -249,7 +249,15 @@ namespace BeastServer
 			foreach (var r in Tb("TbInitialItem")) Give(c, I(r, "itemId"), I(r, "amount"));
 			RefreshShardShop(c);
 			Quests(c);
+			Progress(c, LOGIN, 1);
 			Mail(c, "Welcome", "A gift to start your journey.", 601);
+			Mail(c, "News", "The shard shop gets new offers every day.", 0);
+			// a robot friend on the Facebook test user's friend list (the Facebook stand-in), its task done
+			var friend = Friend(ROBOT + 900 + uid, "100000000000002");
+			friend["profile"]["name"] = "Local Test Friend";
+			foreach (var t in friend["friendTask"].AsArray()) t["progress"] = I(Row("TbTaskDemand", "taskId", I(t, "taskId")), "taskNumber");
+			Put(c, "friends", friend);
+			Milestones(c);
 			foreach (var h in new[] { 1, 2, 3, 4 }) if (p.L("hintList").All(x => I(x, "hintId") != h)) Hint(c, h, 0);
 			return p;
 		}

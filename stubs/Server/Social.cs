@@ -1,5 +1,5 @@
 // Stand-in for the game's server: inbox, Facebook friends and their tasks, quests, and the in-game
-// currency shops (hearts, shard shop). Real-money purchases are not answered here.
+// currency shops (hearts, shard shop). Real-money purchases (gems) are refused: no store receipt can be verified.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -56,8 +56,8 @@ namespace BeastServer
 				var ids = (c.Form["facebook_friend_list"] ?? "").Split(',');
 				foreach (var other in players.Values.Where(x => x != c.P && x.FacebookId != null && ids.Contains(x.FacebookId)).ToList())
 				{
-					if (c.P.ById("friends", I(other.U, "id")) == null) Put(c, "friends", Friend(other));
-					if (other.ById("friends", I(c.P.U, "id")) == null) Put(new Ctx { P = other }, "friends", Friend(c.P));
+					if (c.P.ById("friends", I(other.U, "id")) == null) Put(c, "friends", Friend(I(other.U, "id"), other.FacebookId));
+					if (other.ById("friends", I(c.P.U, "id")) == null) Put(new Ctx { P = other }, "friends", Friend(I(c.P.U, "id"), c.P.FacebookId));
 				}
 				Milestones(c);
 				return 0;
@@ -102,17 +102,17 @@ namespace BeastServer
 				c.Display["awards"] = new JsonArray(Give(c, I(row, "commodityId"), I(row, "commodityAmount")));
 				return 0;
 			});
-			// shard shop: id = the user's shopShard id
+			// shard shop: id = the user's shopShard id; a place sells shardNumber shards one at a time
 			On("09006", c =>
 			{
 				var e = c.P.ById("shopShard", c.Int("id"));
 				var row = e == null ? null : Row("TbShopShard", "place", I(e, "place"));
 				if (row == null) throw new Fail(5, "no such offer");
-				if (I(e, "times") > 0) throw new Fail(6, "sold out");
+				if (I(e, "times") >= I(row, "shardNumber")) throw new Fail(6, "sold out");
 				Spend(c, I(row, "currencyId"), I(row, "currencyNumber"));
-				e["times"] = 1;
+				e["times"] = I(e, "times") + 1;
 				Put(c, "shopShard", e);
-				c.Display["awards"] = new JsonArray(Give(c, I(e, "itemId"), I(row, "shardNumber")));
+				c.Display["awards"] = new JsonArray(Give(c, I(e, "itemId"), 1));
 				return 0;
 			});
 			On("09007", c =>
@@ -129,9 +129,14 @@ namespace BeastServer
 				Touch(c, "shopShardRefresh");
 				return 0;
 			});
+			// gems for money (09002 App Store, 09003 Play Store): a store receipt cannot be verified here
+			foreach (var code in new[] { "09002", "09003" })
+				On(code, c => { c.Str("receipt"); throw new Fail(7, "store receipt not verifiable"); });
 		}
 
 		private static readonly string[] QUESTS = { "dailyTaskList", "achievementTaskList", "eventTaskList", "mealTaskList" };
+		/// <summary>TbTaskDemand.taskCompleteType of "log in": done when the player is made.</summary>
+		private const int LOGIN = 4;
 
 		/// <summary>The shard shop's goods: for each place the shard of its TbCommodityShard row; refreshed after SHARD_SHOP_REFRESH_TIME.</summary>
 		private void RefreshShardShop(Ctx c)
@@ -160,7 +165,7 @@ namespace BeastServer
 			}
 		}
 
-		/// <summary>Counts an event (TbTaskDemand.taskCompleteType: 1 world win, 2 arena battle) toward the quests.</summary>
+		/// <summary>Counts an event (TbTaskDemand.taskCompleteType: 1 world win, 2 arena battle, 4 log in) toward the quests.</summary>
 		public void Progress(Ctx c, int type, int n)
 		{
 			foreach (var list in QUESTS)
@@ -219,12 +224,14 @@ namespace BeastServer
 			return awards;
 		}
 
-		private JsonObject Friend(Player other)
+		/// <summary>A friend entry for player (or robot) uid, its Facebook tasks not started.</summary>
+		private JsonObject Friend(int uid, string facebookId)
 		{
+			var o = Opponent(uid, 0);
 			var tasks = new JsonArray(Tb("TbTaskSuccessData").Where(x => I(x, "type") == 7)
-				.Select(x => (JsonNode)new JsonObject { ["id"] = I(other.U, "id") * 1000 + I(x, "id"), ["taskId"] = I(x, "id"), ["progress"] = 0, ["status"] = false }).ToArray());
-			return new JsonObject { ["id"] = I(other.U, "id"), ["profile"] = other.O("profile").DeepClone(), ["facebookId"] = other.FacebookId, ["arena"] = other.O("arena").DeepClone(),
-				["friendPoints"] = 0, ["cdEndAt"] = Now(), ["friendTask"] = tasks, ["arenaHeroTeam"] = other.L("arenaHeroTeam").DeepClone() };
+				.Select(x => (JsonNode)new JsonObject { ["id"] = uid % ROBOT * 1000 + I(x, "id"), ["taskId"] = I(x, "id"), ["progress"] = 0, ["status"] = false }).ToArray());
+			return new JsonObject { ["id"] = uid, ["profile"] = o["profile"].DeepClone(), ["facebookId"] = facebookId, ["arena"] = o["arena"].DeepClone(),
+				["friendPoints"] = 0, ["cdEndAt"] = Now(), ["friendTask"] = tasks, ["arenaHeroTeam"] = o["arenaHeroTeam"].DeepClone() };
 		}
 
 		private void Milestones(Ctx c)

@@ -31,11 +31,14 @@ namespace Beast.Friends
 
         List<object> friendList = new List<object>();
 
+        VoInviteReward mileStone;
+
         public override void OnRegister()
         {
             base.OnRegister();
             view.onInvite.AddListener(OnInvite);
             view.onConnect.AddListener(OnConnect);
+            view.onClaim.AddListener(OnClaim);
             view.listViewDs.dispatcher.AddListener(OnEvent);
 
             dispatcher.AddListener(FriendEvent.ClaimMileStonesRewardSuccess, SetRewards);
@@ -49,6 +52,7 @@ namespace Beast.Friends
             base.OnRemove();
             view.onInvite.RemoveAllListeners();
             view.onConnect.RemoveAllListeners();
+            view.onClaim.RemoveAllListeners();
             view.listViewDs.dispatcher.RemoveAllListeners();
 
             dispatcher.RemoveListener(FriendEvent.ClaimFriendTaskRewardSuccess, ClaimSuccess);
@@ -114,7 +118,7 @@ namespace Beast.Friends
 
         void SetRewards()
         {
-            VoInviteReward mileStone;
+            view.SetRewardState(false);
 
             CfgService._sheets.TbFacebookFriendInvite.ForEach(x =>
             {
@@ -126,8 +130,6 @@ namespace Beast.Friends
                     view.SetReward1(x.displayIconId, x.displayNumber);
                 }
             });
-
-            view.SetRewardState(false);
 
             int current = user.friends.Count;
             XlsFacebookFriendInvite xls = CfgService._sheets.TbFacebookFriendInvite.Find(x => current >= x.start && current <= x.end);
@@ -232,6 +234,11 @@ namespace Beast.Friends
         void OnConnect()
         {
             account.SnsLogin();
+        }
+
+        void OnClaim()
+        {
+            OnClaimMileStoneReward(mileStone.facebookFriendInviteId);
         }
 
         void OnClaimTaskReward(int id)
