@@ -4,6 +4,7 @@
 //   tree [PATH]        the active objects under PATH (all roots without it), with their texts and toggles
 //   click PATH         clicks a Button, turns a Toggle on, or sends a pointer click to the object
 //   type PATH TEXT     fills an InputField and ends the edit
+//   drag PATH DX       a swipe of DX units across the object (begin drag, drag, end drag)
 //   wait SECONDS       lets the game run that long before the next command
 //   quit
 using System;
@@ -79,6 +80,9 @@ namespace Host
                     field.text = words.Length > 2 ? words[2] : "";
                     field.onEndEdit.Invoke(field.text);
                     break;
+                case "drag":
+                    Drag(Find(arg, output), float.Parse(words.Length > 2 ? words[2] : "0", System.Globalization.CultureInfo.InvariantCulture));
+                    break;
                 case "wait":
                     return Time.time + float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
                 default:
@@ -104,6 +108,16 @@ namespace Host
             if (button != null) { if (button.interactable) button.onClick.Invoke(); }
             else if (toggle != null) toggle.isOn = true;
             else ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>A swipe across the object as the player's finger makes it: begin drag, drag, end drag.</summary>
+        public static void Drag(GameObject go, float dx)
+        {
+            if (go == null) return;
+            var data = new PointerEventData(EventSystem.current) { position = new Vector2(dx, 0) };
+            ExecuteEvents.Execute(go, data, ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.endDragHandler);
         }
 
         static void Tree(Transform t, int depth, TextWriter output)
