@@ -164,7 +164,7 @@ namespace BeastServer
 			return env.ToJsonString();
 		}
 
-		private Player Find(string token)
+		public Player Find(string token)
 		{
 			Player p;
 			return token != null && players.TryGetValue(token, out p) ? p : null;

@@ -1,0 +1,429 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Beast.Audio;
+using Beast.Common;
+using Beast.Home;
+using Beast.Unity;
+using BeastServer;
+using LitJson;
+using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Beast.Tests
+{
+    // The Home shell's jobs as the player does them from the home screen, and the rules they rest on.
+    [Collection("Engine")]
+    public class HomeTests
+    {
+        const string Bar = "Root/Canvas/HomeCommonView/", Pages = Bar + "SubPageView/", Profile = "Root/Canvas/UserProfilePopup/";
+        const string Note = "Root/Canvas/GlobalNotificationPopup";
+
+        static Game Home()
+        {
+            var game = new Game();
+            game.Click("Root/Canvas/LoginView/playBtn");
+            game.Until(() => game.Find(Pages + "IncubatorView") != null, what: "home");
+            return game;
+        }
+
+        static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
+        static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
+        static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
+        static bool Active(Game game, string path) { return game.Find(path) != null; }
+
+        [Fact]
+        public void EachBottomTabShowsItsPage()
+        {
+            using (var game = Home())
+            {
+                var pages = new[] { "HeroView", "ArenaView", "IncubatorView", "WorldView", "FragmentView" };
+                foreach (var i in new[] { 0, 1, 3, 4, 2 })
+                {
+                    game.Click(Bar + "items" + i);
+                    game.Until(() => Active(game, Pages + pages[i]), what: pages[i]);
+                    Assert.Equal(i, Get<GlobalModel>().NavId);
+                    Assert.All(pages.Where(p => p != pages[i]), p => Assert.False(Active(game, Pages + p)));
+                }
+            }
+        }
+
+        [Fact]
+        public void SwipingMovesToTheNeighbourPage()
+        {
+            using (var game = Home())
+            {
+                Host.Program.Drag(game.Find(Bar + "tv"), -100);
+                game.Until(() => Active(game, Pages + "WorldView"), what: "the world page");
+                Host.Program.Drag(game.Find(Bar + "tv"), 100);
+                game.Until(() => Active(game, Pages + "IncubatorView"), what: "the home page");
+                Assert.True(game.Find(Bar + "items2").GetComponent<Toggle>().isOn);
+            }
+        }
+
+        [Fact]
+        public void AJumpEventSwitchesTheTab()
+        {
+            using (var game = Home())
+            {
+                Global.Dispatch(GlobalEvent.JumpToArena);
+                game.Until(() => Active(game, Pages + "ArenaView"), what: "the arena page");
+                Global.Dispatch(GlobalEvent.JumpToHome);
+                game.Until(() => Active(game, Pages + "IncubatorView"), what: "the home page");
+            }
+        }
+
+        [Fact]
+        public void TopBarShowsTheProfileAndCountsDownToTheNextHeart()
+        {
+            using (var game = Home())
+            {
+                Assert.Equal("Lv 1", game.Text(Bar + "level"));
+                Assert.Equal("Full", game.Text(Bar + "heartCd"));
+                var me = Me(game);
+                me.ByItem("properties", 1)["amount"] = 3;
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
+                Global.Dispatch(GlobalEvent.OffLine);
+                game.Click("Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Text(Bar + "heartNum") == "3", what: "3 hearts");
+                Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
+                game.Until(() => game.Text(Bar + "heartNum") == "4", 300, "the heart that came back");
+            }
+        }
+
+        [Fact]
+        public void HeaderButtonsOpenTheirPopupsAndClearTheirHints()
+        {
+            using (var game = Home())
+            {
+                Assert.True(Active(game, Bar + "hasNewMail"));
+                Assert.Equal("1", game.Text(Bar + "numTxt"));
+                foreach (var b in new[] { "heartBtn:HeartShopView", "gemBtn:GemShopView", "profileBtn:UserProfilePopup", "fbBtn:FriendView", "mailBtn:InboxView" })
+                {
+                    var p = b.Split(':');
+                    game.Click(Bar + p[0]);
+                    game.Until(() => Active(game, "Root/Canvas/" + p[1]), what: p[1]);
+                }
+                var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
+                game.Until(() => (int)mail["amount"] == 0, what: "the mail hint cleared");
+                game.Until(() => Get<UserModel>().hints.Find(x => x.hintId == 1).amount == 0, what: "the client's hint");
+            }
+        }
+
+        [Fact]
+        public void TheShowcaseShowsOwnedHeroes()
+        {
+            using (var game = Home())
+                game.Until(() => Active(game, "Root/Canvas/HomeView/heroContainer/hero1/ani"), what: "two heroes");
+        }
+
+        [Fact]
+        public void TheHeroPageFiltersByStarAndOpensTheDetail()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "items0");
+                game.Click(Pages + "HeroView/selectBtns2");
+                Assert.Equal("2 stars", game.Text(Pages + "HeroView/selectTxt"));
+                Assert.Equal(0, game.Find(Pages + "HeroView/heroListView/content").transform.childCount);
+                game.Click(Pages + "HeroView/selectBtns1");
+                game.Click(Pages + "HeroView/heroListView/content/HeroItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/HeroDetailView/nameTxt") == "Ember", what: "the hero detail");
+            }
+        }
+
+        [Fact]
+        public void TheShardPageOpensTheShardDetail()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "items4");
+                game.Click(Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", what: "the shard detail");
+            }
+        }
+
+        [Fact]
+        public void TheBagShowsEquipmentAndMaterialDetails()
+        {
+            using (var game = Home())
+            {
+                game.Click(Pages + "IncubatorView/packageBtn");
+                game.Click("Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/EquipmentDetailView/nameTxt") == "Hammer", what: "the equipment detail");
+                game.Click("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/MaterialDetailView/nameTxt") == "Iron Ore", what: "the material detail");
+            }
+        }
+
+        [Fact]
+        public void ANewNameReachesTheServerAndTheTopBar()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "profileBtn");
+                game.Click(Profile + "changeNameBtn");
+                game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
+                Host.Program.Run("type Root/Canvas/ChangeNameView/nameInputField Bob", TextWriter.Null);
+                game.Click("Root/Canvas/ChangeNameView/OkBtn");
+                game.Until(() => game.Text(Bar + "userName") == "Bob", what: "the new name");
+                Assert.Equal("Bob", game.Text(Profile + "nameTxt"));
+                Assert.Equal("Bob", (string)Me(game).O("profile")["name"]);
+            }
+        }
+
+        [Fact]
+        public void TheDescriptionIsKeptByTheServer()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "profileBtn");
+                game.Until(() => Active(game, Profile + "descriptionInputField"));
+                Host.Program.Run("type " + Profile + "descriptionInputField Hello there", TextWriter.Null);
+                game.Until(() => (string)Me(game).O("profile")["description"] == "Hello there", what: "the description");
+            }
+        }
+
+        [Fact]
+        public void AnOwnedAvatarAndAFlagAreChosen()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "profileBtn");
+                game.Click(Profile + "changeAvatarBtn");
+                game.Click("Root/Canvas/ItemsView/pn/content/Container1/1/Select");
+                game.Click("Root/Canvas/ItemsView/okBtn");
+                game.Until(() => Get<UserModel>().profile.avatar == 30002, what: "the new avatar");
+                game.Click(Profile + "changeFlagBtn");
+                game.Click("Root/Canvas/FlagsView/pn/content/Container1/1/Select");
+                game.Click("Root/Canvas/FlagsView/okBtn");
+                game.Until(() => Get<UserModel>().profile.flag == 40002, what: "the new flag");
+                Assert.Equal(40002, (int)Me(game).O("profile")["flag"]);
+            }
+        }
+
+        [Fact]
+        public void MusicSwitchedOffInTheSettingsKeepsHomeSilent()
+        {
+            using (var game = new Game())
+            {
+                game.Click("Root/Canvas/LoginView/settingBtn");
+                game.Click("Root/Canvas/SettingView/musicSB");
+                Assert.Equal(0, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
+                Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled"));
+                game.Click("Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Find(Pages + "IncubatorView") != null, what: "home");
+                Assert.All(AudioManager.Instance.Bgm.GetComponents<AudioSource>(), s => Assert.False(s.isPlaying));
+            }
+        }
+
+        [Fact]
+        public void HomePlaysItsMusicAndButtonsClick()
+        {
+            using (var game = Home())
+            {
+                var audio = AudioManager.Instance;
+                Assert.Equal(4, audio.Sfx.Capacity);
+                Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.loop && s.clip.name == "Audios/HomeBgm");
+                game.Click(Bar + "profileBtn");
+                Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
+            }
+        }
+
+        [Fact]
+        public void AnUnchangedNameRaisesTheNotification()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "profileBtn");
+                game.Click(Profile + "changeNameBtn");
+                game.Click("Root/Canvas/ChangeNameView/OkBtn");
+                game.Until(() => game.Text(Note + "/txtContent") == "Please input a valid name.", what: "the notification");
+            }
+        }
+
+        [Fact]
+        public void OffLineReturnsToLogin()
+        {
+            using (var game = Home())
+            {
+                Global.Dispatch(GlobalEvent.OffLine);
+                game.Until(() => Active(game, "Root/Canvas/LoginView"), what: "the login view");
+                Assert.False(Get<HttpService>().isOpen);
+            }
+        }
+
+        [Fact]
+        public void TheRewardPopupPagesThroughTheRewards()
+        {
+            using (var game = Home())
+            {
+                Get<GlobalModel>().rewards = new System.Collections.Generic.List<Beast.Data.VoUserItem> { new Beast.Data.VoUserItem { itemId = 3, amount = 50 } };
+                Global.Dispatch(GlobalEvent.UIPopup, "UI/RewardView");
+                game.Until(() => Active(game, "Root/Canvas/RewardView"), what: "the reward popup");
+            }
+        }
+
+        [Fact]
+        public void AnalyticsEventsReachTheFirebaseService()
+        {
+            using (var game = Home())
+            {
+                var log = new StringWriter();
+                var was = Console.Out;
+                Console.SetOut(log);
+                try { Global.Dispatch(GlobalEvent.Firebase, new DataFirebase { type = "level", name = "level_1", amount = 3 }); }
+                finally { Console.SetOut(was); }
+                Assert.Contains("Firebase analytics: event level_1", log.ToString());
+            }
+        }
+
+        [Fact]
+        public void ALockedRequestShowsTheBusyOverlayAfterHalfASecond()
+        {
+            using (var game = Home())
+            {
+                game.Server.Stop();
+                var mute = new TcpListener(IPAddress.Loopback, game.Server.Port);
+                mute.Start();
+                try
+                {
+                    Get<UserModel>().ChangeName("Slow");
+                    game.Wait(0.2f);
+                    Assert.True(game.Find("GlobalBootstrap/GlobalCanvas/LoadingView") != null);
+                    Assert.Null(game.Find("GlobalBootstrap/GlobalCanvas/LoadingView/content"));
+                    game.Until(() => Active(game, "GlobalBootstrap/GlobalCanvas/LoadingView/content"), what: "the spinner");
+                }
+                finally { mute.Stop(); }
+            }
+        }
+
+        [Fact]
+        public void ANetworkFailureOffersARetryThatResends()
+        {
+            using (var game = Home())
+            {
+                var port = game.Server.Port;
+                game.Server.Stop();
+                Get<UserModel>().ChangeName("Again");
+                game.Until(() => game.Text(Note + "/txtContent") == "Network connection failed.", what: "the failure");
+                var server = GameServer.Start(port);
+                try
+                {
+                    string token;
+                    server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
+                    game.Click(Note + "/btnYes");
+                    game.Until(() => game.Text(Bar + "userName") == "Again", what: "the name after the retry");
+                }
+                finally { server.Stop(); }
+            }
+        }
+
+        [Fact]
+        public void ThePeriodicSyncOutlivesTheHeartCountdown()
+        {
+            using (var game = Home())
+            {
+                var me = Me(game);
+                me.ByItem("properties", 1)["amount"] = 3;
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(3000);
+                Global.Dispatch(GlobalEvent.OffLine);
+                game.Click("Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Text(Bar + "heartNum") == "3", what: "3 hearts");
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
+                game.Wait(601);
+                game.Until(() => game.Text(Bar + "heartNum") == "5", what: "the hearts of the 600 s sync");
+            }
+        }
+
+        // ---- the rules under those jobs ----
+
+        [Fact]
+        public void TheMergeUpsertsAndDeletesListEntriesByIdAndOverwritesObjects()
+        {
+            using (var game = Home())
+            {
+                var user = Get<UserModel>();
+                var hero = user.heroes[0];
+                var res = JsonMapper.ToObject("{\"code\":0,\"user\":{\"heroes\":[{\"id\":" + hero.id + ",\"updated\":0},{\"id\":999,\"updated\":1,\"itemId\":20002,\"level\":7}]," +
+                    "\"avatars\":[{\"id\":1,\"updated\":1,\"itemId\":30001,\"amount\":2}],\"profile\":{\"level\":4}},\"display\":{}}");
+                foreach (var g in Get<HttpService>().guards.ToList()) g(res);
+                Assert.DoesNotContain(user.heroes, x => x.id == hero.id);
+                Assert.Equal(7, user.heroes.Single(x => x.id == 999).level);
+                Assert.Equal(2, user.avatars.Single(x => x.id == 1).amount);
+                Assert.Equal(4, user.profile.level);
+                Assert.StartsWith("Player", user.profile.name);
+                game.Until(() => game.Text(Bar + "level") == "Lv 4", what: "the merged level in the top bar");
+            }
+        }
+
+        [Fact]
+        public void AFailedAnswerIsNotMerged()
+        {
+            using (var game = Home())
+            {
+                var user = Get<UserModel>();
+                foreach (var g in Get<HttpService>().guards.ToList()) g(JsonMapper.ToObject("{\"code\":5,\"user\":{\"profile\":{\"level\":9}},\"display\":{}}"));
+                Assert.Equal(1, user.profile.level);
+            }
+        }
+
+        [Fact]
+        public void TheArenaLocksTheSwipeBelowItsLevel()
+        {
+            using (var game = Home())
+            {
+                CfgService._sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 3;
+                try
+                {
+                    game.Click(Bar + "items0");
+                    game.Until(() => Active(game, Pages + "HeroView"));
+                    Host.Program.Drag(game.Find(Bar + "tv"), -100);
+                    game.Until(() => Get<GlobalModel>().NavId == 1, what: "the arena tab");
+                    Host.Program.Drag(game.Find(Bar + "tv"), -100);
+                    game.Wait(0.5f);
+                    Assert.Equal(1, Get<GlobalModel>().NavId);
+                    Assert.True(game.Find(Bar + "tv").GetComponent<TouchControlView>().passLock);
+                }
+                finally { CfgService._sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 1; }
+            }
+        }
+
+        [Fact]
+        public void AnEmptyNameIsRefusedWithoutARequest()
+        {
+            using (var game = Home())
+            {
+                game.Click(Bar + "profileBtn");
+                game.Click(Profile + "changeNameBtn");
+                game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
+                game.Find("Root/Canvas/ChangeNameView/nameInputField").GetComponent<InputField>().text = "";
+                game.Click("Root/Canvas/ChangeNameView/OkBtn");
+                game.Until(() => Active(game, Note), what: "the notification");
+                game.Wait(0.5f);
+                Assert.Equal(0, (int)Me(game).O("profile")["renameCount"]);
+            }
+        }
+
+        [Fact]
+        public void AnAvatarNotOwnedIsRefusedByTheClientAndByTheServer()
+        {
+            using (var game = Home())
+            {
+                Get<UserModel>().avatars.RemoveAll(x => x.itemId == 30002);
+                Get<UserModel>().ChangePhoto(30002);
+                game.Until(() => game.Text(Note + "/txtContent") == "Avatar does not exist!", what: "the client's refusal");
+                Me(game).L("avatars").Clear();
+                string token;
+                var answer = game.Server.Handle("02002", System.Web.HttpUtility.ParseQueryString("avatar_id=30001"), PlayerPrefs.GetString("token"), out token);
+                Assert.NotEqual(0, (int)JsonMapper.ToObject(answer)["code"]);
+                Assert.Equal(30001, (int)Me(game).O("profile")["avatar"]);
+            }
+        }
+    }
+}
