@@ -331,13 +331,13 @@ namespace Beast.Tests
             {
                 var me = Me(game);
                 me.ByItem("properties", 1)["amount"] = 3;
-                me.O("profile")["heartUpdatedAt"] = GameServer.Now(3000);
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
                 game.Click("Root/Canvas/LoginView/playBtn");
-                game.Until(() => game.Text(Bar + "heartNum") == "3", what: "3 hearts");
+                game.Until(() => game.Text(Bar + "heartNum") == "4", 300, "the heart that came back");
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
                 game.Wait(601);
-                game.Until(() => game.Text(Bar + "heartNum") == "5", what: "the hearts of the 600 s sync");
+                game.Until(() => game.Text(Bar + "heartNum") == "5", what: "the heart of the 600 s sync");
             }
         }
 
@@ -378,7 +378,7 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                CfgService._sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 3;
+                Get<CfgService>().sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 3;
                 try
                 {
                     game.Click(Bar + "items0");
@@ -390,7 +390,7 @@ namespace Beast.Tests
                     Assert.Equal(1, Get<GlobalModel>().NavId);
                     Assert.True(game.Find(Bar + "tv").GetComponent<TouchControlView>().passLock);
                 }
-                finally { CfgService._sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 1; }
+                finally { Get<CfgService>().sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 1; }
             }
         }
 

@@ -124,7 +124,7 @@ namespace Beast.Common
         private void SetRefresh()
         {
             TimerManager.Remove(tid);
-            tid = Config.TimerID.SYN;
+            tid = Config.TimerID.HEART;
             Debug.Log("heart cd " + Utils.TimeUtils.Offset(user.profile.heartUpdatedAt));
             view.SetHeartCdInfo(string.Format("{0}", Utils.TimeUtils.Offset(user.profile.heartUpdatedAt)).Substring(3, 5));
             TimerManager.Register(tid, 1.0f, () =>

@@ -46,6 +46,7 @@ namespace Beast.Common
             public const int SHOP = 5;
             public const int WORLD = 6;
             public const int FIREBASE = 7;
+            public const int HEART = 8;
         }
 
         public static class Sns

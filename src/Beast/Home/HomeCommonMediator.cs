@@ -261,7 +261,7 @@ namespace Beast.Home {
 
 		private void SetRefresh() {
 			TimerManager.Remove(tid);
-			tid = Config.TimerID.SYN;
+			tid = Config.TimerID.HEART;
 			view.SetHeartCdInfo(string.Format("{0}", TimeUtils.Offset(user.profile.heartUpdatedAt)).Substring(3, 5));
 			TimerManager.Register(tid, 1, () => {
                 view.SetHeartCdInfo(string.Format("{0}", TimeUtils.Offset(user.profile.heartUpdatedAt)).Substring(3, 5));
