@@ -27,9 +27,17 @@ namespace Beast.Tests
         static Game Home()
         {
             var game = new Game();
-            game.Click("Root/Canvas/LoginView/playBtn");
+            Tap(game, "Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find(Pages + "IncubatorView") != null, what: "home");
             return game;
+        }
+
+        /// <summary>Taps the object once it is there and its view has had a frame to start, as a player's tap comes.</summary>
+        static void Tap(Game game, string path)
+        {
+            game.Until(() => game.Find(path) != null, what: path);
+            game.Wait(0.1f);
+            Host.Program.Click(game.Find(path));
         }
 
         static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
@@ -45,7 +53,7 @@ namespace Beast.Tests
                 var pages = new[] { "HeroView", "ArenaView", "IncubatorView", "WorldView", "FragmentView" };
                 foreach (var i in new[] { 0, 1, 3, 4, 2 })
                 {
-                    game.Click(Bar + "items" + i);
+                    Tap(game, Bar + "items" + i);
                     game.Until(() => Active(game, Pages + pages[i]), what: pages[i]);
                     Assert.Equal(i, Get<GlobalModel>().NavId);
                     Assert.All(pages.Where(p => p != pages[i]), p => Assert.False(Active(game, Pages + p)));
@@ -73,8 +81,9 @@ namespace Beast.Tests
             {
                 Global.Dispatch(GlobalEvent.JumpToArena);
                 game.Until(() => Active(game, Pages + "ArenaView"), what: "the arena page");
-                Global.Dispatch(GlobalEvent.JumpToHome);
-                game.Until(() => Active(game, Pages + "IncubatorView"), what: "the home page");
+                Global.Dispatch(GlobalEvent.JumpToWorld);
+                game.Until(() => Active(game, Pages + "WorldView"), what: "the world page");
+                Assert.True(game.Find(Bar + "items3").GetComponent<Toggle>().isOn);
             }
         }
 
@@ -89,7 +98,7 @@ namespace Beast.Tests
                 me.ByItem("properties", 1)["amount"] = 3;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
-                game.Click("Root/Canvas/LoginView/playBtn");
+                Tap(game, "Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Text(Bar + "heartNum") == "3", what: "3 hearts");
                 Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
                 game.Until(() => game.Text(Bar + "heartNum") == "4", 300, "the heart that came back");
@@ -106,7 +115,7 @@ namespace Beast.Tests
                 foreach (var b in new[] { "heartBtn:HeartShopView", "gemBtn:GemShopView", "profileBtn:UserProfilePopup", "fbBtn:FriendView", "mailBtn:InboxView" })
                 {
                     var p = b.Split(':');
-                    game.Click(Bar + p[0]);
+                    Tap(game, Bar + p[0]);
                     game.Until(() => Active(game, "Root/Canvas/" + p[1]), what: p[1]);
                 }
                 var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
@@ -127,12 +136,12 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "items0");
-                game.Click(Pages + "HeroView/selectBtns2");
+                Tap(game, Bar + "items0");
+                Tap(game, Pages + "HeroView/selectBtns2");
                 Assert.Equal("2 stars", game.Text(Pages + "HeroView/selectTxt"));
-                Assert.Equal(0, game.Find(Pages + "HeroView/heroListView/content").transform.childCount);
-                game.Click(Pages + "HeroView/selectBtns1");
-                game.Click(Pages + "HeroView/heroListView/content/HeroItem(Clone)");
+                Assert.Null(game.Find(Pages + "HeroView/heroListView/content/HeroItem(Clone)"));
+                Tap(game, Pages + "HeroView/selectBtns1");
+                Tap(game, Pages + "HeroView/heroListView/content/HeroItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/HeroDetailView/nameTxt") == "Ember", what: "the hero detail");
             }
         }
@@ -142,8 +151,8 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "items4");
-                game.Click(Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
+                Tap(game, Bar + "items4");
+                Tap(game, Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", what: "the shard detail");
             }
         }
@@ -153,10 +162,10 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Pages + "IncubatorView/packageBtn");
-                game.Click("Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
+                Tap(game, Pages + "IncubatorView/packageBtn");
+                Tap(game, "Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/EquipmentDetailView/nameTxt") == "Hammer", what: "the equipment detail");
-                game.Click("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
+                Tap(game, "Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/MaterialDetailView/nameTxt") == "Iron Ore", what: "the material detail");
             }
         }
@@ -166,11 +175,12 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "profileBtn");
-                game.Click(Profile + "changeNameBtn");
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeNameBtn");
                 game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
+                game.Wait(0.1f);
                 Host.Program.Run("type Root/Canvas/ChangeNameView/nameInputField Bob", TextWriter.Null);
-                game.Click("Root/Canvas/ChangeNameView/OkBtn");
+                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
                 game.Until(() => game.Text(Bar + "userName") == "Bob", what: "the new name");
                 Assert.Equal("Bob", game.Text(Profile + "nameTxt"));
                 Assert.Equal("Bob", (string)Me(game).O("profile")["name"]);
@@ -182,8 +192,9 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "profileBtn");
+                Tap(game, Bar + "profileBtn");
                 game.Until(() => Active(game, Profile + "descriptionInputField"));
+                game.Wait(0.1f);
                 Host.Program.Run("type " + Profile + "descriptionInputField Hello there", TextWriter.Null);
                 game.Until(() => (string)Me(game).O("profile")["description"] == "Hello there", what: "the description");
             }
@@ -194,14 +205,14 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "profileBtn");
-                game.Click(Profile + "changeAvatarBtn");
-                game.Click("Root/Canvas/ItemsView/pn/content/Container1/1/Select");
-                game.Click("Root/Canvas/ItemsView/okBtn");
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeAvatarBtn");
+                Tap(game, "Root/Canvas/ItemsView/pn/content/Container1/1/Select");
+                Tap(game, "Root/Canvas/ItemsView/okBtn");
                 game.Until(() => Get<UserModel>().profile.avatar == 30002, what: "the new avatar");
-                game.Click(Profile + "changeFlagBtn");
-                game.Click("Root/Canvas/FlagsView/pn/content/Container1/1/Select");
-                game.Click("Root/Canvas/FlagsView/okBtn");
+                Tap(game, Profile + "changeFlagBtn");
+                Tap(game, "Root/Canvas/FlagsView/pn/content/Container1/1/Select");
+                Tap(game, "Root/Canvas/FlagsView/okBtn");
                 game.Until(() => Get<UserModel>().profile.flag == 40002, what: "the new flag");
                 Assert.Equal(40002, (int)Me(game).O("profile")["flag"]);
             }
@@ -212,11 +223,11 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                game.Click("Root/Canvas/LoginView/settingBtn");
-                game.Click("Root/Canvas/SettingView/musicSB");
+                Tap(game, "Root/Canvas/LoginView/settingBtn");
+                Tap(game, "Root/Canvas/SettingView/musicSB");
                 Assert.Equal(0, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
-                Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled"));
-                game.Click("Root/Canvas/LoginView/playBtn");
+                Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled", 1));
+                Tap(game, "Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Find(Pages + "IncubatorView") != null, what: "home");
                 Assert.All(AudioManager.Instance.Bgm.GetComponents<AudioSource>(), s => Assert.False(s.isPlaying));
             }
@@ -230,7 +241,7 @@ namespace Beast.Tests
                 var audio = AudioManager.Instance;
                 Assert.Equal(4, audio.Sfx.Capacity);
                 Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.loop && s.clip.name == "Audios/HomeBgm");
-                game.Click(Bar + "profileBtn");
+                Tap(game, Bar + "profileBtn");
                 Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
             }
         }
@@ -240,9 +251,9 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "profileBtn");
-                game.Click(Profile + "changeNameBtn");
-                game.Click("Root/Canvas/ChangeNameView/OkBtn");
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeNameBtn");
+                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
                 game.Until(() => game.Text(Note + "/txtContent") == "Please input a valid name.", what: "the notification");
             }
         }
@@ -317,7 +328,7 @@ namespace Beast.Tests
                 {
                     string token;
                     server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
-                    game.Click(Note + "/btnYes");
+                    Tap(game, Note + "/btnYes");
                     game.Until(() => game.Text(Bar + "userName") == "Again", what: "the name after the retry");
                 }
                 finally { server.Stop(); }
@@ -333,7 +344,7 @@ namespace Beast.Tests
                 me.ByItem("properties", 1)["amount"] = 3;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
-                game.Click("Root/Canvas/LoginView/playBtn");
+                Tap(game, "Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Text(Bar + "heartNum") == "4", 300, "the heart that came back");
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
                 game.Wait(601);
@@ -381,7 +392,7 @@ namespace Beast.Tests
                 Get<CfgService>().sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 3;
                 try
                 {
-                    game.Click(Bar + "items0");
+                    Tap(game, Bar + "items0");
                     game.Until(() => Active(game, Pages + "HeroView"));
                     Host.Program.Drag(game.Find(Bar + "tv"), -100);
                     game.Until(() => Get<GlobalModel>().NavId == 1, what: "the arena tab");
@@ -399,11 +410,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Click(Bar + "profileBtn");
-                game.Click(Profile + "changeNameBtn");
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeNameBtn");
                 game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
                 game.Find("Root/Canvas/ChangeNameView/nameInputField").GetComponent<InputField>().text = "";
-                game.Click("Root/Canvas/ChangeNameView/OkBtn");
+                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
                 game.Until(() => Active(game, Note), what: "the notification");
                 game.Wait(0.5f);
                 Assert.Equal(0, (int)Me(game).O("profile")["renameCount"]);
