@@ -23,19 +23,20 @@ namespace Beast.Tests
     {
         const string Bar = "Root/Canvas/HomeCommonView/", Pages = Bar + "SubPageView/", Profile = "Root/Canvas/UserProfilePopup/";
         const string Note = "Root/Canvas/GlobalNotificationPopup";
+        const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
 
         static Game Home()
         {
             var game = new Game();
             Tap(game, "Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find(Pages + "IncubatorView") != null, what: "home");
+            game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
             return game;
         }
 
         /// <summary>Taps the object once it is there and its view has had a frame to start, as a player's tap comes.</summary>
         static void Tap(Game game, string path)
         {
-            game.Until(() => game.Find(path) != null, what: path);
+            game.Until(() => game.Find(path) != null, Net, path);
             game.Wait(0.1f);
             Host.Program.Click(game.Find(path));
         }
@@ -46,6 +47,24 @@ namespace Beast.Tests
         static bool Active(Game game, string path) { return game.Find(path) != null; }
 
         [Fact]
+        public void HomeLaunchLaysThePendingTutorialOverTheHome()
+        {
+            using (var game = Home())
+            {
+                Assert.Null(game.Find("Root/TutorialWorldView(Clone)"));
+                var tutorials = Get<CfgService>().sheets.TbTutorial;
+                tutorials.Add(new Beast.Data.XlsTutorial { id = 1, kid = 9, part = "world" });
+                try
+                {
+                    Global.Dispatch(GlobalEvent.OffLine);
+                    Tap(game, "Root/Canvas/LoginView/playBtn");
+                    game.Until(() => Active(game, "Root/TutorialWorldView(Clone)"), Net, "the world tutorial");
+                }
+                finally { tutorials.Clear(); }
+            }
+        }
+
+        [Fact]
         public void EachBottomTabShowsItsPage()
         {
             using (var game = Home())
@@ -54,7 +73,7 @@ namespace Beast.Tests
                 foreach (var i in new[] { 0, 1, 3, 4, 2 })
                 {
                     Tap(game, Bar + "items" + i);
-                    game.Until(() => Active(game, Pages + pages[i]), what: pages[i]);
+                    game.Until(() => Active(game, Pages + pages[i]), Net, pages[i]);
                     Assert.Equal(i, Get<GlobalModel>().NavId);
                     Assert.All(pages.Where(p => p != pages[i]), p => Assert.False(Active(game, Pages + p)));
                 }
@@ -67,9 +86,9 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Host.Program.Drag(game.Find(Bar + "tv"), -100);
-                game.Until(() => Active(game, Pages + "WorldView"), what: "the world page");
+                game.Until(() => Active(game, Pages + "WorldView"), Net, "the world page");
                 Host.Program.Drag(game.Find(Bar + "tv"), 100);
-                game.Until(() => Active(game, Pages + "IncubatorView"), what: "the home page");
+                game.Until(() => Active(game, Pages + "IncubatorView"), Net, "the home page");
                 Assert.True(game.Find(Bar + "items2").GetComponent<Toggle>().isOn);
             }
         }
@@ -80,9 +99,9 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Global.Dispatch(GlobalEvent.JumpToArena);
-                game.Until(() => Active(game, Pages + "ArenaView"), what: "the arena page");
+                game.Until(() => Active(game, Pages + "ArenaView"), Net, "the arena page");
                 Global.Dispatch(GlobalEvent.JumpToWorld);
-                game.Until(() => Active(game, Pages + "WorldView"), what: "the world page");
+                game.Until(() => Active(game, Pages + "WorldView"), Net, "the world page");
                 Assert.True(game.Find(Bar + "items3").GetComponent<Toggle>().isOn);
             }
         }
@@ -99,9 +118,9 @@ namespace Beast.Tests
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
                 Tap(game, "Root/Canvas/LoginView/playBtn");
-                game.Until(() => game.Text(Bar + "heartNum") == "3", what: "3 hearts");
+                game.Until(() => game.Text(Bar + "heartNum") == "3", Net, "3 hearts");
                 Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
-                game.Until(() => game.Text(Bar + "heartNum") == "4", 300, "the heart that came back");
+                game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
             }
         }
 
@@ -116,11 +135,11 @@ namespace Beast.Tests
                 {
                     var p = b.Split(':');
                     Tap(game, Bar + p[0]);
-                    game.Until(() => Active(game, "Root/Canvas/" + p[1]), what: p[1]);
+                    game.Until(() => Active(game, "Root/Canvas/" + p[1]), Net, p[1]);
                 }
                 var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
-                game.Until(() => (int)mail["amount"] == 0, what: "the mail hint cleared");
-                game.Until(() => Get<UserModel>().hints.Find(x => x.hintId == 1).amount == 0, what: "the client's hint");
+                game.Until(() => (int)mail["amount"] == 0, Net, "the mail hint cleared");
+                game.Until(() => Get<UserModel>().hints.Find(x => x.hintId == 1).amount == 0, Net, "the client's hint");
             }
         }
 
@@ -128,7 +147,7 @@ namespace Beast.Tests
         public void TheShowcaseShowsOwnedHeroes()
         {
             using (var game = Home())
-                game.Until(() => Active(game, "Root/Canvas/HomeView/heroContainer/hero1/ani"), what: "two heroes");
+                game.Until(() => Active(game, "Root/Canvas/HomeView/heroContainer/hero1/ani"), Net, "two heroes");
         }
 
         [Fact]
@@ -142,7 +161,7 @@ namespace Beast.Tests
                 Assert.Null(game.Find(Pages + "HeroView/heroListView/content/HeroItem(Clone)"));
                 Tap(game, Pages + "HeroView/selectBtns1");
                 Tap(game, Pages + "HeroView/heroListView/content/HeroItem(Clone)");
-                game.Until(() => game.Text("Root/Canvas/HeroDetailView/nameTxt") == "Ember", what: "the hero detail");
+                game.Until(() => game.Text("Root/Canvas/HeroDetailView/nameTxt") == "Ember", Net, "the hero detail");
             }
         }
 
@@ -153,7 +172,7 @@ namespace Beast.Tests
             {
                 Tap(game, Bar + "items4");
                 Tap(game, Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
-                game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", what: "the shard detail");
+                game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", Net, "the shard detail");
             }
         }
 
@@ -164,9 +183,9 @@ namespace Beast.Tests
             {
                 Tap(game, Pages + "IncubatorView/packageBtn");
                 Tap(game, "Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
-                game.Until(() => game.Text("Root/Canvas/EquipmentDetailView/nameTxt") == "Hammer", what: "the equipment detail");
+                game.Until(() => game.Text("Root/Canvas/EquipmentDetailView/nameTxt") == "Hammer", Net, "the equipment detail");
                 Tap(game, "Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
-                game.Until(() => game.Text("Root/Canvas/MaterialDetailView/nameTxt") == "Iron Ore", what: "the material detail");
+                game.Until(() => game.Text("Root/Canvas/MaterialDetailView/nameTxt") == "Iron Ore", Net, "the material detail");
             }
         }
 
@@ -181,7 +200,7 @@ namespace Beast.Tests
                 game.Wait(0.1f);
                 Host.Program.Run("type Root/Canvas/ChangeNameView/nameInputField Bob", TextWriter.Null);
                 Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
-                game.Until(() => game.Text(Bar + "userName") == "Bob", what: "the new name");
+                game.Until(() => game.Text(Bar + "userName") == "Bob", Net, "the new name");
                 Assert.Equal("Bob", game.Text(Profile + "nameTxt"));
                 Assert.Equal("Bob", (string)Me(game).O("profile")["name"]);
             }
@@ -196,7 +215,7 @@ namespace Beast.Tests
                 game.Until(() => Active(game, Profile + "descriptionInputField"));
                 game.Wait(0.1f);
                 Host.Program.Run("type " + Profile + "descriptionInputField Hello there", TextWriter.Null);
-                game.Until(() => (string)Me(game).O("profile")["description"] == "Hello there", what: "the description");
+                game.Until(() => (string)Me(game).O("profile")["description"] == "Hello there", Net, "the description");
             }
         }
 
@@ -209,11 +228,11 @@ namespace Beast.Tests
                 Tap(game, Profile + "changeAvatarBtn");
                 Tap(game, "Root/Canvas/ItemsView/pn/content/Container1/1/Select");
                 Tap(game, "Root/Canvas/ItemsView/okBtn");
-                game.Until(() => Get<UserModel>().profile.avatar == 30002, what: "the new avatar");
+                game.Until(() => Get<UserModel>().profile.avatar == 30002, Net, "the new avatar");
                 Tap(game, Profile + "changeFlagBtn");
                 Tap(game, "Root/Canvas/FlagsView/pn/content/Container1/1/Select");
                 Tap(game, "Root/Canvas/FlagsView/okBtn");
-                game.Until(() => Get<UserModel>().profile.flag == 40002, what: "the new flag");
+                game.Until(() => Get<UserModel>().profile.flag == 40002, Net, "the new flag");
                 Assert.Equal(40002, (int)Me(game).O("profile")["flag"]);
             }
         }
@@ -228,7 +247,7 @@ namespace Beast.Tests
                 Assert.Equal(0, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
                 Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled", 1));
                 Tap(game, "Root/Canvas/LoginView/playBtn");
-                game.Until(() => game.Find(Pages + "IncubatorView") != null, what: "home");
+                game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
                 Assert.All(AudioManager.Instance.Bgm.GetComponents<AudioSource>(), s => Assert.False(s.isPlaying));
             }
         }
@@ -254,7 +273,7 @@ namespace Beast.Tests
                 Tap(game, Bar + "profileBtn");
                 Tap(game, Profile + "changeNameBtn");
                 Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
-                game.Until(() => game.Text(Note + "/txtContent") == "Please input a valid name.", what: "the notification");
+                game.Until(() => game.Text(Note + "/txtContent") == "Please input a valid name.", Net, "the notification");
             }
         }
 
@@ -264,7 +283,7 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Global.Dispatch(GlobalEvent.OffLine);
-                game.Until(() => Active(game, "Root/Canvas/LoginView"), what: "the login view");
+                game.Until(() => Active(game, "Root/Canvas/LoginView"), Net, "the login view");
                 Assert.False(Get<HttpService>().isOpen);
             }
         }
@@ -274,9 +293,13 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Get<GlobalModel>().rewards = new System.Collections.Generic.List<Beast.Data.VoUserItem> { new Beast.Data.VoUserItem { itemId = 3, amount = 50 } };
+                Get<GlobalModel>().rewards = Enumerable.Range(1, 4).Select(i => new Beast.Data.VoUserItem { itemId = 3, amount = i }).ToList();
                 Global.Dispatch(GlobalEvent.UIPopup, "UI/RewardView");
-                game.Until(() => Active(game, "Root/Canvas/RewardView"), what: "the reward popup");
+                game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems2/amount") == "x3", Net, "the first page");
+                Tap(game, "Root/Canvas/RewardView/confirmBtn");
+                game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems0/amount") == "x4", Net, "the second page");
+                Tap(game, "Root/Canvas/RewardView/confirmBtn");
+                game.Until(() => !Active(game, "Root/Canvas/RewardView"), Net, "the popup closed");
             }
         }
 
@@ -308,7 +331,7 @@ namespace Beast.Tests
                     game.Wait(0.2f);
                     Assert.True(game.Find("GlobalBootstrap/GlobalCanvas/LoadingView") != null);
                     Assert.Null(game.Find("GlobalBootstrap/GlobalCanvas/LoadingView/content"));
-                    game.Until(() => Active(game, "GlobalBootstrap/GlobalCanvas/LoadingView/content"), what: "the spinner");
+                    game.Until(() => Active(game, "GlobalBootstrap/GlobalCanvas/LoadingView/content"), Net, "the spinner");
                 }
                 finally { mute.Stop(); }
             }
@@ -322,14 +345,14 @@ namespace Beast.Tests
                 var port = game.Server.Port;
                 game.Server.Stop();
                 Get<UserModel>().ChangeName("Again");
-                game.Until(() => game.Text(Note + "/txtContent") == "Network connection failed.", what: "the failure");
+                game.Until(() => game.Text(Note + "/txtContent") == "Network connection failed.", Net, "the failure");
                 var server = GameServer.Start(port);
                 try
                 {
                     string token;
                     server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
                     Tap(game, Note + "/btnYes");
-                    game.Until(() => game.Text(Bar + "userName") == "Again", what: "the name after the retry");
+                    game.Until(() => game.Text(Bar + "userName") == "Again", Net, "the name after the retry");
                 }
                 finally { server.Stop(); }
             }
@@ -345,10 +368,10 @@ namespace Beast.Tests
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
                 Tap(game, "Root/Canvas/LoginView/playBtn");
-                game.Until(() => game.Text(Bar + "heartNum") == "4", 300, "the heart that came back");
+                game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
                 game.Wait(601);
-                game.Until(() => game.Text(Bar + "heartNum") == "5", what: "the heart of the 600 s sync");
+                game.Until(() => game.Text(Bar + "heartNum") == "5", Net, "the heart of the 600 s sync");
             }
         }
 
@@ -369,7 +392,7 @@ namespace Beast.Tests
                 Assert.Equal(2, user.avatars.Single(x => x.id == 1).amount);
                 Assert.Equal(4, user.profile.level);
                 Assert.StartsWith("Player", user.profile.name);
-                game.Until(() => game.Text(Bar + "level") == "Lv 4", what: "the merged level in the top bar");
+                game.Until(() => game.Text(Bar + "level") == "Lv 4", Net, "the merged level in the top bar");
             }
         }
 
@@ -395,7 +418,7 @@ namespace Beast.Tests
                     Tap(game, Bar + "items0");
                     game.Until(() => Active(game, Pages + "HeroView"));
                     Host.Program.Drag(game.Find(Bar + "tv"), -100);
-                    game.Until(() => Get<GlobalModel>().NavId == 1, what: "the arena tab");
+                    game.Until(() => Get<GlobalModel>().NavId == 1, Net, "the arena tab");
                     Host.Program.Drag(game.Find(Bar + "tv"), -100);
                     game.Wait(0.5f);
                     Assert.Equal(1, Get<GlobalModel>().NavId);
@@ -415,7 +438,7 @@ namespace Beast.Tests
                 game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
                 game.Find("Root/Canvas/ChangeNameView/nameInputField").GetComponent<InputField>().text = "";
                 Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
-                game.Until(() => Active(game, Note), what: "the notification");
+                game.Until(() => Active(game, Note), Net, "the notification");
                 game.Wait(0.5f);
                 Assert.Equal(0, (int)Me(game).O("profile")["renameCount"]);
             }
@@ -428,7 +451,7 @@ namespace Beast.Tests
             {
                 Get<UserModel>().avatars.RemoveAll(x => x.itemId == 30002);
                 Get<UserModel>().ChangePhoto(30002);
-                game.Until(() => game.Text(Note + "/txtContent") == "Avatar does not exist!", what: "the client's refusal");
+                game.Until(() => game.Text(Note + "/txtContent") == "Avatar does not exist!", Net, "the client's refusal");
                 Me(game).L("avatars").Clear();
                 string token;
                 var answer = game.Server.Handle("02002", System.Web.HttpUtility.ParseQueryString("avatar_id=30001"), PlayerPrefs.GetString("token"), out token);
