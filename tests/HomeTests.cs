@@ -139,7 +139,8 @@ namespace Beast.Tests
                 }
                 var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
                 game.Until(() => (int)mail["amount"] == 0, Net, "the mail hint cleared");
-                game.Until(() => Get<UserModel>().hints.Find(x => x.hintId == 1).amount == 0, Net, "the client's hint");
+                game.Until(() => !Active(game, Bar + "hasNewMail"), Net, "the mail badge off");
+                Assert.Equal("1", game.Text(Bar + "mailNum"));
             }
         }
 

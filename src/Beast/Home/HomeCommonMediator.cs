@@ -50,6 +50,7 @@ namespace Beast.Home {
 			});
 
 			this.dispatcher.AddListener(GlobalEvent.UserUpdateNewMailNum, SetNewMailNum);
+			this.dispatcher.AddListener(GlobalEvent.UserUpdateHints, SetHints);
 		}
 
 		public override void OnRemove() {
@@ -71,6 +72,7 @@ namespace Beast.Home {
 
 			view.fbBtn.onClick.RemoveAllListeners();
 			this.dispatcher.RemoveListener(GlobalEvent.UserUpdateNewMailNum, SetNewMailNum);
+			this.dispatcher.RemoveListener(GlobalEvent.UserUpdateHints, SetHints);
 		}
 
 		private void JumpNext() {
@@ -282,6 +284,7 @@ namespace Beast.Home {
 		private bool hasNewMail = false;
 		private void SetHints() {
 			mailNum = 0;
+			friendNotHandleNum = 0;
 			user.hints.ForEach(x => {
 				if (x.hintId == 1) {
 					view.SetHasNewMail(x.amount > 0);
