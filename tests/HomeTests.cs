@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using Beast.Audio;
 using Beast.Common;
 using Beast.Home;
-using Beast.Unity;
 using BeastServer;
 using LitJson;
 using strange.extensions.context.impl;
