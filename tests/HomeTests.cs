@@ -1,0 +1,463 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Beast.Audio;
+using Beast.Common;
+using Beast.Home;
+using BeastServer;
+using LitJson;
+using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Beast.Tests
+{
+    // The Home shell's jobs as the player does them from the home screen, and the rules they rest on.
+    [Collection("Engine")]
+    public class HomeTests
+    {
+        const string Bar = "Root/Canvas/HomeCommonView/", Pages = Bar + "SubPageView/", Profile = "Root/Canvas/UserProfilePopup/";
+        const string Note = "Root/Canvas/GlobalNotificationPopup";
+        const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
+
+        static Game Home()
+        {
+            var game = new Game();
+            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
+            return game;
+        }
+
+        /// <summary>Taps the object once it is there and its view has had a frame to start, as a player's tap comes.</summary>
+        static void Tap(Game game, string path)
+        {
+            game.Until(() => game.Find(path) != null, Net, path);
+            game.Wait(0.1f);
+            Host.Program.Click(game.Find(path));
+        }
+
+        static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
+        static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
+        static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
+        static bool Active(Game game, string path) { return game.Find(path) != null; }
+
+        [Fact]
+        public void HomeLaunchLaysThePendingTutorialOverTheHome()
+        {
+            using (var game = Home())
+            {
+                Assert.Null(game.Find("Root/TutorialWorldView(Clone)"));
+                var tutorials = Get<CfgService>().sheets.TbTutorial;
+                tutorials.Add(new Beast.Data.XlsTutorial { id = 1, kid = 9, part = "world" });
+                try
+                {
+                    Global.Dispatch(GlobalEvent.OffLine);
+                    Tap(game, "Root/Canvas/LoginView/playBtn");
+                    game.Until(() => Active(game, "Root/TutorialWorldView(Clone)"), Net, "the world tutorial");
+                }
+                finally { tutorials.Clear(); }
+            }
+        }
+
+        [Fact]
+        public void EachBottomTabShowsItsPage()
+        {
+            using (var game = Home())
+            {
+                var pages = new[] { "HeroView", "ArenaView", "IncubatorView", "WorldView", "FragmentView" };
+                foreach (var i in new[] { 0, 1, 3, 4, 2 })
+                {
+                    Tap(game, Bar + "items" + i);
+                    game.Until(() => Active(game, Pages + pages[i]), Net, pages[i]);
+                    Assert.Equal(i, Get<GlobalModel>().NavId);
+                    Assert.All(pages.Where(p => p != pages[i]), p => Assert.False(Active(game, Pages + p)));
+                }
+            }
+        }
+
+        [Fact]
+        public void SwipingMovesToTheNeighbourPage()
+        {
+            using (var game = Home())
+            {
+                Host.Program.Drag(game.Find(Bar + "tv"), -100);
+                game.Until(() => Active(game, Pages + "WorldView"), Net, "the world page");
+                Host.Program.Drag(game.Find(Bar + "tv"), 100);
+                game.Until(() => Active(game, Pages + "IncubatorView"), Net, "the home page");
+                Assert.True(game.Find(Bar + "items2").GetComponent<Toggle>().isOn);
+            }
+        }
+
+        [Fact]
+        public void AJumpEventSwitchesTheTab()
+        {
+            using (var game = Home())
+            {
+                Global.Dispatch(GlobalEvent.JumpToArena);
+                game.Until(() => Active(game, Pages + "ArenaView"), Net, "the arena page");
+                Global.Dispatch(GlobalEvent.JumpToWorld);
+                game.Until(() => Active(game, Pages + "WorldView"), Net, "the world page");
+                Assert.True(game.Find(Bar + "items3").GetComponent<Toggle>().isOn);
+            }
+        }
+
+        [Fact]
+        public void TopBarShowsTheProfileAndCountsDownToTheNextHeart()
+        {
+            using (var game = Home())
+            {
+                Assert.Equal("Lv 1", game.Text(Bar + "level"));
+                Assert.Equal("Full", game.Text(Bar + "heartCd"));
+                var me = Me(game);
+                me.ByItem("properties", 1)["amount"] = 3;
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
+                Global.Dispatch(GlobalEvent.OffLine);
+                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Text(Bar + "heartNum") == "3", Net, "3 hearts");
+                Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
+                game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
+            }
+        }
+
+        [Fact]
+        public void HeaderButtonsOpenTheirPopupsAndClearTheirHints()
+        {
+            using (var game = Home())
+            {
+                Assert.True(Active(game, Bar + "hasNewMail"));
+                Assert.Equal("1", game.Text(Bar + "numTxt"));
+                foreach (var b in new[] { "heartBtn:HeartShopView", "gemBtn:GemShopView", "profileBtn:UserProfilePopup", "fbBtn:FriendView", "mailBtn:InboxView" })
+                {
+                    var p = b.Split(':');
+                    Tap(game, Bar + p[0]);
+                    game.Until(() => Active(game, "Root/Canvas/" + p[1]), Net, p[1]);
+                }
+                var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
+                game.Until(() => (int)mail["amount"] == 0, Net, "the mail hint cleared");
+                game.Until(() => !Active(game, Bar + "hasNewMail"), Net, "the mail badge off");
+                Assert.Equal("1", game.Text(Bar + "mailNum"));
+            }
+        }
+
+        [Fact]
+        public void TheShowcaseShowsOwnedHeroes()
+        {
+            using (var game = Home())
+                game.Until(() => Active(game, "Root/Canvas/HomeView/heroContainer/hero1/ani"), Net, "two heroes");
+        }
+
+        [Fact]
+        public void TheHeroPageFiltersByStarAndOpensTheDetail()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "items0");
+                Tap(game, Pages + "HeroView/selectBtns2");
+                Assert.Equal("2 stars", game.Text(Pages + "HeroView/selectTxt"));
+                Assert.Null(game.Find(Pages + "HeroView/heroListView/content/HeroItem(Clone)"));
+                Tap(game, Pages + "HeroView/selectBtns1");
+                Tap(game, Pages + "HeroView/heroListView/content/HeroItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/HeroDetailView/nameTxt") == "Ember", Net, "the hero detail");
+            }
+        }
+
+        [Fact]
+        public void TheShardPageOpensTheShardDetail()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "items4");
+                Tap(game, Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", Net, "the shard detail");
+            }
+        }
+
+        [Fact]
+        public void TheBagShowsEquipmentAndMaterialDetails()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Pages + "IncubatorView/packageBtn");
+                Tap(game, "Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/EquipmentDetailView/nameTxt") == "Hammer", Net, "the equipment detail");
+                Tap(game, "Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
+                game.Until(() => game.Text("Root/Canvas/MaterialDetailView/nameTxt") == "Iron Ore", Net, "the material detail");
+            }
+        }
+
+        [Fact]
+        public void ANewNameReachesTheServerAndTheTopBar()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeNameBtn");
+                game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
+                game.Wait(0.1f);
+                Host.Program.Run("type Root/Canvas/ChangeNameView/nameInputField Bob", TextWriter.Null);
+                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
+                game.Until(() => game.Text(Bar + "userName") == "Bob", Net, "the new name");
+                Assert.Equal("Bob", game.Text(Profile + "nameTxt"));
+                Assert.Equal("Bob", (string)Me(game).O("profile")["name"]);
+            }
+        }
+
+        [Fact]
+        public void TheDescriptionIsKeptByTheServer()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "profileBtn");
+                game.Until(() => Active(game, Profile + "descriptionInputField"));
+                game.Wait(0.1f);
+                Host.Program.Run("type " + Profile + "descriptionInputField Hello there", TextWriter.Null);
+                game.Until(() => (string)Me(game).O("profile")["description"] == "Hello there", Net, "the description");
+            }
+        }
+
+        [Fact]
+        public void AnOwnedAvatarAndAFlagAreChosen()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeAvatarBtn");
+                Tap(game, "Root/Canvas/ItemsView/pn/content/Container1/1/Select");
+                Tap(game, "Root/Canvas/ItemsView/okBtn");
+                game.Until(() => Get<UserModel>().profile.avatar == 30002, Net, "the new avatar");
+                Tap(game, Profile + "changeFlagBtn");
+                Tap(game, "Root/Canvas/FlagsView/pn/content/Container1/1/Select");
+                Tap(game, "Root/Canvas/FlagsView/okBtn");
+                game.Until(() => Get<UserModel>().profile.flag == 40002, Net, "the new flag");
+                Assert.Equal(40002, (int)Me(game).O("profile")["flag"]);
+            }
+        }
+
+        [Fact]
+        public void MusicSwitchedOffInTheSettingsKeepsHomeSilent()
+        {
+            using (var game = new Game())
+            {
+                Tap(game, "Root/Canvas/LoginView/settingBtn");
+                Tap(game, "Root/Canvas/SettingView/musicSB");
+                Assert.Equal(0, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
+                Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled", 1));
+                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
+                Assert.All(AudioManager.Instance.Bgm.GetComponents<AudioSource>(), s => Assert.False(s.isPlaying));
+            }
+        }
+
+        [Fact]
+        public void HomePlaysItsMusicAndButtonsClick()
+        {
+            using (var game = Home())
+            {
+                var audio = AudioManager.Instance;
+                Assert.Equal(4, audio.Sfx.Capacity);
+                Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.loop && s.clip.name == "Audios/HomeBgm");
+                Tap(game, Bar + "profileBtn");
+                Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
+            }
+        }
+
+        [Fact]
+        public void AnUnchangedNameRaisesTheNotification()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeNameBtn");
+                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
+                game.Until(() => game.Text(Note + "/txtContent") == "Please input a valid name.", Net, "the notification");
+            }
+        }
+
+        [Fact]
+        public void OffLineReturnsToLogin()
+        {
+            using (var game = Home())
+            {
+                Global.Dispatch(GlobalEvent.OffLine);
+                game.Until(() => Active(game, "Root/Canvas/LoginView"), Net, "the login view");
+                Assert.False(Get<HttpService>().isOpen);
+            }
+        }
+
+        [Fact]
+        public void TheRewardPopupPagesThroughTheRewards()
+        {
+            using (var game = Home())
+            {
+                Get<GlobalModel>().rewards = Enumerable.Range(1, 4).Select(i => new Beast.Data.VoUserItem { itemId = 3, amount = i }).ToList();
+                Global.Dispatch(GlobalEvent.UIPopup, "UI/RewardView");
+                game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems2/amount") == "x3", Net, "the first page");
+                Tap(game, "Root/Canvas/RewardView/confirmBtn");
+                game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems0/amount") == "x4", Net, "the second page");
+                Tap(game, "Root/Canvas/RewardView/confirmBtn");
+                game.Until(() => !Active(game, "Root/Canvas/RewardView"), Net, "the popup closed");
+            }
+        }
+
+        [Fact]
+        public void AnalyticsEventsReachTheFirebaseService()
+        {
+            using (var game = Home())
+            {
+                var log = new StringWriter();
+                var was = Console.Out;
+                Console.SetOut(log);
+                try { Global.Dispatch(GlobalEvent.Firebase, new DataFirebase { type = "level", name = "level_1", amount = 3 }); }
+                finally { Console.SetOut(was); }
+                Assert.Contains("Firebase analytics: event level_1", log.ToString());
+            }
+        }
+
+        [Fact]
+        public void ALockedRequestShowsTheBusyOverlayAfterHalfASecond()
+        {
+            using (var game = Home())
+            {
+                game.Server.Stop();
+                var mute = new TcpListener(IPAddress.Loopback, game.Server.Port);
+                mute.Start();
+                try
+                {
+                    Get<UserModel>().ChangeName("Slow");
+                    game.Wait(0.2f);
+                    Assert.True(game.Find("GlobalBootstrap/GlobalCanvas/LoadingView") != null);
+                    Assert.Null(game.Find("GlobalBootstrap/GlobalCanvas/LoadingView/content"));
+                    game.Until(() => Active(game, "GlobalBootstrap/GlobalCanvas/LoadingView/content"), Net, "the spinner");
+                }
+                finally { mute.Stop(); }
+            }
+        }
+
+        [Fact]
+        public void ANetworkFailureOffersARetryThatResends()
+        {
+            using (var game = Home())
+            {
+                var port = game.Server.Port;
+                game.Server.Stop();
+                Get<UserModel>().ChangeName("Again");
+                game.Until(() => game.Text(Note + "/txtContent") == "Network connection failed.", Net, "the failure");
+                var server = GameServer.Start(port);
+                try
+                {
+                    string token;
+                    server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
+                    Tap(game, Note + "/btnYes");
+                    game.Until(() => game.Text(Bar + "userName") == "Again", Net, "the name after the retry");
+                }
+                finally { server.Stop(); }
+            }
+        }
+
+        [Fact]
+        public void ThePeriodicSyncOutlivesTheHeartCountdown()
+        {
+            using (var game = Home())
+            {
+                var me = Me(game);
+                me.ByItem("properties", 1)["amount"] = 3;
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
+                Global.Dispatch(GlobalEvent.OffLine);
+                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
+                me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
+                game.Wait(601);
+                game.Until(() => game.Text(Bar + "heartNum") == "5", Net, "the heart of the 600 s sync");
+            }
+        }
+
+        // ---- the rules under those jobs ----
+
+        [Fact]
+        public void TheMergeUpsertsAndDeletesListEntriesByIdAndOverwritesObjects()
+        {
+            using (var game = Home())
+            {
+                var user = Get<UserModel>();
+                var hero = user.heroes[0];
+                var res = JsonMapper.ToObject("{\"code\":0,\"user\":{\"heroes\":[{\"id\":" + hero.id + ",\"updated\":0},{\"id\":999,\"updated\":1,\"itemId\":20002,\"level\":7}]," +
+                    "\"avatars\":[{\"id\":1,\"updated\":1,\"itemId\":30001,\"amount\":2}],\"profile\":{\"level\":4}},\"display\":{}}");
+                foreach (var g in Get<HttpService>().guards.ToList()) g(res);
+                Assert.DoesNotContain(user.heroes, x => x.id == hero.id);
+                Assert.Equal(7, user.heroes.Single(x => x.id == 999).level);
+                Assert.Equal(2, user.avatars.Single(x => x.id == 1).amount);
+                Assert.Equal(4, user.profile.level);
+                Assert.StartsWith("Player", user.profile.name);
+                game.Until(() => game.Text(Bar + "level") == "Lv 4", Net, "the merged level in the top bar");
+            }
+        }
+
+        [Fact]
+        public void AFailedAnswerIsNotMerged()
+        {
+            using (var game = Home())
+            {
+                var user = Get<UserModel>();
+                foreach (var g in Get<HttpService>().guards.ToList()) g(JsonMapper.ToObject("{\"code\":5,\"user\":{\"profile\":{\"level\":9}},\"display\":{}}"));
+                Assert.Equal(1, user.profile.level);
+            }
+        }
+
+        [Fact]
+        public void TheArenaLocksTheSwipeBelowItsLevel()
+        {
+            using (var game = Home())
+            {
+                Get<CfgService>().sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 3;
+                try
+                {
+                    Tap(game, Bar + "items0");
+                    game.Until(() => Active(game, Pages + "HeroView"));
+                    Host.Program.Drag(game.Find(Bar + "tv"), -100);
+                    game.Until(() => Get<GlobalModel>().NavId == 1, Net, "the arena tab");
+                    Host.Program.Drag(game.Find(Bar + "tv"), -100);
+                    game.Wait(0.5f);
+                    Assert.Equal(1, Get<GlobalModel>().NavId);
+                    Assert.True(game.Find(Bar + "tv").GetComponent<TouchControlView>().passLock);
+                }
+                finally { Get<CfgService>().sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 1; }
+            }
+        }
+
+        [Fact]
+        public void AnEmptyNameIsRefusedWithoutARequest()
+        {
+            using (var game = Home())
+            {
+                Tap(game, Bar + "profileBtn");
+                Tap(game, Profile + "changeNameBtn");
+                game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
+                game.Find("Root/Canvas/ChangeNameView/nameInputField").GetComponent<InputField>().text = "";
+                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
+                game.Until(() => Active(game, Note), Net, "the notification");
+                game.Wait(0.5f);
+                Assert.Equal(0, (int)Me(game).O("profile")["renameCount"]);
+            }
+        }
+
+        [Fact]
+        public void AnAvatarNotOwnedIsRefusedByTheClientAndByTheServer()
+        {
+            using (var game = Home())
+            {
+                Get<UserModel>().avatars.RemoveAll(x => x.itemId == 30002);
+                Get<UserModel>().ChangePhoto(30002);
+                game.Until(() => game.Text(Note + "/txtContent") == "Avatar does not exist!", Net, "the client's refusal");
+                Me(game).L("avatars").Clear();
+                string token;
+                var answer = game.Server.Handle("02002", System.Web.HttpUtility.ParseQueryString("avatar_id=30001"), PlayerPrefs.GetString("token"), out token);
+                Assert.NotEqual(0, (int)JsonMapper.ToObject(answer)["code"]);
+                Assert.Equal(30001, (int)Me(game).O("profile")["avatar"]);
+            }
+        }
+    }
+}
