@@ -20,7 +20,11 @@ namespace Beast.Common
             base.OnRegister();
             InitView();
 
-            view.onShow.AddListener(InitView);
+            view.onShow.AddListener(() =>
+            {
+                index = 0;
+                InitView();
+            });
 
             view.onConfirm.AddListener(() =>
             {

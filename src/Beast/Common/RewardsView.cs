@@ -31,6 +31,11 @@ namespace Beast.Common
             ResetView();
         }
 
+        void OnEnable()
+        {
+            onShow.Invoke();
+        }
+
         public override void Show(Action callback = null, bool tween = true)
         {
             base.Show(callback, tween);
