@@ -145,7 +145,11 @@ namespace BeastServer
 			{
 				var g = Row("TbCommodityShard", "id", I(row, "merchandiseShardId"));
 				if (g == null) continue;
-				Put(c, "shopShard", new JsonObject { ["id"] = I(row, "place"), ["place"] = I(row, "place"), ["times"] = 0, ["itemId"] = I(g, "shardId") });
+				var e = c.P.ById("shopShard", I(row, "place")) ?? new JsonObject { ["id"] = I(row, "place") };
+				e["place"] = I(row, "place");
+				e["times"] = 0;
+				e["itemId"] = I(g, "shardId");
+				Put(c, "shopShard", e);
 			}
 			var r = c.P.O("shopShardRefresh");
 			r["times"] = 0;
