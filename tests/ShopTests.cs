@@ -1,12 +1,9 @@
 using System;
 using System.IO;
-using System.Linq;
 using Beast.Common;
-using Beast.Data;
 using Beast.Shop;
 using BeastServer;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using Xunit;
 
