@@ -66,8 +66,20 @@ namespace BeastServer
 			var h = new Ctx { P = p };
 			RegenHearts(h);
 			Incubate(h);
+			WeeklyRankReward(h);
 			c.User = p.U.DeepClone().AsObject();
 			return 0;
+		}
+
+		/// <summary>The first login of a week makes the reward of the arena tier the player holds claimable.</summary>
+		private void WeeklyRankReward(Ctx c)
+		{
+			int week = (int)((DateTime.UtcNow - new DateTime(2018, 1, 1)).TotalDays / 7);
+			if (c.P.RewardWeek == week) return;
+			c.P.RewardWeek = week;
+			int rank = I(c.P.O("arena"), "rank");
+			var r = c.P.ById("arenaRewards", rank);
+			if (r == null || I(r, "status") == 2) Put(c, "arenaRewards", new JsonObject { ["id"] = rank, ["rank"] = rank, ["status"] = 1 });
 		}
 
 		private void RegisterHome()

@@ -14,6 +14,7 @@ namespace BeastServer
 		public JsonObject U;
 		public int NextId = 100;
 		public int WinningStreak;
+		public int RewardWeek;
 		/// <summary>Battles started and not yet completed: battleId to {type, stageId, heroId, assistHeroId, revengeId, opponent}.</summary>
 		public Dictionary<int, JsonObject> Battles = new Dictionary<int, JsonObject>();
 
