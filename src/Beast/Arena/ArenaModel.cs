@@ -78,8 +78,6 @@ namespace Beast.Arena{
 				battleModel.self.profile = user.profile;
 				battleModel.self.arena = user.arena;
 				battleModel.self.heroes = BuildBattleDatas(user.heroTeam);
-				// Only the arena path stores the opponent profile in GlobalModel. The revenge path
-				// leaves it as it was.
 				globalModel.oppentProfile = profile;
 				dispatcher.Dispatch(ArenaEvent.BattleStartSuccess);
 			}else{
@@ -157,7 +155,7 @@ namespace Beast.Arena{
 				battleModel.self.profile = user.profile;
 				battleModel.self.arena = user.arena;
 				battleModel.self.heroes = BuildBattleDatas(user.heroTeam);
-				
+				globalModel.oppentProfile = profile;
 				dispatcher.Dispatch(ArenaEvent.BattleStartSuccess);
 				
 			}else{

@@ -1,0 +1,133 @@
+using System.Linq;
+using Beast.Common;
+using Beast.World;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Beast.Tests
+{
+    [Collection("Engine")]
+    public class SattlementTests
+    {
+        const string Arena = "Root/Canvas/HomeCommonView/SubPageView/ArenaView/";
+        const string Result = "Root/Canvas/SattlementView/";
+
+        /// <summary>Game seconds to wait for an answer: the frames run much faster than real time, the server does not.</summary>
+        internal const float Slow = 300;
+
+        internal static MVCSContext Context() { return (MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context; }
+        internal static T Get<T>() { return Context().injectionBinder.GetInstance<T>(); }
+
+        /// <summary>Waits for the object, gives the player's half second to see it, then taps it.</summary>
+        internal static void Tap(Game game, string path)
+        {
+            game.Until(() => game.Find(path) != null, Slow, path);
+            game.Wait(0.5f);
+            game.Click(path);
+        }
+
+        internal static Game AtHome()
+        {
+            var game = new Game();
+            game.Click("Root/Canvas/LoginView/playBtn");
+            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, Slow, "home");
+            return game;
+        }
+
+        /// <summary>Starts an arena battle from the arena page, as the player does.</summary>
+        internal static void StartArenaBattle(Game game)
+        {
+            Tap(game, "Root/Canvas/HomeCommonView/items1");
+            Tap(game, Arena + "startBtn");
+            game.Until(() => game.Find("Root/Canvas/GUIView") != null, Slow, "the battle");
+        }
+
+        /// <summary>The battle ends with that result and the player confirms it (GameShutdownCmd).</summary>
+        internal static void EndBattle(Game game, int winOrLose)
+        {
+            Get<BattleModel>().winOrLose = winOrLose;
+            Context().dispatcher.Dispatch(Beast.Battle.GameEvent.GameShutdownCmd);
+            game.Until(() => game.Find("Root/Canvas/SattlementView") != null, Slow, "the settlement");
+        }
+
+        [Fact]
+        public void AWonArenaBattleShowsTheNewScoreAndBackLeadsHome()
+        {
+            using (var game = AtHome())
+            {
+                StartArenaBattle(game);
+                EndBattle(game, 1);
+                var view = Result + "SattlementWinArenaView(Clone)/";
+                game.Until(() => game.Find(view + "selfGradeView") != null, Slow, "the arena win view");
+                Assert.Equal("30/100", game.Text(view + "selfGradeView/gradeText"));
+                Assert.Equal("Rival 1", game.Text(view + "opponentSummary/name"));
+                Tap(game, view + "continueBtn");
+                Assert.NotNull(game.Find(view + "stages1"));
+                Tap(game, view + "backBtn");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, Slow, "home");
+                Assert.Equal(BattleType.Nil, Get<BattleModel>().battleType);
+            }
+        }
+
+        [Fact]
+        public void TheLoseViewsGemShopButtonOpensTheGemShopAtHome()
+        {
+            using (var game = AtHome())
+            {
+                StartArenaBattle(game);
+                EndBattle(game, 0);
+                Tap(game, Result + "SattlementLoseView(Clone)/gemBtn");
+                game.Until(() => game.Find("Root/Canvas/GemShopView") != null, Slow, "the gem shop at home");
+                Assert.False(Get<GlobalModel>().isFailToGemShop);
+            }
+        }
+
+        [Fact]
+        public void TheLoseViewsReinforceButtonOpensTheHeroTab()
+        {
+            using (var game = AtHome())
+            {
+                StartArenaBattle(game);
+                EndBattle(game, 0);
+                Tap(game, Result + "SattlementLoseView(Clone)/reinforceBtn");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView/SubPageView/HeroView") != null, Slow, "the hero tab");
+                Assert.Equal(0, Get<GlobalModel>().NavId);
+            }
+        }
+
+        [Fact]
+        public void AWonWorldBattleShowsItsStarsAndAwardsAndTheCoinsGrow()
+        {
+            using (var game = AtHome())
+            {
+                var user = Get<UserModel>();
+                int coins = user.coin.amount;
+                var stage = Get<StageModel>();
+                stage.StageId = 1;
+                stage.Hero = user.heroes[0];
+                Context().dispatcher.Dispatch(WorldEvent.BattleStart, new DataBattleStart { stageId = 1, heroId = user.heroes[0].id });
+                game.Until(() => game.Find("Root/Canvas/GUIView") != null, Slow, "the battle");
+                EndBattle(game, 1);
+                var view = Result + "SattlementWinWorldView(Clone)/";
+                game.Until(() => game.Find(view + "stars2") != null, Slow, "three stars");
+                Assert.NotEmpty(Get<Beast.BattleResult.BattleResultModel>().BattleReward.awards);
+                Assert.NotNull(game.Find(view + "selfRewardPnl/rewardItems0"));
+                Assert.True(Get<UserModel>().coin.amount > coins);
+            }
+        }
+
+        [Fact]
+        public void ASubmissionTheServerRefusesGoesHome()
+        {
+            using (var game = AtHome())
+            {
+                StartArenaBattle(game);
+                Get<BattleModel>().battleId = 999;
+                EndBattle(game, 1);
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, Slow, "home");
+                Assert.Null(game.Find(Result));
+            }
+        }
+    }
+}
