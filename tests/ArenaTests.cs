@@ -174,6 +174,20 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheFriendsTabOfAFacebookPlayerRanksThePlayer()
+        {
+            using (var game = new Game())
+            {
+                Tap(game, "Root/Canvas/LoginView/facebookBtn");
+                Tap(game, "Root/Canvas/HomeCommonView/items1");
+                Tap(game, Arena + "rankBtn");
+                Tap(game, "Root/Canvas/RankPopup/friendTg");
+                game.Until(() => game.Find("Root/Canvas/RankPopup/friendRankList/content/FriendRankItem(Clone)") != null, Slow, "the friend ranking");
+                Assert.Equal("1", game.Text("Root/Canvas/RankPopup/friendRankList/content/FriendRankItem(Clone)/rank"));
+            }
+        }
+
+        [Fact]
         public void ALostBattleLeavesARevengeWhoseEnemyProfileOpens()
         {
             using (var game = ArenaPage())
