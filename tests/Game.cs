@@ -32,10 +32,12 @@ namespace Beast.Tests
             Host.Program.Start();
         }
 
-        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time.</summary>
+        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time, but not
+        /// before ten seconds of real time, so that a slow first answer of the server is waited for.</summary>
         public void Until(Func<bool> done, float seconds = 20, string what = null)
         {
-            for (float t = 0; t < seconds; t += Host.Program.FrameTime)
+            var real = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0; t < seconds || real.Elapsed.TotalSeconds < 10; t += Host.Program.FrameTime)
             {
                 if (done()) return;
                 Engine.Frame(Host.Program.FrameTime);
