@@ -23,15 +23,7 @@ namespace BeastServer
 				{
 					if (I(h, "itemId") == I(hero, "itemId"))
 					{
-						int n = I(hero, "evolveCount");
-						var ev = Row("TbHeroEvolve", "id", I(hero, "itemId"));
-						if (ev == null || n >= 5) throw new Fail(6, "hero cannot evolve");
-						var s = STEP[n].ToLower();
-						Spend(c, I(ev, "heroEvo" + STEP[n] + "consume"), I(ev, s + "connum"));
-						UseMaterial(c, I(ev, "heroEvo" + STEP[n] + "id1"), I(ev, s + "id1num"));
-						UseMaterial(c, I(ev, "heroEvo" + STEP[n] + "id2"), I(ev, s + "id2num"));
-						hero["evolveCount"] = n + 1;
-						hero["maxLevel"] = I(hero, "maxLevel") + Conf("HERO_MAX_LEVEL_INCREASE", 5);
+						Evolve(c, hero);
 						evolved++;
 					}
 					else
@@ -41,12 +33,7 @@ namespace BeastServer
 						exp += I(syn, "expConsumed");
 						Spend(c, 3, (int)(I(syn, "expConsumed") * ((float)I(syn, "heroGoldportion") / I(syn, "heroExpportion"))));
 					}
-					foreach (var s in c.P.L("arenaHeroTeam").Select(x => x.AsObject()).Where(x => x["hero"] != null && I(x["hero"], "id") == I(h, "id")).ToList())
-					{
-						s["hero"] = null;
-						Put(c, "arenaHeroTeam", s);
-					}
-					Put(c, "heroes", h, true);
+					Consume(c, h);
 				}
 				if (exp == 0 && evolved == 0) throw new Fail(6, "nothing to gain");
 				if (evolved == 0 && I(hero, "level") >= I(hero, "maxLevel")) throw new Fail(6, "hero at max level");
@@ -54,6 +41,18 @@ namespace BeastServer
 				Put(c, "heroes", hero);
 				SyncSlots(c, hero);
 				c.Display["isEvolved"] = evolved > 0;
+				return 0;
+			});
+			On("03002", c =>
+			{
+				var hero = c.P.ById("heroes", c.Int("hero_id"));
+				var h = c.P.ById("heroes", c.Int("consumed_id"));
+				if (hero == null || h == null || h == hero || I(h, "itemId") != I(hero, "itemId")) throw new Fail(5, "bad consumed hero");
+				Evolve(c, hero);
+				Consume(c, h);
+				HeroExp(hero, 0);
+				Put(c, "heroes", hero);
+				SyncSlots(c, hero);
 				return 0;
 			});
 			On("03004", c =>
@@ -108,6 +107,31 @@ namespace BeastServer
 				SyncEquipSlots(c, eq);
 				return 0;
 			});
+		}
+
+		/// <summary>One evolution step: its coins and materials spent, the level cap raised.</summary>
+		private void Evolve(Ctx c, JsonObject hero)
+		{
+			int n = I(hero, "evolveCount");
+			var ev = Row("TbHeroEvolve", "id", I(hero, "itemId"));
+			if (ev == null || n >= 5) throw new Fail(6, "hero cannot evolve");
+			var s = STEP[n].ToLower();
+			Spend(c, I(ev, "heroEvo" + STEP[n] + "consume"), I(ev, s + "connum"));
+			UseMaterial(c, I(ev, "heroEvo" + STEP[n] + "id1"), I(ev, s + "id1num"));
+			UseMaterial(c, I(ev, "heroEvo" + STEP[n] + "id2"), I(ev, s + "id2num"));
+			hero["evolveCount"] = n + 1;
+			hero["maxLevel"] = I(hero, "maxLevel") + Conf("HERO_MAX_LEVEL_INCREASE", 5);
+		}
+
+		/// <summary>A consumed hero leaves the team slots and the hero list (updated 0).</summary>
+		private void Consume(Ctx c, JsonObject h)
+		{
+			foreach (var s in c.P.L("arenaHeroTeam").Select(x => x.AsObject()).Where(x => x["hero"] != null && I(x["hero"], "id") == I(h, "id")).ToList())
+			{
+				s["hero"] = null;
+				Put(c, "arenaHeroTeam", s);
+			}
+			Put(c, "heroes", h, true);
 		}
 
 		private void UseMaterial(Ctx c, int itemId, int amount)

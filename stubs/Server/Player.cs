@@ -247,6 +247,7 @@ namespace BeastServer
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });
 			foreach (var r in Tb("TbInitialItem")) Give(c, I(r, "itemId"), I(r, "amount"));
+			AddEnergy(c, I(inc, "energyEnd")); // the first egg comes ready to start
 			RefreshShardShop(c);
 			Quests(c);
 			Mail(c, "Welcome", "A gift to start your journey.", 601);

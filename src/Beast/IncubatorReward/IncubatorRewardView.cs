@@ -51,7 +51,6 @@ namespace Beast.IncubatorReward {
         private List<object> rewards = new List<object>();
         public UnityEvent onComplete = new UnityEvent();
         protected override void Awake() {
-            base.Awake();
             stage1.SetActive (false);
             stage2.SetActive (false);
             stage3.SetActive (false);
@@ -72,6 +71,7 @@ namespace Beast.IncubatorReward {
                 x.gameObject.SetActive(false);
 			});
             stage2Btn.onClick.AddListener(WaitForAnimation2);
+            base.Awake();
         }
 
         public void Init(List<object> rewards)
@@ -251,26 +251,25 @@ namespace Beast.IncubatorReward {
                 var euu= user.equipmentUpgradeMaterials.Find(xxx => { return xxx.itemId == x.itemId; });
                 if(euu != null)
                 {
-                    euu.amount = x.amount;
-                    euu.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
-                    rewards.Add(euu);
+                    x.icon = euu.icon;
+                    x.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
+                    rewards.Add(x);
                 }
 
                 // 进化材料
                 var heu = user.heroEvolveMaterials.Find(xxx => { return xxx.itemId == x.itemId; });
                 if (heu != null) {
-                    heu.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
-                    heu.amount = x.amount;
-                    rewards.Add(heu);
+                    x.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
+                    x.icon = heu.icon;
+                    rewards.Add(x);
                 }
                 // 金币、钻石
                 var hp = user.properties.Find(xxx => { return xxx.itemId == x.itemId; });
                 if(hp!= null)
                 {
-                    hp.name = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).nameEn;
-                    hp.icon = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).pictureNumber;
-                    hp.amount = x.amount;
-                    rewards.Add(hp);
+                    x.name = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).nameEn;
+                    x.icon = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).pictureNumber;
+                    rewards.Add(x);
                 }
                 
 

@@ -41,6 +41,10 @@ namespace Beast.Reinforcement
             base.Awake();
 
             heroCard = new HeroCard(heroCardGo);
+            enhanceBtn.onClick.AddListener(() =>
+            {
+                onEnhance.Invoke();
+            });
             upgradeBtn.onClick.AddListener(() =>
             {
                 onUpgrade.Invoke();
@@ -55,6 +59,7 @@ namespace Beast.Reinforcement
         {
             base.OnDestroy();
 
+            enhanceBtn.onClick.RemoveAllListeners();
             upgradeBtn.onClick.RemoveAllListeners();
             closeBtn.onClick.RemoveAllListeners();
         }

@@ -20,7 +20,7 @@ namespace Beast.Reinforcement
 
             view.onEnhance.AddListener(() =>
             {
-                dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeroLevelupView");
+                dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeroEnhanceView");
             });
             view.onUpgrade.AddListener(() =>
             {

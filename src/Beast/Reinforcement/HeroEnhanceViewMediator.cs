@@ -65,6 +65,17 @@ namespace Beast.Reinforcement
 
         void SetEvloveInfo()
         {
+            var evolve = reinforceModel.TryEvolve(enhanceHero.id, enhanceHero.evolveCount);
+            enhanceAble = evolve.isValid;
+            if (!enhanceAble) return;
+            var m1 = user.heroEvolveMaterials.Find(x => x.itemId == evolve.material1);
+            var m2 = user.heroEvolveMaterials.Find(x => x.itemId == evolve.material2);
+            int have1 = m1 == null ? 0 : m1.amount, have2 = m2 == null ? 0 : m2.amount;
+            ViewComponent.SetMaterial1(CfgService._sheets.TbMaterial.Of(evolve.material1).iconNumber, have1, evolve.material1Count);
+            ViewComponent.SetMaterial2(CfgService._sheets.TbMaterial.Of(evolve.material2).iconNumber, have2, evolve.material2Count);
+            ViewComponent.SetCost(evolve.costItemId, evolve.costItemCount);
+            enoughMaterial = have1 >= evolve.material1Count && have2 >= evolve.material2Count;
+            enoughCost = user.coin.Enough(evolve.costItemCount);
         }
 
         void SetNextInfo()
@@ -135,7 +146,7 @@ namespace Beast.Reinforcement
 
         void ShowEnhanceConsumeHeros()
         {
-            dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeartShopView");
+            dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeroesView");
         }
 
         void ShowMaterialInfo()

@@ -10,6 +10,10 @@ namespace Beast.Reinforcement {
         public override void Execute()
         {
             var data = evt.data as HeroEvolveData;
+            if (model.EvolveVerify(data.heroId, data.consuemHeroId))
+            {
+                model.Evolve(data.heroId, data.consuemHeroId);
+            }
         }
     }
 

@@ -145,8 +145,30 @@ namespace Beast.Reinforcement {
       }
     }
 
+    public bool EvolveVerify(int id, int consumeHeroId) {
+      VoUserHero hero = user.heroes.IdOf(id);
+      VoUserHero consumed = user.heroes.IdOf(consumeHeroId);
+      if (hero == null || consumed == null || consumed.id == id || consumed.itemId != hero.itemId) {
+        dispatcher.Dispatch(GlobalEvent.Notification, "The consumed heroes are not exist!");
+        return false;
+      }
+      HeroEvolveResult result = TryEvolve(id, hero.evolveCount);
+      if (!result.isValid) {
+        dispatcher.Dispatch(GlobalEvent.Notification, "This hero can not continue to evolve!");
+        return false;
+      }
+      if (!user.coin.Enough(result.costItemCount)) {
+        dispatcher.Dispatch(GlobalEvent.Notification, "Not enough coin!");
+        return false;
+      }
+      return true;
+    }
+
     public void Evolve(int id, int consumeHeroId) {
-     
+      var form = new WWWForm()
+      .Add("hero_id", id)
+      .Add("consumed_id", consumeHeroId);
+      http.Post("03002", form, false).Success(OnEvolve);
     }
 
     public HeroEvolveResult TryEvolve(int id, int times) {
