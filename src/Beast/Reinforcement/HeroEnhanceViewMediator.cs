@@ -138,6 +138,10 @@ namespace Beast.Reinforcement
                 dispatcher.Dispatch(GlobalEvent.Notification, "Max Level");
                 return;
             }
+            reinforceModel.HeroDataBefore = new VoUserHero();
+            reinforceModel.HeroDataBefore.atk = enhanceHero.atk;
+            reinforceModel.HeroDataBefore.hp = enhanceHero.hp;
+            reinforceModel.HeroDataBefore.maxLevel = enhanceHero.maxLevel;
             var data = new HeroEvolveData();
             data.heroId = enhanceHero.id;
             data.consuemHeroId = selectedHero.id;
