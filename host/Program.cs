@@ -2,7 +2,7 @@
 // (scenes.txt, in the prefab format), loads the first scene, runs the frame loop at a steady pace
 // and, between frames, runs typed commands from standard input or from a file (--script FILE):
 //   tree [PATH]        the active objects under PATH (all roots without it), with their texts and toggles
-//   click PATH         clicks a Button, turns a Toggle on, or sends a pointer click to the object
+//   click PATH         clicks a Button, turns a Toggle on, or taps the object (pointer down, up, click)
 //   type PATH TEXT     fills an InputField and ends the edit
 //   drag PATH DX       a swipe of DX units across the object (begin drag, drag, end drag)
 //   wait SECONDS       lets the game run that long before the next command
@@ -107,7 +107,13 @@ namespace Host
             var toggle = go.GetComponent<Toggle>();
             if (button != null) { if (button.interactable) button.onClick.Invoke(); }
             else if (toggle != null) toggle.isOn = true;
-            else ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            else
+            {
+                var tap = new PointerEventData(EventSystem.current);
+                ExecuteEvents.Execute(go, tap, ExecuteEvents.pointerDownHandler);
+                ExecuteEvents.Execute(go, tap, ExecuteEvents.pointerUpHandler);
+                ExecuteEvents.Execute(go, tap, ExecuteEvents.pointerClickHandler);
+            }
         }
 
         /// <summary>A swipe across the object as the player's finger makes it: begin drag, drag, end drag.</summary>
