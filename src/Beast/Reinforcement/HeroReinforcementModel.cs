@@ -255,8 +255,7 @@ namespace Beast.Reinforcement {
 
     public bool CombineVerify(int id) {
       VoUserHeroShard shard = user.shards.ItemIdOf(id);
-      if (shard != null) {
-        int costCount = TryCombine(id);
+      if (shard != null && shard.amount >= TryCombine(id)) {
         return true;
       }
       dispatcher.Dispatch(GlobalEvent.Notification, "Shard is not enough!");
