@@ -18,7 +18,7 @@ namespace Beast.Tests
         /// <summary>An instance from the Home scene's context (its models and the cross-context ones).</summary>
         internal static T Get<T>() { return ((MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context).injectionBinder.GetInstance<T>(); }
 
-        internal static void Home(Game game) { game.Until(() => game.Find(Page + "packageBtn") != null, what: "the incubator page"); }
+        internal static void AtHome(Game game) { game.Until(() => game.Find(Page + "packageBtn") != null, what: "the incubator page"); }
 
         /// <summary>Starts the first egg, finishes it with gems and taps through the reveal until its scene closes.</summary>
         internal static void HatchFirstEgg(Game game)
@@ -44,7 +44,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click(Page + "startBtn");
                 game.Until(() => game.Find(Page + "finishBtn") != null, what: "incubating");
                 game.Wait(1.5f);
@@ -58,7 +58,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 HatchFirstEgg(game);
                 Assert.Equal("90", game.Text("Root/Canvas/HomeCommonView/gemNum"));
                 Assert.True(Get<UserModel>().shards.Find(x => x.itemId == 10001).amount >= 10);
@@ -72,7 +72,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click(Page + "startBtn");
                 game.Click(Page + "finishBtn");
                 game.Until(() => game.Find(Reveal + "stage1") != null, what: "the egg");
@@ -94,7 +94,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 HatchFirstEgg(game);
                 Assert.Equal(1100, Get<UserModel>().coin.amount);
                 Assert.Equal(3, Get<UserModel>().heroEvolveMaterials.Find(x => x.itemId == 70001).amount);
@@ -106,7 +106,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click(Page + "startBtn");
                 game.Until(() => game.Find(Page + "finishBtn") != null, what: "incubating");
                 Get<UserModel>().gem.amount = 5;
@@ -123,7 +123,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click(Page + "startBtn");
                 game.Until(() => game.Find(Page + "finishBtn") != null, what: "incubating");
                 game.Server.Current.U["incubator"]["endAt"] = GameServer.Now(-1);
@@ -140,7 +140,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 Refresh(IncubatorModel.NOT_ENOUGH);
                 Assert.NotNull(game.Find(Page + "incubatorProgressGO"));
                 Assert.Null(game.Find(Page + "egg"));
@@ -159,7 +159,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 var inc = Get<UserModel>().userIncubator;
                 var model = Get<IncubatorModel>();
                 inc.endAt = GameServer.Now(61);
@@ -175,7 +175,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click("Root/Canvas/HomeCommonView/items3");
                 const string bar = "Root/Canvas/HomeCommonView/SubPageView/WorldView/IncubatorEnergyBar/";
                 game.Until(() => game.Find(bar + "incubatorProgressTxt") != null, what: "the energy bar");
@@ -189,7 +189,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 HatchFirstEgg(game);
                 game.Until(() => game.Find(Page + "hasNewShard") != null, what: "the hint");
                 game.Click(Page + "shardShopBtn");
@@ -203,7 +203,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 foreach (var (btn, view) in new[] { ("questBtn", "QuestView"), ("packageBtn", "PackageView"), ("gemShopBtn", "GemShopView") })
                 {
                     game.Click(Page + btn);

@@ -19,7 +19,7 @@ namespace Beast.Tests
         /// <summary>Hatches the first egg (10 Ember shards) and combines them from the shards page: a third hero, free of the team.</summary>
         static void CombineEmber(Game game)
         {
-            Home(game);
+            AtHome(game);
             HatchFirstEgg(game);
             game.Click(Nav + "items4");
             game.Click(Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
@@ -42,7 +42,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 OpenHero(game, 0);
                 Assert.Equal("Ember", game.Text(Detail + "nameTxt"));
                 Assert.Equal("Lv 1/10", game.Text(Detail + "levelTxt"));
@@ -130,7 +130,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 OpenHero(game, 0);
                 game.Click(Detail + "enhanceBtn");
                 game.Click("Root/Canvas/HeroEnhanceView/okBtn");
@@ -143,7 +143,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 var heroes = Get<UserModel>().heroes;
                 Get<HeroReinforcementModel>().dispatcher.Dispatch(HeroReinforcementEvent.Evolve, new HeroEvolveData { heroId = heroes[0].id, consuemHeroId = heroes[1].id });
                 game.Until(() => game.Text(Popup) == "The consumed heroes are not exist!", what: "the message");
@@ -176,7 +176,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 var hero = new VoUserHero { star = 1, exp = 0, level = 1, maxLevel = 10 };
                 int level, cost, exp;
                 float progress;
@@ -199,7 +199,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 HatchFirstEgg(game);
                 var model = Get<HeroReinforcementModel>();
                 var shard = Get<UserModel>().shards.Find(x => x.itemId == 10001);
@@ -215,7 +215,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click(IncubatorTests.Page + "packageBtn");
                 game.Click("Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
                 game.Click("Root/Canvas/EquipmentDetailView/upgradeBtn");
@@ -235,7 +235,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 var user = Get<UserModel>();
                 var ore = user.equipmentUpgradeMaterials.Find(x => x.itemId == 90001).id;
                 var result = Get<EquipmentReinforcementModel>().TryLevelUp(user.equipments[0].id, new List<int> { ore }, new List<int> { 100 });
@@ -250,7 +250,7 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Home(game);
+                AtHome(game);
                 game.Click(IncubatorTests.Page + "packageBtn");
                 game.Click("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
                 game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, what: "the material detail");
