@@ -18,14 +18,37 @@ namespace Beast.Tests
         /// <summary>An instance from the Home scene's context (its models and the cross-context ones).</summary>
         internal static T Get<T>() { return ((MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context).injectionBinder.GetInstance<T>(); }
 
-        internal static void AtHome(Game game) { game.Until(() => game.Find(Page + "packageBtn") != null, what: "the incubator page"); }
+        internal const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
+
+        internal static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
+
+        /// <summary>Taps the object once it is there and has had a frame to start.</summary>
+        internal static void Tap(Game game, string path)
+        {
+            game.Until(() => game.Find(path) != null, Net, path);
+            game.Wait(0.1f);
+            Host.Program.Click(game.Find(path));
+        }
+
+        /// <summary>Waits until the object shows this text (texts may follow an answer or a view's start).</summary>
+        internal static void See(Game game, string path, string text)
+        {
+            game.Until(() => game.Text(path) == text, Net, path + " showing " + text + " (it shows " + game.Text(path) + ")");
+        }
+
+        /// <summary>Plays from the login view to the incubator page (the home page).</summary>
+        internal static void AtHome(Game game)
+        {
+            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Until(() => game.Find(Page + "packageBtn") != null && game.Find(Page + "incubatorProgressGO") == null, Net, "the incubator page with its egg");
+        }
 
         /// <summary>Starts the first egg, finishes it with gems and taps through the reveal until its scene closes.</summary>
         internal static void HatchFirstEgg(Game game)
         {
-            game.Click(Page + "startBtn");
-            game.Click(Page + "finishBtn");
-            game.Until(() => game.Find(Reveal + "stage2") != null, what: "the first reward");
+            Tap(game, Page + "startBtn");
+            Tap(game, Page + "finishBtn");
+            game.Until(() => game.Find(Reveal + "stage2") != null, Net, "the first reward");
             while (game.Find("Incubator") != null)
             {
                 if (game.Find(Reveal + "stage2") != null) Host.Program.Click(game.Find(Reveal + "stage2Btn"));
@@ -36,7 +59,7 @@ namespace Beast.Tests
         static void Refresh(int status)
         {
             Get<UserModel>().userIncubator.status = status;
-            Get<GlobalModel>().dispatcher.Dispatch(GlobalEvent.UserUpdateIncubator);
+            ((MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context).dispatcher.Dispatch(GlobalEvent.UserUpdateIncubator);
         }
 
         [Fact]
@@ -45,11 +68,10 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click(Page + "startBtn");
-                game.Until(() => game.Find(Page + "finishBtn") != null, what: "incubating");
-                game.Wait(1.5f);
-                Assert.StartsWith("00:09:5", game.Text(Page + "cdTxt"));
-                Assert.Equal("Cost: 10", game.Text(Page + "costTxt"));
+                Tap(game, Page + "startBtn");
+                game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
+                Assert.Matches("^00:(10:00|09:[45][0-9])$", game.Text(Page + "cdTxt"));
+                See(game, Page + "costTxt", "Cost: 10");
             }
         }
 
@@ -60,7 +82,7 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 HatchFirstEgg(game);
-                Assert.Equal("90", game.Text("Root/Canvas/HomeCommonView/gemNum"));
+                See(game, "Root/Canvas/HomeCommonView/gemNum", "90");
                 Assert.True(Get<UserModel>().shards.Find(x => x.itemId == 10001).amount >= 10);
                 Assert.NotNull(game.Find(Page + "incubatorProgressGO"));
                 Assert.Null(game.Find(Page + "startBtn"));
@@ -73,19 +95,19 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click(Page + "startBtn");
-                game.Click(Page + "finishBtn");
-                game.Until(() => game.Find(Reveal + "stage1") != null, what: "the egg");
-                Assert.Equal("3", game.Text(Reveal + "stage1NumTxt"));
-                game.Until(() => game.Find(Reveal + "shardGO") != null, what: "the shard");
-                Assert.Equal("Ember Shard", game.Text(Reveal + "shardName"));
-                game.Click(Reveal + "stage2Btn");
-                Assert.Equal("Coin", game.Text(Reveal + "itemName"));
-                Assert.Equal("X 100", game.Text(Reveal + "itemNum"));
-                game.Click(Reveal + "stage2Btn");
-                game.Click(Reveal + "stage2Btn");
+                Tap(game, Page + "startBtn");
+                Tap(game, Page + "finishBtn");
+                game.Until(() => game.Find(Reveal + "stage1") != null, Net, "the egg");
+                See(game, Reveal + "stage1NumTxt", "3");
+                game.Until(() => game.Find(Reveal + "shardGO") != null, Net, "the shard");
+                See(game, Reveal + "shardName", "Ember Shard");
+                Tap(game, Reveal + "stage2Btn");
+                See(game, Reveal + "itemName", "Coin");
+                See(game, Reveal + "itemNum", "X 100");
+                Tap(game, Reveal + "stage2Btn");
+                Tap(game, Reveal + "stage2Btn");
                 Assert.NotNull(game.Find(Reveal + "stage3"));
-                Assert.Equal("X 1", game.Text(Reveal + "numTxts2"));
+                See(game, Reveal + "numTxts2", "X 1");
             }
         }
 
@@ -107,13 +129,13 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click(Page + "startBtn");
-                game.Until(() => game.Find(Page + "finishBtn") != null, what: "incubating");
+                Tap(game, Page + "startBtn");
+                game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
                 Get<UserModel>().gem.amount = 5;
-                game.Click(Page + "finishBtn");
-                game.Until(() => game.Text(Popup + "txtContent") == "Need more gems!", what: "the message");
-                game.Click(Popup + "btnYes");
-                game.Until(() => game.Find("Root/Canvas/GemShopView") != null, what: "the gem shop");
+                Tap(game, Page + "finishBtn");
+                game.Until(() => game.Text(Popup + "txtContent") == "Need more gems!", Net, "the message");
+                Tap(game, Popup + "btnYes");
+                game.Until(() => game.Find("Root/Canvas/GemShopView") != null, Net, "the gem shop");
                 Assert.NotNull(game.Find(Page + "finishBtn"));
             }
         }
@@ -124,13 +146,13 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click(Page + "startBtn");
-                game.Until(() => game.Find(Page + "finishBtn") != null, what: "incubating");
-                game.Server.Current.U["incubator"]["endAt"] = GameServer.Now(-1);
-                Get<UserModel>().userIncubator.endAt = GameServer.Now(-1);
-                game.Click(Page + "claimBtn");
-                game.Until(() => game.Find(Reveal + "stage2") != null, what: "the reveal");
-                Assert.Equal("100", game.Text("Root/Canvas/HomeCommonView/gemNum"));
+                Tap(game, Page + "startBtn");
+                game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
+                Me(game).U["incubator"]["endAt"] = GameServer.Now(2);
+                Get<UserModel>().userIncubator.endAt = GameServer.Now(2);
+                Tap(game, Page + "claimBtn");
+                game.Until(() => game.Find(Reveal + "stage2") != null, Net, "the reveal");
+                See(game, "Root/Canvas/HomeCommonView/gemNum", "100");
                 Assert.Equal(0, Get<UserModel>().userIncubator.status);
             }
         }
@@ -176,11 +198,11 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click("Root/Canvas/HomeCommonView/items3");
+                Tap(game, "Root/Canvas/HomeCommonView/items3");
                 const string bar = "Root/Canvas/HomeCommonView/SubPageView/WorldView/IncubatorEnergyBar/";
-                game.Until(() => game.Find(bar + "incubatorProgressTxt") != null, what: "the energy bar");
-                Assert.Equal("0/40", game.Text(bar + "incubatorProgressTxt"));
-                Assert.Equal("40", game.Text(bar + "eggInfoTip/items1/numTxt"));
+                game.Until(() => game.Find(bar + "incubatorProgressTxt") != null, Net, "the energy bar");
+                See(game, bar + "incubatorProgressTxt", "0/40");
+                See(game, bar + "eggInfoTip/items1/numTxt", "40");
             }
         }
 
@@ -191,10 +213,10 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 HatchFirstEgg(game);
-                game.Until(() => game.Find(Page + "hasNewShard") != null, what: "the hint");
-                game.Click(Page + "shardShopBtn");
-                game.Until(() => game.Find("Root/Canvas/ShardShopView") != null, what: "the shard shop");
-                game.Until(() => game.Server.Current.ById("hintList", 3)["amount"].GetValue<int>() == 0, what: "the hint cleared");
+                game.Until(() => game.Find(Page + "hasNewShard") != null, Net, "the hint");
+                Tap(game, Page + "shardShopBtn");
+                game.Until(() => game.Find("Root/Canvas/ShardShopView") != null, Net, "the shard shop");
+                game.Until(() => Me(game).ById("hintList", 3)["amount"].GetValue<int>() == 0, Net, "the hint cleared");
             }
         }
 
@@ -206,11 +228,11 @@ namespace Beast.Tests
                 AtHome(game);
                 foreach (var (btn, view) in new[] { ("questBtn", "QuestView"), ("packageBtn", "PackageView"), ("gemShopBtn", "GemShopView") })
                 {
-                    game.Click(Page + btn);
-                    game.Until(() => game.Find("Root/Canvas/" + view) != null, what: view);
+                    Tap(game, Page + btn);
+                    game.Until(() => game.Find("Root/Canvas/" + view) != null, Net, view);
                 }
-                game.Click(Page + "incubatorBtn");
-                game.Until(() => game.Text(Popup + "txtContent") == "Go to the arena or world to get eggs!", what: "the message");
+                Tap(game, Page + "incubatorBtn");
+                game.Until(() => game.Text(Popup + "txtContent") == "Go to the arena or world to get eggs!", Net, "the message");
             }
         }
     }

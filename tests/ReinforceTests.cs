@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Beast.Common;
 using Beast.Data;
 using Beast.Reinforcement;
@@ -21,20 +22,20 @@ namespace Beast.Tests
         {
             AtHome(game);
             HatchFirstEgg(game);
-            game.Click(Nav + "items4");
-            game.Click(Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
-            game.Click("Root/Canvas/ShardDetailView/composeBtn");
-            game.Until(() => Get<UserModel>().heroes.Count == 3, what: "the new hero");
-            game.Click("Root/Canvas/ShardDetailView/closeBtn");
+            Tap(game, Nav + "items4");
+            Tap(game, Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
+            Tap(game, "Root/Canvas/ShardDetailView/composeBtn");
+            game.Until(() => Get<UserModel>().heroes.Count == 3, Net, "the new hero");
+            Tap(game, "Root/Canvas/ShardDetailView/closeBtn");
         }
 
         /// <summary>Opens the detail of the hero at this place of the hero page (sorted by kind: Ember, Ember, Frost).</summary>
         static void OpenHero(Game game, int index)
         {
-            game.Click(Nav + "items0");
-            game.Until(() => game.Find(Heroes) != null && game.Find(Heroes).transform.childCount > index, what: "the hero list");
+            Tap(game, Nav + "items0");
+            game.Until(() => game.Find(Heroes) != null && game.Find(Heroes).transform.childCount > index, Net, "the hero list");
             Host.Program.Click(game.Find(Heroes).transform.GetChild(index).gameObject);
-            game.Until(() => game.Find(Detail + "upgradeBtn") != null, what: "the hero detail");
+            game.Until(() => game.Find(Detail + "upgradeBtn") != null, Net, "the hero detail");
         }
 
         [Fact]
@@ -44,9 +45,9 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 OpenHero(game, 0);
-                Assert.Equal("Ember", game.Text(Detail + "nameTxt"));
-                Assert.Equal("Lv 1/10", game.Text(Detail + "levelTxt"));
-                Assert.Equal("Ember Strike  Ember Guard", game.Text(Detail + "skillTxt"));
+                See(game, Detail + "nameTxt", "Ember");
+                See(game, Detail + "levelTxt", "Lv 1/10");
+                See(game, Detail + "skillTxt", "Ember Strike  Ember Guard");
             }
         }
 
@@ -58,7 +59,7 @@ namespace Beast.Tests
                 CombineEmber(game);
                 OpenHero(game, 1);
                 Assert.Equal(3, game.Find(Heroes).transform.childCount);
-                Assert.Equal("Lv 1/10", game.Text(Detail + "levelTxt"));
+                See(game, Detail + "levelTxt", "Lv 1/10");
             }
         }
 
@@ -69,16 +70,16 @@ namespace Beast.Tests
             {
                 CombineEmber(game);
                 OpenHero(game, 2);
-                game.Click(Detail + "upgradeBtn");
-                game.Click("Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
-                Assert.Equal("Lv. 2", game.Text("Root/Canvas/HeroLevelupView/levelnextTxt"));
-                Assert.Equal("x120", game.Text("Root/Canvas/HeroLevelupView/costTxt"));
-                game.Click("Root/Canvas/HeroLevelupView/okBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroLevelUpResultView") != null, what: "the result");
-                Assert.Equal("Frost", game.Text("Root/Canvas/HeroLevelUpResultView/nameTxt"));
-                Assert.Equal("+210", game.Text("Root/Canvas/HeroLevelUpResultView/hpAddTxt"));
+                Tap(game, Detail + "upgradeBtn");
+                Tap(game, "Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
+                See(game, "Root/Canvas/HeroLevelupView/levelnextTxt", "Lv. 2");
+                See(game, "Root/Canvas/HeroLevelupView/costTxt", "x120");
+                Tap(game, "Root/Canvas/HeroLevelupView/okBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroLevelUpResultView") != null, Net, "the result");
+                See(game, "Root/Canvas/HeroLevelUpResultView/nameTxt", "Frost");
+                See(game, "Root/Canvas/HeroLevelUpResultView/hpAddTxt", "+210");
                 Assert.Equal(2, Get<UserModel>().heroes.Count);
-                Assert.Equal("980", game.Text(Nav + "coinNum"));
+                See(game, Nav + "coinNum", "980");
             }
         }
 
@@ -89,11 +90,11 @@ namespace Beast.Tests
             {
                 CombineEmber(game);
                 OpenHero(game, 0);
-                game.Click(Detail + "upgradeBtn");
-                game.Click("Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
-                game.Click("Root/Canvas/HeroLevelupView/okBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, what: "the evolve result");
-                Assert.Equal("+5", game.Text("Root/Canvas/HeroReinforceResultView/lvlAddTxt"));
+                Tap(game, Detail + "upgradeBtn");
+                Tap(game, "Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
+                Tap(game, "Root/Canvas/HeroLevelupView/okBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, Net, "the evolve result");
+                See(game, "Root/Canvas/HeroReinforceResultView/lvlAddTxt", "+5");
             }
         }
 
@@ -104,24 +105,25 @@ namespace Beast.Tests
             {
                 CombineEmber(game);
                 OpenHero(game, 0);
-                game.Click(Detail + "enhanceBtn");
+                Tap(game, Detail + "enhanceBtn");
                 const string enhance = "Root/Canvas/HeroEnhanceView/";
-                Assert.Equal("x100", game.Text(enhance + "costTxt"));
-                Assert.Equal("3/1", game.Text(enhance + "material1AmountTxt"));
-                game.Click(enhance + "addBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroesView") != null, what: "the consumed-hero picker");
-                Assert.Equal(1, game.Find("Root/Canvas/HeroesView/pn/content/Container1").transform.childCount);
-                game.Click("Root/Canvas/HeroesView/pn/content/Container1/0/Select");
-                game.Click("Root/Canvas/HeroesView/okBtn");
-                game.Until(() => game.Find(enhance + "consumeHero") != null, what: "the picked hero");
-                game.Click(enhance + "okBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, what: "the evolve result");
-                Assert.Equal("+2", game.Text("Root/Canvas/HeroReinforceResultView/atkAddTxt"));
+                See(game, enhance + "costTxt", "x100");
+                See(game, enhance + "material1AmountTxt", "3/1");
+                Tap(game, enhance + "addBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroesView/pn/content/Container1/0") != null, Net, "the consumed-hero picker");
+                var cells = game.Find("Root/Canvas/HeroesView/pn/content/Container1").transform;
+                Assert.Equal(1, Enumerable.Range(0, cells.childCount).Count(i => cells.GetChild(i).gameObject.activeSelf));
+                Tap(game, "Root/Canvas/HeroesView/pn/content/Container1/0/Select");
+                Tap(game, "Root/Canvas/HeroesView/okBtn");
+                game.Until(() => game.Find(enhance + "consumeHero") != null, Net, "the picked hero");
+                Tap(game, enhance + "okBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, Net, "the evolve result");
+                See(game, "Root/Canvas/HeroReinforceResultView/atkAddTxt", "+2");
                 var hero = Get<UserModel>().heroes.Find(x => x.itemId == 20001);
                 Assert.Equal(1, hero.evolveCount);
                 Assert.Equal(15, hero.maxLevel);
-                Assert.Equal("1000", game.Text(Nav + "coinNum"));
-                Assert.Equal("2/2", game.Text(enhance + "material1AmountTxt"));
+                See(game, Nav + "coinNum", "1000");
+                See(game, enhance + "material1AmountTxt", "2/2");
             }
         }
 
@@ -132,9 +134,9 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 OpenHero(game, 0);
-                game.Click(Detail + "enhanceBtn");
-                game.Click("Root/Canvas/HeroEnhanceView/okBtn");
-                game.Until(() => game.Text(Popup) == "Please select a hero.", what: "the message");
+                Tap(game, Detail + "enhanceBtn");
+                Tap(game, "Root/Canvas/HeroEnhanceView/okBtn");
+                game.Until(() => game.Text(Popup) == "Please select a hero.", Net, "the message");
             }
         }
 
@@ -146,7 +148,7 @@ namespace Beast.Tests
                 AtHome(game);
                 var heroes = Get<UserModel>().heroes;
                 Get<HeroReinforcementModel>().dispatcher.Dispatch(HeroReinforcementEvent.Evolve, new HeroEvolveData { heroId = heroes[0].id, consuemHeroId = heroes[1].id });
-                game.Until(() => game.Text(Popup) == "The consumed heroes are not exist!", what: "the message");
+                game.Until(() => game.Text(Popup) == "The consumed heroes are not exist!", Net, "the message");
                 Assert.Equal(0, Get<UserModel>().heroes[0].evolveCount);
             }
         }
@@ -163,7 +165,7 @@ namespace Beast.Tests
                 var fodder = new List<int> { user.heroes[user.heroes.Count - 1].id };
                 user.coin.amount = 119;
                 Assert.False(model.LevelUpVerify(frost.id, fodder));
-                game.Until(() => game.Text(Popup) == "Not enough coin!", what: "the coin message");
+                game.Until(() => game.Text(Popup) == "Not enough coin!", Net, "the coin message");
                 user.coin.amount = 120;
                 Assert.True(model.LevelUpVerify(frost.id, fodder));
                 frost.level = frost.maxLevel;
@@ -216,17 +218,17 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click(IncubatorTests.Page + "packageBtn");
-                game.Click("Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
-                game.Click("Root/Canvas/EquipmentDetailView/upgradeBtn");
+                Tap(game, IncubatorTests.Page + "packageBtn");
+                Tap(game, "Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
+                Tap(game, "Root/Canvas/EquipmentDetailView/upgradeBtn");
                 const string up = "Root/Canvas/EquipmentLevelUpView/";
-                for (int i = 0; i < 5; i++) { game.Click(up + "materialList/content/MaterialItem(Clone)/add"); game.Wait(0.2f); }
-                Assert.Equal("Lv 2", game.Text(up + "levelnextTxt"));
-                Assert.Equal("x200", game.Text(up + "costNumTxt"));
-                game.Click(up + "okBtn");
-                game.Until(() => game.Find("Root/Canvas/EquipmentLevelUpResultView") != null, what: "the result");
-                Assert.Equal("Lv 2", game.Text("Root/Canvas/EquipmentLevelUpResultView/levelTxt"));
-                Assert.Equal("800", game.Text(Nav + "coinNum"));
+                for (int i = 0; i < 5; i++) { Tap(game, up + "materialList/content/MaterialItem(Clone)/add"); game.Wait(0.2f); }
+                See(game, up + "levelnextTxt", "Lv 2");
+                See(game, up + "costNumTxt", "x200");
+                Tap(game, up + "okBtn");
+                game.Until(() => game.Find("Root/Canvas/EquipmentLevelUpResultView") != null, Net, "the result");
+                See(game, "Root/Canvas/EquipmentLevelUpResultView/levelTxt", "Lv 2");
+                See(game, Nav + "coinNum", "800");
             }
         }
 
@@ -251,10 +253,10 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                game.Click(IncubatorTests.Page + "packageBtn");
-                game.Click("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
-                game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, what: "the material detail");
-                Assert.Equal("Iron Ore", game.Text("Root/Canvas/MaterialDetailView/nameTxt"));
+                Tap(game, IncubatorTests.Page + "packageBtn");
+                Tap(game, "Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
+                game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, Net, "the material detail");
+                See(game, "Root/Canvas/MaterialDetailView/nameTxt", "Iron Ore");
             }
         }
     }

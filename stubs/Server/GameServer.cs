@@ -60,8 +60,6 @@ namespace BeastServer
 		private static readonly string[] OPEN = { "01000", "01001", "01002", "01004" };
 		public int Port { get; private set; }
 		public JsonObject Cfg { get; private set; }
-		/// <summary>The player of the last login (tests read and set its state).</summary>
-		public Player Current { get { return last; } }
 
 		private HttpListener listener;
 		private Thread thread;
