@@ -166,7 +166,7 @@ namespace Beast.Reinforcement
 
         void OnUpdateHeroes()
         {
-            if (enhanceHero != null)
+            if (enhanceHero != null && ViewComponent.gameObject.activeInHierarchy)
             {
                 dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeroReinforceResultView");
                 enhanceHero = user.heroes.Find((x) => x.id == enhanceHero.id);
