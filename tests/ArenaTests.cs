@@ -19,7 +19,7 @@ namespace Beast.Tests
         {
             var game = AtHome();
             Tap(game, "Root/Canvas/HomeCommonView/items1");
-            game.Until(() => game.Find(Arena + "startBtn") != null, Slow, "the arena page");
+            game.Until(() => game.Find(Arena + "startBtn") != null, what: "the arena page");
             return game;
         }
 
@@ -30,7 +30,7 @@ namespace Beast.Tests
             EndBattle(game, winOrLose);
             var back = "Root/Canvas/SattlementView/" + (winOrLose == 1 ? "SattlementWinArenaView(Clone)" : "SattlementLoseView(Clone)") + "/backBtn";
             Tap(game, back);
-            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, Slow, "home");
+            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, what: "home");
         }
 
         /// <summary>Another player on the server, with the new player's team.</summary>
@@ -45,7 +45,7 @@ namespace Beast.Tests
         {
             using (var game = ArenaPage())
             {
-                game.Until(() => game.Text(Arena + "numGrade") == "Bronze", Slow, "the grade");
+                game.Until(() => game.Text(Arena + "numGrade") == "Bronze", what: "the grade");
                 Assert.Equal("0/100", game.Text(Arena + "txtProgress"));
                 Assert.Equal("50", game.Text(Arena + "equipmentSlots2/cost"));
                 Assert.Equal("100", game.Text(Arena + "equipmentSlots3/cost"));
@@ -78,9 +78,9 @@ namespace Beast.Tests
                 Assert.Equal(0, Get<UserModel>().heart.amount);
                 Tap(game, "Root/Canvas/HomeCommonView/items1");
                 Tap(game, Arena + "startBtn");
-                game.Until(() => game.Text(Notice) == "Lack of heart, whether to jump to the store to buy heart?", Slow, "the prompt");
+                game.Until(() => game.Text(Notice) == "Lack of heart, whether to jump to the store to buy heart?", what: "the prompt");
                 Tap(game, "Root/Canvas/GlobalNotificationPopup/btnYes");
-                game.Until(() => game.Find("Root/Canvas/HeartShopView") != null, Slow, "the heart shop");
+                game.Until(() => game.Find("Root/Canvas/HeartShopView") != null, what: "the heart shop");
                 Assert.Null(game.Find("Root/Canvas/GUIView"));
             }
         }
@@ -92,11 +92,11 @@ namespace Beast.Tests
             {
                 Tap(game, Arena + "heroSlots0/button");
                 Tap(game, "Root/Canvas/HeroSelectPopup/removeBtn");
-                game.Until(() => game.Find(Arena + "heroSlots0/hero") == null, Slow, "the emptied slot");
+                game.Until(() => game.Find(Arena + "heroSlots0/hero") == null, what: "the emptied slot");
                 game.Wait(0.5f);
                 Tap(game, Arena + "heroSlots2/button");
                 Tap(game, "Root/Canvas/HeroSelectPopup/addBtn");
-                game.Until(() => game.Find(Arena + "heroSlots2/hero") != null, Slow, "the hero in slot 3");
+                game.Until(() => game.Find(Arena + "heroSlots2/hero") != null, what: "the hero in slot 3");
                 Assert.NotNull(Get<UserModel>().heroTeam.Single(x => x.pos == 3).hero);
             }
         }
@@ -108,7 +108,7 @@ namespace Beast.Tests
             {
                 Tap(game, Arena + "equipmentSlots0/button");
                 Tap(game, "Root/Canvas/EquipmentSelectPopup/addBtn");
-                game.Until(() => game.Find(Arena + "equipmentSlots0/item") != null, Slow, "the equipment");
+                game.Until(() => game.Find(Arena + "equipmentSlots0/item") != null, what: "the equipment");
                 Assert.NotNull(Get<UserModel>().arenaEquipments.Single(x => x.pos == 1).equipment);
             }
         }
@@ -119,13 +119,13 @@ namespace Beast.Tests
             using (var game = ArenaPage())
             {
                 Tap(game, Arena + "equipmentSlots3/button");
-                game.Until(() => game.Text(Notice) == "Please unlock previous slot first!", Slow, "the order prompt");
+                game.Until(() => game.Text(Notice) == "Please unlock previous slot first!", what: "the order prompt");
                 Tap(game, "Root/Canvas/GlobalNotificationPopup/btnYes");
                 Tap(game, Arena + "equipmentSlots2/button");
-                game.Until(() => Get<UserModel>().gem.amount == 50, Slow, "slot 3 bought");
-                game.Until(() => game.Find(Arena + "equipmentSlots2/theLock") == null, Slow, "slot 3 unlocked");
+                game.Until(() => Get<UserModel>().gem.amount == 50, what: "slot 3 bought");
+                game.Until(() => game.Find(Arena + "equipmentSlots2/theLock") == null, what: "slot 3 unlocked");
                 Tap(game, Arena + "equipmentSlots3/button");
-                game.Until(() => game.Text(Notice) == "Need more gems!", Slow, "the gem prompt");
+                game.Until(() => game.Text(Notice) == "Need more gems!", what: "the gem prompt");
                 Assert.Equal(50, Get<UserModel>().gem.amount);
             }
         }
@@ -136,9 +136,9 @@ namespace Beast.Tests
             using (var game = ArenaPage())
             {
                 Tap(game, Arena + "rewardClaimBtn");
-                game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems0/amount") == "x10", Slow, "the reward");
+                game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems0/amount") == "x10", what: "the reward");
                 Assert.Equal(110, Get<UserModel>().gem.amount);
-                game.Until(() => game.Find(Arena + "rewardClaimBtn") == null, Slow, "the claim button gone");
+                game.Until(() => game.Find(Arena + "rewardClaimBtn") == null, what: "the claim button gone");
                 Assert.Null(Get<Beast.Arena.RewardModel>().GetClaimUserArenaRankReward());
             }
         }
@@ -149,7 +149,7 @@ namespace Beast.Tests
             using (var game = ArenaPage())
             {
                 Tap(game, Arena + "showRewardListBtn");
-                game.Until(() => game.Find(Arena + "rewardListHost/rewardList/content/RankRewardItem(Clone)/scoreTxt") != null, Slow, "the tiers");
+                game.Until(() => game.Find(Arena + "rewardListHost/rewardList/content/RankRewardItem(Clone)/scoreTxt") != null, what: "the tiers");
                 var tiers = game.Find(Arena + "rewardListHost/rewardList/content").transform;
                 Assert.Equal(new[] { "Silver", "Gold" }, Enumerable.Range(0, tiers.childCount).Select(i => tiers.GetChild(i).Find("scoreTxt").GetComponent<UnityEngine.UI.Text>().text));
             }
@@ -163,13 +163,13 @@ namespace Beast.Tests
                 OtherPlayer(game, "other");
                 Tap(game, Arena + "rankBtn");
                 var row = "Root/Canvas/RankPopup/worldRankList/content/WorldRankItem(Clone)";
-                game.Until(() => game.Find(row + "/userName") != null, Slow, "the ranking");
+                game.Until(() => game.Find(row + "/userName") != null, what: "the ranking");
                 var rows = game.Find("Root/Canvas/RankPopup/worldRankList/content").transform;
                 Assert.Equal(2, rows.childCount);
                 var other = rows.GetChild(1);
                 var name = other.Find("userName").GetComponent<UnityEngine.UI.Text>().text;
                 Host.Program.Click(other.Find("btnView").gameObject);
-                game.Until(() => game.Text("Root/Canvas/PlayerProfileView/nameTxt") == name, Slow, "the profile");
+                game.Until(() => game.Text("Root/Canvas/PlayerProfileView/nameTxt") == name, what: "the profile");
             }
         }
 
@@ -182,7 +182,7 @@ namespace Beast.Tests
                 Tap(game, "Root/Canvas/HomeCommonView/items1");
                 Tap(game, Arena + "rankBtn");
                 Tap(game, "Root/Canvas/RankPopup/friendTg");
-                game.Until(() => game.Find("Root/Canvas/RankPopup/friendRankList/content/FriendRankItem(Clone)") != null, Slow, "the friend ranking");
+                game.Until(() => game.Find("Root/Canvas/RankPopup/friendRankList/content/FriendRankItem(Clone)") != null, what: "the friend ranking");
                 Assert.Equal("1", game.Text("Root/Canvas/RankPopup/friendRankList/content/FriendRankItem(Clone)/rank"));
             }
         }
@@ -196,10 +196,10 @@ namespace Beast.Tests
                 Tap(game, "Root/Canvas/HomeCommonView/items1");
                 Tap(game, Arena + "revangeBtn");
                 var item = Revenge + "ChallengeItem(Clone)/";
-                game.Until(() => game.Text(item + "defNameTxt") == "Rival 1", Slow, "the revenge");
+                game.Until(() => game.Text(item + "defNameTxt") == "Rival 1", what: "the revenge");
                 Assert.Equal("x50", game.Text(item + "costNumTxt"));
                 Tap(game, item + "viewBtn");
-                game.Until(() => game.Text("Root/Canvas/PlayerProfileView/nameTxt") == "Rival 1", Slow, "the enemy's profile");
+                game.Until(() => game.Text("Root/Canvas/PlayerProfileView/nameTxt") == "Rival 1", what: "the enemy's profile");
             }
         }
 
@@ -213,16 +213,16 @@ namespace Beast.Tests
                 Tap(game, "Root/Canvas/HomeCommonView/items1");
                 Tap(game, Arena + "revangeBtn");
                 Tap(game, Revenge + "ChallengeItem(Clone)/revangeBtn");
-                game.Until(() => game.Find("Root/Canvas/GUIView") != null, Slow, "the revenge battle");
+                game.Until(() => game.Find("Root/Canvas/GUIView") != null, what: "the revenge battle");
                 var feud = Get<UserModel>().userRevange.Single();
                 Assert.Equal(feud.id, Get<BattleModel>().revengeId);
                 Assert.Equal(coins - 50, Get<UserModel>().coin.amount);
                 EndBattle(game, 1);
                 Tap(game, "Root/Canvas/SattlementView/SattlementWinArenaView(Clone)/backBtn");
-                game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, Slow, "home");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, what: "home");
                 Assert.Equal(1, Get<UserModel>().userRevange.Single().attackerWinCount);
                 Context().dispatcher.Dispatch(RevengeEvent.ClaimReward, new DataClaimReward { revangeId = feud.id, rankList = new List<int> { 1 } });
-                game.Until(() => game.Find("Root/Canvas/RewardView") != null, Slow, "the chest's reward");
+                game.Until(() => game.Find("Root/Canvas/RewardView") != null, what: "the chest's reward");
                 Assert.Equal(1, Get<UserModel>().userRevange.Single().boxes[0].status);
             }
         }
@@ -240,13 +240,13 @@ namespace Beast.Tests
                 Assert.NotEqual(first, Get<GlobalModel>().oppentProfile.name);
                 Tap(game, "Root/Canvas/HomeCommonView/items1");
                 Tap(game, Arena + "revangeBtn");
-                game.Until(() => game.Find(Revenge).transform.childCount == 2, Slow, "two revenges");
+                game.Until(() => game.Find(Revenge).transform.childCount == 2, what: "two revenges");
                 var items = game.Find(Revenge).transform;
                 var item = Enumerable.Range(0, 2).Select(i => items.GetChild(i)).Single(x => x.Find("defNameTxt").GetComponent<UnityEngine.UI.Text>().text == first);
                 Host.Program.Click(item.Find("revangeBtn").gameObject);
-                game.Until(() => game.Find("Root/Canvas/GUIView") != null, Slow, "the revenge battle");
+                game.Until(() => game.Find("Root/Canvas/GUIView") != null, what: "the revenge battle");
                 EndBattle(game, 1);
-                game.Until(() => game.Find("Root/Canvas/SattlementView/SattlementWinArenaView(Clone)/opponentSummary") != null, Slow, "the win view");
+                game.Until(() => game.Find("Root/Canvas/SattlementView/SattlementWinArenaView(Clone)/opponentSummary") != null, what: "the win view");
                 Assert.Equal(first, game.Text("Root/Canvas/SattlementView/SattlementWinArenaView(Clone)/opponentSummary/name"));
             }
         }

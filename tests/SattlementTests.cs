@@ -13,16 +13,13 @@ namespace Beast.Tests
         const string Arena = "Root/Canvas/HomeCommonView/SubPageView/ArenaView/";
         const string Result = "Root/Canvas/SattlementView/";
 
-        /// <summary>Game seconds to wait for an answer: the frames run much faster than real time, the server does not.</summary>
-        internal const float Slow = 300;
-
         internal static MVCSContext Context() { return (MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context; }
         internal static T Get<T>() { return Context().injectionBinder.GetInstance<T>(); }
 
         /// <summary>Waits for the object, gives the player's half second to see it, then taps it.</summary>
         internal static void Tap(Game game, string path)
         {
-            game.Until(() => game.Find(path) != null, Slow, path);
+            game.Until(() => game.Find(path) != null, what: path);
             game.Wait(0.5f);
             game.Click(path);
         }
@@ -31,7 +28,7 @@ namespace Beast.Tests
         {
             var game = new Game();
             game.Click("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, Slow, "home");
+            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, what: "home");
             return game;
         }
 
@@ -40,7 +37,7 @@ namespace Beast.Tests
         {
             Tap(game, "Root/Canvas/HomeCommonView/items1");
             Tap(game, Arena + "startBtn");
-            game.Until(() => game.Find("Root/Canvas/GUIView") != null, Slow, "the battle");
+            game.Until(() => game.Find("Root/Canvas/GUIView") != null, what: "the battle");
         }
 
         /// <summary>The battle ends with that result and the player confirms it (GameShutdownCmd).</summary>
@@ -48,7 +45,7 @@ namespace Beast.Tests
         {
             Get<BattleModel>().winOrLose = winOrLose;
             Context().dispatcher.Dispatch(Beast.Battle.GameEvent.GameShutdownCmd);
-            game.Until(() => game.Find("Root/Canvas/SattlementView") != null, Slow, "the settlement");
+            game.Until(() => game.Find("Root/Canvas/SattlementView") != null, what: "the settlement");
         }
 
         [Fact]
@@ -59,13 +56,13 @@ namespace Beast.Tests
                 StartArenaBattle(game);
                 EndBattle(game, 1);
                 var view = Result + "SattlementWinArenaView(Clone)/";
-                game.Until(() => game.Find(view + "selfGradeView") != null, Slow, "the arena win view");
+                game.Until(() => game.Find(view + "selfGradeView") != null, what: "the arena win view");
                 Assert.Equal("30/100", game.Text(view + "selfGradeView/gradeText"));
                 Assert.Equal("Rival 1", game.Text(view + "opponentSummary/name"));
                 Tap(game, view + "continueBtn");
                 Assert.NotNull(game.Find(view + "stages1"));
                 Tap(game, view + "backBtn");
-                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, Slow, "home");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, what: "home");
                 Assert.Equal(BattleType.Nil, Get<BattleModel>().battleType);
             }
         }
@@ -78,7 +75,7 @@ namespace Beast.Tests
                 StartArenaBattle(game);
                 EndBattle(game, 0);
                 Tap(game, Result + "SattlementLoseView(Clone)/gemBtn");
-                game.Until(() => game.Find("Root/Canvas/GemShopView") != null, Slow, "the gem shop at home");
+                game.Until(() => game.Find("Root/Canvas/GemShopView") != null, what: "the gem shop at home");
                 Assert.False(Get<GlobalModel>().isFailToGemShop);
             }
         }
@@ -91,7 +88,7 @@ namespace Beast.Tests
                 StartArenaBattle(game);
                 EndBattle(game, 0);
                 Tap(game, Result + "SattlementLoseView(Clone)/reinforceBtn");
-                game.Until(() => game.Find("Root/Canvas/HomeCommonView/SubPageView/HeroView") != null, Slow, "the hero tab");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView/SubPageView/HeroView") != null, what: "the hero tab");
                 Assert.Equal(0, Get<GlobalModel>().NavId);
             }
         }
@@ -107,10 +104,10 @@ namespace Beast.Tests
                 stage.StageId = 1;
                 stage.Hero = user.heroes[0];
                 Context().dispatcher.Dispatch(WorldEvent.BattleStart, new DataBattleStart { stageId = 1, heroId = user.heroes[0].id });
-                game.Until(() => game.Find("Root/Canvas/GUIView") != null, Slow, "the battle");
+                game.Until(() => game.Find("Root/Canvas/GUIView") != null, what: "the battle");
                 EndBattle(game, 1);
                 var view = Result + "SattlementWinWorldView(Clone)/";
-                game.Until(() => game.Find(view + "stars2") != null, Slow, "three stars");
+                game.Until(() => game.Find(view + "stars2") != null, what: "three stars");
                 Assert.NotEmpty(Get<Beast.BattleResult.BattleResultModel>().BattleReward.awards);
                 Assert.NotNull(game.Find(view + "selfRewardPnl/rewardItems0"));
                 Assert.True(Get<UserModel>().coin.amount > coins);
@@ -125,7 +122,7 @@ namespace Beast.Tests
                 StartArenaBattle(game);
                 Get<BattleModel>().battleId = 999;
                 EndBattle(game, 1);
-                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, Slow, "home");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, what: "home");
                 Assert.Null(game.Find(Result));
             }
         }
