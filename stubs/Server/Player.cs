@@ -14,6 +14,7 @@ namespace BeastServer
 		public JsonObject U;
 		public int NextId = 100;
 		public int WinningStreak;
+		public int RewardWeek;
 		/// <summary>Battles started and not yet completed: battleId to {type, stageId, heroId, assistHeroId, revengeId, opponent}.</summary>
 		public Dictionary<int, JsonObject> Battles = new Dictionary<int, JsonObject>();
 
@@ -247,6 +248,7 @@ namespace BeastServer
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });
 			foreach (var r in Tb("TbInitialItem")) Give(c, I(r, "itemId"), I(r, "amount"));
+			AddEnergy(c, I(inc, "energyEnd")); // the first egg comes ready to start
 			RefreshShardShop(c);
 			Quests(c);
 			Progress(c, LOGIN, 1);
