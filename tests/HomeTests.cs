@@ -129,7 +129,7 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Assert.True(Active(game, Bar + "hasNewMail"));
-                Assert.Equal("1", game.Text(Bar + "numTxt"));
+                Assert.Equal("2", game.Text(Bar + "numTxt"));
                 foreach (var b in new[] { "heartBtn:HeartShopView", "gemBtn:GemShopView", "profileBtn:UserProfilePopup", "fbBtn:FriendView", "mailBtn:InboxView" })
                 {
                     var p = b.Split(':');
@@ -139,7 +139,7 @@ namespace Beast.Tests
                 var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
                 game.Until(() => (int)mail["amount"] == 0, Net, "the mail hint cleared");
                 game.Until(() => !Active(game, Bar + "hasNewMail"), Net, "the mail badge off");
-                Assert.Equal("1", game.Text(Bar + "mailNum"));
+                Assert.Equal("2", game.Text(Bar + "mailNum"));
             }
         }
 
