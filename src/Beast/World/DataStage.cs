@@ -12,7 +12,7 @@ namespace Beast.World
         public int id;
         public string name;
         public bool isBossStage;
-        public bool isLock;
+        public bool isLock = true;
         public bool isNewComplete;
         public bool isNewUnlock;
         public int star;

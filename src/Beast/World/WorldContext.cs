@@ -16,6 +16,7 @@ namespace Beast.World
             base.mapBindings();
 
             injectionBinder.Bind<WorldModel>().ToSingleton();
+            injectionBinder.Bind<StageModel>().ToSingleton();
             injectionBinder.Bind<IncubatorEnergyModel>().ToSingleton();
 
             commandBinder.Bind(WorldEvent.WorldUnlock).To<WorldUnlockCmd>();
@@ -27,8 +28,8 @@ namespace Beast.World
 
             mediationBinder.Bind<WorldView>().To<WorldViewMediator>();
             mediationBinder.Bind<WorldReadyView>().To<WorldReadyViewMediator>();
-            mediationBinder.Bind<EquipmentSelectView>().To<WorldEquipmentSelectViewMediator>();
-            mediationBinder.Bind<HeroSelectView>().To<WorldHeroSelectViewMediator>();
+            mediationBinder.Bind<WorldEquipmentSelectView>().To<WorldEquipmentSelectViewMediator>();
+            mediationBinder.Bind<WorldHeroSelectView>().To<WorldHeroSelectViewMediator>();
             mediationBinder.Bind<StaticView>().To<StaticViewMediator>();
             mediationBinder.Bind<IncubatorEnergyBar>().To<IncubatorEnergyBarMediator>();
             mediationBinder.Bind<WorldRewardView>().To<WorldRewardViewMediator>();

@@ -1,8 +1,9 @@
 /*
  * Fills the world page: one world per page of the pagination, ordered by TbWorld.order, with its
  * neighbours beside it and the world's play mode as the target. A tapped world opens its stages
- * when the player may play it, its unlock countdown while it is unlocking, and otherwise asks to
- * unlock it (WorldUnlockCmd checks that the previous world is passed). The world content hides
+ * (over the world's rewards) when the player may play it, its unlock countdown while it is
+ * unlocking, and otherwise asks to unlock it (WorldUnlockCmd checks that the previous world is
+ * passed), then opens the countdown or the stages. The world content hides
  * while a world popup is open and comes back on ShowWorldContent.
  */
 using System.Collections.Generic;
@@ -31,7 +32,7 @@ namespace Beast.World
             base.OnRegister();
             view.worlds.OnValueChange += OnPage;
             dispatcher.AddListener(WorldEvent.ShowWorldContent, ShowContent);
-            dispatcher.AddListener(WorldEvent.WorldUnlockSuccess, OpenUnlock);
+            dispatcher.AddListener(WorldEvent.WorldUnlockSuccess, OnUnlocked);
             dispatcher.AddListener(GlobalEvent.UserUpdateWorlds, Refresh);
             dispatcher.AddListener(GlobalEvent.WorldJumpNext, view.worlds.JumpNext);
             dispatcher.AddListener(GlobalEvent.WorldJumpPre, view.worlds.JumpPrev);
@@ -43,7 +44,7 @@ namespace Beast.World
             base.OnRemove();
             view.worlds.OnValueChange -= OnPage;
             dispatcher.RemoveListener(WorldEvent.ShowWorldContent, ShowContent);
-            dispatcher.RemoveListener(WorldEvent.WorldUnlockSuccess, OpenUnlock);
+            dispatcher.RemoveListener(WorldEvent.WorldUnlockSuccess, OnUnlocked);
             dispatcher.RemoveListener(GlobalEvent.UserUpdateWorlds, Refresh);
             dispatcher.RemoveListener(GlobalEvent.WorldJumpNext, view.worlds.JumpNext);
             dispatcher.RemoveListener(GlobalEvent.WorldJumpPre, view.worlds.JumpPrev);
@@ -108,12 +109,11 @@ namespace Beast.World
             worldModel.SelectWorldId = data.id;
             if (!data.isLock)
             {
-                globalModel.PlayWorldId = data.id;
-                Popup(UIRes.WorldStagesView);
+                OpenStages();
             }
             else if (data.status == WorldModel.STATUS_WORLD_UNLOCKING)
             {
-                OpenUnlock();
+                Popup(UIRes.WorldUnlockView);
             }
             else
             {
@@ -121,9 +121,22 @@ namespace Beast.World
             }
         }
 
-        void OpenUnlock()
+        /// <summary>An unlocked world counts down first, unless it has no unlock time.</summary>
+        void OnUnlocked()
         {
-            Popup(UIRes.WorldUnlockView);
+            var userWorld = worldModel.UserWorld(worldModel.SelectWorldId);
+            if (userWorld != null && userWorld.status == WorldModel.STATUS_WORLD_UNLOCKING)
+                Popup(UIRes.WorldUnlockView);
+            else
+                OpenStages();
+        }
+
+        /// <summary>The stage list opens over the world's rewards, where the stars it wins fly.</summary>
+        void OpenStages()
+        {
+            globalModel.PlayWorldId = worldModel.SelectWorldId;
+            Popup(UIRes.WorldRewardView);
+            Popup(UIRes.WorldStagesView);
         }
 
         void Popup(string path)
