@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service, not rebuilt. When
 // asked it signs in one local test user (an id, a name, no friends) and answers the profile query
-// for that user; publishing, sharing, invites and app requests come back cancelled; purchase
+// for that user; an app request goes to RequestRecipients (none by default: the dialog is cancelled,
+// as with no friends to pick; tests may set them); publishing, sharing and invites come back cancelled; purchase
 // logging is only written to the log. Callbacks run on a later frame, as the SDK's do.
 using System;
 using System.Collections.Generic;
@@ -49,6 +50,8 @@ namespace Facebook.Unity
         const string TestUserId = "100000000000001", TestUserName = "Local Test User";
 
         public static bool IsInitialized { get; private set; }
+        /// <summary>The friends an app request dialog picks.</summary>
+        public static string[] RequestRecipients = new string[0];
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
         static void Later(Action action) { Engine.RunOnMainThread(action); }
@@ -110,7 +113,8 @@ namespace Facebook.Unity
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
             int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
-            Answer(callback, Cancelled("app request"));
+            if (!IsLoggedIn || RequestRecipients.Length == 0) { Answer(callback, Cancelled("app request")); return; }
+            Answer(callback, new Result { RawResult = "{\"request\":\"1\",\"to\":\"" + string.Join(",", RequestRecipients) + "\"}" });
         }
 
         public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription,
