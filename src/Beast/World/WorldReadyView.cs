@@ -78,7 +78,7 @@ namespace Beast.World
             CloseBtn.onClick.RemoveAllListeners();
         }
 
-        void ResetView()
+        public void ResetView()
         {
             equipmentAddIcons.ForEach((x) => { x.SetActive(true); });
             equipmentImages.ForEach((x) => { x.gameObject.SetActive(false); });

@@ -33,6 +33,15 @@ namespace Beast.World
             AddEventListener();
             InitView();
             globalModel.FriendHero = model.friendHero;
+            isInitialized = true;
+        }
+
+        bool isInitialized;
+
+        /// <summary>The popup is kept for the next stage: it shows the stage chosen now.</summary>
+        void OnEnable()
+        {
+            if (isInitialized) { view.ResetView(); InitView(); }
         }
 
         public override void OnRemove()

@@ -37,6 +37,15 @@ public class WorldRewardViewMediator : Mediator
  
     dispatcher.AddListener(WorldEvent.ShowWorldContent, HideContent);
     dispatcher.AddListener(WorldEvent.SendStar, OnSendStar);
+    isInitialized = true;
+  }
+
+  bool isInitialized;
+
+  // The popup is kept for the next world: it shows the rewards of the world opened now.
+  void OnEnable()
+  {
+    if (isInitialized) ShowWorldRewards();
   }
 
   public override void OnRemove()
