@@ -261,8 +261,8 @@ namespace Beast.Tests
                 try
                 {
                     var hero = Get<UserModel>().heroes[1];
-                    sns.friends.Add(new Vo3rdUser { id = "200", name = "Ann", picture = "" });
-                    Get<UserModel>().friends.Add(new VoFriend { facebookId = "200", cdEndAt = Now(-1), profile = new VoUserProfile { level = 3 },
+                    sns.friends.Insert(0, new Vo3rdUser { id = "200", name = "Ann", picture = "" });
+                    Get<UserModel>().friends.Insert(0, new VoFriend { facebookId = "200", cdEndAt = Now(-1), profile = new VoUserProfile { level = 3 },
                         arenaHeroTeam = new System.Collections.Generic.List<VoUserHeroSlot> { new VoUserHeroSlot { pos = 1, hero = hero } } });
                     Tap(game, Ready + "addHeroBtns1");
                     Tap(game, "Root/Canvas/FriendHeroView/list/content/FriendHeroItem(Clone)/confirm");
