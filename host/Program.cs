@@ -3,8 +3,9 @@
 // and, between frames, runs typed commands from standard input or from a file (--script FILE):
 //   tree [PATH]        the active objects under PATH (all roots without it), with their texts, toggles,
 //                      progress bars and named sprites (a board cell: its value and place)
-//   click PATH         clicks a Button, turns a Toggle on, or sends a pointer click to the object
+//   click PATH         clicks a Button, turns a Toggle on, or taps the object (pointer down, up, click)
 //   type PATH TEXT     fills an InputField and ends the edit
+//   drag PATH DX       a swipe of DX units across the object (begin drag, drag, end drag)
 //   swipe PATH DIR     presses the mouse on the object as the camera shows it, drags it up, down, left
 //                      or right by a twentieth of the screen and lets go (a board cell: a swap)
 //   tap PATH           presses the mouse on the object and lets go (a board cell: a bomb, TNT or cannon)
@@ -100,6 +101,8 @@ namespace Host
                     }
                     Input.SetMouseButton(0, false);
                     Engine.Frame(FrameTime);
+                case "drag":
+                    Drag(Find(arg, output), float.Parse(words.Length > 2 ? words[2] : "0", System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "wait":
                     return Time.time + float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
@@ -125,7 +128,23 @@ namespace Host
             var toggle = go.GetComponent<Toggle>();
             if (button != null) { if (button.interactable) button.onClick.Invoke(); }
             else if (toggle != null) toggle.isOn = true;
-            else ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            else
+            {
+                var tap = new PointerEventData(EventSystem.current);
+                ExecuteEvents.Execute(go, tap, ExecuteEvents.pointerDownHandler);
+                ExecuteEvents.Execute(go, tap, ExecuteEvents.pointerUpHandler);
+                ExecuteEvents.Execute(go, tap, ExecuteEvents.pointerClickHandler);
+            }
+        }
+
+        /// <summary>A swipe across the object as the player's finger makes it: begin drag, drag, end drag.</summary>
+        public static void Drag(GameObject go, float dx)
+        {
+            if (go == null) return;
+            var data = new PointerEventData(EventSystem.current) { position = new Vector2(dx, 0) };
+            ExecuteEvents.Execute(go, data, ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.endDragHandler);
         }
 
         static void Tree(Transform t, int depth, TextWriter output)

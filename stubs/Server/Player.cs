@@ -14,6 +14,7 @@ namespace BeastServer
 		public JsonObject U;
 		public int NextId = 100;
 		public int WinningStreak;
+		public int RewardWeek;
 		/// <summary>Battles started and not yet completed: battleId to {type, stageId, heroId, assistHeroId, revengeId, opponent}.</summary>
 		public Dictionary<int, JsonObject> Battles = new Dictionary<int, JsonObject>();
 
@@ -247,9 +248,18 @@ namespace BeastServer
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });
 			foreach (var r in Tb("TbInitialItem")) Give(c, I(r, "itemId"), I(r, "amount"));
+			AddEnergy(c, I(inc, "energyEnd")); // the first egg comes ready to start
 			RefreshShardShop(c);
 			Quests(c);
+			Progress(c, LOGIN, 1);
 			Mail(c, "Welcome", "A gift to start your journey.", 601);
+			Mail(c, "News", "The shard shop gets new offers every day.", 0);
+			// a robot friend on the Facebook test user's friend list (the Facebook stand-in), its task done
+			var friend = Friend(ROBOT + 900 + uid, "100000000000002");
+			friend["profile"]["name"] = "Local Test Friend";
+			foreach (var t in friend["friendTask"].AsArray()) t["progress"] = I(Row("TbTaskDemand", "taskId", I(t, "taskId")), "taskNumber");
+			Put(c, "friends", friend);
+			Milestones(c);
 			foreach (var h in new[] { 1, 2, 3, 4 }) if (p.L("hintList").All(x => I(x, "hintId") != h)) Hint(c, h, 0);
 			return p;
 		}
