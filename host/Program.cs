@@ -101,6 +101,7 @@ namespace Host
                     }
                     Input.SetMouseButton(0, false);
                     Engine.Frame(FrameTime);
+                    break;
                 case "drag":
                     Drag(Find(arg, output), float.Parse(words.Length > 2 ? words[2] : "0", System.Globalization.CultureInfo.InvariantCulture));
                     break;
