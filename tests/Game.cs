@@ -16,7 +16,8 @@ namespace Beast.Tests
     {
         public readonly GameServer Server;
 
-        /// <summary>Starts the server and the program; tutorialDone leaves the record that stops the automatic guest login.</summary>
+        /// <summary>Starts the server and the program; tutorialDone leaves the record that stops the automatic guest login
+        /// and has the server start new players with every tutorial done.</summary>
         public Game(bool tutorialDone = true)
         {
             Engine.Reset();
@@ -28,6 +29,7 @@ namespace Beast.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Server = GameServer.Start(port);
+            Server.TutorialsDone = tutorialDone;
             Environment.SetEnvironmentVariable("BEAST_API_URL", "http://127.0.0.1:" + port + "/{0}/action/");
             Host.Program.Start();
         }
@@ -41,10 +43,20 @@ namespace Beast.Tests
                 Engine.Frame(Host.Program.FrameTime);
                 Thread.Sleep(1); // lets the HTTP answers arrive
             }
+            var dump = new System.IO.StringWriter(); Host.Program.Run("tree", dump); System.IO.File.WriteAllText("/tmp/a1819/fail-" + what + ".txt", dump.ToString());
             Assert.Fail("timed out waiting for " + (what ?? "the condition"));
         }
 
         public void Wait(float seconds) { for (float t = 0; t < seconds; t += Host.Program.FrameTime) Engine.Frame(Host.Program.FrameTime); }
+
+        /// <summary>Quits and starts the program again on the same server, keeping PlayerPrefs: the player's next start.</summary>
+        public void Restart()
+        {
+            PlayerPrefs.Save();
+            Engine.Reset();
+            strange.extensions.context.impl.Context.firstContext = null;
+            Host.Program.Start();
+        }
 
         public GameObject Find(string path) { return GameObject.Find(path); }
 

@@ -242,7 +242,8 @@ namespace BeastServer
 				["friends"] = new JsonArray(), ["facebookFriendInvite"] = new JsonArray(), ["revengeLog"] = new JsonArray(),
 				["mails"] = new JsonArray(), ["newMailNum"] = 0,
 				["achievementTaskList"] = new JsonArray(), ["eventTaskList"] = new JsonArray(), ["dailyTaskList"] = new JsonArray(), ["mealTaskList"] = new JsonArray(),
-				["hintList"] = new JsonArray(), ["tutorialList"] = new JsonArray()
+				["hintList"] = new JsonArray(),
+				["tutorialList"] = TutorialsDone ? new JsonArray(Tb("TbTutorial").Where(x => I(x, "kid") > 0).Select(x => (JsonNode)I(x, "kid")).ToArray()) : new JsonArray()
 			};
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });

@@ -94,7 +94,7 @@ namespace UnityEngine
 		internal static void Reload() => data = null;
 		static void Set(string key, JsonData v) { Data[key] = v; Save(); }
 		public static bool HasKey(string key) => Data.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Data.ContainsKey(key)) { ((IDictionary<string, JsonData>)Data).Remove(key); Save(); } }
+		public static void DeleteKey(string key) { if (Data.ContainsKey(key)) { ((System.Collections.IDictionary)Data).Remove(key); Save(); } }
 		public static void DeleteAll() { data = null; Data.Clear(); Save(); }
 		public static void SetInt(string key, int value) => Set(key, new JsonData(value));
 		public static void SetFloat(string key, float value) => Set(key, new JsonData((double)value));
