@@ -43,7 +43,6 @@ namespace Beast.Tests
                 Engine.Frame(Host.Program.FrameTime);
                 Thread.Sleep(1); // lets the HTTP answers arrive
             }
-            var dump = new System.IO.StringWriter(); Host.Program.Run("tree", dump); System.IO.File.WriteAllText("/tmp/a1819/fail-" + what + ".txt", dump.ToString());
             Assert.Fail("timed out waiting for " + (what ?? "the condition"));
         }
 
