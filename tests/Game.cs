@@ -34,10 +34,11 @@ namespace Beast.Tests
             Host.Program.Start();
         }
 
-        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time.</summary>
+        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time and as many real seconds (a busy machine answers HTTP slowly).</summary>
         public void Until(Func<bool> done, float seconds = 20, string what = null)
         {
-            for (float t = 0; t < seconds; t += Host.Program.FrameTime)
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0; t < seconds || clock.Elapsed.TotalSeconds < seconds; t += Host.Program.FrameTime)
             {
                 if (done()) return;
                 Engine.Frame(Host.Program.FrameTime);

@@ -1,4 +1,6 @@
 using System.Collections.Specialized;
+using Beast.Common;
+using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -135,6 +137,57 @@ namespace Beast.Tests
                 UntilLogin(game);
                 Assert.True(string.IsNullOrEmpty(PlayerPrefs.GetString("user3rd")));
                 Assert.False(PlayerPrefs.HasKey("token"));
+                game.Restart();
+                UntilLogin(game);
+                game.Wait(3);
+                Assert.NotNull(game.Find(Login + "playBtn"));
+            }
+        }
+
+        [Fact]
+        public void ConnectInTheFriendsPopupSignsInWithoutLeavingHome()
+        {
+            using (var game = new Game())
+            {
+                game.Click(Login + "playBtn");
+                UntilHome(game);
+                game.Click(Home + "fbBtn");
+                game.Wait(0.5f);
+                game.Click("Root/Canvas/FriendView/connectBtn");
+                game.Until(() => PlayerPrefs.GetString("user3rd").Contains(FacebookId), what: "the Facebook user");
+                game.Wait(1);
+                Assert.NotNull(game.Find(Home + "coinNum"));
+            }
+        }
+
+        static void Share() { ((MVCSContext)Context.firstContext).dispatcher.Dispatch(GlobalEvent.FacebookShareCmd); }
+
+        [Fact]
+        public void SharingWhenNotSignedInSignsInFirst()
+        {
+            using (var game = new Game())
+            {
+                game.Click(Login + "playBtn");
+                UntilHome(game);
+                Share();
+                UntilLogin(game);
+                UntilHome(game);
+                Assert.Contains(FacebookId, PlayerPrefs.GetString("user3rd"));
+            }
+        }
+
+        [Fact]
+        public void SharingWhenSignedInAsksToPublishThenSharesTheScreenshot()
+        {
+            using (var game = new Game())
+            {
+                FacebookLogin(game);
+                const string loading = "GlobalBootstrap/GlobalCanvas/LoadingView";
+                game.Wait(1);
+                game.Until(() => game.Find(loading) == null, what: "no busy overlay");
+                Share();
+                game.Until(() => game.Find(loading) != null, what: "the screenshot upload");
+                game.Until(() => game.Find(loading) == null, what: "the upload's answer");
             }
         }
     }
