@@ -34,11 +34,12 @@ namespace Beast.Tests
             Host.Program.Start();
         }
 
-        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time and as many real seconds (a busy machine answers HTTP slowly).</summary>
+        /// <summary>Runs frames until the condition holds; fails after `seconds` of game time, but not
+        /// before ten seconds of real time, so that a slow first answer of the server is waited for.</summary>
         public void Until(Func<bool> done, float seconds = 20, string what = null)
         {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            for (float t = 0; t < seconds || clock.Elapsed.TotalSeconds < seconds; t += Host.Program.FrameTime)
+            var real = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0; t < seconds || real.Elapsed.TotalSeconds < 10; t += Host.Program.FrameTime)
             {
                 if (done()) return;
                 Engine.Frame(Host.Program.FrameTime);
