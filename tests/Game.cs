@@ -29,7 +29,7 @@ namespace Beast.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Server = GameServer.Start(port);
-            Server.TutorialsDone = tutorialDone;
+            if (tutorialDone) Server.NewPlayerTutorials.AddRange(Server.Tb("TbTutorial").Select(x => GameServer.I(x, "kid")).Where(x => x > 0));
             Environment.SetEnvironmentVariable("BEAST_API_URL", "http://127.0.0.1:" + port + "/{0}/action/");
             Host.Program.Start();
         }

@@ -60,8 +60,8 @@ namespace BeastServer
 		private static readonly string[] OPEN = { "01000", "01001", "01002", "01004" };
 		public int Port { get; private set; }
 		public JsonObject Cfg { get; private set; }
-		/// <summary>New players start with every tutorial done (tests that skip the first-start tutorials).</summary>
-		public bool TutorialsDone;
+		/// <summary>The tutorials (TbTutorial kids) that new players start with done: none, as a new player.</summary>
+		public readonly List<int> NewPlayerTutorials = new List<int>();
 
 		private HttpListener listener;
 		private Thread thread;

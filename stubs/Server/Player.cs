@@ -243,7 +243,7 @@ namespace BeastServer
 				["mails"] = new JsonArray(), ["newMailNum"] = 0,
 				["achievementTaskList"] = new JsonArray(), ["eventTaskList"] = new JsonArray(), ["dailyTaskList"] = new JsonArray(), ["mealTaskList"] = new JsonArray(),
 				["hintList"] = new JsonArray(),
-				["tutorialList"] = TutorialsDone ? new JsonArray(Tb("TbTutorial").Where(x => I(x, "kid") > 0).Select(x => (JsonNode)I(x, "kid")).ToArray()) : new JsonArray()
+				["tutorialList"] = new JsonArray(NewPlayerTutorials.Select(x => (JsonNode)x).ToArray())
 			};
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });
