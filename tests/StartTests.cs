@@ -16,14 +16,12 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void FirstStartLogsInAsGuestAndShowsThePlayersCurrencies()
+        public void FirstStartLogsInAsGuestAndStartsTheTutorialBattle()
         {
             using (var game = new Game(tutorialDone: false))
             {
-                game.Until(() => game.Find(TopBar + "coinNum") != null, what: "home");
-                Assert.Equal("1000", game.Text(TopBar + "coinNum"));
-                Assert.Equal("100", game.Text(TopBar + "gemNum"));
-                Assert.Equal("5", game.Text(TopBar + "heartNum"));
+                game.Until(() => game.Find("Root/Canvas/BattleRoot/TutorialBattleView") != null, what: "the tutorial battle");
+                Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("token")));
                 Assert.Equal(1, PlayerPrefs.GetInt("tutorialRecord"));
             }
         }

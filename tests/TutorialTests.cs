@@ -1,0 +1,96 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Beast.Tests
+{
+    [Collection("Engine")]
+    public class TutorialTests
+    {
+        const string Home = "Root/Canvas/HomeCommonView/", WorldPage = Home + "SubPageView/WorldView/";
+        const string World = "Root/TutorialWorldView(Clone)", Incubator = "Root/TutorialIncubatorView(Clone)";
+        static readonly int[] Battle = { 1, 2, 3 }, Worlds = { 11, 12, 13, 14, 15, 16, 17, 18 }, Incubators = { 21, 22, 23 };
+
+        /// <summary>Logs a new player in, with these tutorials done on the server, and waits for home.</summary>
+        static Game AtHomeWith(params int[][] done)
+        {
+            var game = new Game();
+            game.Server.NewPlayerTutorials.Clear();
+            game.Server.NewPlayerTutorials.AddRange(done.SelectMany(x => x));
+            IncubatorTests.AtHome(game);
+            game.Wait(0.5f);
+            return game;
+        }
+
+        static int[] Done(Game game) { return IncubatorTests.Me(game).U["tutorialList"].AsArray().Select(x => (int)x).OrderBy(x => x).ToArray(); }
+
+        static string Step(Game game, string overlay)
+        {
+            var t = game.Find(overlay).transform;
+            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).gameObject.activeSelf) return t.GetChild(i).name;
+            return null;
+        }
+
+        [Fact]
+        public void APlayerPastTheBattleSeesTheWorldOverlayAndOnlyIt()
+        {
+            using (var game = AtHomeWith(Battle))
+            {
+                Assert.Equal("steps0", Step(game, World));
+                Assert.Null(game.Find(Incubator));
+            }
+        }
+
+        [Fact]
+        public void APlayerWithEveryTutorialDoneSeesNoOverlay()
+        {
+            using (var game = AtHomeWith(Battle, Worlds, Incubators))
+            {
+                Assert.Null(game.Find(World));
+                Assert.Null(game.Find(Incubator));
+            }
+        }
+
+        [Fact]
+        public void TheWorldOverlayFollowsThePlayerToTheStagesAndCommitsEachStep()
+        {
+            using (var game = AtHomeWith(Battle))
+            {
+                game.Click(Home + "items3");
+                game.Until(() => Step(game, World) == "steps1", what: "the world page step");
+                game.Click(World);
+                Assert.Equal("steps2", Step(game, World));
+                IncubatorTests.Tap(game, WorldPage + "content/worlds/content/Container1/0/btn");
+                game.Until(() => Step(game, World) == "steps3", what: "the stages step");
+                game.Until(() => Done(game).Contains(13), IncubatorTests.Net, "the commits");
+                Assert.Equal(Battle.Concat(new[] { 11, 12, 13 }), Done(game));
+            }
+        }
+
+        [Fact]
+        public void TheIncubatorOverlayFollowsTheFirstEggAndCommitsItsThreeSteps()
+        {
+            using (var game = AtHomeWith(Battle, Worlds))
+            {
+                Assert.Equal("steps1", Step(game, Incubator));
+                IncubatorTests.Tap(game, IncubatorTests.Page + "startBtn");
+                Assert.Equal("steps2", Step(game, Incubator));
+                IncubatorTests.Tap(game, IncubatorTests.Page + "finishBtn");
+                game.Until(() => Done(game).Contains(23), IncubatorTests.Net, "the last commit");
+                Assert.Null(Step(game, Incubator));
+                Assert.Equal(Battle.Concat(Worlds).Concat(Incubators), Done(game));
+            }
+        }
+
+        [Fact]
+        public void AnHttpErrorDuringATutorialGoesBackToLogin()
+        {
+            using (var game = AtHomeWith(Battle, Worlds))
+            {
+                game.Server.Stop();
+                IncubatorTests.Tap(game, IncubatorTests.Page + "startBtn");
+                game.Until(() => game.Find("Root/Canvas/LoginView") != null, IncubatorTests.Net, "the login view");
+            }
+        }
+    }
+}
