@@ -1,6 +1,4 @@
 using System.Collections.Specialized;
-using Beast.Common;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -160,7 +158,13 @@ namespace Beast.Tests
             }
         }
 
-        static void Share() { ((MVCSContext)Context.firstContext).dispatcher.Dispatch(GlobalEvent.FacebookShareCmd); }
+        /// <summary>Wins an arena battle and taps share on the result screen.</summary>
+        static void Share(Game game)
+        {
+            SattlementTests.StartArenaBattle(game);
+            SattlementTests.EndBattle(game, 1);
+            SattlementTests.Tap(game, "Root/Canvas/SattlementView/SattlementWinArenaView(Clone)/shareBtn");
+        }
 
         [Fact]
         public void SharingWhenNotSignedInSignsInFirst()
@@ -169,7 +173,7 @@ namespace Beast.Tests
             {
                 game.Click(Login + "playBtn");
                 UntilHome(game);
-                Share();
+                Share(game);
                 UntilLogin(game);
                 UntilHome(game);
                 Assert.Contains(FacebookId, PlayerPrefs.GetString("user3rd"));
@@ -183,9 +187,7 @@ namespace Beast.Tests
             {
                 FacebookLogin(game);
                 const string loading = "GlobalBootstrap/GlobalCanvas/LoadingView";
-                game.Wait(1);
-                game.Until(() => game.Find(loading) == null, what: "no busy overlay");
-                Share();
+                Share(game);
                 game.Until(() => game.Find(loading) != null, what: "the screenshot upload");
                 game.Until(() => game.Find(loading) == null, what: "the upload's answer");
             }
