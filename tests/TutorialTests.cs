@@ -83,6 +83,13 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheIncubatorOverlayResumesAtTheFirstStepNotDone()
+        {
+            using (var game = AtHomeWith(Battle, Worlds, new[] { 21, 22 }))
+                Assert.Equal("steps2", Step(game, Incubator));
+        }
+
+        [Fact]
         public void AnHttpErrorDuringATutorialGoesBackToLogin()
         {
             using (var game = AtHomeWith(Battle, Worlds))
