@@ -32,6 +32,19 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheTutorialBattleEndsInTheCartoonWhoseButtonLeadsHome()
+        {
+            using (var game = new Game(tutorialDone: false))
+            {
+                game.Until(() => game.Find("Root/Canvas/BattleRoot/TutorialBattleView") != null, what: "the tutorial battle");
+                game.Wait(0.5f);
+                SattlementTests.Context().dispatcher.Dispatch(Beast.Battle.GameEvent.GameShutdownCmd);
+                SattlementTests.Tap(game, "Canvas/CartoonView/contineBtn");
+                game.Until(() => game.Find(Home + "coinNum") != null, what: "home");
+            }
+        }
+
+        [Fact]
         public void APlayerPastTheBattleSeesTheWorldOverlayAndOnlyIt()
         {
             using (var game = AtHomeWith(Battle))
