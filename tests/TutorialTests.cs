@@ -65,18 +65,25 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void TheWorldOverlayFollowsThePlayerToTheStagesAndCommitsEachStep()
+        public void TheWorldOverlayFollowsThePlayerIntoTheFirstStageAndCommitsEachStep()
         {
             using (var game = AtHomeWith(Battle))
             {
+                const string Ready = "Root/Canvas/WorldReadyView/";
                 game.Click(Home + "items3");
                 game.Until(() => Step(game, World) == "steps1", what: "the world page step");
                 game.Click(World);
                 Assert.Equal("steps2", Step(game, World));
                 IncubatorTests.Tap(game, WorldPage + "content/worlds/content/Container1/0/btn");
                 game.Until(() => Step(game, World) == "steps3", what: "the stages step");
-                game.Until(() => Done(game).Contains(13), IncubatorTests.Net, "the commits");
-                Assert.Equal(Battle.Concat(new[] { 11, 12, 13 }), Done(game));
+                IncubatorTests.Tap(game, "Root/Canvas/WorldStagesView/worldStages/content/StageRow(Clone)/stages0/btn");
+                IncubatorTests.Tap(game, Ready + "addHeroBtns0");
+                IncubatorTests.Tap(game, "Root/Canvas/WorldHeroSelectPopup/pn/content/Container1/1/Select");
+                IncubatorTests.Tap(game, "Root/Canvas/WorldHeroSelectPopup/addBtn");
+                game.Until(() => Step(game, World) == "steps7", IncubatorTests.Net, "the go step");
+                IncubatorTests.Tap(game, Ready + "goBtn");
+                game.Until(() => Done(game).Contains(18), IncubatorTests.Net, "the last commit");
+                Assert.Equal(Battle.Concat(Worlds), Done(game));
             }
         }
 
