@@ -243,7 +243,8 @@ namespace BeastServer
 				["friends"] = new JsonArray(), ["facebookFriendInvite"] = new JsonArray(), ["revengeLog"] = new JsonArray(),
 				["mails"] = new JsonArray(), ["newMailNum"] = 0,
 				["achievementTaskList"] = new JsonArray(), ["eventTaskList"] = new JsonArray(), ["dailyTaskList"] = new JsonArray(), ["mealTaskList"] = new JsonArray(),
-				["hintList"] = new JsonArray(), ["tutorialList"] = new JsonArray()
+				["hintList"] = new JsonArray(),
+				["tutorialList"] = new JsonArray(NewPlayerTutorials.Select(x => (JsonNode)x).ToArray())
 			};
 			var c = new Ctx { P = p };
 			foreach (var r in Tb("TbShopHeart")) p.L("shopHeart").Add(new JsonObject { ["id"] = I(r, "id"), ["updated"] = 1, ["times"] = 0, ["shopHeartId"] = I(r, "id") });
