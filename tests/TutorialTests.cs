@@ -32,6 +32,24 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheTutorialBattleShowsItsStepsPlaysTheSwapAndCommitsEachStep()
+        {
+            using (var game = new Game(tutorialDone: false))
+            {
+                const string View = "Root/Canvas/BattleRoot/TutorialBattleView";
+                game.Until(() => game.Find(View + "/steps0") != null && game.Find(View + "/steps1") == null, IncubatorTests.Net, "the first step");
+                var grid = SattlementTests.Get<Beast.Battle.GridModel>().grid;
+                game.Click(View);
+                Assert.Equal("steps1", Step(game, View));
+                game.Click(View);
+                game.Until(() => grid.Get(2, 2).value == 4, what: "the swap of (2,2) with its west neighbour");
+                game.Click(View);
+                game.Until(() => Done(game).SequenceEqual(Battle), IncubatorTests.Net, "the commits");
+                Assert.Null(game.Find(View));
+            }
+        }
+
+        [Fact]
         public void TheTutorialBattleEndsInTheCartoonWhoseButtonLeadsHome()
         {
             using (var game = new Game(tutorialDone: false))
