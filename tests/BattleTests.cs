@@ -22,9 +22,9 @@ namespace Beast.Tests
         static T Get<T>() { return Context().injectionBinder.GetInstance<T>(); }
 
         /// <summary>From Home, the arena's start event (as the arena page dispatches it), until the fight starts.</summary>
-        static Game Arena()
+        static Game Arena(System.Action<Game, BeastServer.Player> seed = null)
         {
-            var game = Home();
+            var game = Home(seed);
             Context().dispatcher.Dispatch(ArenaEvent.BattleStart);
             return Fight(game);
         }
@@ -40,11 +40,16 @@ namespace Beast.Tests
             return Fight(game);
         }
 
-        static Game Home()
+        static Game Home(System.Action<Game, BeastServer.Player> seed = null)
         {
             var game = new Game();
             game.Click("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home");
+            if (seed == null) return game;
+            seed(game, game.Server.Find(PlayerPrefs.GetString("token")));
+            ((MVCSContext)strange.extensions.context.impl.Context.firstContext).dispatcher.Dispatch(GlobalEvent.OffLine);
+            game.Click("Root/Canvas/LoginView/playBtn");
+            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home again");
             return game;
         }
 
@@ -167,6 +172,26 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TenBlueCellsFireTheHammerWhichTurnsThreeRedCellsGreen()
+        {
+            using (var game = Arena((g, p) =>
+            {
+                var hammer = g.Server.NewEquipment(p, 50001);
+                p.L("equipments").Add(hammer);
+                p.L("arenaEquipments")[0]["equipment"] = hammer.DeepClone();
+            }))
+            {
+                SetBoard(Plain());
+                var grid = Get<GridModel>().grid;
+                int reds = grid.FindAll(x => x.value == R).Count;
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == B));
+                game.Wait(4);
+                Assert.Equal(reds - 3, grid.FindAll(x => x.value == R).Count);
+                Assert.Equal(0f, Get<EquipmentModel>().records[0].ratio);
+            }
+        }
+
+        [Fact]
         public void TheBossStageShowsItsEffect()
         {
             using (var game = World(2))
@@ -226,7 +251,7 @@ namespace Beast.Tests
                 Host("swipe " + Cell(2, 0) + " right");
                 game.Wait(2);
                 var grid = Get<GridModel>().grid;
-                Assert.Equal(1, grid.FindAll(x => x.value == MGLogic.BOMB).Count);
+                Assert.Single(grid.FindAll(x => x.value == MGLogic.BOMB));
                 Assert.True(Get<BattleModel>().cellKillNum >= 3);
             }
         }
