@@ -60,6 +60,8 @@ namespace BeastServer
 		private static readonly string[] OPEN = { "01000", "01001", "01002", "01004" };
 		public int Port { get; private set; }
 		public JsonObject Cfg { get; private set; }
+		/// <summary>The tutorials (TbTutorial kids) that new players start with done: none, as a new player.</summary>
+		public readonly List<int> NewPlayerTutorials = new List<int>();
 
 		private HttpListener listener;
 		private Thread thread;
