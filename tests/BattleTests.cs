@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Beast.Arena;
 using Beast.Battle;
 using Beast.Common;
@@ -30,9 +31,9 @@ namespace Beast.Tests
         }
 
         /// <summary>From Home, the world's start event for a stage with the player's first hero (as the ready page dispatches it).</summary>
-        static Game World(int stageId)
+        static Game World(int stageId, System.Action<Game, BeastServer.Player> seed = null)
         {
-            var game = Home();
+            var game = Home(seed);
             var stage = Get<StageModel>();
             stage.StageId = stageId;
             stage.Hero = Get<UserModel>().heroes[0];
@@ -198,6 +199,44 @@ namespace Beast.Tests
             {
                 Assert.True(Get<BattleModel>().isBossStage);
                 Assert.NotNull(game.Find("Root/Canvas/BossView/UI_effect_067(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void TheTargetStageCountsKilledCellsDownAndWinsWhenItsTargetsAreDone()
+        {
+            using (var game = World(2))
+            {
+                const string Amount = "Root/Canvas/UIBehand/TargetView/items0/amount";
+                Assert.Equal("12", game.Text(Amount));
+                var reds = Get<GridModel>().grid.FindAll(x => x.row < 2);
+                reds.ForEach(x => x.value = R);
+                Context().dispatcher.Dispatch(GridEvent.Kill, reds.Take(3).ToList());
+                Assert.Equal("9", game.Text(Amount));
+                Context().dispatcher.Dispatch(GridEvent.Kill, reds.Skip(3).Take(9).ToList());
+                Get<TargetModel>().CollectEquipmentTarget(50001);
+                game.Wait(1);
+                Assert.True(Get<BattleModel>().isGameOver);
+                Assert.Equal(1, Get<BattleModel>().winOrLose);
+            }
+        }
+
+        [Fact]
+        public void TheLimitStageShowsItsCellsAndOnlyThoseFeedTheAttack()
+        {
+            using (var game = World(3, (g, p) => p.L("worlds").Add(new JsonObject { ["id"] = 2, ["updated"] = 1, ["worldId"] = 2, ["status"] = 2, ["stages"] = new JsonArray(), ["inviteFriends"] = new JsonArray() })))
+            {
+                Assert.NotNull(game.Find("Root/Canvas/UIBehand/LimitView/items1/Image"));
+                SetBoard(Plain());
+                var grid = Get<GridModel>().grid;
+                var robot = Get<RobotPlayer>();
+                int hp = robot.hp;
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == R).Take(6).ToList());
+                game.Wait(1);
+                Assert.Equal(hp, robot.hp);
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == G).Take(6).ToList());
+                game.Wait(1);
+                Assert.True(robot.hp < hp);
             }
         }
 
