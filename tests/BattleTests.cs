@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Beast.Arena;
 using Beast.Battle;
 using Beast.Common;
@@ -22,17 +23,17 @@ namespace Beast.Tests
         static T Get<T>() { return Context().injectionBinder.GetInstance<T>(); }
 
         /// <summary>From Home, the arena's start event (as the arena page dispatches it), until the fight starts.</summary>
-        static Game Arena()
+        static Game Arena(System.Action<Game, BeastServer.Player> seed = null)
         {
-            var game = Home();
+            var game = Home(seed);
             Context().dispatcher.Dispatch(ArenaEvent.BattleStart);
             return Fight(game);
         }
 
         /// <summary>From Home, the world's start event for a stage with the player's first hero (as the ready page dispatches it).</summary>
-        static Game World(int stageId)
+        static Game World(int stageId, System.Action<Game, BeastServer.Player> seed = null)
         {
-            var game = Home();
+            var game = Home(seed);
             var stage = Get<StageModel>();
             stage.StageId = stageId;
             stage.Hero = Get<UserModel>().heroes[0];
@@ -40,11 +41,16 @@ namespace Beast.Tests
             return Fight(game);
         }
 
-        static Game Home()
+        static Game Home(System.Action<Game, BeastServer.Player> seed = null)
         {
             var game = new Game();
             game.Click("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home");
+            if (seed == null) return game;
+            seed(game, game.Server.Find(PlayerPrefs.GetString("token")));
+            ((MVCSContext)strange.extensions.context.impl.Context.firstContext).dispatcher.Dispatch(GlobalEvent.OffLine);
+            game.Click("Root/Canvas/LoginView/playBtn");
+            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home again");
             return game;
         }
 
@@ -167,12 +173,70 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TenBlueCellsFireTheHammerWhichTurnsThreeRedCellsGreen()
+        {
+            using (var game = Arena((g, p) =>
+            {
+                var hammer = g.Server.NewEquipment(p, 50001);
+                p.L("equipments").Add(hammer);
+                p.L("arenaEquipments")[0]["equipment"] = hammer.DeepClone();
+            }))
+            {
+                SetBoard(Plain());
+                var grid = Get<GridModel>().grid;
+                int reds = grid.FindAll(x => x.value == R).Count;
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == B));
+                game.Wait(4);
+                Assert.Equal(reds - 3, grid.FindAll(x => x.value == R).Count);
+                Assert.Equal(0f, Get<EquipmentModel>().records[0].ratio);
+            }
+        }
+
+        [Fact]
         public void TheBossStageShowsItsEffect()
         {
             using (var game = World(2))
             {
                 Assert.True(Get<BattleModel>().isBossStage);
                 Assert.NotNull(game.Find("Root/Canvas/BossView/UI_effect_067(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void TheTargetStageCountsKilledCellsDownAndWinsWhenItsTargetsAreDone()
+        {
+            using (var game = World(2))
+            {
+                const string Amount = "Root/Canvas/UIBehand/TargetView/items0/amount";
+                Assert.Equal("12", game.Text(Amount));
+                var reds = Get<GridModel>().grid.FindAll(x => x.row < 2);
+                reds.ForEach(x => x.value = R);
+                Context().dispatcher.Dispatch(GridEvent.Kill, reds.Take(3).ToList());
+                Assert.Equal("9", game.Text(Amount));
+                Context().dispatcher.Dispatch(GridEvent.Kill, reds.Skip(3).Take(9).ToList());
+                Get<TargetModel>().CollectEquipmentTarget(50001);
+                game.Wait(1);
+                Assert.True(Get<BattleModel>().isGameOver);
+                Assert.Equal(1, Get<BattleModel>().winOrLose);
+            }
+        }
+
+        [Fact]
+        public void TheLimitStageShowsItsCellsAndOnlyThoseFeedTheAttack()
+        {
+            using (var game = World(3, (g, p) => p.L("worlds").Add(new JsonObject { ["id"] = 2, ["updated"] = 1, ["worldId"] = 2, ["status"] = 2, ["stages"] = new JsonArray(), ["inviteFriends"] = new JsonArray() })))
+            {
+                Assert.NotNull(game.Find("Root/Canvas/UIBehand/LimitView/items1/Image"));
+                SetBoard(Plain());
+                var grid = Get<GridModel>().grid;
+                var robot = Get<RobotPlayer>();
+                int hp = robot.hp;
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == R).Take(6).ToList());
+                game.Wait(1);
+                Assert.Equal(hp, robot.hp);
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == G).Take(6).ToList());
+                game.Wait(1);
+                Assert.True(robot.hp < hp);
             }
         }
 
@@ -226,7 +290,7 @@ namespace Beast.Tests
                 Host("swipe " + Cell(2, 0) + " right");
                 game.Wait(2);
                 var grid = Get<GridModel>().grid;
-                Assert.Equal(1, grid.FindAll(x => x.value == MGLogic.BOMB).Count);
+                Assert.Single(grid.FindAll(x => x.value == MGLogic.BOMB));
                 Assert.True(Get<BattleModel>().cellKillNum >= 3);
             }
         }
