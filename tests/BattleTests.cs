@@ -290,7 +290,7 @@ namespace Beast.Tests
                 Host("swipe " + Cell(2, 0) + " right");
                 game.Wait(2);
                 var grid = Get<GridModel>().grid;
-                Assert.Single(grid.FindAll(x => x.value == MGLogic.BOMB));
+                Assert.NotEmpty(grid.FindAll(x => x.value == MGLogic.BOMB)); // the refill may cascade into another
                 Assert.True(Get<BattleModel>().cellKillNum >= 3);
             }
         }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using BeastServer;
+using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,7 +22,7 @@ namespace Beast.Tests
         public Game(bool tutorialDone = true)
         {
             Engine.Reset();
-            strange.extensions.context.impl.Context.firstContext = null; // a fresh start of the app
+            Context.firstContext = null; // a fresh start of the app
             PlayerPrefs.DeleteAll();
             if (tutorialDone) PlayerPrefs.SetInt("tutorialRecord", 1);
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -55,7 +56,7 @@ namespace Beast.Tests
         {
             PlayerPrefs.Save();
             Engine.Reset();
-            strange.extensions.context.impl.Context.firstContext = null;
+            Context.firstContext = null;
             Host.Program.Start();
         }
 
@@ -69,6 +70,28 @@ namespace Beast.Tests
         }
 
         public string Text(string path) { var go = Find(path); return go == null ? null : go.GetComponent<Text>().text; }
+
+        public const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
+
+        /// <summary>Waits for the object at path, lets its view start, and clicks it.</summary>
+        public void Tap(string path)
+        {
+            Until(() => Find(path) != null, Net, path);
+            Wait(0.1f);
+            Host.Program.Click(Find(path));
+        }
+
+        /// <summary>Waits until the object shows this text (texts may follow an answer or a view's start).</summary>
+        public void See(string path, string text)
+        {
+            Until(() => Text(path) == text, Net, path + " showing " + text + " (it shows " + Text(path) + ")");
+        }
+
+        /// <summary>The signed-in player's record on the server.</summary>
+        public Player Me() { return Server.Find(PlayerPrefs.GetString("token")); }
+
+        /// <summary>A binding of the app's first context (the global models and services).</summary>
+        public static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
 
         public void Dispose()
         {

@@ -13,6 +13,7 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Beast.Tests.Game;
 
 namespace Beast.Tests
 {
@@ -22,27 +23,18 @@ namespace Beast.Tests
     {
         const string Bar = "Root/Canvas/HomeCommonView/", Pages = Bar + "SubPageView/", Profile = "Root/Canvas/UserProfilePopup/";
         const string Note = "Root/Canvas/GlobalNotificationPopup";
-        const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
 
         static Game Home()
         {
             var game = new Game();
-            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Tap("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
             return game;
         }
 
         /// <summary>Taps the object once it is there and its view has had a frame to start, as a player's tap comes.</summary>
-        static void Tap(Game game, string path)
-        {
-            game.Until(() => game.Find(path) != null, Net, path);
-            game.Wait(0.1f);
-            Host.Program.Click(game.Find(path));
-        }
 
-        static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
         static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
-        static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
         static bool Active(Game game, string path) { return game.Find(path) != null; }
 
         [Fact]
@@ -56,7 +48,7 @@ namespace Beast.Tests
                 try
                 {
                     Global.Dispatch(GlobalEvent.OffLine);
-                    Tap(game, "Root/Canvas/LoginView/playBtn");
+                    game.Tap("Root/Canvas/LoginView/playBtn");
                     game.Until(() => Active(game, "Root/TutorialWorldView(Clone)"), Net, "the world tutorial");
                 }
                 finally { tutorials.Clear(); }
@@ -71,7 +63,7 @@ namespace Beast.Tests
                 var pages = new[] { "HeroView", "ArenaView", "IncubatorView", "WorldView", "FragmentView" };
                 foreach (var i in new[] { 0, 1, 3, 4, 2 })
                 {
-                    Tap(game, Bar + "items" + i);
+                    game.Tap(Bar + "items" + i);
                     game.Until(() => Active(game, Pages + pages[i]), Net, pages[i]);
                     Assert.Equal(i, Get<GlobalModel>().NavId);
                     Assert.All(pages.Where(p => p != pages[i]), p => Assert.False(Active(game, Pages + p)));
@@ -112,11 +104,11 @@ namespace Beast.Tests
             {
                 Assert.Equal("Lv 1", game.Text(Bar + "level"));
                 Assert.Equal("Full", game.Text(Bar + "heartCd"));
-                var me = Me(game);
+                var me = game.Me();
                 me.ByItem("properties", 1)["amount"] = 3;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
-                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Tap("Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Text(Bar + "heartNum") == "3", Net, "3 hearts");
                 Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
                 game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
@@ -133,10 +125,10 @@ namespace Beast.Tests
                 foreach (var b in new[] { "heartBtn:HeartShopView", "gemBtn:GemShopView", "profileBtn:UserProfilePopup", "fbBtn:FriendView", "mailBtn:InboxView" })
                 {
                     var p = b.Split(':');
-                    Tap(game, Bar + p[0]);
+                    game.Tap(Bar + p[0]);
                     game.Until(() => Active(game, "Root/Canvas/" + p[1]), Net, p[1]);
                 }
-                var mail = Me(game).L("hintList").First(x => (int)x["hintId"] == 1);
+                var mail = game.Me().L("hintList").First(x => (int)x["hintId"] == 1);
                 game.Until(() => (int)mail["amount"] == 0, Net, "the mail hint cleared");
                 game.Until(() => !Active(game, Bar + "hasNewMail"), Net, "the mail badge off");
                 Assert.Equal("2", game.Text(Bar + "mailNum"));
@@ -155,12 +147,12 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "items0");
-                Tap(game, Pages + "HeroView/selectBtns2");
+                game.Tap(Bar + "items0");
+                game.Tap(Pages + "HeroView/selectBtns2");
                 Assert.Equal("2 stars", game.Text(Pages + "HeroView/selectTxt"));
                 Assert.Null(game.Find(Pages + "HeroView/heroListView/content/HeroItem(Clone)"));
-                Tap(game, Pages + "HeroView/selectBtns1");
-                Tap(game, Pages + "HeroView/heroListView/content/HeroItem(Clone)");
+                game.Tap(Pages + "HeroView/selectBtns1");
+                game.Tap(Pages + "HeroView/heroListView/content/HeroItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/HeroDetailView/nameTxt") == "Ember", Net, "the hero detail");
             }
         }
@@ -170,8 +162,8 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "items4");
-                Tap(game, Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
+                game.Tap(Bar + "items4");
+                game.Tap(Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", Net, "the shard detail");
             }
         }
@@ -181,10 +173,10 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Pages + "IncubatorView/packageBtn");
-                Tap(game, "Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
+                game.Tap(Pages + "IncubatorView/packageBtn");
+                game.Tap("Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/EquipmentDetailView/nameTxt") == "Hammer", Net, "the equipment detail");
-                Tap(game, "Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
+                game.Tap("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
                 game.Until(() => game.Text("Root/Canvas/MaterialDetailView/nameTxt") == "Iron Ore", Net, "the material detail");
             }
         }
@@ -194,15 +186,15 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "profileBtn");
-                Tap(game, Profile + "changeNameBtn");
+                game.Tap(Bar + "profileBtn");
+                game.Tap(Profile + "changeNameBtn");
                 game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
                 game.Wait(0.1f);
                 Host.Program.Run("type Root/Canvas/ChangeNameView/nameInputField Bob", TextWriter.Null);
-                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
+                game.Tap("Root/Canvas/ChangeNameView/OkBtn");
                 game.Until(() => game.Text(Bar + "userName") == "Bob", Net, "the new name");
                 Assert.Equal("Bob", game.Text(Profile + "nameTxt"));
-                Assert.Equal("Bob", (string)Me(game).O("profile")["name"]);
+                Assert.Equal("Bob", (string)game.Me().O("profile")["name"]);
             }
         }
 
@@ -211,11 +203,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "profileBtn");
+                game.Tap(Bar + "profileBtn");
                 game.Until(() => Active(game, Profile + "descriptionInputField"));
                 game.Wait(0.1f);
                 Host.Program.Run("type " + Profile + "descriptionInputField Hello there", TextWriter.Null);
-                game.Until(() => (string)Me(game).O("profile")["description"] == "Hello there", Net, "the description");
+                game.Until(() => (string)game.Me().O("profile")["description"] == "Hello there", Net, "the description");
             }
         }
 
@@ -224,16 +216,16 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "profileBtn");
-                Tap(game, Profile + "changeAvatarBtn");
-                Tap(game, "Root/Canvas/ItemsView/pn/content/Container1/1/Select");
-                Tap(game, "Root/Canvas/ItemsView/okBtn");
+                game.Tap(Bar + "profileBtn");
+                game.Tap(Profile + "changeAvatarBtn");
+                game.Tap("Root/Canvas/ItemsView/pn/content/Container1/1/Select");
+                game.Tap("Root/Canvas/ItemsView/okBtn");
                 game.Until(() => Get<UserModel>().profile.avatar == 30002, Net, "the new avatar");
-                Tap(game, Profile + "changeFlagBtn");
-                Tap(game, "Root/Canvas/FlagsView/pn/content/Container1/1/Select");
-                Tap(game, "Root/Canvas/FlagsView/okBtn");
+                game.Tap(Profile + "changeFlagBtn");
+                game.Tap("Root/Canvas/FlagsView/pn/content/Container1/1/Select");
+                game.Tap("Root/Canvas/FlagsView/okBtn");
                 game.Until(() => Get<UserModel>().profile.flag == 40002, Net, "the new flag");
-                Assert.Equal(40002, (int)Me(game).O("profile")["flag"]);
+                Assert.Equal(40002, (int)game.Me().O("profile")["flag"]);
             }
         }
 
@@ -242,11 +234,11 @@ namespace Beast.Tests
         {
             using (var game = new Game())
             {
-                Tap(game, "Root/Canvas/LoginView/settingBtn");
-                Tap(game, "Root/Canvas/SettingView/musicSB");
+                game.Tap("Root/Canvas/LoginView/settingBtn");
+                game.Tap("Root/Canvas/SettingView/musicSB");
                 Assert.Equal(0, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
                 Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled", 1));
-                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Tap("Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
                 Assert.All(AudioManager.Instance.Bgm.GetComponents<AudioSource>(), s => Assert.False(s.isPlaying));
             }
@@ -260,7 +252,7 @@ namespace Beast.Tests
                 var audio = AudioManager.Instance;
                 Assert.Equal(4, audio.Sfx.Capacity);
                 Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.loop && s.clip.name == "Audios/HomeBgm");
-                Tap(game, Bar + "profileBtn");
+                game.Tap(Bar + "profileBtn");
                 Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
             }
         }
@@ -270,9 +262,9 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "profileBtn");
-                Tap(game, Profile + "changeNameBtn");
-                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
+                game.Tap(Bar + "profileBtn");
+                game.Tap(Profile + "changeNameBtn");
+                game.Tap("Root/Canvas/ChangeNameView/OkBtn");
                 game.Until(() => game.Text(Note + "/txtContent") == "Please input a valid name.", Net, "the notification");
             }
         }
@@ -296,9 +288,9 @@ namespace Beast.Tests
                 Get<GlobalModel>().rewards = Enumerable.Range(1, 4).Select(i => new Beast.Data.VoUserItem { itemId = 3, amount = i }).ToList();
                 Global.Dispatch(GlobalEvent.UIPopup, "UI/RewardView");
                 game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems2/amount") == "x3", Net, "the first page");
-                Tap(game, "Root/Canvas/RewardView/confirmBtn");
+                game.Tap("Root/Canvas/RewardView/confirmBtn");
                 game.Until(() => game.Text("Root/Canvas/RewardView/rewardItems0/amount") == "x4", Net, "the second page");
-                Tap(game, "Root/Canvas/RewardView/confirmBtn");
+                game.Tap("Root/Canvas/RewardView/confirmBtn");
                 game.Until(() => !Active(game, "Root/Canvas/RewardView"), Net, "the popup closed");
             }
         }
@@ -351,7 +343,7 @@ namespace Beast.Tests
                 {
                     string token;
                     server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
-                    Tap(game, Note + "/btnYes");
+                    game.Tap(Note + "/btnYes");
                     game.Until(() => game.Text(Bar + "userName") == "Again", Net, "the name after the retry");
                 }
                 finally { server.Stop(); }
@@ -363,11 +355,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                var me = Me(game);
+                var me = game.Me();
                 me.ByItem("properties", 1)["amount"] = 3;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 Global.Dispatch(GlobalEvent.OffLine);
-                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Tap("Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
                 game.Wait(601);
@@ -415,7 +407,7 @@ namespace Beast.Tests
                 Get<CfgService>().sheets.TbConfig.Find(x => x.key == "ARENA_Unlocked_Level").value = 3;
                 try
                 {
-                    Tap(game, Bar + "items0");
+                    game.Tap(Bar + "items0");
                     game.Until(() => Active(game, Pages + "HeroView"));
                     Host.Program.Drag(game.Find(Bar + "tv"), -100);
                     game.Until(() => Get<GlobalModel>().NavId == 1, Net, "the arena tab");
@@ -433,14 +425,14 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "profileBtn");
-                Tap(game, Profile + "changeNameBtn");
+                game.Tap(Bar + "profileBtn");
+                game.Tap(Profile + "changeNameBtn");
                 game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
                 game.Find("Root/Canvas/ChangeNameView/nameInputField").GetComponent<InputField>().text = "";
-                Tap(game, "Root/Canvas/ChangeNameView/OkBtn");
+                game.Tap("Root/Canvas/ChangeNameView/OkBtn");
                 game.Until(() => Active(game, Note), Net, "the notification");
                 game.Wait(0.5f);
-                Assert.Equal(0, (int)Me(game).O("profile")["renameCount"]);
+                Assert.Equal(0, (int)game.Me().O("profile")["renameCount"]);
             }
         }
 
@@ -452,11 +444,11 @@ namespace Beast.Tests
                 Get<UserModel>().avatars.RemoveAll(x => x.itemId == 30002);
                 Get<UserModel>().ChangePhoto(30002);
                 game.Until(() => game.Text(Note + "/txtContent") == "Avatar does not exist!", Net, "the client's refusal");
-                Me(game).L("avatars").Clear();
+                game.Me().L("avatars").Clear();
                 string token;
                 var answer = game.Server.Handle("02002", System.Web.HttpUtility.ParseQueryString("avatar_id=30001"), PlayerPrefs.GetString("token"), out token);
                 Assert.NotEqual(0, (int)JsonMapper.ToObject(answer)["code"]);
-                Assert.Equal(30001, (int)Me(game).O("profile")["avatar"]);
+                Assert.Equal(30001, (int)game.Me().O("profile")["avatar"]);
             }
         }
     }

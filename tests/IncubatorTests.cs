@@ -5,6 +5,7 @@ using BeastServer;
 using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
+using static Beast.Tests.Game;
 
 namespace Beast.Tests
 {
@@ -18,36 +19,23 @@ namespace Beast.Tests
         /// <summary>An instance from the Home scene's context (its models and the cross-context ones).</summary>
         internal static T Get<T>() { return ((MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context).injectionBinder.GetInstance<T>(); }
 
-        internal const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
 
-        internal static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
 
         /// <summary>Taps the object once it is there and has had a frame to start.</summary>
-        internal static void Tap(Game game, string path)
-        {
-            game.Until(() => game.Find(path) != null, Net, path);
-            game.Wait(0.1f);
-            Host.Program.Click(game.Find(path));
-        }
 
-        /// <summary>Waits until the object shows this text (texts may follow an answer or a view's start).</summary>
-        internal static void See(Game game, string path, string text)
-        {
-            game.Until(() => game.Text(path) == text, Net, path + " showing " + text + " (it shows " + game.Text(path) + ")");
-        }
 
         /// <summary>Plays from the login view to the incubator page (the home page).</summary>
         internal static void AtHome(Game game)
         {
-            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Tap("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find(Page + "packageBtn") != null && game.Find(Page + "incubatorProgressGO") == null, Net, "the incubator page with its egg");
         }
 
         /// <summary>Starts the first egg, finishes it with gems and taps through the reveal until its scene closes.</summary>
         internal static void HatchFirstEgg(Game game)
         {
-            Tap(game, Page + "startBtn");
-            Tap(game, Page + "finishBtn");
+            game.Tap(Page + "startBtn");
+            game.Tap(Page + "finishBtn");
             game.Until(() => game.Find(Reveal + "stage2") != null, Net, "the first reward");
             while (game.Find("Incubator") != null)
             {
@@ -68,10 +56,10 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, Page + "startBtn");
+                game.Tap(Page + "startBtn");
                 game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
                 Assert.Matches("^00:(10:00|09:[45][0-9])$", game.Text(Page + "cdTxt"));
-                See(game, Page + "costTxt", "Cost: 10");
+                game.See(Page + "costTxt", "Cost: 10");
             }
         }
 
@@ -82,7 +70,7 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 HatchFirstEgg(game);
-                See(game, "Root/Canvas/HomeCommonView/gemNum", "90");
+                game.See("Root/Canvas/HomeCommonView/gemNum", "90");
                 Assert.True(Get<UserModel>().shards.Find(x => x.itemId == 10001).amount >= 10);
                 Assert.NotNull(game.Find(Page + "incubatorProgressGO"));
                 Assert.Null(game.Find(Page + "startBtn"));
@@ -95,19 +83,19 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, Page + "startBtn");
-                Tap(game, Page + "finishBtn");
+                game.Tap(Page + "startBtn");
+                game.Tap(Page + "finishBtn");
                 game.Until(() => game.Find(Reveal + "stage1") != null, Net, "the egg");
-                See(game, Reveal + "stage1NumTxt", "3");
+                game.See(Reveal + "stage1NumTxt", "3");
                 game.Until(() => game.Find(Reveal + "shardGO") != null, Net, "the shard");
-                See(game, Reveal + "shardName", "Ember Shard");
-                Tap(game, Reveal + "stage2Btn");
-                See(game, Reveal + "itemName", "Coin");
-                See(game, Reveal + "itemNum", "X 100");
-                Tap(game, Reveal + "stage2Btn");
-                Tap(game, Reveal + "stage2Btn");
+                game.See(Reveal + "shardName", "Ember Shard");
+                game.Tap(Reveal + "stage2Btn");
+                game.See(Reveal + "itemName", "Coin");
+                game.See(Reveal + "itemNum", "X 100");
+                game.Tap(Reveal + "stage2Btn");
+                game.Tap(Reveal + "stage2Btn");
                 Assert.NotNull(game.Find(Reveal + "stage3"));
-                See(game, Reveal + "numTxts2", "X 1");
+                game.See(Reveal + "numTxts2", "X 1");
             }
         }
 
@@ -129,12 +117,12 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, Page + "startBtn");
+                game.Tap(Page + "startBtn");
                 game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
                 Get<UserModel>().gem.amount = 5;
-                Tap(game, Page + "finishBtn");
+                game.Tap(Page + "finishBtn");
                 game.Until(() => game.Text(Popup + "txtContent") == "Need more gems!", Net, "the message");
-                Tap(game, Popup + "btnYes");
+                game.Tap(Popup + "btnYes");
                 game.Until(() => game.Find("Root/Canvas/GemShopView") != null, Net, "the gem shop");
                 Assert.NotNull(game.Find(Page + "finishBtn"));
             }
@@ -146,13 +134,13 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, Page + "startBtn");
+                game.Tap(Page + "startBtn");
                 game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
-                Me(game).U["incubator"]["endAt"] = GameServer.Now(2);
+                game.Me().U["incubator"]["endAt"] = GameServer.Now(2);
                 Get<UserModel>().userIncubator.endAt = GameServer.Now(2);
-                Tap(game, Page + "claimBtn");
+                game.Tap(Page + "claimBtn");
                 game.Until(() => game.Find(Reveal + "stage2") != null, Net, "the reveal");
-                See(game, "Root/Canvas/HomeCommonView/gemNum", "100");
+                game.See("Root/Canvas/HomeCommonView/gemNum", "100");
                 Assert.Equal(0, Get<UserModel>().userIncubator.status);
             }
         }
@@ -198,11 +186,11 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, "Root/Canvas/HomeCommonView/items3");
+                game.Tap("Root/Canvas/HomeCommonView/items3");
                 const string bar = "Root/Canvas/HomeCommonView/SubPageView/WorldView/IncubatorEnergyBar/";
                 game.Until(() => game.Find(bar + "incubatorProgressTxt") != null, Net, "the energy bar");
-                See(game, bar + "incubatorProgressTxt", "0/40");
-                See(game, bar + "eggInfoTip/items1/numTxt", "40");
+                game.See(bar + "incubatorProgressTxt", "0/40");
+                game.See(bar + "eggInfoTip/items1/numTxt", "40");
             }
         }
 
@@ -214,9 +202,9 @@ namespace Beast.Tests
                 AtHome(game);
                 HatchFirstEgg(game);
                 game.Until(() => game.Find(Page + "hasNewShard") != null, Net, "the hint");
-                Tap(game, Page + "shardShopBtn");
+                game.Tap(Page + "shardShopBtn");
                 game.Until(() => game.Find("Root/Canvas/ShardShopView") != null, Net, "the shard shop");
-                game.Until(() => Me(game).ById("hintList", 3)["amount"].GetValue<int>() == 0, Net, "the hint cleared");
+                game.Until(() => game.Me().ById("hintList", 3)["amount"].GetValue<int>() == 0, Net, "the hint cleared");
             }
         }
 
@@ -228,10 +216,10 @@ namespace Beast.Tests
                 AtHome(game);
                 foreach (var (btn, view) in new[] { ("questBtn", "QuestView"), ("packageBtn", "PackageView"), ("gemShopBtn", "GemShopView") })
                 {
-                    Tap(game, Page + btn);
+                    game.Tap(Page + btn);
                     game.Until(() => game.Find("Root/Canvas/" + view) != null, Net, view);
                 }
-                Tap(game, Page + "incubatorBtn");
+                game.Tap(Page + "incubatorBtn");
                 game.Until(() => game.Text(Popup + "txtContent") == "Go to the arena or world to get eggs!", Net, "the message");
             }
         }

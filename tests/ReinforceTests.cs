@@ -22,20 +22,20 @@ namespace Beast.Tests
         {
             AtHome(game);
             HatchFirstEgg(game);
-            Tap(game, Nav + "items4");
-            Tap(game, Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
-            Tap(game, "Root/Canvas/ShardDetailView/composeBtn");
-            game.Until(() => Get<UserModel>().heroes.Count == 3, Net, "the new hero");
-            Tap(game, "Root/Canvas/ShardDetailView/closeBtn");
+            game.Tap(Nav + "items4");
+            game.Tap(Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
+            game.Tap("Root/Canvas/ShardDetailView/composeBtn");
+            game.Until(() => Get<UserModel>().heroes.Count == 3, Game.Net, "the new hero");
+            game.Tap("Root/Canvas/ShardDetailView/closeBtn");
         }
 
         /// <summary>Opens the detail of the hero at this place of the hero page (sorted by kind: Ember, Ember, Frost).</summary>
         static void OpenHero(Game game, int index)
         {
-            Tap(game, Nav + "items0");
-            game.Until(() => game.Find(Heroes) != null && game.Find(Heroes).transform.childCount > index, Net, "the hero list");
+            game.Tap(Nav + "items0");
+            game.Until(() => game.Find(Heroes) != null && game.Find(Heroes).transform.childCount > index, Game.Net, "the hero list");
             Host.Program.Click(game.Find(Heroes).transform.GetChild(index).gameObject);
-            game.Until(() => game.Find(Detail + "upgradeBtn") != null, Net, "the hero detail");
+            game.Until(() => game.Find(Detail + "upgradeBtn") != null, Game.Net, "the hero detail");
         }
 
         [Fact]
@@ -45,9 +45,9 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 OpenHero(game, 0);
-                See(game, Detail + "nameTxt", "Ember");
-                See(game, Detail + "levelTxt", "Lv 1/10");
-                See(game, Detail + "skillTxt", "Ember Strike  Ember Guard");
+                game.See(Detail + "nameTxt", "Ember");
+                game.See(Detail + "levelTxt", "Lv 1/10");
+                game.See(Detail + "skillTxt", "Ember Strike  Ember Guard");
             }
         }
 
@@ -59,7 +59,7 @@ namespace Beast.Tests
                 CombineEmber(game);
                 OpenHero(game, 1);
                 Assert.Equal(3, game.Find(Heroes).transform.childCount);
-                See(game, Detail + "levelTxt", "Lv 1/10");
+                game.See(Detail + "levelTxt", "Lv 1/10");
             }
         }
 
@@ -70,16 +70,16 @@ namespace Beast.Tests
             {
                 CombineEmber(game);
                 OpenHero(game, 2);
-                Tap(game, Detail + "upgradeBtn");
-                Tap(game, "Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
-                See(game, "Root/Canvas/HeroLevelupView/levelnextTxt", "Lv. 2");
-                See(game, "Root/Canvas/HeroLevelupView/costTxt", "x120");
-                Tap(game, "Root/Canvas/HeroLevelupView/okBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroLevelUpResultView") != null, Net, "the result");
-                See(game, "Root/Canvas/HeroLevelUpResultView/nameTxt", "Frost");
-                See(game, "Root/Canvas/HeroLevelUpResultView/hpAddTxt", "+210");
+                game.Tap(Detail + "upgradeBtn");
+                game.Tap("Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
+                game.See("Root/Canvas/HeroLevelupView/levelnextTxt", "Lv. 2");
+                game.See("Root/Canvas/HeroLevelupView/costTxt", "x120");
+                game.Tap("Root/Canvas/HeroLevelupView/okBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroLevelUpResultView") != null, Game.Net, "the result");
+                game.See("Root/Canvas/HeroLevelUpResultView/nameTxt", "Frost");
+                game.See("Root/Canvas/HeroLevelUpResultView/hpAddTxt", "+210");
                 Assert.Equal(2, Get<UserModel>().heroes.Count);
-                See(game, Nav + "coinNum", "980");
+                game.See(Nav + "coinNum", "980");
             }
         }
 
@@ -90,11 +90,11 @@ namespace Beast.Tests
             {
                 CombineEmber(game);
                 OpenHero(game, 0);
-                Tap(game, Detail + "upgradeBtn");
-                Tap(game, "Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
-                Tap(game, "Root/Canvas/HeroLevelupView/okBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, Net, "the evolve result");
-                See(game, "Root/Canvas/HeroReinforceResultView/lvlAddTxt", "+5");
+                game.Tap(Detail + "upgradeBtn");
+                game.Tap("Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
+                game.Tap("Root/Canvas/HeroLevelupView/okBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, Game.Net, "the evolve result");
+                game.See("Root/Canvas/HeroReinforceResultView/lvlAddTxt", "+5");
             }
         }
 
@@ -105,25 +105,25 @@ namespace Beast.Tests
             {
                 CombineEmber(game);
                 OpenHero(game, 0);
-                Tap(game, Detail + "enhanceBtn");
+                game.Tap(Detail + "enhanceBtn");
                 const string enhance = "Root/Canvas/HeroEnhanceView/";
-                See(game, enhance + "costTxt", "x100");
-                See(game, enhance + "material1AmountTxt", "3/1");
-                Tap(game, enhance + "addBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroesView/pn/content/Container1/0") != null, Net, "the consumed-hero picker");
+                game.See(enhance + "costTxt", "x100");
+                game.See(enhance + "material1AmountTxt", "3/1");
+                game.Tap(enhance + "addBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroesView/pn/content/Container1/0") != null, Game.Net, "the consumed-hero picker");
                 var cells = game.Find("Root/Canvas/HeroesView/pn/content/Container1").transform;
                 Assert.Equal(1, Enumerable.Range(0, cells.childCount).Count(i => cells.GetChild(i).gameObject.activeSelf));
-                Tap(game, "Root/Canvas/HeroesView/pn/content/Container1/0/Select");
-                Tap(game, "Root/Canvas/HeroesView/okBtn");
-                game.Until(() => game.Find(enhance + "consumeHero") != null, Net, "the picked hero");
-                Tap(game, enhance + "okBtn");
-                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, Net, "the evolve result");
-                See(game, "Root/Canvas/HeroReinforceResultView/atkAddTxt", "+2");
+                game.Tap("Root/Canvas/HeroesView/pn/content/Container1/0/Select");
+                game.Tap("Root/Canvas/HeroesView/okBtn");
+                game.Until(() => game.Find(enhance + "consumeHero") != null, Game.Net, "the picked hero");
+                game.Tap(enhance + "okBtn");
+                game.Until(() => game.Find("Root/Canvas/HeroReinforceResultView") != null, Game.Net, "the evolve result");
+                game.See("Root/Canvas/HeroReinforceResultView/atkAddTxt", "+2");
                 var hero = Get<UserModel>().heroes.Find(x => x.itemId == 20001);
                 Assert.Equal(1, hero.evolveCount);
                 Assert.Equal(15, hero.maxLevel);
-                See(game, Nav + "coinNum", "1000");
-                See(game, enhance + "material1AmountTxt", "2/2");
+                game.See(Nav + "coinNum", "1000");
+                game.See(enhance + "material1AmountTxt", "2/2");
             }
         }
 
@@ -134,9 +134,9 @@ namespace Beast.Tests
             {
                 AtHome(game);
                 OpenHero(game, 0);
-                Tap(game, Detail + "enhanceBtn");
-                Tap(game, "Root/Canvas/HeroEnhanceView/okBtn");
-                game.Until(() => game.Text(Popup) == "Please select a hero.", Net, "the message");
+                game.Tap(Detail + "enhanceBtn");
+                game.Tap("Root/Canvas/HeroEnhanceView/okBtn");
+                game.Until(() => game.Text(Popup) == "Please select a hero.", Game.Net, "the message");
             }
         }
 
@@ -148,7 +148,7 @@ namespace Beast.Tests
                 AtHome(game);
                 var heroes = Get<UserModel>().heroes;
                 Get<HeroReinforcementModel>().dispatcher.Dispatch(HeroReinforcementEvent.Evolve, new HeroEvolveData { heroId = heroes[0].id, consuemHeroId = heroes[1].id });
-                game.Until(() => game.Text(Popup) == "The consumed heroes are not exist!", Net, "the message");
+                game.Until(() => game.Text(Popup) == "The consumed heroes are not exist!", Game.Net, "the message");
                 Assert.Equal(0, Get<UserModel>().heroes[0].evolveCount);
             }
         }
@@ -165,7 +165,7 @@ namespace Beast.Tests
                 var fodder = new List<int> { user.heroes[user.heroes.Count - 1].id };
                 user.coin.amount = 119;
                 Assert.False(model.LevelUpVerify(frost.id, fodder));
-                game.Until(() => game.Text(Popup) == "Not enough coin!", Net, "the coin message");
+                game.Until(() => game.Text(Popup) == "Not enough coin!", Game.Net, "the coin message");
                 user.coin.amount = 120;
                 Assert.True(model.LevelUpVerify(frost.id, fodder));
                 frost.level = frost.maxLevel;
@@ -218,17 +218,17 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, IncubatorTests.Page + "packageBtn");
-                Tap(game, "Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
-                Tap(game, "Root/Canvas/EquipmentDetailView/upgradeBtn");
+                game.Tap(IncubatorTests.Page + "packageBtn");
+                game.Tap("Root/Canvas/PackageView/equipmentListView/content/EquipmentItem(Clone)");
+                game.Tap("Root/Canvas/EquipmentDetailView/upgradeBtn");
                 const string up = "Root/Canvas/EquipmentLevelUpView/";
-                for (int i = 0; i < 5; i++) { Tap(game, up + "materialList/content/MaterialItem(Clone)/add"); game.Wait(0.2f); }
-                See(game, up + "levelnextTxt", "Lv 2");
-                See(game, up + "costNumTxt", "x200");
-                Tap(game, up + "okBtn");
-                game.Until(() => game.Find("Root/Canvas/EquipmentLevelUpResultView") != null, Net, "the result");
-                See(game, "Root/Canvas/EquipmentLevelUpResultView/levelTxt", "Lv 2");
-                See(game, Nav + "coinNum", "800");
+                for (int i = 0; i < 5; i++) { game.Tap(up + "materialList/content/MaterialItem(Clone)/add"); game.Wait(0.2f); }
+                game.See(up + "levelnextTxt", "Lv 2");
+                game.See(up + "costNumTxt", "x200");
+                game.Tap(up + "okBtn");
+                game.Until(() => game.Find("Root/Canvas/EquipmentLevelUpResultView") != null, Game.Net, "the result");
+                game.See("Root/Canvas/EquipmentLevelUpResultView/levelTxt", "Lv 2");
+                game.See(Nav + "coinNum", "800");
             }
         }
 
@@ -253,10 +253,10 @@ namespace Beast.Tests
             using (var game = new Game())
             {
                 AtHome(game);
-                Tap(game, IncubatorTests.Page + "packageBtn");
-                Tap(game, "Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
-                game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, Net, "the material detail");
-                See(game, "Root/Canvas/MaterialDetailView/nameTxt", "Iron Ore");
+                game.Tap(IncubatorTests.Page + "packageBtn");
+                game.Tap("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
+                game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, Game.Net, "the material detail");
+                game.See("Root/Canvas/MaterialDetailView/nameTxt", "Iron Ore");
             }
         }
     }

@@ -6,6 +6,7 @@ using BeastServer;
 using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
+using static Beast.Tests.Game;
 
 namespace Beast.Tests
 {
@@ -16,27 +17,17 @@ namespace Beast.Tests
         const string Bar = "Root/Canvas/HomeCommonView/", Incubator = Bar + "SubPageView/IncubatorView/";
         const string Hearts = "Root/Canvas/HeartShopView/", Gems = "Root/Canvas/GemShopView/", Shards = "Root/Canvas/ShardShopView/";
         const string Note = "Root/Canvas/GlobalNotificationPopup/txtContent", Reward = "Root/Canvas/RewardView/";
-        const float Net = 300;
 
         static Game Home()
         {
             var game = new Game();
-            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Tap("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find(Incubator + "shardShopBtn") != null, Net, "home");
             return game;
         }
 
-        static void Tap(Game game, string path)
-        {
-            game.Until(() => game.Find(path) != null, Net, path);
-            game.Wait(0.1f);
-            Host.Program.Click(game.Find(path));
-        }
 
-        static void See(Game game, string path, string text) { game.Until(() => game.Text(path) == text, Net, path + " = " + text); }
-        static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
-        static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
-        static int Amount(Game game, int itemId) { return Me(game).Amount(itemId); }
+        static int Amount(Game game, int itemId) { return game.Me().Amount(itemId); }
 
         /// <summary>A store that answers paid: the paid path exists for tests only.</summary>
         class PaidStore : Billing.IStore
@@ -49,12 +40,12 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "heartBtn");
-                See(game, Hearts + "items1/priceTxt", "20");
-                Tap(game, Hearts + "items0/buyBtn");
-                See(game, Reward + "rewardItems0/amount", "x1");
-                See(game, Bar + "heartNum", "6");
-                See(game, Bar + "gemNum", "95");
+                game.Tap(Bar + "heartBtn");
+                game.See(Hearts + "items1/priceTxt", "20");
+                game.Tap(Hearts + "items0/buyBtn");
+                game.See(Reward + "rewardItems0/amount", "x1");
+                game.See(Bar + "heartNum", "6");
+                game.See(Bar + "gemNum", "95");
             }
         }
 
@@ -64,9 +55,9 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Get<UserModel>().properties.Find(x => x.itemId == 2).amount = 4;
-                Tap(game, Bar + "heartBtn");
-                Tap(game, Hearts + "items0/buyBtn");
-                See(game, Note, "Not enough gems!");
+                game.Tap(Bar + "heartBtn");
+                game.Tap(Hearts + "items0/buyBtn");
+                game.See(Note, "Not enough gems!");
                 Assert.Equal(100, Amount(game, 2));
             }
         }
@@ -77,9 +68,9 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Get<UserModel>().userShopHeart.Find(x => x.shopHeartId == 2).times = 2;
-                Tap(game, Bar + "heartBtn");
-                Tap(game, Hearts + "items1/buyBtn");
-                See(game, Note, "You can not buy anymore today!");
+                game.Tap(Bar + "heartBtn");
+                game.Tap(Hearts + "items1/buyBtn");
+                game.See(Note, "You can not buy anymore today!");
                 Assert.Equal(100, Amount(game, 2));
             }
         }
@@ -89,11 +80,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "gemShopBtn");
-                See(game, Gems + "items1/numTxt", "x330");
+                game.Tap(Incubator + "gemShopBtn");
+                game.See(Gems + "items1/numTxt", "x330");
                 Assert.Equal("$4.99", game.Text(Gems + "items1/priceTxt"));
-                Tap(game, Gems + "items1/buyBtn");
-                See(game, Note, "Payment failed.");
+                game.Tap(Gems + "items1/buyBtn");
+                game.See(Note, "Payment failed.");
                 Assert.Equal(100, Amount(game, 2));
             }
         }
@@ -109,9 +100,9 @@ namespace Beast.Tests
                 {
                     Billing.Store.Current = new PaidStore();
                     Console.SetOut(tracked);
-                    Tap(game, Incubator + "gemShopBtn");
-                    Tap(game, Gems + "items0/buyBtn");
-                    See(game, Note, "Gem purchase failed.");
+                    game.Tap(Incubator + "gemShopBtn");
+                    game.Tap(Gems + "items0/buyBtn");
+                    game.See(Note, "Gem purchase failed.");
                     Assert.Equal(100, Amount(game, 2));
                     Assert.DoesNotContain("LogPurchase", tracked.ToString());
                 }
@@ -140,8 +131,8 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Get<UserModel>().userShopShardRefresh.refreshAt = GameServer.Now(7230);
-                Tap(game, Incubator + "shardShopBtn");
-                See(game, Shards + "items0/shardNumTxt", "5");
+                game.Tap(Incubator + "shardShopBtn");
+                game.See(Shards + "items0/shardNumTxt", "5");
                 Assert.Equal("x200", game.Text(Shards + "items0/costTxt"));
                 Assert.Equal("x20", game.Text(Shards + "items2/costTxt"));
                 Assert.Equal("x5", game.Text(Shards + "costTxt"));
@@ -155,14 +146,14 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Me(game).O("shopShardRefresh")["refreshAt"] = GameServer.Now(-5);
-                Me(game).ById("shopShard", 1)["times"] = 3;
+                game.Me().O("shopShardRefresh")["refreshAt"] = GameServer.Now(-5);
+                game.Me().ById("shopShard", 1)["times"] = 3;
                 Get<UserModel>().userShopShardRefresh.refreshAt = GameServer.Now(-5);
                 Get<UserModel>().userShopShard.Find(x => x.place == 1).times = 3;
-                Tap(game, Incubator + "shardShopBtn");
-                See(game, Shards + "items0/shardNumTxt", "5");
+                game.Tap(Incubator + "shardShopBtn");
+                game.See(Shards + "items0/shardNumTxt", "5");
                 Assert.NotEqual("00:00:00", game.Text(Shards + "remainingTxt"));
-                Assert.Equal(0, GameServer.I(Me(game).ById("shopShard", 1), "times"));
+                Assert.Equal(0, GameServer.I(game.Me().ById("shopShard", 1), "times"));
             }
         }
 
@@ -171,11 +162,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "shardShopBtn");
+                game.Tap(Incubator + "shardShopBtn");
                 var had = Get<UserModel>().shards.Find(x => x.itemId == 10001).amount;
-                Tap(game, Shards + "items0/buyBtn");
-                See(game, Shards + "items0/shardNumTxt", "4");
-                See(game, Shards + "coinTxt", "800");
+                game.Tap(Shards + "items0/buyBtn");
+                game.See(Shards + "items0/shardNumTxt", "4");
+                game.See(Shards + "coinTxt", "800");
                 Assert.Equal("x1", game.Text(Reward + "rewardItems0/amount"));
                 Assert.Equal(had + 1, Get<UserModel>().shards.Find(x => x.itemId == 10001).amount);
             }
@@ -186,14 +177,14 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Me(game).ById("shopShard", 1)["times"] = 5;
+                game.Me().ById("shopShard", 1)["times"] = 5;
                 Get<UserModel>().userShopShard.Find(x => x.place == 1).times = 5;
-                Tap(game, Incubator + "shardShopBtn");
-                See(game, Shards + "items0/shardNumTxt", "0");
+                game.Tap(Incubator + "shardShopBtn");
+                game.See(Shards + "items0/shardNumTxt", "0");
                 Assert.NotNull(game.Find(Shards + "items0/soldout"));
                 Assert.Null(game.Find(Shards + "items0/buyBtn"));
                 game.Find(Shards.TrimEnd('/')).GetComponent<ShardShopView>().onBuy(new DataShardItemRender { place = 1, shardNum = 0 });
-                See(game, Note, "You can not buy anymore before the next refresh!");
+                game.See(Note, "You can not buy anymore before the next refresh!");
             }
         }
 
@@ -202,10 +193,10 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Me(game).ById("shopShard", 1)["times"] = 5;
-                Tap(game, Incubator + "shardShopBtn");
-                Tap(game, Shards + "items0/buyBtn");
-                See(game, Note, "Shard purchase failed.");
+                game.Me().ById("shopShard", 1)["times"] = 5;
+                game.Tap(Incubator + "shardShopBtn");
+                game.Tap(Shards + "items0/buyBtn");
+                game.See(Note, "Shard purchase failed.");
                 Assert.Equal(1000, Amount(game, 3));
             }
         }
@@ -215,13 +206,13 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "shardShopBtn");
-                Tap(game, Shards + "refreshBtn");
-                See(game, Shards + "costTxt", "x10");
-                See(game, Shards + "gemTxt", "95");
-                Tap(game, Shards + "refreshBtn");
-                See(game, Shards + "costTxt", "x15");
-                See(game, Shards + "gemTxt", "85");
+                game.Tap(Incubator + "shardShopBtn");
+                game.Tap(Shards + "refreshBtn");
+                game.See(Shards + "costTxt", "x10");
+                game.See(Shards + "gemTxt", "95");
+                game.Tap(Shards + "refreshBtn");
+                game.See(Shards + "costTxt", "x15");
+                game.See(Shards + "gemTxt", "85");
             }
         }
 
@@ -231,10 +222,10 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Get<UserModel>().properties.Find(x => x.itemId == 2).amount = 4;
-                Tap(game, Incubator + "shardShopBtn");
-                Tap(game, Shards + "refreshBtn");
-                See(game, Note, "Not enough gems!");
-                Assert.Equal(0, GameServer.I(Me(game).O("shopShardRefresh"), "times"));
+                game.Tap(Incubator + "shardShopBtn");
+                game.Tap(Shards + "refreshBtn");
+                game.See(Note, "Not enough gems!");
+                Assert.Equal(0, GameServer.I(game.Me().O("shopShardRefresh"), "times"));
             }
         }
 
@@ -243,9 +234,9 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "shardShopBtn");
-                Tap(game, Shards + "items2/showDetailBtn");
-                See(game, "Root/Canvas/ShardDetailView/nameTxt", "Gale");
+                game.Tap(Incubator + "shardShopBtn");
+                game.Tap(Shards + "items2/showDetailBtn");
+                game.See("Root/Canvas/ShardDetailView/nameTxt", "Gale");
                 Assert.True(Get<GlobalModel>().IsFromShardShop);
             }
         }

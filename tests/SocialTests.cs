@@ -5,6 +5,7 @@ using BeastServer;
 using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
+using static Beast.Tests.Game;
 
 namespace Beast.Tests
 {
@@ -15,7 +16,6 @@ namespace Beast.Tests
         const string Bar = "Root/Canvas/HomeCommonView/", Incubator = Bar + "SubPageView/IncubatorView/";
         const string Inbox = "Root/Canvas/InboxView/", Friends = "Root/Canvas/FriendView/", Quests = "Root/Canvas/QuestView/";
         const string Note = "Root/Canvas/GlobalNotificationPopup/txtContent", Reward = "Root/Canvas/RewardView/";
-        const float Net = 300;
 
         static Game Home(string friendsFacebookId = null)
         {
@@ -23,31 +23,22 @@ namespace Beast.Tests
             string token;
             if (friendsFacebookId != null) // a player of the game who is the Facebook test user's friend
                 game.Server.Handle("01001", new NameValueCollection { { "udid", "friend" }, { "facebook_id", friendsFacebookId } }, null, out token);
-            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Tap("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find(Incubator + "questBtn") != null, Net, "home");
             return game;
         }
 
-        static void Tap(Game game, string path)
-        {
-            game.Until(() => game.Find(path) != null, Net, path);
-            game.Wait(0.1f);
-            Host.Program.Click(game.Find(path));
-        }
 
-        static void See(Game game, string path, string text) { game.Until(() => game.Text(path) == text, Net, path + " = " + text); }
-        static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
-        static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
         static string ItemText(Game game, string list, int i, string child) { return game.Find(list + "content").transform.GetChild(i).Find(child).GetComponent<UnityEngine.UI.Text>().text; }
         static void TapItem(Game game, string list, int i, string child) { game.Wait(0.1f); Host.Program.Click(game.Find(list + "content").transform.GetChild(i).Find(child).gameObject); }
 
         /// <summary>Connects Facebook from the friend view (the home scene comes back) and opens the friend view again.</summary>
         static void Connect(Game game, int friends = 1)
         {
-            Tap(game, Bar + "fbBtn");
-            Tap(game, Friends + "connectBtn");
+            game.Tap(Bar + "fbBtn");
+            game.Tap(Friends + "connectBtn");
             game.Until(() => Get<SNSService>().isLogin && Get<UserModel>().friends.Count == friends && game.Find(Friends + "closeBtn") == null, Net, "home again");
-            Tap(game, Bar + "fbBtn");
+            game.Tap(Bar + "fbBtn");
         }
 
         // ---- inbox ----
@@ -57,8 +48,8 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                See(game, Bar + "numTxt", "2");
-                Tap(game, Bar + "mailBtn");
+                game.See(Bar + "numTxt", "2");
+                game.Tap(Bar + "mailBtn");
                 game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
                 Assert.Equal("Welcome", ItemText(game, Inbox + "listDS/", 0, "titleTxt"));
                 Assert.Equal("News", ItemText(game, Inbox + "listDS/", 1, "titleTxt"));
@@ -70,11 +61,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "mailBtn");
+                game.Tap(Bar + "mailBtn");
                 game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
                 TapItem(game, Inbox + "listDS/", 1, "first");
-                See(game, Bar + "numTxt", "1");
-                Assert.Equal(2, GameServer.I(Me(game).L("mails")[1], "status"));
+                game.See(Bar + "numTxt", "1");
+                Assert.Equal(2, GameServer.I(game.Me().L("mails")[1], "status"));
             }
         }
 
@@ -83,13 +74,13 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "mailBtn");
-                Tap(game, "InboxItem(Clone)/first");
-                Tap(game, "InboxDetailItem(Clone)/claimBtn");
-                See(game, Reward + "rewardItems0/amount", "x20");
+                game.Tap(Bar + "mailBtn");
+                game.Tap("InboxItem(Clone)/first");
+                game.Tap("InboxDetailItem(Clone)/claimBtn");
+                game.See(Reward + "rewardItems0/amount", "x20");
                 Assert.Equal("x1", game.Text(Reward + "rewardItems1/amount"));
                 game.Until(() => game.Find("InboxDetailItem(Clone)/claimed") != null, Net, "claimed");
-                Assert.Equal(120, Me(game).Amount(2));
+                Assert.Equal(120, game.Me().Amount(2));
             }
         }
 
@@ -98,13 +89,13 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "mailBtn");
-                Tap(game, Inbox + "claimAllBtn");
-                See(game, Reward + "rewardItems0/amount", "x20");
-                Tap(game, Reward + "confirmBtn");
-                Assert.Equal(4, GameServer.I(Me(game).L("mails")[0], "status"));
-                Tap(game, Inbox + "claimAllBtn");
-                See(game, Note, "No mail!");
+                game.Tap(Bar + "mailBtn");
+                game.Tap(Inbox + "claimAllBtn");
+                game.See(Reward + "rewardItems0/amount", "x20");
+                game.Tap(Reward + "confirmBtn");
+                Assert.Equal(4, GameServer.I(game.Me().L("mails")[0], "status"));
+                game.Tap(Inbox + "claimAllBtn");
+                game.See(Note, "No mail!");
             }
         }
 
@@ -114,10 +105,10 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Get<UserModel>().userMails.Find(x => x.type == 3).status = 4;
-                Tap(game, Bar + "mailBtn");
-                Tap(game, Inbox + "claimAllBtn");
-                See(game, Note, "No mail!");
-                Assert.Equal(1, GameServer.I(Me(game).L("mails")[0], "status"));
+                game.Tap(Bar + "mailBtn");
+                game.Tap(Inbox + "claimAllBtn");
+                game.See(Note, "No mail!");
+                Assert.Equal(1, GameServer.I(game.Me().L("mails")[0], "status"));
             }
         }
 
@@ -128,8 +119,8 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "fbBtn");
-                See(game, Friends + "invateNumTxt", "1/1");
+                game.Tap(Bar + "fbBtn");
+                game.See(Friends + "invateNumTxt", "1/1");
                 Assert.Equal("x10", game.Text(Friends + "reward1NumTxt"));
                 Assert.NotNull(game.Find(Friends + "connectBtn"));
                 Assert.Null(game.Find(Friends + "inviteBtn"));
@@ -141,7 +132,7 @@ namespace Beast.Tests
         {
             using (var game = Home("100000000000002"))
             {
-                var me = Me(game);
+                var me = game.Me();
                 Connect(game, 2);
                 game.Until(() => game.Find(Friends + "listViewDs/content").transform.childCount == 2, Net, "two friends");
                 Assert.Equal("Local Test Friend", ItemText(game, Friends + "listViewDs/", 1, "name"));
@@ -155,11 +146,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                var me = Me(game);
+                var me = game.Me();
                 Connect(game);
-                Tap(game, "FriendItem(Clone)/first");
-                Tap(game, "FriendTaskItem(Clone)/claimBtn");
-                See(game, Reward + "rewardItems0/amount", "x50");
+                game.Tap("FriendItem(Clone)/first");
+                game.Tap("FriendTaskItem(Clone)/claimBtn");
+                game.See(Reward + "rewardItems0/amount", "x50");
                 game.Until(() => game.Find("FriendTaskItem(Clone)/claimedImage") != null, Net, "claimed");
                 Assert.Equal(1050, me.Amount(3));
             }
@@ -170,11 +161,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Bar + "fbBtn");
-                Tap(game, Friends + "claimBtn");
-                See(game, Reward + "rewardItems0/amount", "x10");
+                game.Tap(Bar + "fbBtn");
+                game.Tap(Friends + "claimBtn");
+                game.See(Reward + "rewardItems0/amount", "x10");
                 game.Until(() => game.Find(Friends + "claimBtn") == null, Net, "the claim gone");
-                Assert.Equal(110, Me(game).Amount(2));
+                Assert.Equal(110, game.Me().Amount(2));
             }
         }
 
@@ -184,8 +175,8 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 Get<UserModel>().friends.Clear();
-                Tap(game, Bar + "fbBtn");
-                See(game, Friends + "invateNumTxt", "0/1");
+                game.Tap(Bar + "fbBtn");
+                game.See(Friends + "invateNumTxt", "0/1");
                 Assert.Null(game.Find(Friends + "claimBtn"));
             }
         }
@@ -197,8 +188,8 @@ namespace Beast.Tests
             {
                 Connect(game);
                 var uid = Get<UserModel>().friends[0].profile.uid;
-                Tap(game, "FriendItem(Clone)/viewBtn");
-                See(game, "Root/Canvas/PlayerProfileView/idTxt", uid.ToString());
+                game.Tap("FriendItem(Clone)/viewBtn");
+                game.See("Root/Canvas/PlayerProfileView/idTxt", uid.ToString());
             }
         }
 
@@ -209,7 +200,7 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "questBtn");
+                game.Tap(Incubator + "questBtn");
                 game.Until(() => game.Find(Quests + "quests/content").transform.childCount == 4, Net, "four dailies");
                 Assert.Equal("1/1", ItemText(game, Quests + "quests/", 1, "pbTxt"));
                 Assert.Equal("Gladiator", ItemText(game, Quests + "achievements/", 0, "titleTxt"));
@@ -221,12 +212,12 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "questBtn");
-                Tap(game, "QuestItem(Clone)/claimBtn");
-                See(game, Reward + "rewardItems0/amount", "x100");
+                game.Tap(Incubator + "questBtn");
+                game.Tap("QuestItem(Clone)/claimBtn");
+                game.See(Reward + "rewardItems0/amount", "x100");
                 game.Until(() => game.Find("QuestItem(Clone)/claimedImage") != null, Net, "claimed");
                 Assert.Null(game.Find("QuestItem(Clone)/claimBtn"));
-                Assert.Equal(1100, Me(game).Amount(3));
+                Assert.Equal(1100, game.Me().Amount(3));
             }
         }
 
@@ -239,7 +230,7 @@ namespace Beast.Tests
                 ((MVCSContext)game.Find("Root").GetComponent<ContextView>().context).dispatcher.Dispatch(QuestEvent.ClaimReward, explorer.taskRewardId);
                 game.Wait(1);
                 Assert.Null(game.Find(Reward + "rewardItems0"));
-                Assert.Equal(1000, Me(game).Amount(3));
+                Assert.Equal(1000, game.Me().Amount(3));
             }
         }
 
@@ -248,11 +239,11 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                Tap(game, Incubator + "questBtn");
-                Tap(game, "QuestItem(Clone)/goBtn");
+                game.Tap(Incubator + "questBtn");
+                game.Tap("QuestItem(Clone)/goBtn");
                 game.Until(() => Get<GlobalModel>().NavId == 3, Net, "the world");
-                Tap(game, Bar + "items2");
-                Tap(game, Incubator + "questBtn");
+                game.Tap(Bar + "items2");
+                game.Tap(Incubator + "questBtn");
                 TapItem(game, Quests + "quests/", 3, "goBtn");
                 game.Until(() => Get<GlobalModel>().NavId == 1, Net, "the arena");
             }

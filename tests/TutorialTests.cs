@@ -22,7 +22,7 @@ namespace Beast.Tests
             return game;
         }
 
-        static int[] Done(Game game) { return IncubatorTests.Me(game).U["tutorialList"].AsArray().Select(x => (int)x).OrderBy(x => x).ToArray(); }
+        static int[] Done(Game game) { return game.Me().U["tutorialList"].AsArray().Select(x => (int)x).OrderBy(x => x).ToArray(); }
 
         static string Step(Game game, string overlay)
         {
@@ -37,14 +37,14 @@ namespace Beast.Tests
             using (var game = new Game(tutorialDone: false))
             {
                 const string View = "Root/Canvas/BattleRoot/TutorialBattleView";
-                game.Until(() => game.Find(View + "/steps0") != null && game.Find(View + "/steps1") == null, IncubatorTests.Net, "the first step");
+                game.Until(() => game.Find(View + "/steps0") != null && game.Find(View + "/steps1") == null, Game.Net, "the first step");
                 var grid = SattlementTests.Get<Beast.Battle.GridModel>().grid;
                 game.Click(View);
                 Assert.Equal("steps1", Step(game, View));
                 game.Click(View);
                 game.Until(() => grid.Get(2, 2).value == 4, what: "the swap of (2,2) with its west neighbour");
                 game.Click(View);
-                game.Until(() => Done(game).SequenceEqual(Battle), IncubatorTests.Net, "the commits");
+                game.Until(() => Done(game).SequenceEqual(Battle), Game.Net, "the commits");
                 Assert.Null(game.Find(View));
             }
         }
@@ -92,15 +92,15 @@ namespace Beast.Tests
                 game.Until(() => Step(game, World) == "steps1", what: "the world page step");
                 game.Click(World);
                 Assert.Equal("steps2", Step(game, World));
-                IncubatorTests.Tap(game, WorldPage + "content/worlds/content/Container1/0/btn");
+                game.Tap(WorldPage + "content/worlds/content/Container1/0/btn");
                 game.Until(() => Step(game, World) == "steps3", what: "the stages step");
-                IncubatorTests.Tap(game, "Root/Canvas/WorldStagesView/worldStages/content/StageRow(Clone)/stages0/btn");
-                IncubatorTests.Tap(game, Ready + "addHeroBtns0");
-                IncubatorTests.Tap(game, "Root/Canvas/WorldHeroSelectPopup/pn/content/Container1/1/Select");
-                IncubatorTests.Tap(game, "Root/Canvas/WorldHeroSelectPopup/addBtn");
-                game.Until(() => Step(game, World) == "steps7", IncubatorTests.Net, "the go step");
-                IncubatorTests.Tap(game, Ready + "goBtn");
-                game.Until(() => Done(game).Contains(18), IncubatorTests.Net, "the last commit");
+                game.Tap("Root/Canvas/WorldStagesView/worldStages/content/StageRow(Clone)/stages0/btn");
+                game.Tap(Ready + "addHeroBtns0");
+                game.Tap("Root/Canvas/WorldHeroSelectPopup/pn/content/Container1/1/Select");
+                game.Tap("Root/Canvas/WorldHeroSelectPopup/addBtn");
+                game.Until(() => Step(game, World) == "steps7", Game.Net, "the go step");
+                game.Tap(Ready + "goBtn");
+                game.Until(() => Done(game).Contains(18), Game.Net, "the last commit");
                 Assert.Equal(Battle.Concat(Worlds), Done(game));
             }
         }
@@ -111,10 +111,10 @@ namespace Beast.Tests
             using (var game = AtHomeWith(Battle, Worlds))
             {
                 Assert.Equal("steps1", Step(game, Incubator));
-                IncubatorTests.Tap(game, IncubatorTests.Page + "startBtn");
+                game.Tap(IncubatorTests.Page + "startBtn");
                 Assert.Equal("steps2", Step(game, Incubator));
-                IncubatorTests.Tap(game, IncubatorTests.Page + "finishBtn");
-                game.Until(() => Done(game).Contains(23), IncubatorTests.Net, "the last commit");
+                game.Tap(IncubatorTests.Page + "finishBtn");
+                game.Until(() => Done(game).Contains(23), Game.Net, "the last commit");
                 Assert.Null(Step(game, Incubator));
                 Assert.Equal(Battle.Concat(Worlds).Concat(Incubators), Done(game));
             }
@@ -133,8 +133,8 @@ namespace Beast.Tests
             using (var game = AtHomeWith(Battle, Worlds))
             {
                 game.Server.Stop();
-                IncubatorTests.Tap(game, IncubatorTests.Page + "startBtn");
-                game.Until(() => game.Find("Root/Canvas/LoginView") != null, IncubatorTests.Net, "the login view");
+                game.Tap(IncubatorTests.Page + "startBtn");
+                game.Until(() => game.Find("Root/Canvas/LoginView") != null, Game.Net, "the login view");
             }
         }
     }

@@ -9,6 +9,7 @@ using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using Xunit;
+using static Beast.Tests.Game;
 
 namespace Beast.Tests
 {
@@ -21,40 +22,30 @@ namespace Beast.Tests
         const string Stages = "Root/Canvas/WorldStagesView/", Row = Stages + "worldStages/content/StageRow(Clone)/stages";
         const string Ready = "Root/Canvas/WorldReadyView/", Unlock = "Root/Canvas/WorldUnlockView/", Heroes = "Root/Canvas/WorldHeroSelectPopup/";
         const string Note = "Root/Canvas/GlobalNotificationPopup/";
-        const float Net = 300; // game seconds to wait for an answer: frames run fast, the server answers in real time
 
         /// <summary>Logs in, lets `seed` change the player's state on the server (then logs in again to load it), and opens the world page.</summary>
         static Game World(Action<Player> seed = null)
         {
             var game = new Game();
-            Tap(game, "Root/Canvas/LoginView/playBtn");
+            game.Tap("Root/Canvas/LoginView/playBtn");
             game.Until(() => game.Find(Bar + "SubPageView/IncubatorView") != null, Net, "home");
             if (seed != null)
             {
                 seed(game.Server.Find(PlayerPrefs.GetString("token")));
                 Global.Dispatch(GlobalEvent.OffLine);
-                Tap(game, "Root/Canvas/LoginView/playBtn");
+                game.Tap("Root/Canvas/LoginView/playBtn");
                 game.Until(() => game.Find(Bar + "SubPageView") != null, Net, "home");
             }
-            Tap(game, Bar + "items3");
+            game.Tap(Bar + "items3");
             game.Until(() => !string.IsNullOrEmpty(game.Text(Page + "targetTxt")), Net, "the world page");
             return game;
         }
 
-        static void Tap(Game game, string path)
-        {
-            game.Until(() => game.Find(path) != null, Net, path);
-            game.Wait(0.1f);
-            Host.Program.Click(game.Find(path));
-        }
 
-        static void See(Game game, string path, string text) { game.Until(() => game.Text(path) == text, Net, path + " = " + text); }
         static bool Active(Game game, string path) { return game.Find(path) != null; }
-        static T Get<T>() { return ((MVCSContext)Context.firstContext).injectionBinder.GetInstance<T>(); }
         static T Home<T>() { return ((MVCSContext)UnityEngine.Object.FindObjectOfType<Beast.Home.HomeBootstrap>().context).injectionBinder.GetInstance<T>(); }
         static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
-        static Player Me(Game game) { return game.Server.Find(PlayerPrefs.GetString("token")); }
-        static int Gems(Game game) { return Me(game).Amount(2); }
+        static int Gems(Game game) { return game.Me().Amount(2); }
         static string Now(int seconds) { return DateTime.UtcNow.AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss"); }
 
         static void PassWorld1(Player p) { p.ById("worlds", 1)["status"] = 3; }
@@ -64,9 +55,9 @@ namespace Beast.Tests
         /// <summary>Opens world `page` (0 based; the page opens on the last world open) and its stage `stage`, and waits for the ready screen.</summary>
         static void ReadyOn(Game game, int stage, int page = 0)
         {
-            if (page > 0 && !Active(game, Cell2)) Tap(game, Next);
-            Tap(game, (page > 0 ? Cell2 : Cell) + "btn");
-            Tap(game, Row + stage + "/btn");
+            if (page > 0 && !Active(game, Cell2)) game.Tap(Next);
+            game.Tap((page > 0 ? Cell2 : Cell) + "btn");
+            game.Tap(Row + stage + "/btn");
             game.Until(() => Active(game, Ready + "goBtn"), Net, "the ready screen");
         }
 
@@ -75,13 +66,13 @@ namespace Beast.Tests
         {
             using (var game = World())
             {
-                See(game, Cell + "worldName", "Green Valley");
-                See(game, Page + "targetTxt", "Time");
-                See(game, Page + "nextItem/worldName", "Ash Peaks");
+                game.See(Cell + "worldName", "Green Valley");
+                game.See(Page + "targetTxt", "Time");
+                game.See(Page + "nextItem/worldName", "Ash Peaks");
                 Assert.False(Active(game, Cell + "lockImage"));
-                Tap(game, Next);
-                See(game, Cell2 + "worldName", "Ash Peaks");
-                See(game, Page + "targetTxt", "Limit");
+                game.Tap(Next);
+                game.See(Cell2 + "worldName", "Ash Peaks");
+                game.See(Page + "targetTxt", "Limit");
                 Assert.True(Active(game, Cell2 + "lockImage"));
             }
         }
@@ -91,18 +82,18 @@ namespace Beast.Tests
         {
             using (var game = World(PassWorld1))
             {
-                Tap(game, Next);
-                Tap(game, Cell2 + "btn");
+                game.Tap(Next);
+                game.Tap(Cell2 + "btn");
                 game.Until(() => Active(game, Unlock + "finishBtn"), Net, "the countdown");
-                Assert.Equal(1, GameServer.I(Me(game).ById("worlds", 2), "status"));
-                See(game, Unlock + "costNumTxt", "60"); // 3600 s at 60 s a gem
-                Tap(game, Unlock + "finishBtn");
+                Assert.Equal(1, GameServer.I(game.Me().ById("worlds", 2), "status"));
+                game.See(Unlock + "costNumTxt", "60"); // 3600 s at 60 s a gem
+                game.Tap(Unlock + "finishBtn");
                 game.Until(() => !Active(game, Unlock + "finishBtn"), Net, "the countdown closed");
-                Assert.Equal(2, GameServer.I(Me(game).ById("worlds", 2), "status"));
+                Assert.Equal(2, GameServer.I(game.Me().ById("worlds", 2), "status"));
                 Assert.Equal(40, Gems(game));
                 game.Until(() => !Active(game, Cell2 + "lockImage"), Net, "world 2 open");
-                Tap(game, Cell2 + "btn");
-                See(game, Stages + "worldNameTxt", "Ash Peaks");
+                game.Tap(Cell2 + "btn");
+                game.See(Stages + "worldNameTxt", "Ash Peaks");
             }
         }
 
@@ -111,10 +102,10 @@ namespace Beast.Tests
         {
             using (var game = World())
             {
-                Tap(game, Next);
-                Tap(game, Cell2 + "btn");
-                See(game, Note + "txtContent", "Pass the world before this one first.");
-                Assert.Null(Me(game).ById("worlds", 2));
+                game.Tap(Next);
+                game.Tap(Cell2 + "btn");
+                game.See(Note + "txtContent", "Pass the world before this one first.");
+                Assert.Null(game.Me().ById("worlds", 2));
             }
         }
 
@@ -123,12 +114,12 @@ namespace Beast.Tests
         {
             using (var game = World(p => { PassWorld1(p); Unlocking(p); p.ByItem("properties", 2)["amount"] = 10; }))
             {
-                Tap(game, Next);
-                Tap(game, Cell2 + "btn");
-                Tap(game, Unlock + "finishBtn");
-                Tap(game, Note + "btnYes");
+                game.Tap(Next);
+                game.Tap(Cell2 + "btn");
+                game.Tap(Unlock + "finishBtn");
+                game.Tap(Note + "btnYes");
                 game.Until(() => Active(game, "Root/Canvas/GemShopView"), Net, "the gem shop");
-                Assert.Equal(1, GameServer.I(Me(game).ById("worlds", 2), "status"));
+                Assert.Equal(1, GameServer.I(game.Me().ById("worlds", 2), "status"));
             }
         }
 
@@ -137,18 +128,18 @@ namespace Beast.Tests
         {
             using (var game = World(p => { PassWorld1(p); Unlocking(p); }))
             {
-                Tap(game, Next);
-                Tap(game, Cell2 + "btn");
-                Tap(game, Unlock + "sendBtn");
-                See(game, Note + "txtContent", "Please login to facebook first!");
+                game.Tap(Next);
+                game.Tap(Cell2 + "btn");
+                game.Tap(Unlock + "sendBtn");
+                game.See(Note + "txtContent", "Please login to facebook first!");
                 var sns = Get<SNSService>();
                 sns.GetFriends();
                 game.Until(() => sns.isLogin, Net, "the Facebook sign-in");
                 Facebook.Unity.FB.RequestRecipients = new[] { "200", "300" };
                 try
                 {
-                    Tap(game, Unlock + "sendBtn");
-                    game.Until(() => Me(game).ById("worlds", 2)["inviteFriends"].AsArray().Count == 2, Net, "the invitations");
+                    game.Tap(Unlock + "sendBtn");
+                    game.Until(() => game.Me().ById("worlds", 2)["inviteFriends"].AsArray().Count == 2, Net, "the invitations");
                 }
                 finally { Facebook.Unity.FB.RequestRecipients = new string[0]; Facebook.Unity.FB.LogOut(); }
             }
@@ -159,7 +150,7 @@ namespace Beast.Tests
         {
             using (var game = World(Stage1Done))
             {
-                Tap(game, Cell + "btn");
+                game.Tap(Cell + "btn");
                 game.Until(() => Active(game, Row + "1/btn"), Net, "the stages");
                 Assert.True(Active(game, Row + "0/star/star2") && !Active(game, Row + "0/star/star3"));
                 Assert.False(Active(game, Row + "1/imgLock"));
@@ -172,10 +163,10 @@ namespace Beast.Tests
         {
             using (var game = World())
             {
-                Tap(game, Cell + "btn");
+                game.Tap(Cell + "btn");
                 game.Until(() => Active(game, Row + "1/imgLock"), Net, "stage 2 locked");
-                Tap(game, Row + "1/btn");
-                See(game, Note + "txtContent", "Pass the stage before this one first.");
+                game.Tap(Row + "1/btn");
+                game.See(Note + "txtContent", "Pass the stage before this one first.");
                 Assert.False(Active(game, Ready + "goBtn"));
             }
         }
@@ -186,12 +177,12 @@ namespace Beast.Tests
             using (var game = World(Stage1Done))
             {
                 ReadyOn(game, 1);
-                See(game, Ready + "targetNameTxt", "Target");
-                See(game, Ready + "targets0/num", "12");
+                game.See(Ready + "targetNameTxt", "Target");
+                game.See(Ready + "targets0/num", "12");
                 Assert.True(Active(game, Ready + "targets1") && !Active(game, Ready + "targets2") && !Active(game, Ready + "timeAttackGO"));
-                Tap(game, Ready + "CloseBtn");
-                Tap(game, Row + "0/btn");
-                See(game, Ready + "stageNameTxt", "Meadow");
+                game.Tap(Ready + "CloseBtn");
+                game.Tap(Row + "0/btn");
+                game.See(Ready + "stageNameTxt", "Meadow");
                 Assert.True(Active(game, Ready + "timeAttackGO") && !Active(game, Ready + "targets0"));
             }
         }
@@ -202,7 +193,7 @@ namespace Beast.Tests
             using (var game = World(p => { PassWorld1(p); Unlocking(p); p.ById("worlds", 2)["status"] = 2; }))
             {
                 ReadyOn(game, 0, 1);
-                See(game, Ready + "targetNameTxt", "Limit");
+                game.See(Ready + "targetNameTxt", "Limit");
                 Assert.True(Active(game, Ready + "limits1") && !Active(game, Ready + "limits2"));
             }
         }
@@ -213,18 +204,18 @@ namespace Beast.Tests
             using (var game = World(p => p.L("worldCDHeroes").Add(new JsonObject { ["id"] = 1, ["updated"] = 1, ["heroId"] = GameServer.I(p.L("heroes")[0], "id"), ["endAt"] = Now(600) })))
             {
                 ReadyOn(game, 0);
-                Tap(game, Ready + "addHeroBtns0");
+                game.Tap(Ready + "addHeroBtns0");
                 var cell = Heroes + "pn/content/Container1/0/";
-                See(game, cell + "cdGO/costTxt", "10");
+                game.See(cell + "cdGO/costTxt", "10");
                 Assert.True(Active(game, Heroes + "lockGo"));
-                Tap(game, cell + "cdGO/unlockBtn");
+                game.Tap(cell + "cdGO/unlockBtn");
                 game.Until(() => !Active(game, Heroes + "lockGo"), Net, "the cool-down ended");
                 Assert.Equal(90, Gems(game));
-                Assert.Empty(Me(game).L("worldCDHeroes"));
+                Assert.Empty(game.Me().L("worldCDHeroes"));
                 Assert.False(Active(game, cell + "cdGO"));
-                Tap(game, Heroes + "addBtn");
+                game.Tap(Heroes + "addBtn");
                 game.Until(() => Active(game, Ready + "heroGameObjects0"), Net, "the chosen hero");
-                Assert.Equal(GameServer.I(Me(game).L("heroes")[0], "id"), Home<StageModel>().Hero.id);
+                Assert.Equal(GameServer.I(game.Me().L("heroes")[0], "id"), Home<StageModel>().Hero.id);
             }
         }
 
@@ -234,15 +225,15 @@ namespace Beast.Tests
             using (var game = World())
             {
                 ReadyOn(game, 0);
-                Tap(game, Ready + "addEquipmentBtns0");
-                Tap(game, "Root/Canvas/WorldEuipmentSelectPopup/addBtn");
+                game.Tap(Ready + "addEquipmentBtns0");
+                game.Tap("Root/Canvas/WorldEuipmentSelectPopup/addBtn");
                 game.Until(() => Active(game, Ready + "equipmentImages0"), Net, "the equipment on");
-                var slot = Me(game).L("worldEquipments").First(x => GameServer.I(x, "pos") == 1);
+                var slot = game.Me().L("worldEquipments").First(x => GameServer.I(x, "pos") == 1);
                 Assert.NotNull(slot["equipment"]);
-                Tap(game, Ready + "addEquipmentBtns0");
-                Tap(game, "Root/Canvas/WorldEuipmentSelectPopup/removeBtn");
+                game.Tap(Ready + "addEquipmentBtns0");
+                game.Tap("Root/Canvas/WorldEuipmentSelectPopup/removeBtn");
                 game.Until(() => !Active(game, Ready + "equipmentImages0"), Net, "the equipment off");
-                Assert.Null(Me(game).L("worldEquipments").First(x => GameServer.I(x, "pos") == 1)["equipment"]);
+                Assert.Null(game.Me().L("worldEquipments").First(x => GameServer.I(x, "pos") == 1)["equipment"]);
             }
         }
 
@@ -252,9 +243,9 @@ namespace Beast.Tests
             using (var game = World())
             {
                 ReadyOn(game, 0);
-                Tap(game, Ready + "addHeroBtns1");
-                See(game, Note + "txtContent", "Please login facebook first!");
-                Tap(game, Note + "btnYes");
+                game.Tap(Ready + "addHeroBtns1");
+                game.See(Note + "txtContent", "Please login facebook first!");
+                game.Tap(Note + "btnYes");
                 var sns = Get<SNSService>();
                 sns.GetFriends();
                 game.Until(() => sns.isLogin, Net, "the Facebook sign-in");
@@ -264,8 +255,8 @@ namespace Beast.Tests
                     sns.friends.Insert(0, new Vo3rdUser { id = "200", name = "Ann", picture = "" });
                     Get<UserModel>().friends.Insert(0, new VoFriend { facebookId = "200", cdEndAt = Now(-1), profile = new VoUserProfile { level = 3 },
                         arenaHeroTeam = new System.Collections.Generic.List<VoUserHeroSlot> { new VoUserHeroSlot { pos = 1, hero = hero } } });
-                    Tap(game, Ready + "addHeroBtns1");
-                    Tap(game, "Root/Canvas/FriendHeroView/list/content/FriendHeroItem(Clone)/confirm");
+                    game.Tap(Ready + "addHeroBtns1");
+                    game.Tap("Root/Canvas/FriendHeroView/list/content/FriendHeroItem(Clone)/confirm");
                     game.Until(() => Active(game, Ready + "heroGameObjects1"), Net, "the friend's hero");
                     Assert.Same(hero, Home<StageModel>().friendHero);
                 }
@@ -278,16 +269,16 @@ namespace Beast.Tests
         {
             using (var game = World())
             {
-                Tap(game, Cell + "btn");
-                See(game, "Root/Canvas/WorldRewardView/rewardDeses0/titleTxt", "Valley spoils");
-                Tap(game, Row + "0/btn");
-                Tap(game, Ready + "CloseBtn");
-                Tap(game, Stages + "closeBtn");
+                game.Tap(Cell + "btn");
+                game.See("Root/Canvas/WorldRewardView/rewardDeses0/titleTxt", "Valley spoils");
+                game.Tap(Row + "0/btn");
+                game.Tap(Ready + "CloseBtn");
+                game.Tap(Stages + "closeBtn");
                 game.Until(() => !Active(game, "Root/Canvas/WorldRewardView"), Net, "the rewards closed");
-                Me(game).ById("worlds", 1)["stages"].AsArray().Add(new JsonObject { ["id"] = 1, ["stageId"] = 1, ["star"] = 3, ["status"] = 1 });
+                game.Me().ById("worlds", 1)["stages"].AsArray().Add(new JsonObject { ["id"] = 1, ["stageId"] = 1, ["star"] = 3, ["status"] = 1 });
                 Global.Dispatch(GlobalEvent.OffLine);
-                Tap(game, "Root/Canvas/LoginView/playBtn");
-                Tap(game, Cell + "btn");
+                game.Tap("Root/Canvas/LoginView/playBtn");
+                game.Tap(Cell + "btn");
                 game.Until(() => Active(game, "Root/Canvas/WorldRewardView/starMoveEffect/stars2"), Net, "three stars flying");
             }
         }
@@ -298,19 +289,19 @@ namespace Beast.Tests
             using (var game = World())
             {
                 ReadyOn(game, 0);
-                Tap(game, Ready + "goBtn");
-                See(game, Note + "txtContent", "Please add heroes to you battle team.");
-                Tap(game, Note + "btnYes");
-                Tap(game, Ready + "addHeroBtns0");
-                Tap(game, Heroes + "addBtn");
-                Tap(game, Ready + "goBtn");
+                game.Tap(Ready + "goBtn");
+                game.See(Note + "txtContent", "Please add heroes to you battle team.");
+                game.Tap(Note + "btnYes");
+                game.Tap(Ready + "addHeroBtns0");
+                game.Tap(Heroes + "addBtn");
+                game.Tap(Ready + "goBtn");
                 game.Until(() => Active(game, "Root/Canvas/GridView"), Net, "the Battle scene");
                 var battle = Get<BattleModel>();
                 Assert.Equal(BattleType.World, battle.battleType);
                 Assert.Equal(1, battle.stageId);
                 Assert.Equal(Get<UserModel>().heroes[0].id, battle.self.heroes.Single().hero.id);
                 Assert.Equal(-1, battle.opponent.heroes.Single().hero.id);
-                Assert.Equal(4, Me(game).Amount(1));
+                Assert.Equal(4, game.Me().Amount(1));
                 Assert.True(WorldModel.BattleId > 0);
             }
         }
@@ -321,11 +312,11 @@ namespace Beast.Tests
             using (var game = World(p => { p.ByItem("properties", 1)["amount"] = 0; p.O("profile")["heartUpdatedAt"] = Now(600); }))
             {
                 ReadyOn(game, 0);
-                Tap(game, Ready + "addHeroBtns0");
-                Tap(game, Heroes + "addBtn");
-                Tap(game, Ready + "goBtn");
-                See(game, Note + "txtContent", "Lack of heart, whether to jump to the store to buy heart?");
-                Tap(game, Note + "btnYes");
+                game.Tap(Ready + "addHeroBtns0");
+                game.Tap(Heroes + "addBtn");
+                game.Tap(Ready + "goBtn");
+                game.See(Note + "txtContent", "Lack of heart, whether to jump to the store to buy heart?");
+                game.Tap(Note + "btnYes");
                 game.Until(() => Active(game, "Root/Canvas/HeartShopView"), Net, "the heart shop");
                 Assert.False(Active(game, "Root/Canvas/GridView"));
             }
