@@ -32,8 +32,6 @@ namespace Beast.Tests
             return game;
         }
 
-        /// <summary>Taps the object once it is there and its view has had a frame to start, as a player's tap comes.</summary>
-
         static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
         static bool Active(Game game, string path) { return game.Find(path) != null; }
 

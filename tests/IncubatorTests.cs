@@ -19,11 +19,6 @@ namespace Beast.Tests
         /// <summary>An instance from the Home scene's context (its models and the cross-context ones).</summary>
         internal static T Get<T>() { return ((MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context).injectionBinder.GetInstance<T>(); }
 
-
-
-        /// <summary>Taps the object once it is there and has had a frame to start.</summary>
-
-
         /// <summary>Plays from the login view to the incubator page (the home page).</summary>
         internal static void AtHome(Game game)
         {
@@ -60,6 +55,23 @@ namespace Beast.Tests
                 game.Until(() => game.Find(Page + "finishBtn") != null, Net, "incubating");
                 Assert.Matches("^00:(10:00|09:[45][0-9])$", game.Text(Page + "cdTxt"));
                 game.See(Page + "costTxt", "Cost: 10");
+            }
+        }
+
+        [Fact]
+        public void AHomeThatOpensOnTheWorldPageStillShowsTheEggOnTheIncubatorPage()
+        {
+            using (var game = new Game())
+            {
+                AtHome(game);
+                game.Tap("Root/Canvas/HomeCommonView/items3");
+                game.Tap("Root/Canvas/HomeCommonView/profileBtn");
+                game.Tap("Root/Canvas/UserProfilePopup/login/connectBtn"); // signs in: Login, then Home again
+                game.Until(() => game.Find("Root/Canvas/LoginView") != null, Net, "the login view");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView/SubPageView/WorldView") != null && game.Find(Page) == null, Net, "home on the world page");
+                game.Tap("Root/Canvas/HomeCommonView/items2");
+                game.Wait(1);
+                Assert.Equal(0.6f, game.Find(Page + "egg").GetComponent<SpriteRenderer>().color.a); // shown as not started
             }
         }
 

@@ -26,7 +26,6 @@ namespace Beast.Tests
             return game;
         }
 
-
         static int Amount(Game game, int itemId) { return game.Me().Amount(itemId); }
 
         /// <summary>A store that answers paid: the paid path exists for tests only.</summary>

@@ -28,7 +28,6 @@ namespace Beast.Tests
             return game;
         }
 
-
         static string ItemText(Game game, string list, int i, string child) { return game.Find(list + "content").transform.GetChild(i).Find(child).GetComponent<UnityEngine.UI.Text>().text; }
         static void TapItem(Game game, string list, int i, string child) { game.Wait(0.1f); Host.Program.Click(game.Find(list + "content").transform.GetChild(i).Find(child).gameObject); }
 

@@ -41,7 +41,6 @@ namespace Beast.Tests
             return game;
         }
 
-
         static bool Active(Game game, string path) { return game.Find(path) != null; }
         static T Home<T>() { return ((MVCSContext)UnityEngine.Object.FindObjectOfType<Beast.Home.HomeBootstrap>().context).injectionBinder.GetInstance<T>(); }
         static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
