@@ -43,14 +43,10 @@ namespace Beast.Tests
 
         static Game Home(System.Action<Game, BeastServer.Player> seed = null)
         {
-            var game = new Game();
-            game.Click("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home");
+            var game = new Game().PlayToHome();
             if (seed == null) return game;
-            seed(game, game.Server.Find(PlayerPrefs.GetString("token")));
-            ((MVCSContext)strange.extensions.context.impl.Context.firstContext).dispatcher.Dispatch(GlobalEvent.OffLine);
-            game.Click("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, 60, "home again");
+            seed(game, game.Me());
+            game.LogInAgain();
             return game;
         }
 

@@ -87,6 +87,22 @@ namespace Beast.Tests
             Until(() => Text(path) == text, Net, path + " showing " + text + " (it shows " + Text(path) + ")");
         }
 
+        /// <summary>Plays as a guest from the login view and waits for Home with its first page.</summary>
+        public Game PlayToHome()
+        {
+            Tap("Root/Canvas/LoginView/playBtn");
+            Until(() => Find("Root/Canvas/HomeCommonView/SubPageView/IncubatorView") != null, Net, "home");
+            return this;
+        }
+
+        /// <summary>Goes offline and plays again, so that the client reloads the player's record from the server.</summary>
+        public void LogInAgain()
+        {
+            ((MVCSContext)Context.firstContext).dispatcher.Dispatch(Beast.Common.GlobalEvent.OffLine);
+            Tap("Root/Canvas/LoginView/playBtn");
+            Until(() => Find("Root/Canvas/HomeCommonView/SubPageView") != null, Net, "home again"); // on the page last shown
+        }
+
         /// <summary>The signed-in player's record on the server.</summary>
         public Player Me() { return Server.Find(PlayerPrefs.GetString("token")); }
 

@@ -24,13 +24,7 @@ namespace Beast.Tests
         const string Bar = "Root/Canvas/HomeCommonView/", Pages = Bar + "SubPageView/", Profile = "Root/Canvas/UserProfilePopup/";
         const string Note = "Root/Canvas/GlobalNotificationPopup";
 
-        static Game Home()
-        {
-            var game = new Game();
-            game.Tap("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
-            return game;
-        }
+        static Game Home() { return new Game().PlayToHome(); }
 
         static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
         static bool Active(Game game, string path) { return game.Find(path) != null; }
@@ -45,8 +39,7 @@ namespace Beast.Tests
                 tutorials.Add(new Beast.Data.XlsTutorial { id = 1, kid = 9, part = "world" });
                 try
                 {
-                    Global.Dispatch(GlobalEvent.OffLine);
-                    game.Tap("Root/Canvas/LoginView/playBtn");
+                    game.LogInAgain();
                     game.Until(() => Active(game, "Root/TutorialWorldView(Clone)"), Net, "the world tutorial");
                 }
                 finally { tutorials.Clear(); }
@@ -105,8 +98,7 @@ namespace Beast.Tests
                 var me = game.Me();
                 me.ByItem("properties", 1)["amount"] = 3;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
-                Global.Dispatch(GlobalEvent.OffLine);
-                game.Tap("Root/Canvas/LoginView/playBtn");
+                game.LogInAgain();
                 game.Until(() => game.Text(Bar + "heartNum") == "3", Net, "3 hearts");
                 Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
                 game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
@@ -236,8 +228,7 @@ namespace Beast.Tests
                 game.Tap("Root/Canvas/SettingView/musicSB");
                 Assert.Equal(0, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
                 Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.SfxPlayer.IsEnabled", 1));
-                game.Tap("Root/Canvas/LoginView/playBtn");
-                game.Until(() => game.Find(Pages + "IncubatorView") != null, Net, "home");
+                game.PlayToHome();
                 Assert.All(AudioManager.Instance.Bgm.GetComponents<AudioSource>(), s => Assert.False(s.isPlaying));
             }
         }
@@ -356,8 +347,7 @@ namespace Beast.Tests
                 var me = game.Me();
                 me.ByItem("properties", 1)["amount"] = 3;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
-                Global.Dispatch(GlobalEvent.OffLine);
-                game.Tap("Root/Canvas/LoginView/playBtn");
+                game.LogInAgain();
                 game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(-5000);
                 game.Wait(601);

@@ -22,8 +22,8 @@ namespace Beast.Tests
         /// <summary>Plays from the login view to the incubator page (the home page).</summary>
         internal static void AtHome(Game game)
         {
-            game.Tap("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find(Page + "packageBtn") != null && game.Find(Page + "incubatorProgressGO") == null, Net, "the incubator page with its egg");
+            game.PlayToHome();
+            game.Until(() => game.Find(Page + "incubatorProgressGO") == null, Net, "the incubator page with its egg");
         }
 
         /// <summary>Starts the first egg, finishes it with gems and taps through the reveal until its scene closes.</summary>

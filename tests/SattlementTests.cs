@@ -24,13 +24,7 @@ namespace Beast.Tests
             game.Click(path);
         }
 
-        internal static Game AtHome()
-        {
-            var game = new Game();
-            game.Click("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find("Root/Canvas/HomeCommonView/coinNum") != null, what: "home");
-            return game;
-        }
+        internal static Game AtHome() { return new Game().PlayToHome(); }
 
         /// <summary>Starts an arena battle from the arena page, as the player does.</summary>
         internal static void StartArenaBattle(Game game)

@@ -18,13 +18,7 @@ namespace Beast.Tests
         const string Hearts = "Root/Canvas/HeartShopView/", Gems = "Root/Canvas/GemShopView/", Shards = "Root/Canvas/ShardShopView/";
         const string Note = "Root/Canvas/GlobalNotificationPopup/txtContent", Reward = "Root/Canvas/RewardView/";
 
-        static Game Home()
-        {
-            var game = new Game();
-            game.Tap("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find(Incubator + "shardShopBtn") != null, Net, "home");
-            return game;
-        }
+        static Game Home() { return new Game().PlayToHome(); }
 
         static int Amount(Game game, int itemId) { return game.Me().Amount(itemId); }
 

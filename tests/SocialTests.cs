@@ -23,9 +23,7 @@ namespace Beast.Tests
             string token;
             if (friendsFacebookId != null) // a player of the game who is the Facebook test user's friend
                 game.Server.Handle("01001", new NameValueCollection { { "udid", "friend" }, { "facebook_id", friendsFacebookId } }, null, out token);
-            game.Tap("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find(Incubator + "questBtn") != null, Net, "home");
-            return game;
+            return game.PlayToHome();
         }
 
         static string ItemText(Game game, string list, int i, string child) { return game.Find(list + "content").transform.GetChild(i).Find(child).GetComponent<UnityEngine.UI.Text>().text; }

@@ -6,7 +6,6 @@ using Beast.Data;
 using Beast.World;
 using BeastServer;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using Xunit;
 using static Beast.Tests.Game;
@@ -26,15 +25,11 @@ namespace Beast.Tests
         /// <summary>Logs in, lets `seed` change the player's state on the server (then logs in again to load it), and opens the world page.</summary>
         static Game World(Action<Player> seed = null)
         {
-            var game = new Game();
-            game.Tap("Root/Canvas/LoginView/playBtn");
-            game.Until(() => game.Find(Bar + "SubPageView/IncubatorView") != null, Net, "home");
+            var game = new Game().PlayToHome();
             if (seed != null)
             {
-                seed(game.Server.Find(PlayerPrefs.GetString("token")));
-                Global.Dispatch(GlobalEvent.OffLine);
-                game.Tap("Root/Canvas/LoginView/playBtn");
-                game.Until(() => game.Find(Bar + "SubPageView") != null, Net, "home");
+                seed(game.Me());
+                game.LogInAgain();
             }
             game.Tap(Bar + "items3");
             game.Until(() => !string.IsNullOrEmpty(game.Text(Page + "targetTxt")), Net, "the world page");
@@ -43,7 +38,6 @@ namespace Beast.Tests
 
         static bool Active(Game game, string path) { return game.Find(path) != null; }
         static T Home<T>() { return ((MVCSContext)UnityEngine.Object.FindObjectOfType<Beast.Home.HomeBootstrap>().context).injectionBinder.GetInstance<T>(); }
-        static IEventDispatcher Global { get { return ((MVCSContext)Context.firstContext).dispatcher; } }
         static int Gems(Game game) { return game.Me().Amount(2); }
         static string Now(int seconds) { return DateTime.UtcNow.AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss"); }
 
@@ -275,8 +269,7 @@ namespace Beast.Tests
                 game.Tap(Stages + "closeBtn");
                 game.Until(() => !Active(game, "Root/Canvas/WorldRewardView"), Net, "the rewards closed");
                 game.Me().ById("worlds", 1)["stages"].AsArray().Add(new JsonObject { ["id"] = 1, ["stageId"] = 1, ["star"] = 3, ["status"] = 1 });
-                Global.Dispatch(GlobalEvent.OffLine);
-                game.Tap("Root/Canvas/LoginView/playBtn");
+                game.LogInAgain();
                 game.Tap(Cell + "btn");
                 game.Until(() => Active(game, "Root/Canvas/WorldRewardView/starMoveEffect/stars2"), Net, "three stars flying");
             }
