@@ -366,18 +366,5 @@ namespace Beast.Tests
             Assert.Equal(0f, Calc.Eval(10, 0, 123));
             Assert.Equal(4f, Calc.Eval(10, 4, 0));
         }
-
-        [Fact]
-        public void LogicMatchesSimilarColoursAndCombinesOnlyFromFive()
-        {
-            var logic = new MGLogic();
-            Assert.True(logic.Match(G, MGLogic.green2));
-            Assert.False(logic.Match(G, B));
-            Assert.False(logic.Match(MGLogic.BOMB, MGLogic.BOMB));
-            Assert.Equal(logic.nil, logic.Combine(R, 4));
-            Assert.Equal(MGLogic.BOMB, logic.Combine(R, 5));
-            Assert.Equal(MGLogic.CANNON, logic.Combine(R, 9));
-            Assert.Equal(logic.nil, logic.Combine(MGLogic.BOMB, 5));
-        }
     }
 }

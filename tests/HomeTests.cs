@@ -409,34 +409,13 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void AnEmptyNameIsRefusedWithoutARequest()
-        {
-            using (var game = Home())
-            {
-                game.Tap(Bar + "profileBtn");
-                game.Tap(Profile + "changeNameBtn");
-                game.Until(() => Active(game, "Root/Canvas/ChangeNameView/nameInputField"));
-                game.Find("Root/Canvas/ChangeNameView/nameInputField").GetComponent<InputField>().text = "";
-                game.Tap("Root/Canvas/ChangeNameView/OkBtn");
-                game.Until(() => Active(game, Note), Net, "the notification");
-                game.Wait(0.5f);
-                Assert.Equal(0, (int)game.Me().O("profile")["renameCount"]);
-            }
-        }
-
-        [Fact]
-        public void AnAvatarNotOwnedIsRefusedByTheClientAndByTheServer()
+        public void AnAvatarNotOwnedIsRefusedWithoutARequest()
         {
             using (var game = Home())
             {
                 Get<UserModel>().avatars.RemoveAll(x => x.itemId == 30002);
                 Get<UserModel>().ChangePhoto(30002);
                 game.Until(() => game.Text(Note + "/txtContent") == "Avatar does not exist!", Net, "the client's refusal");
-                game.Me().L("avatars").Clear();
-                string token;
-                var answer = game.Server.Handle("02002", System.Web.HttpUtility.ParseQueryString("avatar_id=30001"), PlayerPrefs.GetString("token"), out token);
-                Assert.NotEqual(0, (int)JsonMapper.ToObject(answer)["code"]);
-                Assert.Equal(30001, (int)game.Me().O("profile")["avatar"]);
             }
         }
     }

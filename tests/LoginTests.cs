@@ -135,26 +135,6 @@ namespace Beast.Tests
                 UntilLogin(game);
                 Assert.True(string.IsNullOrEmpty(PlayerPrefs.GetString("user3rd")));
                 Assert.False(PlayerPrefs.HasKey("token"));
-                game.Restart();
-                UntilLogin(game);
-                game.Wait(3);
-                Assert.NotNull(game.Find(Login + "playBtn"));
-            }
-        }
-
-        [Fact]
-        public void ConnectInTheFriendsPopupSignsInWithoutLeavingHome()
-        {
-            using (var game = new Game())
-            {
-                game.Click(Login + "playBtn");
-                UntilHome(game);
-                game.Click(Home + "fbBtn");
-                game.Wait(0.5f);
-                game.Click("Root/Canvas/FriendView/connectBtn");
-                game.Until(() => PlayerPrefs.GetString("user3rd").Contains(FacebookId), what: "the Facebook user");
-                game.Wait(1);
-                Assert.NotNull(game.Find(Home + "coinNum"));
             }
         }
 

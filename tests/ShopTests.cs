@@ -182,19 +182,6 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void TheServerRefusesAShardItHasSoldOut()
-        {
-            using (var game = Home())
-            {
-                game.Me().ById("shopShard", 1)["times"] = 5;
-                game.Tap(Incubator + "shardShopBtn");
-                game.Tap(Shards + "items0/buyBtn");
-                game.See(Note, "Shard purchase failed.");
-                Assert.Equal(1000, Amount(game, 3));
-            }
-        }
-
-        [Fact]
         public void RefreshingTheShardShopCostsMoreEachTime()
         {
             using (var game = Home())

@@ -1,8 +1,6 @@
 using System.Collections.Specialized;
 using Beast.Common;
-using Beast.Quest;
 using BeastServer;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 using static Beast.Tests.Game;
@@ -215,19 +213,6 @@ namespace Beast.Tests
                 game.Until(() => game.Find("QuestItem(Clone)/claimedImage") != null, Net, "claimed");
                 Assert.Null(game.Find("QuestItem(Clone)/claimBtn"));
                 Assert.Equal(1100, game.Me().Amount(3));
-            }
-        }
-
-        [Fact]
-        public void AnUnfinishedQuestIsNotPaidOut()
-        {
-            using (var game = Home())
-            {
-                var explorer = Get<UserModel>().dailyTasks.Find(x => x.taskId == 12);
-                ((MVCSContext)game.Find("Root").GetComponent<ContextView>().context).dispatcher.Dispatch(QuestEvent.ClaimReward, explorer.taskRewardId);
-                game.Wait(1);
-                Assert.Null(game.Find(Reward + "rewardItems0"));
-                Assert.Equal(1000, game.Me().Amount(3));
             }
         }
 

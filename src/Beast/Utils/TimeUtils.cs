@@ -1,6 +1,6 @@
 /*
  * Countdowns on the server's date strings. One format: "yyyy-MM-dd HH:mm:ss" in UTC, as the server
- * stand-in writes them; compared with DateTime.UtcNow. A null or empty string counts as long past.
+ * writes them; compared with DateTime.UtcNow. A null or empty string counts as long past.
  * Each method serves both forms, TimeUtils.Expired(s) and s.Expired().
  */
 using System;
