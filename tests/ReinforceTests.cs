@@ -24,7 +24,7 @@ namespace Beast.Tests
             HatchFirstEgg(game);
             game.Tap(Nav + "items4");
             game.Tap(Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
-            game.Tap("Root/Canvas/ShardDetailView/composeBtn");
+            game.Tap("Root/Canvas/ShardDetailView/composeGO/composeBtn");
             game.Until(() => Get<UserModel>().heroes.Count == 3, Game.Net, "the new hero");
             game.Tap("Root/Canvas/ShardDetailView/closeBtn");
         }
@@ -257,6 +257,7 @@ namespace Beast.Tests
                 game.Tap("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
                 game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, Game.Net, "the material detail");
                 game.See("Root/Canvas/MaterialDetailView/nameTxt", "Iron Ore");
+                Assert.Equal(1, Get<UserModel>().equipmentUpgradeMaterials.Count);
             }
         }
     }

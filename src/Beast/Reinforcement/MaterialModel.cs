@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Beast.Common;
 using Beast.Data;
 using Beast.MVC;
@@ -11,7 +12,7 @@ namespace Beast.Reinforcement {
     public int SelectedMaterialId { get; set; }
 
     public VoUserItem SelectedMaterial { get { 
-        var list = user.equipmentUpgradeMaterials; 
+        var list = new List<VoUserItem>(user.equipmentUpgradeMaterials); 
         list.AddRange(user.heroEvolveMaterials);
         return list.IdOf( SelectedMaterialId); } }
   }
