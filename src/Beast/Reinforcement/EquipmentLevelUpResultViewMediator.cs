@@ -31,7 +31,7 @@ namespace Beast.Reinforcement
 
 		private void Init()
 		{
-			string des = CfgService._sheets.TbEquipment.Of(model.SelectedEquipment.itemId).equipmentEffectDescribe;
+			string des = CfgService._sheets.TbEquipment.Find(x => x.id == model.SelectedEquipment.itemId && x.level == model.SelectedEquipment.level).equipmentEffectDescribe;
 	
 			view.SetEquipment(model.SelectedEquipment, des);
 		}
