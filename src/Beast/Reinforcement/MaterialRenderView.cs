@@ -39,10 +39,10 @@ namespace Beast.Reinforcement
             totalNumTxt.text = "x" + renderData.vo.amount;
             curNumTxt.text = renderData.value.ToString();
             #region 添加读条效果，每0.1秒加1个伤心，每长按1秒，增加权重1
-            EventTriggerListener.Get(add).onDown += OnAddClickDown;
-            EventTriggerListener.Get(add).onUp += OnAddClickUp;
-            EventTriggerListener.Get(reduce).onDown += OnReduceClickDown;
-            EventTriggerListener.Get(reduce).onUp += OnReduceClickUp;
+            EventTriggerListener.Get(add).onDown = OnAddClickDown;
+            EventTriggerListener.Get(add).onUp = OnAddClickUp;
+            EventTriggerListener.Get(reduce).onDown = OnReduceClickDown;
+            EventTriggerListener.Get(reduce).onUp = OnReduceClickUp;
             #endregion
 
         }
