@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Beast.Common;
+using Beast.Reinforcement;
 using Beast.Shop;
 using BeastServer;
 using strange.extensions.context.impl;
@@ -231,6 +232,7 @@ namespace Beast.Tests
                 game.Tap(Shards + "items2/showDetailBtn");
                 game.See("Root/Canvas/ShardDetailView/nameTxt", "Gale");
                 Assert.True(Get<GlobalModel>().IsFromShardShop);
+                Assert.False(game.Find("Root/Canvas/ShardDetailView").GetComponent<ShardDetailView>().composeBtn.gameObject.activeInHierarchy);
             }
         }
     }
