@@ -257,7 +257,7 @@ namespace Beast.Tests
                 game.Tap("Root/Canvas/PackageView/materialListView/content/MaterialItem(Clone)");
                 game.Until(() => game.Find("Root/Canvas/MaterialDetailView") != null, Game.Net, "the material detail");
                 game.See("Root/Canvas/MaterialDetailView/nameTxt", "Iron Ore");
-                Assert.Equal(1, Get<UserModel>().equipmentUpgradeMaterials.Count);
+                Assert.Single(Get<UserModel>().equipmentUpgradeMaterials);
             }
         }
     }
