@@ -49,6 +49,7 @@ namespace Beast.Arena
             view.startBtn.onClick.AddListener(OnBattleStart);
             view.heroSlots.ForEach(x => x.OnAddHero+=OnAddHero);
             view.showRewardListBtn.onClick.AddListener(OnShowRewardList);
+            view.hideRewardListBtn.onClick.AddListener(OnHideRewardList);
             view.equipmentSlots.ForEach(x =>
             {
                 x.OnAddEquipment += OnAddEquipment;
@@ -78,6 +79,7 @@ namespace Beast.Arena
             view.startBtn.onClick.RemoveListener(OnBattleStart);
             view.heroSlots.ForEach(x => x.OnAddHero-=OnAddHero);
             view.showRewardListBtn.onClick.RemoveListener(OnShowRewardList);
+            view.hideRewardListBtn.onClick.RemoveListener(OnHideRewardList);
             view.equipmentSlots.ForEach(x =>
             {
                 x.OnAddEquipment -= OnAddEquipment;
@@ -135,6 +137,11 @@ namespace Beast.Arena
             GameObject go = view.rewardListHost.gameObject;
             PopupManager.Instance.Popup(go,go.transform.parent.transform);
             SetRewardList();
+        }
+
+        private void OnHideRewardList()
+        {
+            PopupManager.Instance.Hide(view.rewardListHost);
         }
 
         private void OnBattleStart()

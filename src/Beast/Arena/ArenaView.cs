@@ -84,6 +84,8 @@ namespace Beast.Arena
         
         public Button showRewardListBtn;
 
+        public Button hideRewardListBtn;
+
         public Button rankBtn;
 
         public Button startBtn;
