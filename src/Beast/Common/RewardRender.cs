@@ -1,6 +1,7 @@
 /*
- * One reward: a hero (portrait and stars) when the data names a hero image, else the item icon,
- * with the shard mark for display type 16 (a hero shard) and the amount as x3.
+ * One reward: a hero or a hero shard (the item categories that carry a star) as its portrait and
+ * stars, any other item as its icon, with the shard mark for display type 16 (a hero shard) and
+ * the amount as x3 (nothing where no amount is set).
  */
 using Beast.Data;
 using UnityEngine;
@@ -23,7 +24,7 @@ namespace Beast.Common
 
         public void SetData(ShowItemData data)
         {
-            bool isHero = !string.IsNullOrEmpty(data.heroImage);
+            bool isHero = data.star > 0;
             icon.gameObject.SetActive(!isHero);
             hero.gameObject.SetActive(isHero);
             star.gameObject.SetActive(isHero);
@@ -37,7 +38,7 @@ namespace Beast.Common
             {
                 icon.LoadAsnyc(Res.Items(data.itemImage));
             }
-            amount.text = "x" + data.amount;
+            amount.text = data.amount > 0 ? "x" + data.amount : "";
         }
     }
 }
