@@ -188,6 +188,24 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void MatchingSwapsBeatTheRivalWithinTheClockAndShowTheWinScreen()
+        {
+            using (var game = ArenaPage())
+            {
+                StartArenaBattle(game);
+                var battle = Get<BattleModel>();
+                for (int i = 0; !battle.isGameOver; i = (i + 1) % 42)
+                {
+                    Host.Program.Run("swipe Root/Canvas/GridView/cellContainer/" + i + " right", System.IO.TextWriter.Null);
+                    game.Wait(0.3f);
+                }
+                Assert.Equal(1, battle.winOrLose);
+                Tap(game, "Root/Canvas/GUIView/winOrLose");
+                game.Until(() => game.Find("Root/Canvas/SattlementView/SattlementWinArenaView(Clone)") != null, what: "the arena win screen");
+            }
+        }
+
+        [Fact]
         public void ALostBattleLeavesARevengeWhoseEnemyProfileOpens()
         {
             using (var game = ArenaPage())

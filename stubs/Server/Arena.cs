@@ -32,6 +32,8 @@ namespace BeastServer
 						.OrderBy(x => Math.Abs(I(x.O("arena"), "score") - I(c.P.O("arena"), "score"))).FirstOrDefault();
 					opp = Opponent(other == null ? ROBOT + I(c.P.O("profile"), "uid") : I(other.U, "id"), I(c.P.O("arena"), "score"));
 				}
+				var tier = Row("TbArenaBattleForTier", "rankId", I(c.P.O("arena"), "rank")); // the player's tier takes hpReduceRate percent off the opponent's HP
+				foreach (var s in opp["arenaHeroTeam"].AsArray().Where(s => s["hero"] != null)) s["hero"]["hp"] = I(s["hero"], "hp") * (100 - I(tier, "hpReduceRate")) / 100;
 				if (c.P.L("arenaHeroTeam").All(s => s["hero"] == null)) throw new Fail(6, "team is empty");
 				RegenHearts(c);
 				Spend(c, 1, 1);
