@@ -126,13 +126,13 @@ namespace BeastServer
 			{
 				var r = c.P.ById("revengeLog", c.Int("revenge_id"));
 				if (r == null) throw new Fail(5, "no such revenge");
-				int mine = r["attackerFlag"].GetValue<bool>() ? I(r, "attackerWinCount") : I(r, "defenderWinCount");
+				int fights = I(r, "attackerWinCount") + I(r, "defenderWinCount");
 				var awards = new JsonArray();
 				foreach (var rank in c.Ints("rank_list"))
 				{
 					var box = r["boxes"].AsArray().FirstOrDefault(x => I(x, "rank") == rank);
 					var need = Row("TbRevenge", "id", rank);
-					if (box == null || need == null || I(box, "status") != 0 || mine < I(need, "startNumberTimes")) throw new Fail(6, "box not claimable");
+					if (box == null || need == null || I(box, "status") != 0 || fights < I(need, "startNumberTimes")) throw new Fail(6, "box not claimable");
 					box["status"] = 1;
 					box["updated"] = 1;
 					Reward(c, I(Row("TbBox", "id", I(box, "boxId")), "rewardId"), awards);
