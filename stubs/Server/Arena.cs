@@ -165,11 +165,10 @@ namespace BeastServer
 			var other = players.Values.FirstOrDefault(x => I(x.U, "id") == uid);
 			if (other != null)
 				return new JsonObject { ["profile"] = other.O("profile").DeepClone(), ["arena"] = other.O("arena").DeepClone(), ["arenaHeroTeam"] = other.L("arenaHeroTeam").DeepClone() };
-			var robot = new Player { NextId = ROBOT }; // hero ids apart from the player's: the battle tells heroes by id
 			var team = new JsonArray();
 			int pos = 1;
 			foreach (var h in Tb("TbHero").Take(3))
-				team.Add(new JsonObject { ["id"] = pos, ["updated"] = 1, ["pos"] = pos++, ["hero"] = NewHero(robot, I(h, "id")) });
+				team.Add(new JsonObject { ["id"] = pos, ["updated"] = 1, ["pos"] = pos++, ["hero"] = NewHero(I(h, "id")) });
 			return new JsonObject
 			{
 				["profile"] = new JsonObject { ["uid"] = uid, ["name"] = "Rival " + (uid - ROBOT), ["description"] = "", ["avatar"] = I(Tb("TbAvatar").Last(), "id"),

@@ -66,7 +66,7 @@ namespace BeastServer
 				shard["amount"] = I(shard, "amount") - I(syn, "combineNum");
 				shard["combinedCount"] = I(shard, "combinedCount") + 1;
 				Put(c, "shards", shard);
-				var hero = NewHero(c.P, I(row, "dstId"));
+				var hero = NewHero(I(row, "dstId"));
 				Put(c, "heroes", hero);
 				c.Display["hero"] = hero.DeepClone();
 				return 0;

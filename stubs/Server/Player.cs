@@ -84,7 +84,7 @@ namespace BeastServer
 					break;
 				}
 				case 2:
-					for (int i = 0; i < amount; i++) Put(c, "heroes", NewHero(P, itemId));
+					for (int i = 0; i < amount; i++) Put(c, "heroes", NewHero(itemId));
 					break;
 				case 3:
 					if (P.ByItem("avatars", itemId) == null) Put(c, "avatars", new JsonObject { ["id"] = P.NextId++, ["itemId"] = itemId, ["amount"] = 1 });
@@ -125,12 +125,13 @@ namespace BeastServer
 		}
 
 		// ---- heroes (stats as the client computes them: HeroReinforcementModel.Level2Hp / level2Atk) ----
-		public JsonObject NewHero(Player p, int itemId)
+		private int nextHeroId = 100; // hero ids unique across players: a battle tells both sides' heroes by id
+		public JsonObject NewHero(int itemId)
 		{
 			var row = Row("TbHero", "id", itemId);
 			var h = new JsonObject
 			{
-				["id"] = p.NextId++, ["itemId"] = itemId, ["amount"] = 1, ["level"] = 1, ["maxLevel"] = Conf("HERO_INIT_MAX_LEVEL", 10),
+				["id"] = nextHeroId++, ["itemId"] = itemId, ["amount"] = 1, ["level"] = 1, ["maxLevel"] = Conf("HERO_INIT_MAX_LEVEL", 10),
 				["evolveCount"] = 0, ["star"] = I(row, "heroStarId"), ["exp"] = 0,
 				["skills"] = new JsonArray(I(row, "skillId1"), I(row, "skillId2")),
 				["icon"] = (string)row["iconNumber"], ["image"] = (string)row["iconNumber"], ["name"] = (string)row["heroName"]
@@ -207,7 +208,7 @@ namespace BeastServer
 			int uid = nextUid++;
 			var level1 = Tb("TbPlayerLevel").OrderBy(x => I(x, "level")).First();
 			var avatar = Tb("TbAvatar").First();
-			var heroes = Tb("TbHero").Take(2).Select(x => NewHero(p, I(x, "id"))).ToList();
+			var heroes = Tb("TbHero").Take(2).Select(x => NewHero(I(x, "id"))).ToList();
 			var team = new JsonArray();
 			for (int pos = 1; pos <= 3; pos++)
 				team.Add(new JsonObject { ["id"] = pos, ["updated"] = 1, ["pos"] = pos, ["hero"] = pos <= heroes.Count ? heroes[pos - 1].DeepClone() : null });
