@@ -32,6 +32,8 @@ namespace BeastServer
 						.OrderBy(x => Math.Abs(I(x.O("arena"), "score") - I(c.P.O("arena"), "score"))).FirstOrDefault();
 					opp = Opponent(other == null ? ROBOT + I(c.P.O("profile"), "uid") : I(other.U, "id"), I(c.P.O("arena"), "score"));
 				}
+				var tier = Row("TbArenaBattleForTier", "rankId", I(c.P.O("arena"), "rank")); // the player's tier takes hpReduceRate percent off the opponent's HP
+				foreach (var s in opp["arenaHeroTeam"].AsArray().Where(s => s["hero"] != null)) s["hero"]["hp"] = I(s["hero"], "hp") * (100 - I(tier, "hpReduceRate")) / 100;
 				if (c.P.L("arenaHeroTeam").All(s => s["hero"] == null)) throw new Fail(6, "team is empty");
 				RegenHearts(c);
 				Spend(c, 1, 1);
@@ -124,13 +126,13 @@ namespace BeastServer
 			{
 				var r = c.P.ById("revengeLog", c.Int("revenge_id"));
 				if (r == null) throw new Fail(5, "no such revenge");
-				int mine = r["attackerFlag"].GetValue<bool>() ? I(r, "attackerWinCount") : I(r, "defenderWinCount");
+				int fights = I(r, "attackerWinCount") + I(r, "defenderWinCount");
 				var awards = new JsonArray();
 				foreach (var rank in c.Ints("rank_list"))
 				{
 					var box = r["boxes"].AsArray().FirstOrDefault(x => I(x, "rank") == rank);
 					var need = Row("TbRevenge", "id", rank);
-					if (box == null || need == null || I(box, "status") != 0 || mine < I(need, "startNumberTimes")) throw new Fail(6, "box not claimable");
+					if (box == null || need == null || I(box, "status") != 0 || fights < I(need, "startNumberTimes")) throw new Fail(6, "box not claimable");
 					box["status"] = 1;
 					box["updated"] = 1;
 					Reward(c, I(Row("TbBox", "id", I(box, "boxId")), "rewardId"), awards);
@@ -163,11 +165,10 @@ namespace BeastServer
 			var other = players.Values.FirstOrDefault(x => I(x.U, "id") == uid);
 			if (other != null)
 				return new JsonObject { ["profile"] = other.O("profile").DeepClone(), ["arena"] = other.O("arena").DeepClone(), ["arenaHeroTeam"] = other.L("arenaHeroTeam").DeepClone() };
-			var robot = new Player { NextId = ROBOT }; // hero ids apart from the player's: the battle tells heroes by id
 			var team = new JsonArray();
 			int pos = 1;
 			foreach (var h in Tb("TbHero").Take(3))
-				team.Add(new JsonObject { ["id"] = pos, ["updated"] = 1, ["pos"] = pos++, ["hero"] = NewHero(robot, I(h, "id")) });
+				team.Add(new JsonObject { ["id"] = pos, ["updated"] = 1, ["pos"] = pos++, ["hero"] = NewHero(I(h, "id")) });
 			return new JsonObject
 			{
 				["profile"] = new JsonObject { ["uid"] = uid, ["name"] = "Rival " + (uid - ROBOT), ["description"] = "", ["avatar"] = I(Tb("TbAvatar").Last(), "id"),
