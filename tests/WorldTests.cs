@@ -128,13 +128,12 @@ namespace Beast.Tests
                 var sns = Get<SNSService>();
                 sns.GetFriends();
                 game.Until(() => sns.isLogin, Net, "the Facebook sign-in");
-                Facebook.Unity.FB.RequestRecipients = new[] { "200", "300" };
                 try
                 {
                     game.Tap(Unlock + "sendBtn");
-                    game.Until(() => game.Me().ById("worlds", 2)["inviteFriends"].AsArray().Count == 2, Net, "the invitations");
+                    game.Until(() => Get<UserModel>().worlds.Find(x => x.worldId == 2).inviteFriends.Exists(x => x.facebookId == "100000000000002"), Net, "the friend's invitation");
                 }
-                finally { Facebook.Unity.FB.RequestRecipients = new string[0]; Facebook.Unity.FB.LogOut(); }
+                finally { Facebook.Unity.FB.LogOut(); }
             }
         }
 

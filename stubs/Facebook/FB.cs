@@ -1,10 +1,11 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service, not rebuilt. When
 // asked it signs in one local test user (an id, a name, one test friend) and answers the profile query
-// for that user; an app request goes to RequestRecipients (none by default: the dialog is cancelled;
-// tests may set them); publishing, sharing and invites come back cancelled; purchase
-// logging is only written to the log. Callbacks run on a later frame, as the SDK's do.
+// for that user; an app request is sent to the friends named (by default the user's friend), an invite
+// is sent, publishing is granted, a photo upload and a feed share are answered with an id of their own;
+// these and purchase logging are written to the log. Callbacks run on a later frame, as the SDK's do.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -48,12 +49,11 @@ namespace Facebook.Unity
     public static class FB
     {
         const string TestUserId = "100000000000001", TestUserName = "Local Test User";
-        // the test user's one friend: the server stand-in gives each new player this friend
+        // the test user's one friend: a robot player of the server stand-in has this Facebook id
         const string TestFriendId = "100000000000002", TestFriendName = "Local Test Friend";
 
         public static bool IsInitialized { get; private set; }
-        /// <summary>The friends an app request dialog picks.</summary>
-        public static string[] RequestRecipients = new string[0];
+        static int ids;
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
         static void Later(Action action) { Engine.RunOnMainThread(action); }
@@ -61,6 +61,13 @@ namespace Facebook.Unity
         static void Answer<T>(FacebookDelegate<T> callback, Result result) where T : IResult
         {
             if (callback != null) Later(() => callback((T)(IResult)result));
+        }
+
+        static Result Sent(string what, Dictionary<string, object> answer)
+        {
+            var raw = "{" + string.Join(",", answer.Select(x => "\"" + x.Key + "\":\"" + x.Value + "\"")) + "}";
+            Debug.Log("FB stand-in: " + what + " sent: " + raw);
+            return new Result { RawResult = raw, ResultDictionary = answer };
         }
 
         static Result Cancelled(string what)
@@ -90,16 +97,22 @@ namespace Facebook.Unity
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            var r = Cancelled("publishing");
-            r.AccessToken = AccessToken.CurrentAccessToken;
-            Answer(callback, r);
+            ((List<string>)AccessToken.CurrentAccessToken.Permissions).AddRange(permissions ?? new string[0]);
+            Answer(callback, new Result { AccessToken = AccessToken.CurrentAccessToken, RawResult = "{}" });
         }
 
         public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
-        // Answers the profile query ("me?fields=...") for the signed-in test user; nothing else.
+        // Answers the profile query ("me?fields=...") for the signed-in test user and a photo upload ("me/photos",
+        // with its link); nothing else.
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
         {
+            if (method == HttpMethod.POST && query == "me/photos" && IsLoggedIn)
+            {
+                var id = TestUserId + "_" + ++ids;
+                Answer(callback, Sent("photo upload", new Dictionary<string, object> { { "id", id }, { "link", "local-test://photo/" + id } }));
+                return;
+            }
             if (method != HttpMethod.GET || !query.StartsWith("me?")) { Answer(callback, Cancelled("graph " + method + " " + query)); return; }
             if (!IsLoggedIn) { Answer(callback, new Result { Error = "not logged in" }); return; }
             var raw = "{\"locale\":\"en_US\",\"id\":\"" + TestUserId + "\",\"name\":\"" + TestUserName +
@@ -116,14 +129,14 @@ namespace Facebook.Unity
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
             int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
-            if (!IsLoggedIn || RequestRecipients.Length == 0) { Answer(callback, Cancelled("app request")); return; }
-            Answer(callback, new Result { RawResult = "{\"request\":\"1\",\"to\":\"" + string.Join(",", RequestRecipients) + "\"}" });
+            if (!IsLoggedIn) { Answer(callback, Cancelled("app request")); return; }
+            Answer(callback, Sent("app request", new Dictionary<string, object> { { "request", ++ids }, { "to", string.Join(",", to ?? new[] { TestFriendId }) } }));
         }
 
         public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription,
             Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
         {
-            Answer(callback, Cancelled("feed share"));
+            Answer(callback, Sent("feed share", new Dictionary<string, object> { { "postId", TestUserId + "_" + ++ids } }));
         }
 
         public static void LogPurchase(float logPurchase, string currency, Dictionary<string, object> parameters)
@@ -135,7 +148,7 @@ namespace Facebook.Unity
         {
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
             {
-                Answer(callback, Cancelled("app invite"));
+                Answer(callback, Sent("app invite", new Dictionary<string, object> { { "didComplete", "true" } }));
             }
         }
     }
