@@ -1,4 +1,3 @@
-using System.Collections.Specialized;
 using Beast.Common;
 using Beast.Quest;
 using BeastServer;
@@ -17,24 +16,19 @@ namespace Beast.Tests
         const string Inbox = "Root/Canvas/InboxView/", Friends = "Root/Canvas/FriendView/", Quests = "Root/Canvas/QuestView/";
         const string Note = "Root/Canvas/GlobalNotificationPopup/txtContent", Reward = "Root/Canvas/RewardView/";
 
-        static Game Home(string friendsFacebookId = null)
-        {
-            var game = new Game();
-            string token;
-            if (friendsFacebookId != null) // a player of the game who is the Facebook test user's friend
-                game.Server.Handle("01001", new NameValueCollection { { "udid", "friend" }, { "facebook_id", friendsFacebookId } }, null, out token);
-            return game.PlayToHome();
-        }
+        static Game Home() { return new Game().PlayToHome(); }
 
         static string ItemText(Game game, string list, int i, string child) { return game.Find(list + "content").transform.GetChild(i).Find(child).GetComponent<UnityEngine.UI.Text>().text; }
         static void TapItem(Game game, string list, int i, string child) { game.Wait(0.1f); Host.Program.Click(game.Find(list + "content").transform.GetChild(i).Find(child).gameObject); }
 
-        /// <summary>Connects Facebook from the friend view (the home scene comes back) and opens the friend view again.</summary>
-        static void Connect(Game game, int friends = 1)
+        /// <summary>Connects Facebook from the friend view (the home scene comes back with the friend the uploaded list holds),
+        /// runs seed, and opens the friend view again.</summary>
+        static void Connect(Game game, System.Action seed = null)
         {
             game.Tap(Bar + "fbBtn");
             game.Tap(Friends + "connectBtn");
-            game.Until(() => Get<SNSService>().isLogin && Get<UserModel>().friends.Count == friends && game.Find(Friends + "closeBtn") == null, Net, "home again");
+            game.Until(() => Get<SNSService>().isLogin && Get<UserModel>().friends.Count == 1 && game.Find(Friends + "closeBtn") == null, Net, "home again");
+            if (seed != null) seed();
             game.Tap(Bar + "fbBtn");
         }
 
@@ -117,7 +111,7 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 game.Tap(Bar + "fbBtn");
-                game.See(Friends + "invateNumTxt", "1/1");
+                game.See(Friends + "invateNumTxt", "0/1");
                 Assert.Equal("x10", game.Text(Friends + "reward1NumTxt"));
                 Assert.NotNull(game.Find(Friends + "connectBtn"));
                 Assert.Null(game.Find(Friends + "inviteBtn"));
@@ -127,14 +121,14 @@ namespace Beast.Tests
         [Fact]
         public void ConnectingFacebookUploadsTheFriendListAndListsTheFriends()
         {
-            using (var game = Home("100000000000002"))
+            using (var game = Home())
             {
                 var me = game.Me();
-                Connect(game, 2);
-                game.Until(() => game.Find(Friends + "listViewDs/content").transform.childCount == 2, Net, "two friends");
-                Assert.Equal("Local Test Friend", ItemText(game, Friends + "listViewDs/", 1, "name"));
+                Connect(game);
+                game.Until(() => game.Find(Friends + "listViewDs/content").transform.childCount == 1, Net, "the friend");
+                Assert.Equal("Local Test Friend", ItemText(game, Friends + "listViewDs/", 0, "name"));
                 Assert.NotNull(game.Find(Friends + "inviteBtn"));
-                Assert.Equal(2, me.L("friends").Count);
+                Assert.Single(me.L("friends"));
             }
         }
 
@@ -144,7 +138,7 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 var me = game.Me();
-                Connect(game);
+                Connect(game, () => me.L("friends")[0]["friendTask"][0]["progress"] = Get<UserModel>().friends[0].friendTask[0].progress = 1); // its hero has helped once
                 game.Tap("FriendItem(Clone)/first");
                 game.Tap("FriendTaskItem(Clone)/claimBtn");
                 game.See(Reward + "rewardItems0/amount", "x50");
@@ -158,11 +152,12 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Tap(Bar + "fbBtn");
+                var me = game.Me();
+                Connect(game);
                 game.Tap(Friends + "claimBtn");
                 game.See(Reward + "rewardItems0/amount", "x10");
                 game.Until(() => game.Find(Friends + "claimBtn") == null, Net, "the claim gone");
-                Assert.Equal(110, game.Me().Amount(2));
+                Assert.Equal(110, me.Amount(2));
             }
         }
 

@@ -28,7 +28,7 @@ namespace BeastServer
 				}
 				else
 				{
-					var other = players.Values.Where(x => x != c.P && x.L("arenaHeroTeam").Any(s => s["hero"] != null))
+					var other = players.Values.Where(x => x != c.P && I(x.U, "id") < ROBOT && x.L("arenaHeroTeam").Any(s => s["hero"] != null))
 						.OrderBy(x => Math.Abs(I(x.O("arena"), "score") - I(c.P.O("arena"), "score"))).FirstOrDefault();
 					opp = Opponent(other == null ? ROBOT + I(c.P.O("profile"), "uid") : I(other.U, "id"), I(c.P.O("arena"), "score"));
 				}
@@ -112,7 +112,7 @@ namespace BeastServer
 				c.Display["awards"] = Reward(c, I(Row("TbRankdata", "id", rank), "rewardId"));
 				return 0;
 			});
-			On("07004", c => { c.Display["ranking"] = Ranking(players.Values); return 0; });
+			On("07004", c => { c.Display["ranking"] = Ranking(players.Values.Where(x => I(x.U, "id") < ROBOT)); return 0; });
 			On("07005", c =>
 			{
 				c.Str("facebook_id");

@@ -79,6 +79,7 @@ namespace BeastServer
 			var dir = configDir ?? Path.Combine(AppContext.BaseDirectory, "Configs");
 			s.Cfg = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "XlsConf.json"))).AsObject();
 			s.Register();
+			s.FriendRobot();
 			s.listener = new HttpListener();
 			s.listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
 			s.listener.Start();

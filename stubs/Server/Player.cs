@@ -200,11 +200,11 @@ namespace BeastServer
 					if (s["equipment"] != null && I(s["equipment"], "id") == I(eq, "id")) { s["equipment"] = eq.DeepClone(); Put(c, list, s); }
 		}
 
-		// ---- a fresh player, made from the config tables ----
-		public Player NewPlayer()
+		// ---- a fresh player, made from the config tables (a robot, uid from ROBOT up, has ids apart from the players') ----
+		public Player NewPlayer(int uid = 0)
 		{
-			var p = new Player { Token = Guid.NewGuid().ToString("N") };
-			int uid = nextUid++;
+			var p = new Player { Token = Guid.NewGuid().ToString("N"), NextId = uid < ROBOT ? 100 : ROBOT };
+			if (uid == 0) uid = nextUid++;
 			var level1 = Tb("TbPlayerLevel").OrderBy(x => I(x, "level")).First();
 			var avatar = Tb("TbAvatar").First();
 			var heroes = Tb("TbHero").Take(2).Select(x => NewHero(p, I(x, "id"))).ToList();
@@ -255,14 +255,18 @@ namespace BeastServer
 			Progress(c, LOGIN, 1);
 			Mail(c, "Welcome", "A gift to start your journey.", 601);
 			Mail(c, "News", "The shard shop gets new offers every day.", 0);
-			// a robot friend on the Facebook test user's friend list (the Facebook stand-in), its task done
-			var friend = Friend(ROBOT + 900 + uid, "100000000000002");
-			friend["profile"]["name"] = "Local Test Friend";
-			foreach (var t in friend["friendTask"].AsArray()) t["progress"] = I(Row("TbTaskDemand", "taskId", I(t, "taskId")), "taskNumber");
-			Put(c, "friends", friend);
 			Milestones(c);
 			foreach (var h in new[] { 1, 2, 3, 4 }) if (p.L("hintList").All(x => I(x, "hintId") != h)) Hint(c, h, 0);
 			return p;
+		}
+
+		/// <summary>The Facebook test user's friend (the Facebook stand-in's) as a robot player that no one logs in as:
+		/// a player's friend once a friend list holding it is uploaded (13001).</summary>
+		private void FriendRobot()
+		{
+			var r = Add(NewPlayer(ROBOT + 900));
+			r.FacebookId = "100000000000002";
+			r.O("profile")["name"] = "Local Test Friend";
 		}
 	}
 }
