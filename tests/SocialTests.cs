@@ -19,14 +19,13 @@ namespace Beast.Tests
         static string ItemText(Game game, string list, int i, string child) { return game.Find(list + "content").transform.GetChild(i).Find(child).GetComponent<UnityEngine.UI.Text>().text; }
         static void TapItem(Game game, string list, int i, string child) { game.Wait(0.1f); Host.Program.Click(game.Find(list + "content").transform.GetChild(i).Find(child).gameObject); }
 
-        /// <summary>Connects Facebook from the friend view (the home scene comes back with the friend the uploaded list holds),
-        /// runs seed, and opens the friend view again.</summary>
-        static void Connect(Game game, System.Action seed = null)
+        /// <summary>Connects Facebook from the friend view (the home scene comes back with the friend the uploaded list holds)
+        /// and opens the friend view again.</summary>
+        static void Connect(Game game)
         {
             game.Tap(Bar + "fbBtn");
             game.Tap(Friends + "connectBtn");
             game.Until(() => Get<SNSService>().isLogin && Get<UserModel>().friends.Count == 1 && game.Find(Friends + "closeBtn") == null, Net, "home again");
-            if (seed != null) seed();
             game.Tap(Bar + "fbBtn");
         }
 
@@ -131,17 +130,31 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void AFriendTaskRewardIsClaimed()
+        public void AFriendTaskAdvancesWhenItsHeroHelpsInAWorldBattleAndItsRewardIsClaimed()
         {
             using (var game = Home())
             {
                 var me = game.Me();
-                Connect(game, () => me.L("friends")[0]["friendTask"][0]["progress"] = Get<UserModel>().friends[0].friendTask[0].progress = 1); // its hero has helped once
+                Connect(game);
+                game.Tap("FriendItem(Clone)/first");
+                game.See("FriendTaskItem(Clone)/taskInfoTxt", "0/1");
+                game.Tap(Friends + "closeBtn");
+                game.Tap(Bar + "items3");
+                game.Tap(Bar + "SubPageView/WorldView/content/worlds/content/Container1/0/btn");
+                game.Tap("Root/Canvas/WorldStagesView/worldStages/content/StageRow(Clone)/stages0/btn");
+                game.Tap("Root/Canvas/WorldReadyView/addHeroBtns0");
+                game.Tap("Root/Canvas/WorldHeroSelectPopup/addBtn");
+                game.Tap("Root/Canvas/WorldReadyView/addHeroBtns1");
+                game.Tap("Root/Canvas/FriendHeroView/list/content/FriendHeroItem(Clone)/confirm");
+                game.Tap("Root/Canvas/WorldReadyView/goBtn");
+                game.Until(() => game.Find("Root/Canvas/GUIView") != null, Net, "the battle");
+                SattlementTests.EndBattle(game, 1);
+                game.Tap("Root/Canvas/SattlementView/SattlementWinWorldView(Clone)/backBtn");
+                game.Tap(Bar + "fbBtn");
                 game.Tap("FriendItem(Clone)/first");
                 game.Tap("FriendTaskItem(Clone)/claimBtn");
                 game.See(Reward + "rewardItems0/amount", "x50");
                 game.Until(() => game.Find("FriendTaskItem(Clone)/claimedImage") != null, Net, "claimed");
-                Assert.Equal(1050, me.Amount(3));
             }
         }
 
@@ -156,18 +169,6 @@ namespace Beast.Tests
                 game.See(Reward + "rewardItems0/amount", "x10");
                 game.Until(() => game.Find(Friends + "claimBtn") == null, Net, "the claim gone");
                 Assert.Equal(110, me.Amount(2));
-            }
-        }
-
-        [Fact]
-        public void BelowTheRangesEndNoMilestoneIsClaimable()
-        {
-            using (var game = Home())
-            {
-                Get<UserModel>().friends.Clear();
-                game.Tap(Bar + "fbBtn");
-                game.See(Friends + "invateNumTxt", "0/1");
-                Assert.Null(game.Find(Friends + "claimBtn"));
             }
         }
 

@@ -201,10 +201,10 @@ namespace BeastServer
 					if (s["equipment"] != null && I(s["equipment"], "id") == I(eq, "id")) { s["equipment"] = eq.DeepClone(); Put(c, list, s); }
 		}
 
-		// ---- a fresh player, made from the config tables (a robot, uid from ROBOT up, has ids apart from the players') ----
+		// ---- a fresh player, made from the config tables ----
 		public Player NewPlayer(int uid = 0)
 		{
-			var p = new Player { Token = Guid.NewGuid().ToString("N"), NextId = uid < ROBOT ? 100 : ROBOT };
+			var p = new Player { Token = Guid.NewGuid().ToString("N") };
 			if (uid == 0) uid = nextUid++;
 			var level1 = Tb("TbPlayerLevel").OrderBy(x => I(x, "level")).First();
 			var avatar = Tb("TbAvatar").First();
