@@ -1,10 +1,11 @@
 /*
  * What the Splash scene shows and where it goes next. SceneLoadCmd stores the target scene and its
  * load mode in GlobalModel before it loads Splash; a battle target gets the arena or world VS
- * screen for a moment, any other target none.
+ * screen for a moment, any other target, or the tutorial battle, none.
  */
 using Beast.Common;
 using Beast.MVC;
+using Beast.Tutorial;
 using UnityEngine.SceneManagement;
 
 namespace Beast.Splash
@@ -19,12 +20,15 @@ namespace Beast.Splash
 		[Inject]
 		public BattleModel battle { get; set; }
 
-		/// <summary>The VS screen's prefab path, or null when the target is not a battle.</summary>
+		[Inject]
+		public TutorialModel tutorial { get; set; }
+
+		/// <summary>The VS screen's prefab path, or null when the target is not a battle or is the tutorial battle.</summary>
 		public string SplashView
 		{
 			get
 			{
-				if (global.TargetScene != Res.SCENE_BATTLE) return null;
+				if (global.TargetScene != Res.SCENE_BATTLE || tutorial.HasTBattle()) return null;
 				if (battle.battleType == BattleType.Arena) return UIRes.ArenaSplashView;
 				if (battle.battleType == BattleType.World) return UIRes.WorldSplashView;
 				return null;

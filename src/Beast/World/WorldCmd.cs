@@ -71,6 +71,7 @@ namespace Beast.World
             battleModel.opponent.arena = new VoUserArena { apm = readyModel.Stage.monsterApm };
             battleModel.opponent.heroes = battleHeroes;
             battleModel.stageId = readyModel.StageId;
+            battleModel.worldId = global.PlayWorldId;
 
             dispatcher.Dispatch(GlobalEvent.LoadScene, "Battle");
         }
