@@ -27,6 +27,19 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void ThePeriodicSyncRunsAfterAFirstStart()
+        {
+            using (var game = new Game(tutorialDone: false))
+            {
+                game.Until(() => game.Find("Root/Canvas/BattleRoot/TutorialBattleView") != null, what: "the tutorial battle");
+                game.Me().ByItem("properties", 1)["amount"] = 3;
+                game.Me().O("profile")["heartUpdatedAt"] = BeastServer.GameServer.Now(-5000);
+                game.Wait(601);
+                game.Until(() => game.Me().Amount(1) == 5, Game.Net, "the hearts of the 600 s sync");
+            }
+        }
+
+        [Fact]
         public void PlayInTheLoginViewReachesHome()
         {
             using (var game = new Game())

@@ -96,7 +96,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears scenes, time, queues, caches and input (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (var g in Roots.ToArray()) DestroyNow(g);
+			while (Roots.Any()) foreach (var g in Roots.ToArray()) DestroyNow(g); // and what an OnDestroy makes
 			objects.Clear(); behaviours.Clear(); pendingStart.Clear(); coroutines.Clear(); pendingDestroy.Clear();
 			while (mainQueue.TryDequeue(out _)) { }
 			suspend = 0;

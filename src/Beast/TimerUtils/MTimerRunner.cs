@@ -1,6 +1,7 @@
 /*
  * Component that drives MTimer instances. Add only queues a timer, and the queue is drained at the
- * start of the next Update or FixedUpdate, which starts each timer's clock. The drain keeps each
+ * start of the next Update or FixedUpdate, or when the runner is destroyed (a scene load in the frame
+ * that queued a timer), which starts each timer's clock. The drain keeps each
  * timer here or forwards DontDestroyOnLoad ones to the global runner. Update ticks non-fixed
  * timers and FixedUpdate ticks fixed ones. Both then dispose finished timers and queue their
  * follow-ups.
@@ -66,6 +67,11 @@ namespace Beast.TimerUtils
                 }
             });
             AutoComplete();
+        }
+
+        private void OnDestroy()
+        {
+            AddTimers();
         }
 
         private void AutoComplete()
