@@ -234,6 +234,24 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheSwitchesShowWhatWasSavedAfterARestart()
+        {
+            using (var game = new Game())
+            {
+                game.Tap("Root/Canvas/LoginView/settingBtn");
+                game.Tap("Root/Canvas/SettingView/musicSB");
+                game.Tap("Root/Canvas/SettingView/soundSB");
+                game.Restart();
+                game.Tap("Root/Canvas/LoginView/settingBtn");
+                game.Wait(0.5f);
+                Assert.Null(game.Find("Root/Canvas/SettingView/musicSB/switchOn"));
+                Assert.Null(game.Find("Root/Canvas/SettingView/soundSB/switchOn"));
+                game.Tap("Root/Canvas/SettingView/musicSB");
+                Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
+            }
+        }
+
+        [Fact]
         public void HomePlaysItsMusicAndButtonsClick()
         {
             using (var game = Home())

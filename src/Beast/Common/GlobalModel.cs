@@ -48,7 +48,7 @@ namespace Beast.Common
         {
             get
             {
-                return MonoSingleton<AudioManager>.Instance.Bgm.enabled;
+                return MonoSingleton<AudioManager>.Instance.Bgm.IsEnabled;
             }
 
             private set
@@ -64,7 +64,7 @@ namespace Beast.Common
         {
             get
             {
-                return MonoSingleton<AudioManager>.Instance.Sfx.enabled;
+                return MonoSingleton<AudioManager>.Instance.Sfx.IsEnabled;
             }
 
             private set
