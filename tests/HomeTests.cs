@@ -348,8 +348,9 @@ namespace Beast.Tests
                 var server = GameServer.Start(port);
                 try
                 {
-                    string token;
-                    server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
+                    var session = false; // a guest login on the new server gives the client a session
+                    Get<HttpService>().Post("01001", new WWWForm().Add("udid", "x"), true).Success(() => session = true);
+                    game.Until(() => session, Net, "the new session");
                     game.Tap(Note + "/btnYes");
                     game.Until(() => game.Text(Bar + "userName") == "Again", Net, "the name after the retry");
                 }

@@ -68,7 +68,6 @@ namespace BeastServer
 		private readonly object gate = new object();
 		private readonly Dictionary<string, Func<Ctx, int>> handlers = new Dictionary<string, Func<Ctx, int>>();
 		private readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
-		private Player last;
 		private int nextUid = 1;
 
 		/// <summary>Binds http://127.0.0.1:port/ and answers on a background thread; the tables come from configDir (default: Configs/ next to the program).</summary>
@@ -139,7 +138,7 @@ namespace BeastServer
 				if (!handlers.TryGetValue(code, out h)) throw new Fail(404, "unknown code " + code);
 				if (Array.IndexOf(OPEN, code) < 0)
 				{
-					c.P = Find(form["token"]) ?? Find(cookieToken) ?? last;
+					c.P = Find(form["token"]) ?? Find(cookieToken);
 					if (c.P == null) throw new Fail(22, "not logged in");
 				}
 				snapshot = c.P == null ? null : c.P.U.DeepClone().AsObject();

@@ -62,7 +62,7 @@ namespace BeastServer
 
 		private int Login(Ctx c, Player p)
 		{
-			c.P = last = p;
+			c.P = p;
 			var h = new Ctx { P = p };
 			RegenHearts(h);
 			Incubate(h);
