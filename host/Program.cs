@@ -11,8 +11,11 @@
 //   tap PATH           presses the mouse on the object and lets go (a board cell: a bomb, TNT or cannon)
 //   wait SECONDS       lets the game run that long before the next command
 //   quit
+// PATH names active objects only, as `tree` shows them: NAME#N is the Nth active one of that name, from #2 on.
+// An exception from a command's handlers is logged, as the player logs it, and the run goes on.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -49,7 +52,8 @@ namespace Host
                 if (Time.time >= waitUntil && lines.TryTake(out var line))
                 {
                     if (line.Trim() == "quit") return 0;
-                    waitUntil = Run(line, Console.Out);
+                    try { waitUntil = Run(line, Console.Out); }
+                    catch (Exception e) { Debug.LogException(e); }
                 }
                 Engine.Frame(FrameTime);
                 var rest = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - frameStart);
@@ -73,7 +77,7 @@ namespace Host
             switch (words[0])
             {
                 case "tree":
-                    var under = arg == null ? Engine.Roots : new[] { GameObject.Find(arg) }.Where(x => x != null);
+                    var under = arg == null ? Engine.Roots : new[] { Find(arg) }.Where(x => x != null);
                     foreach (var go in under) Tree(go.transform, 0, output);
                     break;
                 case "click":
@@ -116,10 +120,35 @@ namespace Host
 
         static GameObject Find(string path, TextWriter output)
         {
-            var go = path == null ? null : GameObject.Find(path);
+            var go = path == null ? null : Find(path);
             if (go == null) output.WriteLine("no active object at " + path);
             return go;
         }
+
+        /// <summary>The active object at a path, as GameObject.Find reads it but through active objects only; NAME#N takes the Nth active one of that name.</summary>
+        public static GameObject Find(string path)
+        {
+            var names = path.Trim('/').Split('/');
+            foreach (var first in Named(Engine.Roots.SelectMany(g => All(g.transform)), names[0]))
+            {
+                var t = first;
+                for (int i = 1; t != null && i < names.Length; i++) t = Named(Children(t), names[i]).FirstOrDefault();
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        static IEnumerable<Transform> Named(IEnumerable<Transform> all, string name)
+        {
+            var hash = name.LastIndexOf('#');
+            var nth = hash > 0 && int.TryParse(name.Substring(hash + 1), out var n) ? n : 0;
+            var same = all.Where(t => t.gameObject.activeInHierarchy && t.name == (nth > 0 ? name.Substring(0, hash) : name));
+            return nth > 0 ? same.Skip(nth - 1).Take(1) : same;
+        }
+
+        static IEnumerable<Transform> Children(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild);
+
+        static IEnumerable<Transform> All(Transform t) => new[] { t }.Concat(Children(t).SelectMany(All));
 
         /// <summary>What a tap on the object does in the player: the Button's click, the Toggle turned on, or a pointer click.</summary>
         public static void Click(GameObject go)
@@ -127,7 +156,7 @@ namespace Host
             if (go == null) return;
             var button = go.GetComponent<Button>();
             var toggle = go.GetComponent<Toggle>();
-            if (button != null) { if (button.interactable) button.onClick.Invoke(); }
+            if (button != null) { if (button.enabled && button.interactable) button.onClick.Invoke(); }
             else if (toggle != null) toggle.isOn = true;
             else
             {
@@ -152,6 +181,8 @@ namespace Host
         {
             if (!t.gameObject.activeInHierarchy) return;
             var line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+            var nth = (t.parent == null ? Engine.Roots.Select(g => g.transform) : Children(t.parent)).Where(x => x.name == t.name && x.gameObject.activeInHierarchy).ToList().IndexOf(t) + 1;
+            if (nth > 1) line.Append('#').Append(nth);
             var text = t.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text)) line.Append(" \"").Append(text.text).Append('"');
             var toggle = t.GetComponent<Toggle>();

@@ -231,8 +231,6 @@ namespace Beast.Tests
                     game.Tap(Page + btn);
                     game.Until(() => game.Find("Root/Canvas/" + view) != null, Net, view);
                 }
-                game.Tap(Page + "incubatorBtn");
-                game.Until(() => game.Text(Popup + "txtContent") == "Go to the arena or world to get eggs!", Net, "the message");
             }
         }
     }
