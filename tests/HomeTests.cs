@@ -234,6 +234,24 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheSwitchesShowWhatWasSavedAfterARestart()
+        {
+            using (var game = new Game())
+            {
+                game.Tap("Root/Canvas/LoginView/settingBtn");
+                game.Tap("Root/Canvas/SettingView/musicSB");
+                game.Tap("Root/Canvas/SettingView/soundSB");
+                game.Restart();
+                game.Tap("Root/Canvas/LoginView/settingBtn");
+                game.Wait(0.5f);
+                Assert.Null(game.Find("Root/Canvas/SettingView/musicSB/switchOn"));
+                Assert.Null(game.Find("Root/Canvas/SettingView/soundSB/switchOn"));
+                game.Tap("Root/Canvas/SettingView/musicSB");
+                Assert.Equal(1, PlayerPrefs.GetInt("Beast.Audio.BgmPlayer.IsEnabled"));
+            }
+        }
+
+        [Fact]
         public void HomePlaysItsMusicAndButtonsClick()
         {
             using (var game = Home())
@@ -330,8 +348,9 @@ namespace Beast.Tests
                 var server = GameServer.Start(port);
                 try
                 {
-                    string token;
-                    server.Handle("01001", System.Web.HttpUtility.ParseQueryString("udid=x"), null, out token);
+                    var session = false; // a guest login on the new server gives the client a session
+                    Get<HttpService>().Post("01001", new WWWForm().Add("udid", "x"), true).Success(() => session = true);
+                    game.Until(() => session, Net, "the new session");
                     game.Tap(Note + "/btnYes");
                     game.Until(() => game.Text(Bar + "userName") == "Again", Net, "the name after the retry");
                 }
