@@ -299,7 +299,7 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void GoWithoutHeartsOffersTheHeartShop()
+        public void GoWithoutHeartsOffersTheHeartShopWhichNoDeclines()
         {
             using (var game = World(p => { p.ByItem("properties", 1)["amount"] = 0; p.O("profile")["heartUpdatedAt"] = Now(600); }))
             {
@@ -308,6 +308,10 @@ namespace Beast.Tests
                 game.Tap(Heroes + "addBtn");
                 game.Tap(Ready + "goBtn");
                 game.See(Note + "txtContent", "Lack of heart, whether to jump to the store to buy heart?");
+                game.Tap(Note + "btnNo");
+                game.Until(() => !Active(game, Note + "txtContent"), Net, "the prompt closed");
+                Assert.False(Active(game, "Root/Canvas/HeartShopView"));
+                game.Tap(Ready + "goBtn");
                 game.Tap(Note + "btnYes");
                 game.Until(() => Active(game, "Root/Canvas/HeartShopView"), Net, "the heart shop");
                 Assert.False(Active(game, "Root/Canvas/GridView"));

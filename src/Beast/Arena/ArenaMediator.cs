@@ -155,6 +155,7 @@ namespace Beast.Arena
                     string content = "Lack of heart, whether to jump to the store to buy heart?";
                     NSBody body= new NSBody{style = NSStyle.YES_NO_CROSS|NSStyle.AUTO_DISSMISS,content = content,callback = (NSStyle s)=>
                     {
+                        if (s != NSStyle.Yes) return;
                         dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeartShopView");
                         
                     }};

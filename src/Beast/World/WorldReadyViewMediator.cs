@@ -162,6 +162,7 @@ namespace Beast.World
                 body.content = content;
                 body.callback = (s) =>
                 {
+                    if (s != NSStyle.Yes) return;
                     dispatcher.Dispatch(GlobalEvent.UIPopup, "UI/HeartShopView");
                 };
                 dispatcher.Dispatch(GlobalEvent.Notification, body);

@@ -151,6 +151,7 @@ public class WorldUnlockViewMediator : Mediator
                     content = str,
                     callback = s =>
                                {
+                                 if (s != NSStyle.Yes) return;
                                  dispatcher.Dispatch(GlobalEvent.UIPopup,
                                                      "UI/GemShopView");
                                }
