@@ -12,6 +12,7 @@ namespace Beast.World
         private List<object> heroes;
         private DataRadioWorldHeroRender selectedHero;
         private int tid;
+        private bool isInitialized = false;
 
         public WorldHeroSelectViewMediator()
         { }
@@ -27,6 +28,15 @@ namespace Beast.World
             base.OnRegister();
             AddEventListener();
             Initialized();
+            isInitialized = true;
+        }
+
+        private void OnEnable()
+        {
+            if (isInitialized)
+            {
+                Initialized();
+            }
         }
 
         void AddEventListener()
