@@ -186,7 +186,7 @@ namespace BeastServer
 		{
 			c.Display["awards"] = Reward(c, I(row, "rewardId"));
 			inc["status"] = 0;
-			inc["amount"] = Math.Max(0, I(inc, "amount") - I(row, "energyEnd"));
+			if (I(inc, "energyLevel") == I(row, "id")) inc["amount"] = I(inc, "amount") - I(row, "energyEnd") + I(row, "energyStart"); // the last level fills again
 			inc["endAt"] = Now();
 			AddEnergy(c, 0);
 			Touch(c, "incubator");
