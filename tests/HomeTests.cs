@@ -154,7 +154,7 @@ namespace Beast.Tests
             {
                 game.Tap(Bar + "items4");
                 game.Tap(Pages + "FragmentView/fragmentListView/content/FragmentItem(Clone)");
-                game.Until(() => game.Text("Root/Canvas/ShardDetailView/numTxt") == "x5/10", Net, "the shard detail");
+                game.Until(() => game.Text("Root/Canvas/ShardDetailView/composeGO/numTxt") == "x5/10", Net, "the shard detail");
             }
         }
 

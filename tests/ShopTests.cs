@@ -219,7 +219,9 @@ namespace Beast.Tests
                 game.Tap(Shards + "items2/showDetailBtn");
                 game.See("Root/Canvas/ShardDetailView/nameTxt", "Gale");
                 Assert.True(Get<GlobalModel>().IsFromShardShop);
-                Assert.False(game.Find("Root/Canvas/ShardDetailView").GetComponent<ShardDetailView>().composeBtn.gameObject.activeInHierarchy);
+                var detail = game.Find("Root/Canvas/ShardDetailView");
+                Assert.False(detail.GetComponent<ShardDetailView>().composeBtn.gameObject.activeInHierarchy);
+                Assert.DoesNotContain(detail.GetComponentsInChildren<UnityEngine.UI.Text>(), x => x.text.StartsWith("x")); // no compose count
             }
         }
     }

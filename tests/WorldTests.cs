@@ -191,9 +191,9 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void ACoolingDownHeroIsSkippedWithGemsThenChosen()
+        public void ACoolingDownHeroIsSkippedWithGemsThenChosenMarkedAndRemoved()
         {
-            using (var game = World(p => p.L("worldCDHeroes").Add(new JsonObject { ["id"] = 1, ["updated"] = 1, ["heroId"] = GameServer.I(p.L("heroes")[0], "id"), ["endAt"] = Now(600) })))
+            using (var game = World(p => { for (int i = 0; i < 2; i++) p.L("worldCDHeroes").Add(new JsonObject { ["id"] = i + 1, ["updated"] = 1, ["heroId"] = GameServer.I(p.L("heroes")[i], "id"), ["endAt"] = Now(600) }); }))
             {
                 ReadyOn(game, 0);
                 game.Tap(Ready + "addHeroBtns0");
@@ -203,11 +203,18 @@ namespace Beast.Tests
                 game.Tap(cell + "cdGO/unlockBtn");
                 game.Until(() => !Active(game, Heroes + "lockGo"), Net, "the cool-down ended");
                 Assert.Equal(90, Gems(game));
-                Assert.Empty(game.Me().L("worldCDHeroes"));
+                Assert.Single(game.Me().L("worldCDHeroes"));
                 Assert.False(Active(game, cell + "cdGO"));
                 game.Tap(Heroes + "addBtn");
                 game.Until(() => Active(game, Ready + "heroGameObjects0"), Net, "the chosen hero");
                 Assert.Equal(GameServer.I(game.Me().L("heroes")[0], "id"), Home<StageModel>().Hero.id);
+                game.Tap(Ready + "addHeroBtns0"); // the other hero, still cooling down, now comes first
+                game.Until(() => Active(game, Heroes + "pn/content/Container1/1/Using"), Net, "the chosen hero's mark");
+                Assert.False(Active(game, cell + "Using"));
+                game.Tap(Heroes + "removeBtn");
+                game.Wait(3);
+                Assert.False(Active(game, Heroes));
+                Assert.False(Active(game, Ready + "heroGameObjects0"));
             }
         }
 

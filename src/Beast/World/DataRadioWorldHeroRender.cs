@@ -15,7 +15,6 @@ namespace Beast.World
         public int costNum;
         public string costImage;
         public Action unlock;
-        public bool isUsing;
         public bool isUnlock;
     }
 }
