@@ -211,9 +211,10 @@ namespace Beast.Tests
                 game.Tap(Ready + "addHeroBtns0"); // the other hero, still cooling down, now comes first
                 game.Until(() => Active(game, Heroes + "pn/content/Container1/1/Using"), Net, "the chosen hero's mark");
                 Assert.False(Active(game, cell + "Using"));
+                game.Tap(Ready + "addHeroBtns0"); // a second tap opens a second copy, on the cooling hero
                 game.Tap(Heroes + "removeBtn");
                 game.Wait(3);
-                Assert.False(Active(game, Heroes));
+                Assert.Null(UnityEngine.Object.FindObjectOfType<WorldHeroSelectView>()); // no copy left open
                 Assert.False(Active(game, Ready + "heroGameObjects0"));
             }
         }

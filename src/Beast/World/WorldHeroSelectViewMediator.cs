@@ -42,6 +42,7 @@ namespace Beast.World
         void AddEventListener()
         {
             dispatcher.AddListener(WorldEvent.HeroCDFinishSuccess, UpdateSelectedHero);
+            dispatcher.AddListener(WorldEvent.RemoveHero, Hide);
             view.OnAdd = () =>
             {
                 if (selectedHero.IsCD)
@@ -55,7 +56,6 @@ namespace Beast.World
             view.OnRemove = () =>
             {
                 dispatcher.Dispatch(WorldEvent.RemoveHero);
-                view.Hide();
             };
         }
 
@@ -63,6 +63,13 @@ namespace Beast.World
         {
             base.OnRemove();
             dispatcher.RemoveListener(WorldEvent.HeroCDFinishSuccess, UpdateSelectedHero);
+            dispatcher.RemoveListener(WorldEvent.RemoveHero, Hide);
+        }
+
+        /// <summary>A removed hero closes every copy of the popup: a second tap on the slot opens a second copy.</summary>
+        void Hide()
+        {
+            view.Hide();
         }
 
         void Initialized()
