@@ -118,6 +118,33 @@ namespace Beast.Tests
             Assert.True(grid.Swap(1, 0, 1, 1));
         }
 
+        [Fact]
+        public void FindPieGathersTheCellsJoinedEightWays()
+        {
+            var grid = Board(Plain());
+            Predicate<MGCell> red = x => x.value == R;
+            var found = new List<MGCell>();
+            new FindPie<MGGrid, MGCell, int> { grid = grid }.Find(0, 0, ref found, red);
+            var found2 = new List<MGCell> { grid.Get(0, 0) };
+            grid.FindPie<MGGrid, List<MGCell>, MGCell, int>(0, 0, ref found2, red);
+            foreach (var list in new[] { found, found2 })
+                Assert.Equal(new[] { grid.Get(0, 0), grid.Get(0, 1), grid.Get(1, 2) }, list.OrderBy(x => x.cid));
+        }
+
+        [Fact]
+        public void AlignWithoutAPredicateKeepsTheBoard()
+        {
+            var grid = Board(Plain());
+            var cells = new List<MGCell> { grid.Get(1, 2) };
+            List<MGCell> ret = new List<MGCell>(), ret2 = new List<MGCell>();
+            new MGAlign(grid).Align(cells, ref ret);
+            grid.YAlignment<MGGrid, List<MGCell>, MGCell, int>(cells, ref ret2);
+            Assert.Equal(3, ret.Count);
+            Assert.Equal(ret, ret2);
+            AssertSettled(grid);
+            Assert.Equal(Plain().SelectMany(x => x), grid.FindAll(x => true).Select(x => x.value));
+        }
+
         class Thing : IDisposable { public bool disposed; public void Dispose() { disposed = true; } }
 
         [Fact]

@@ -294,7 +294,7 @@ namespace ralvoria.grid {
                 while (k < nrows)
                 {
                     TCell cell = grid.Get(k, col);
-                    if (deltaCnt < nrows - k && pred(cell))
+                    if (deltaCnt < nrows - k && (pred == null || pred(cell)))
                     {
                         for (int i = k + 1; i < nrows; i++)
                         {
@@ -463,13 +463,14 @@ namespace ralvoria.grid {
                 int pointer = 0;
                 if (pred(__cells[row, col]))
                 {
+                    if (!ret.Contains(__cells[row, col])) ret.Add(__cells[row, col]);
                     while (pointer < ret.Count)
                     {
                         TCell cell = ret[pointer++];
-                        row = cell.row;
-                        col = cell.col;
                         for (int k = 0; k < 8; k++)
                         {
+                            row = cell.row;
+                            col = cell.col;
                             switch (k)
                             {
                                 case 0:
@@ -502,7 +503,7 @@ namespace ralvoria.grid {
                                     break;
                             }
 
-                            if (grid.InRange(row, col) && pred(__cells[row, col]))
+                            if (grid.InRange(row, col) && pred(__cells[row, col]) && !ret.Contains(__cells[row, col]))
                             {
                                 ret.Add(__cells[row, col]);
                             }
@@ -640,7 +641,7 @@ namespace ralvoria.grid {
                 while (k < nrows)
                 {
                     TCell cell = grid.Get(k, col);
-                    if (deltaCnt < nrows - k && pred(cell))
+                    if (deltaCnt < nrows - k && (pred == null || pred(cell)))
                     {
                         for (int i = k + 1; i < nrows; i++)
                         {
@@ -721,13 +722,14 @@ namespace ralvoria.grid {
                 int pointer = 0;
                 if (pred(__cells[row, col]))
                 {
+                    if (!ret.Contains(__cells[row, col])) ret.Add(__cells[row, col]);
                     while (pointer < ret.Count)
                     {
                         TCell cell = ret[pointer++];
-                        row = cell.row;
-                        col = cell.col;
                         for (int k = 0; k < 8; k++)
                         {
+                            row = cell.row;
+                            col = cell.col;
                             switch (k)
                             {
                                 case 0:
@@ -760,7 +762,7 @@ namespace ralvoria.grid {
                                     break;
                             }
 
-                            if (grid.InRange(row, col) && pred(__cells[row, col]))
+                            if (grid.InRange(row, col) && pred(__cells[row, col]) && !ret.Contains(__cells[row, col]))
                             {
                                 ret.Add(__cells[row, col]);
                             }
