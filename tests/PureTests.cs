@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Beast.DS;
+using Beast.Geom;
 using Beast.Parttern;
 using Beast.Utils;
 using mg;
@@ -143,6 +144,32 @@ namespace Beast.Tests
             Assert.Equal(ret, ret2);
             AssertSettled(grid);
             Assert.Equal(Plain().SelectMany(x => x), grid.FindAll(x => true).Select(x => x.value));
+        }
+
+        [Fact]
+        public void CannonShotSkipsKilledSimilarCells()
+        {
+            var rows = Plain();
+            rows[3][3] = MGLogic.CANNON; rows[2][2] = MGLogic.green2;
+            var grid = Board(rows);
+            grid.Kill(new List<MGCell> { grid.Get(2, 2) });
+            var shot = grid.helpers.Of<IMGBomb>().Excute(new List<MGCell> { grid.Get(3, 3), grid.Get(0, 2) });
+            Assert.Equal(new[] { grid.Get(0, 2), grid.Get(1, 0), grid.Get(3, 1), grid.Get(3, 3) }, shot[0].OrderBy(x => x.cid));
+        }
+
+        [Fact]
+        public void SearchesOfATwoWayListPassNullCells()
+        {
+            var rows = new List<List<string>> { new List<string> { null, "a" } };
+            Assert.True(rows.Contains2("a"));
+            Assert.False(rows.Contains2("b"));
+            Assert.Equal(1, rows.ToArray2().PositionOf("a").c);
+        }
+
+        [Fact]
+        public void OrientationOutsideTheNamedOnesReadsAsItsNumber()
+        {
+            Assert.Equal("5", (Orientation2D.Nort | Orientation2D.South).toString());
         }
 
         class Thing : IDisposable { public bool disposed; public void Dispose() { disposed = true; } }

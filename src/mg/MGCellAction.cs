@@ -122,7 +122,7 @@ namespace mg
                 IMGLogic logic = grid.logic;
                 MGCell target = cells.Find(x => x != cannon);
                 int targetValue = target != null && logic.similar.ContainsKey(target.value) ? target.value : logic.Produce();
-                ret = grid.FindAll((x) => (grid.IsIdle(x) && x.value == targetValue || logic.Similar(x.value, targetValue)));
+                ret = grid.FindAll((x) => (grid.IsIdle(x) && (x.value == targetValue || logic.Similar(x.value, targetValue))));
                 ret.Add(cannon);
             }
 

@@ -80,7 +80,7 @@ namespace Beast.DS
             {
                 foreach(var t in row)
                 {
-                    if (t.Equals(item))
+                    if (Equals(t, item))
                         return true;
                 }
             }
@@ -93,7 +93,7 @@ namespace Beast.DS
             {
                 foreach (var t in row)
                 {
-                    if (t.Equals(item))
+                    if (Equals(t, item))
                         return true;
                 }
             }
@@ -108,7 +108,7 @@ namespace Beast.DS
             {
                 for(int col=0; col<ncols; ++col)
                 {
-                    if (lst2[row, col].Equals(item))
+                    if (Equals(lst2[row, col], item))
                         return true;
                 }
             }
@@ -360,7 +360,7 @@ namespace Beast.DS
             {
                 for (int col = 0; col < lst2[row].Count; ++col)
                 {
-                    if (lst2[row][col].Equals(item))
+                    if (Equals(lst2[row][col], item))
                     {
                         pos.r = row;
                         pos.c = col;
@@ -379,7 +379,7 @@ namespace Beast.DS
             {
                 for (int col = 0; col < lst2[row].Length; ++col)
                 {
-                    if (lst2[row][col].Equals(item))
+                    if (Equals(lst2[row][col], item))
                     {
                         pos.r = row;
                         pos.c = col;
@@ -399,7 +399,7 @@ namespace Beast.DS
             {
                 for (int col = 0; col < ncols; ++col)
                 {
-                    if (lst2[row, col].Equals(item))
+                    if (Equals(lst2[row, col], item))
                     {
                         pos.r = row;
                         pos.c = col;
@@ -420,7 +420,7 @@ namespace Beast.DS
             {
                 for (int col = lst2[row].Count - 1; col >= 0; --col)
                 {
-                    if (lst2[row][col].Equals(item))
+                    if (Equals(lst2[row][col], item))
                     {
                         pos.r = row;
                         pos.c = col;
@@ -439,7 +439,7 @@ namespace Beast.DS
             {
                 for (int col = lst2[row].Length - 1; col >= 0; --col)
                 {
-                    if (lst2[row][col].Equals(item))
+                    if (Equals(lst2[row][col], item))
                     {
                         pos.r = row;
                         pos.c = col;
@@ -459,7 +459,7 @@ namespace Beast.DS
             {
                 for (int col = ncols - 1; col >= 0; --col)
                 {
-                    if (lst2[row, col].Equals(item))
+                    if (Equals(lst2[row, col], item))
                     {
                         pos.r = row;
                         pos.c = col;

@@ -16,7 +16,7 @@ namespace Beast.Geom
             else if (o == Orientation2D.Southeast) return "Southeast";
             else if (o == Orientation2D.Northwest) return "Northwest";
             else if (o == Orientation2D.Southwest) return "Southwest";
-            else return o.ToString("?");
+            else return o.ToString();
         }
 
         public static Orientation2D Add(this Orientation2D o, Orientation2D o2)
