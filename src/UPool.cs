@@ -87,8 +87,8 @@ public class UPool : MonoBehaviour
 	public void RecycleAll()
 	{
 		List<GameObject> temp = new List<GameObject>(usingObjs);
-		usingObjs.Clear();
 		temp.ForEach(x => { Recycle(x); });
+		usingObjs.Clear();
 	}
 
 	protected void OnDestroy()

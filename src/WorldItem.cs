@@ -20,7 +20,7 @@ public class WorldItem
 }
 
 
-public class CurveListItemView : MonoBehaviour
+public class CurveListItemView : ICurveListItemView
 {
     [SerializeField]
     Image quality;
@@ -42,6 +42,8 @@ public class CurveListItemView : MonoBehaviour
         world.sprite = Instantiate(Resources.Load<Sprite>(data.resource));
         txt.text = data.name;
     }
+
+    public override void SetData(object data) { SetData((WorldItem)data); }
 
 
 	public void Test(){
@@ -221,8 +223,8 @@ public class CurveListView : MonoBehaviour
         {
             // Trace for page down from _pos 0: hid is 3 and dir is 1, so i from 0 to 3 visits
             // views 3, 2, 1, 0 with ind 3, 2, 1, 0. Page up visits views 3, 0, 1, 2 with ind 1 to
-            // 4. Each view also receives _datas at that same ind, so page up needs SetDatas to
-            // have supplied at least five entries.
+            // 4. Slot 2 shows the new position, so slot ind shows the entry ind - 2 away from it,
+            // if the list has one there.
             var index = (hid + ITEM_RENDER_COUNT - dir * i) % ITEM_RENDER_COUNT;
             var render = _renders[index];
             float angl = _rotations.Count;
@@ -230,7 +232,8 @@ public class CurveListView : MonoBehaviour
             //自旋转
             render.transform.DORotateQuaternion(_rotations[ind], duration);
             //数据轮转
-            render.GetComponent<ICurveListItemView>().SetData(_datas[ind]);
+            var at = _pos + dir + ind - 2;
+            if (at >= 0 && at < _count) render.GetComponent<ICurveListItemView>().SetData(_datas[at]);
         }
     }
 

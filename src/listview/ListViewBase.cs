@@ -89,10 +89,10 @@ namespace listview {
         posIndex.x = index * ( itemSize.x + spacing.x );
         switch ( alignment ) {
           case Alignment.Top :
-            posIndex.y = - ( contentSize.y - itemSize.y ) / 2;
+            posIndex.y = ( contentSize.y - itemSize.y ) / 2;
             break;
           case Alignment.Bottom :
-            posIndex.y = ( contentSize.y - itemSize.y ) / 2;
+            posIndex.y = - ( contentSize.y - itemSize.y ) / 2;
             break;
         }
       } else {

@@ -315,6 +315,8 @@ namespace Beast.TimerUtils
             // timer. The runner queues it only once this timer is done, and a second Append
             // replaces the first follow-up.
             next = Singleton<ObjectPool<MTimer>>.Instance.Create();
+            next.Reset();
+            next.TID = MTimer.CreateTID();
             next.Join(callback);
             return next;
         }

@@ -1,6 +1,6 @@
 /*
  * Resizes the attached orthographic camera so that a fixed design width fills the screen width.
- * The resize runs in both Awake and Start.
+ * The resize runs once: in Awake, or in Start when startupMode is Start.
  */
 using System;
 using UnityEngine;
@@ -17,11 +17,11 @@ namespace Beast.Unity
         private float designHeight = 13.34f;
         private void Awake()
         {
-            this.Startup();
+            if (StartupAdapterMode.Start != this.startupMode) this.Startup();
         }
         private void Start()
         {
-            this.Startup();
+            if (StartupAdapterMode.Start == this.startupMode) this.Startup();
         }
 
         protected void Startup()

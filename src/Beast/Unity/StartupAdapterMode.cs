@@ -1,6 +1,6 @@
 namespace Beast.Unity
 {
-    /// <summary>When AxisXAdapter resizes its camera (both modes resize at Awake and Start).</summary>
+    /// <summary>When AxisXAdapter resizes its camera (None at Awake, Start at Start).</summary>
     public enum StartupAdapterMode
     {
         None,
