@@ -53,8 +53,8 @@ public class ItemViewDS2 : ItemView {
       }
       listView.SetData ( list );
     }
+    subView.transform.SetParent ( this.transform );
     subView.transform.localScale = Vector3.one;
-    subView.transform.SetParent ( this.transform, false );
     // As first sibling it is drawn behind the item's other children.
     subView.transform.SetAsFirstSibling ();
     ( subView.transform as RectTransform ).anchoredPosition = new Vector2 ( 0, -244f );
