@@ -16,6 +16,7 @@ namespace Beast.Arena
     {
         private bool isInitialized = false;
         private const int LOCK = 0;
+        private const int ARENA_TYPE = 1;
         private int place;
         private int  pos;
         [Inject]
@@ -282,7 +283,7 @@ namespace Beast.Arena
         {
             VoUserArena userArena = userModel.arena;
 
-            var rankInfo= cfgService.sheets.TbRankdata.Find(x => x.id == userArena.rank);
+            var rankInfo= cfgService.sheets.TbRankdata.Find(x => x.id == Mathf.Max(userArena.rank, 1));
             var nextRankInfo= cfgService.sheets.TbRankdata.Find(x => x.id == userArena.rank+1);
             if (nextRankInfo!=null)
             {
@@ -318,7 +319,7 @@ namespace Beast.Arena
             {
                 if (x.status==LOCK)
                 {
-                   XlsEquipmentUnlock info= cfgService.sheets.TbEquipmentUnlock.Find(info=>info.place==x.pos);
+                   XlsEquipmentUnlock info= cfgService.sheets.TbEquipmentUnlock.Find(info=>info.place==x.pos&&info.type==ARENA_TYPE);
                     view.SetEquipemtUnlockInfos(info);
                 }
                 
@@ -352,7 +353,7 @@ namespace Beast.Arena
             if (info!=null&&info.number>0)
             {
                 var vo= userModel.arenaEquipments.Find(x => x.pos == info.place-1);
-                if (vo.status!=0)
+                if (info.place<=1||vo!=null&&vo.status!=0)
                 {
                     dispatcher.Dispatch(ArenaEvent.UnlockEquipmentSlot,info.place);
                     Debug.Log("unclock"+info.place);

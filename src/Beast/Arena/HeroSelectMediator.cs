@@ -185,9 +185,9 @@ namespace Beast.Arena
             ViewComponent.SetHeroes(viewData);
             ViewComponent.SetSelectedHero(selectedHero);
 
-            SetSkill();
             if (selectedHero != null)
             {
+                SetSkill();
                 ViewComponent.SetRemoveable(IsTeamHero(selectedHero) && TeamPos(selectedHero) == pos);
             }
         }

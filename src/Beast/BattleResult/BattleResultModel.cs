@@ -72,7 +72,10 @@ namespace Beast.BattleResult
 			form.Add("result", this.battle.winOrLose);
 			form.Add("spend_time", this.battle.timeSpend);
             form.Add("coin", this.battle.coin);
-			this.http.Post("08003", form, false).Success(this.OnBattleCompleteSuccess);
+			this.http.Post("08003", form, false).Success(this.OnBattleCompleteSuccess).Error(() =>
+			{
+				this.dispatcher.Dispatch(BattleResultEvent.BattleCompleteFailed);
+			});
 		}
 
 		public void ArenaBattleComplete()

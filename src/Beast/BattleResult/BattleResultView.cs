@@ -288,6 +288,10 @@ namespace Beast.BattleResult
             reinforceBtn.onClick.AddListener(() => {
                 OnReinForce.TryCall();
             });
+
+            shopBtn.onClick.AddListener(() => {
+                OnShop.TryCall();
+            });
         }
 
         void Reset()
@@ -330,6 +334,9 @@ namespace Beast.BattleResult
                 x.SetActive(false);
             });
 
+            // Fragments hidden by a previous flight come back for the next one.
+            smallStars.ForEach((x) => x.SetActive(true));
+            arenaSmallStars.ForEach((x) => x.SetActive(true));
         }
 
         void ResetLosePanel()

@@ -211,10 +211,10 @@ namespace Beast.BattleResult
 		private void SetGradeInfo()
 		{
 			Data.VoUserArena arena = user.arena;
-			Data.XlsRankdata newGradeInfo = CfgService._sheets.TbRankdata.Find(x=>x.id==arena.rank);
+			Data.XlsRankdata newGradeInfo = CfgService._sheets.TbRankdata.Find(x=>x.id==Mathf.Max(arena.rank,1));
 			if(arena.rank>globalModel.ArenaRank)
 			{
-				Data.XlsRankdata oldGradeInfo = CfgService._sheets.TbRankdata.Find(x=>x.id==globalModel.ArenaRank);
+				Data.XlsRankdata oldGradeInfo = CfgService._sheets.TbRankdata.Find(x=>x.id==Mathf.Max(globalModel.ArenaRank,1));
 				Debug.Log("oldGradeInfo"+oldGradeInfo);
 				view.SetGradeInfo(oldGradeInfo.pictureNumber,globalModel.ArenaScore,oldGradeInfo.end,
 				                   true,newGradeInfo.pictureNumber,arena.score,newGradeInfo.end);

@@ -27,7 +27,8 @@ namespace Beast.Sattlement {
         }
 
         public override void OnRemove() {
-
+            dispatcher.RemoveListener(BattleResult.BattleResultEvent.BattleCompleteFailed, OnFailed);
+            dispatcher.RemoveListener(BattleResult.BattleResultEvent.BattleCompleteSuccess, OnSuccess);
         }
 
         void CommitBattleResult() {

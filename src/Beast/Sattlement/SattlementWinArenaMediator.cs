@@ -48,11 +48,11 @@ namespace Beast.Sattlement
         void SetSelfGradeInfo()
         {
             var oldArena = userModel.arena;
-            var oldRd = CfgService._sheets.TbRankdata.Find(x => x.id == oldArena.rank);
+            var oldRd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(oldArena.rank, 1));
             // if rank changed
             if (oldArena.rank > globalModel.ArenaRank)
             {
-                var lastRd = CfgService._sheets.TbRankdata.Find(x => x.id == globalModel.ArenaRank);
+                var lastRd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(globalModel.ArenaRank, 1));
                 view.SetSelfGradeInfo(lastRd.pictureNumber, globalModel.ArenaScore, lastRd.end, true,
                     oldRd.pictureNumber, oldArena.score, oldRd.end);
             }

@@ -103,8 +103,9 @@ namespace Beast.Sattlement
 
         public void SetWinStreak(int value)
         {
-            this.timeLeft.transform.DOLocalMoveX(starPoints[value - 1].transform.localPosition.x, this.delay * value);
-            value = Mathf.Clamp(value, 0, 5);
+            value = Mathf.Clamp(value, 0, starPoints.Length);
+            if (value > 0)
+                this.timeLeft.transform.DOLocalMoveX(starPoints[value - 1].transform.localPosition.x, this.delay * value);
             var basecount = 3;
             for (int i = 0; i < value; i++)
             {
