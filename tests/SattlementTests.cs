@@ -109,7 +109,7 @@ namespace Beast.Tests
         }
 
         [Fact]
-        public void ASubmissionTheServerRefusesGoesHome()
+        public void ASubmissionTheServerRefusesOrThatFailsGoesHome()
         {
             using (var game = AtHome())
             {
@@ -117,6 +117,18 @@ namespace Beast.Tests
                 Get<BattleModel>().battleId = 999;
                 EndBattle(game, 1);
                 game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, what: "home");
+                Assert.Null(game.Find(Result));
+
+                // a world result that never reaches the server, and No to the retry
+                var user = Get<UserModel>();
+                Get<StageModel>().StageId = 1;
+                Get<StageModel>().Hero = user.heroes[0];
+                Context().dispatcher.Dispatch(WorldEvent.BattleStart, new DataBattleStart { stageId = 1, heroId = user.heroes[0].id });
+                game.Until(() => game.Find("Root/Canvas/GUIView") != null, what: "the battle");
+                game.Server.Stop();
+                EndBattle(game, 1);
+                Tap(game, "Root/Canvas/GlobalNotificationPopup/btnNo");
+                game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, Game.Net, "home");
                 Assert.Null(game.Find(Result));
             }
         }
