@@ -128,6 +128,30 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void AnEvolvedHeroPaysAndNeedsItsNextStage()
+        {
+            using (var game = new Game())
+            {
+                CombineEmber(game);
+                var embers = Get<UserModel>().heroes.FindAll(x => x.itemId == 20001);
+                embers.ForEach(x => x.evolveCount = 1);
+                OpenHero(game, 0);
+                game.Tap(Detail + "upgradeBtn");
+                game.Tap("Root/Canvas/HeroLevelupView/pn/content/Container1/0/Select");
+                game.See("Root/Canvas/HeroLevelupView/costTxt", "x200");
+                var row = Get<CfgService>().sheets.TbHeroEvolve.Of(20001);
+                row.heroEvoSecondid1 = row.heroEvoFifthid1 = 70002;
+                row.heroEvoSecondid2 = 70001;
+                row.thirdid1num = 7;
+                var model = Get<HeroReinforcementModel>();
+                Assert.Equal(70002, model.TryEvolve(embers[0].id, 1).material1);
+                Assert.Equal(70001, model.TryEvolve(embers[0].id, 1).material2);
+                Assert.Equal(7, model.TryEvolve(embers[0].id, 2).material1Count);
+                Assert.Equal(70002, model.TryEvolve(embers[0].id, 4).material1);
+            }
+        }
+
+        [Fact]
         public void EvolvingWithoutAPickedCopyAsksForOne()
         {
             using (var game = new Game())
@@ -209,6 +233,21 @@ namespace Beast.Tests
                 shard.amount = 9;
                 Assert.False(model.CombineVerify(10001));
                 Assert.False(model.CombineVerify(10002));
+            }
+        }
+
+        [Fact]
+        public void ComposingAShardNoLongerOwnedSaysNotEnough()
+        {
+            using (var game = new Game())
+            {
+                AtHome(game);
+                HatchFirstEgg(game);
+                game.Tap(Nav + "items4");
+                game.Tap(Nav + "SubPageView/FragmentView/fragmentListView/content/FragmentItem(Clone)");
+                Get<UserModel>().shards.RemoveAll(x => x.itemId == 10001);
+                game.Tap("Root/Canvas/ShardDetailView/composeGO/composeBtn");
+                game.Until(() => game.Text(Popup) == "Shard not enough!", Game.Net, "the message");
             }
         }
 

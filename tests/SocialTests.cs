@@ -1,3 +1,4 @@
+using System.Linq;
 using Beast.Common;
 using BeastServer;
 using UnityEngine;
@@ -97,6 +98,45 @@ namespace Beast.Tests
                 game.Tap(Inbox + "claimAllBtn");
                 game.See(Note, "No mail!");
                 Assert.Equal(1, GameServer.I(game.Me().L("mails")[0], "status"));
+            }
+        }
+
+        [Fact]
+        public void ConfirmingAPlainMailMarksItHandled()
+        {
+            using (var game = Home())
+            {
+                game.Tap(Bar + "mailBtn");
+                game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
+                TapItem(game, Inbox + "listDS/", 1, "first");
+                game.See("InboxDetailItem(Clone)/btnTxt", "Yes");
+                game.Tap("InboxDetailItem(Clone)/claimBtn");
+                game.Until(() => game.Find("InboxDetailItem(Clone)/claimBtn") == null, Net, "the mail handled");
+                Assert.Equal(4, GameServer.I(game.Me().L("mails")[1], "status"));
+            }
+        }
+
+        [Fact]
+        public void AMailDueWithinADayShowsItsHoursOrMinutes()
+        {
+            using (var game = Home())
+            {
+                game.Me().L("mails")[0]["expiredAt"] = GameServer.Now(5 * 3600 + 60);
+                game.Me().L("mails")[1]["expiredAt"] = GameServer.Now(10 * 60 + 30);
+                game.Tap(Bar + "mailBtn");
+                game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
+                Assert.Equal("Valid time:5 hours", ItemText(game, Inbox + "listDS/", 0, "validTxt"));
+                Assert.Equal("Valid time:10 minutes", ItemText(game, Inbox + "listDS/", 1, "validTxt"));
+            }
+        }
+
+        [Fact]
+        public void SettingTheUnreadMailsReadMarksThemOnTheServer()
+        {
+            using (var game = Home())
+            {
+                IncubatorTests.Get<Beast.Inbox.InboxModel>().dispatcher.Dispatch(Beast.Inbox.InboxEvent.SetUnread);
+                game.Until(() => game.Me().L("mails").All(x => GameServer.I(x, "status") == 2), Net, "the mails read");
             }
         }
 

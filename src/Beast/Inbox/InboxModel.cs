@@ -30,8 +30,8 @@ namespace Beast.Inbox
             if (ids.Count > 0)
             {
                 WWWForm form = new WWWForm();
-                form.Add("id", 1);
-                http.Post("15001", form, false);
+                form.Add("mail_id_list", string.Join(",", ids.ToArray()));
+                http.Post("06001", form, false);
             }
         }
 
@@ -80,6 +80,10 @@ namespace Beast.Inbox
                         dispatcher.Dispatch(GlobalEvent.ClaimSuccess);
                         dispatcher.Dispatch(InboxEvent.ClaimSuccess);
 
+                    }
+                    else if (Success(res))
+                    {
+                        dispatcher.Dispatch(InboxEvent.ClaimSuccess);
                     }
                     else
                     {

@@ -225,12 +225,12 @@ namespace Beast.Inbox
         string ValidTime(string expireAt)
         {
             var time = TimeUtils.Offset(expireAt);
-            if (time.TotalDays > 0)
+            if (time.TotalDays >= 1)
             {
                 var i = (int)time.TotalDays;
                 return i > 1 ? i + " days" : i + " day";
             }
-            if (time.TotalHours > 0)
+            if (time.TotalHours >= 1)
             {
                 var i = (int)time.TotalHours;
                 return i > 1 ? i + " hours" : i + " hour";

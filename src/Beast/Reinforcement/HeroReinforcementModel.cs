@@ -29,7 +29,7 @@ namespace Beast.Reinforcement {
         if (hero.itemId == targetHero.itemId) {//进化齿轮
           int addNum = targetHero.maxLevel + addLevel;
           XlsHeroEvolve _evolveData = CfgService._sheets.TbHeroEvolve.Of(targetHero.itemId);
-          ret.costCount += TryEvolve(targetHero.id, evolveTime).costItemCount;
+          ret.costCount += TryEvolve(targetHero.id, targetHero.evolveCount + evolveTime).costItemCount;
           ret.evolveTime = ++evolveTime;
         } else {
           int count = 0;
@@ -191,16 +191,16 @@ namespace Beast.Reinforcement {
           case 1:
             result.costItemId = evolveData.heroEvoSecondconsume;
             result.costItemCount = evolveData.secondconnum;
-            result.material1 = evolveData.heroEvoFirstid1;
+            result.material1 = evolveData.heroEvoSecondid1;
             result.material1Count = evolveData.secondid1num;
-            result.material2 = evolveData.heroEvoFirstid2;
+            result.material2 = evolveData.heroEvoSecondid2;
             result.material2Count = evolveData.secondid2num;
             break;
           case 2:
             result.costItemId = evolveData.heroEvoThirdconsume;
             result.costItemCount = evolveData.thirdconnum;
             result.material1 = evolveData.heroEvoThirdid1;
-            result.material1Count = evolveData.thirdid2num;
+            result.material1Count = evolveData.thirdid1num;
             result.material2 = evolveData.heroEvoThirdid2;
             result.material2Count = evolveData.thirdid2num;
             break;
@@ -215,7 +215,7 @@ namespace Beast.Reinforcement {
           case 4:
             result.costItemId = evolveData.heroEvoFifthconsume;
             result.costItemCount = evolveData.fifthconnum;
-            result.material1 = evolveData.heroEvoFirstid1;
+            result.material1 = evolveData.heroEvoFifthid1;
             result.material1Count = evolveData.fifthid1num;
             result.material2 = evolveData.heroEvoFifthid2;
             result.material2Count = evolveData.fifthid2num;

@@ -32,7 +32,7 @@ namespace Beast.Reinforcement {
 			dispatcher.AddListener(GlobalEvent.UserUpdateShards,this.InitView);
 
 			view.onCompose.AddListener(()=>{
-				if(model.SelectedShard.amount >= consumeNum){
+				if(model.SelectedShard != null && model.SelectedShard.amount >= consumeNum){
 					dispatcher.Dispatch(HeroReinforcementEvent.Combine,model.SelectedShardItemId);
 				}else{
 					dispatcher.Dispatch(GlobalEvent.Notification,"Shard not enough!");
