@@ -1,7 +1,7 @@
 /*
  * Repeating timers under a caller-chosen id, built on MTimer: Register fires tick every interval
  * seconds, repeat times (forever by default), and keeps running across scene loads; Remove and
- * Timeline.Instance.Cancel stop the timers with that id.
+ * Timeline.Instance.Cancel stop the timers with that id. NewId hands out an id no one else uses.
  */
 using System;
 using Beast.TimerUtils;
@@ -10,6 +10,14 @@ namespace Beast.Common
 {
     public static class TimerManager
     {
+        private static int lastId = 1000;
+
+        /// <summary>A new id above every Config.TimerID, for a timer of one's own, such as each list item's countdown.</summary>
+        public static int NewId()
+        {
+            return ++lastId;
+        }
+
         public static void Register(int id, float interval, Action tick, int repeat = int.MaxValue)
         {
             MTimer.Do(() => tick()).SetTID((uint)id).Wait(interval).Loop(repeat).DontDestroyOnLoad();

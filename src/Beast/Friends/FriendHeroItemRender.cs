@@ -59,7 +59,7 @@ namespace Beast.Friends
         private void SetRefresh()
         {
             TimerManager.Remove(tid);
-            tid = Config.TimerID.FRIEND_HERO_CD;
+            tid = TimerManager.NewId();
             timeTxt.text = string.Format("{0}", TimeUtils.Offset(data.endAt)).Substring(0, 8);
             TimerManager.Register(tid, 1f, () =>
             {

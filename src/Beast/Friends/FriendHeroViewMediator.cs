@@ -62,6 +62,7 @@ namespace Beast.Friends
                     }
                 }
                 Vo3rdUser user = sns.friends.Find(x => x.id == friend.facebookId);
+                if (user == null) return;
                 da.facebookId = friend.facebookId;
                 da.name = user.name;
                 da.photo = user.picture;

@@ -117,7 +117,11 @@ namespace Beast.Friends
             Vector2 size = rectTransfrom.sizeDelta;
             size.y = normal.y;
             rectTransfrom.sizeDelta = size;
-            if (subView != null) UPool.Instance.Recycle(subView);
+            if (subView != null)
+            {
+                subView.GetComponentInChildren<ListView>().dispatcher.RemoveListener(OnClaim);
+                UPool.Instance.Recycle(subView);
+            }
             subView = null;
         }
 

@@ -92,7 +92,7 @@ namespace Beast.Friends
             }
             else
             {
-                view.SetName(sns.user.name);
+                view.SetName(user.profile.name);
                 XlsAvatar xls = CfgService._sheets.TbAvatar.Find(x => x.id == user.profile.avatar);
                 view.SetAvatar(xls.iconNumber);
                 view.SetConnected(false);
@@ -140,6 +140,7 @@ namespace Beast.Friends
         {
             user.friends.ForEach(friend =>
             {
+                if (sns.friends.Find(x => x.id == friend.facebookId) == null) return;
                 //设置用户任务
                 DataFriendItemRender data = new DataFriendItemRender();
                 data.tasks = new List<object>();

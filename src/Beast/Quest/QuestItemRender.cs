@@ -123,6 +123,7 @@ namespace Beast.Quest
             {
                 timeImage.gameObject.SetActive(false);
                 timeTxt.gameObject.SetActive(false);
+                TimerManager.Remove(tid);
             }
 
         }
@@ -130,7 +131,7 @@ namespace Beast.Quest
         private void SetRefresh()
         {
             TimerManager.Remove(tid);
-            tid = Config.TimerID.REVENGE;
+            tid = TimerManager.NewId();
 
             timeTxt.text = GetCDString();
 

@@ -210,6 +210,7 @@ namespace Beast.Quest
                     var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
                     var cfg = l[0];
 
+                    render.seconds = quest.seconds;
                     render.id = task.id;
                     render.taskId = task.taskId;
                     render.title = cfg.nameEn;
@@ -235,11 +236,11 @@ namespace Beast.Quest
                     render.type = cfg.type;
                     render.rewardId = task.taskRewardId;
                     if(task.completedTimes > task.rewardedTimes)
-                        render.status = 2;
+                        render.status = render.seconds>=0 ? 2 :4;
                     else if(task.completedTimes == cfg.repeatTimes)
                         render.status = 3;
                     else if(cfg.taskJumpDescription != "none")
-                        render.status = 1;
+                        render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? 1 : 4;
                     
                     var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == task.taskId);
                     render.total = demandCfg.taskNumber;

@@ -147,7 +147,7 @@ namespace Beast.Revenge {
         private void SetRefresh() {
             TimerManager.Remove(tid);
 
-            tid = Config.TimerID.REVENGE;
+            tid = TimerManager.NewId();
             this.remainingTimeTxt.text = string.Format("{0}", data.endAt.Offset()).Substring(0, 8);
             TimerManager.Register(tid, 1f, () => {
                 this.remainingTimeTxt.text = string.Format("{0}", data.endAt.Offset()).Substring(0, 8);

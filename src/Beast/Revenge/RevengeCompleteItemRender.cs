@@ -117,7 +117,7 @@ namespace Beast.Revenge {
 
         private void SetRefresh() {
             TimerManager.Remove(tid);
-            tid = Config.TimerID.REVENGE;
+            tid = TimerManager.NewId();
             this.remainingTimeTxt.text = GetCDString();
             TimerManager.Register(tid, 1f, () => {
                 var now = DateTime.UtcNow;

@@ -126,7 +126,8 @@ namespace Beast.World
 
         void SetSelectedHero()
         {
-            view.SetSelectedHero(selectedHero.vo);
+            view.SetSelectedHero(selectedHero == null ? null : selectedHero.vo);
+            if (selectedHero == null) return;
             if (selectedHero.IsCD)
             {
                 view.SetHeroCD(true);
