@@ -94,7 +94,7 @@ namespace Beast.Friends
             if (!subView)
             {
                 subView = UPool.Instance.Spawn(SubView);
-                ListView listView = subView.GetComponentInChildren<ListView>();
+                ListView listView = subView.GetComponentInChildren<ListView>(true);
                 listView.dispatcher.AddListener(OnClaim);
 
                 listView.SetData(data.tasks);
