@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Beast.Common;
+using Beast.Data;
 using Beast.Revenge;
 using Xunit;
 using static Beast.Tests.SattlementTests;
@@ -242,6 +243,23 @@ namespace Beast.Tests
                 Context().dispatcher.Dispatch(RevengeEvent.ClaimReward, new DataClaimReward { revangeId = feud.id, rankList = new List<int> { 1 } });
                 game.Until(() => game.Find("Root/Canvas/RewardView") != null, what: "the chest's reward");
                 Assert.Equal(1, Get<UserModel>().userRevange.Single().boxes[0].status);
+            }
+        }
+
+        [Fact]
+        public void EveryRevengeKeepsCountingDownWhenTheListRefreshes()
+        {
+            using (var game = ArenaPage())
+            {
+                var user = Get<UserModel>();
+                foreach (var s in new[] { 4, 3600, 7200, -60, -120 }) // the first feud ends in a few seconds, which refreshes the list; two are over
+                    user.userRevange.Add(new VoUserRevange { id = 900 + user.userRevange.Count, attackerFlag = true, endAt = System.DateTime.UtcNow.AddSeconds(s).ToString("yyyy-MM-dd HH:mm:ss"),
+                        enemyInfo = user.profile, boxes = Enumerable.Range(1, 3).Select(b => new VoBox { id = b, boxId = b, rank = b }).ToList() });
+                Tap(game, Arena + "revangeBtn");
+                System.Func<string[]> times = () => game.Find("Root/Canvas/RevengeView").GetComponentsInChildren<UnityEngine.UI.Text>().Where(x => x.name == "remainingTimeTxt").Select(x => x.text).ToArray();
+                game.Until(() => game.Find("Root/Canvas/RevengeView") != null && times().Length == 5 && game.Find(Revenge).transform.GetChild(2).gameObject.activeSelf == false, what: "the first feud over");
+                var before = times();
+                game.Until(() => times().Zip(before, (a, b) => a != b).All(x => x), what: "every countdown going on");
             }
         }
 

@@ -1,5 +1,7 @@
+using System.Linq;
 using Beast.Common;
 using BeastServer;
+using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 using static Beast.Tests.Game;
@@ -109,6 +111,7 @@ namespace Beast.Tests
             {
                 game.Tap(Bar + "fbBtn");
                 game.See(Friends + "invateNumTxt", "0/1");
+                Assert.Equal(Get<UserModel>().profile.name, game.Text(Friends + "userName"));
                 Assert.Equal("x10", game.Text(Friends + "reward1NumTxt"));
                 Assert.NotNull(game.Find(Friends + "connectBtn"));
                 Assert.Null(game.Find(Friends + "inviteBtn"));
@@ -122,6 +125,7 @@ namespace Beast.Tests
             {
                 var me = game.Me();
                 Connect(game);
+                game.Wait(3); System.Console.WriteLine("DBG srv " + me.L("friends").ToJsonString() + " friends " + Get<UserModel>().friends.Count + " sns " + Get<SNSService>().isLogin + " " + Get<SNSService>().friends.Count); Host.Program.Run("tree Root/Canvas/FriendView", System.Console.Out);
                 game.Until(() => game.Find(Friends + "listViewDs/content").transform.childCount == 1, Net, "the friend");
                 Assert.Equal("Local Test Friend", ItemText(game, Friends + "listViewDs/", 0, "name"));
                 Assert.NotNull(game.Find(Friends + "inviteBtn"));
@@ -155,6 +159,31 @@ namespace Beast.Tests
                 game.Tap("FriendTaskItem(Clone)/claimBtn");
                 game.See(Reward + "rewardItems0/amount", "x50");
                 game.Until(() => game.Find("FriendTaskItem(Clone)/claimedImage") != null, Net, "claimed");
+            }
+        }
+
+        [Fact]
+        public void AFriendTaskIsClaimedOnceAfterItsRowFoldsAndOpensAgain()
+        {
+            using (var game = Home())
+            {
+                var user = Get<UserModel>();
+                var me = game.Me();
+                game.Tap(Bar + "fbBtn");
+                game.Tap(Friends + "connectBtn");
+                game.Until(() => user.friends.Count == 1 && game.Find(Friends + "closeBtn") == null, Net, "home again");
+                me.L("friends")[0]["friendTask"][0]["progress"] = 1;
+                var friend = user.friends[0];
+                friend.friendTask[0].progress = 1;
+                user.friends.Add(new Beast.Data.VoFriend { facebookId = "999", profile = friend.profile, friendTask = friend.friendTask }); // one the social list lacks
+                game.Tap(Bar + "fbBtn");
+                game.Until(() => game.Find(Friends + "listViewDs/content").transform.childCount == 1, Net, "the friend");
+                int claims = 0;
+                ((MVCSContext)Object.FindObjectOfType<Beast.Home.HomeBootstrap>().context).dispatcher.AddListener(Beast.Friends.FriendEvent.ClaimFriendTaskReward, () => claims++);
+                for (int i = 0; i < 3; i++) game.Tap("FriendItem(Clone)/first"); // open, fold, open: the task list comes back from the pool
+                game.Tap("FriendTaskItem(Clone)/claimBtn");
+                game.See(Reward + "rewardItems0/amount", "x50");
+                Assert.Equal(1, claims);
             }
         }
 
@@ -208,6 +237,11 @@ namespace Beast.Tests
                 game.See(Reward + "rewardItems0/amount", "x100");
                 game.Until(() => game.Find("QuestItem(Clone)/claimedImage") != null, Net, "claimed");
                 Assert.Null(game.Find("QuestItem(Clone)/claimBtn"));
+                var times = game.Find(Quests + "quests/content").GetComponentsInChildren<UnityEngine.UI.Text>(true).Where(x => x.name == "timeTxt").ToList();
+                var before = times.Select(x => x.text).ToList();
+                game.Wait(2);
+                Assert.Equal(4, times.Count(x => x.gameObject.activeInHierarchy)); // the claimed quest's too
+                Assert.All(times, x => Assert.NotEqual(before[times.IndexOf(x)], x.text));
                 Assert.Equal(1100, game.Me().Amount(3));
             }
         }

@@ -220,6 +220,19 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void WithoutHeroesTheHeroChoiceOpensEmpty()
+        {
+            using (var game = World(p => p.L("heroes").Clear()))
+            {
+                ReadyOn(game, 0);
+                game.Tap(Ready + "addHeroBtns0");
+                game.Until(() => Active(game, Heroes + "closeBtn"), Net, "the hero choice");
+                game.Wait(1);
+                Assert.False(Active(game, Heroes + "addBtn"));
+            }
+        }
+
+        [Fact]
         public void WorldEquipmentIsPutOnAndTakenOff()
         {
             using (var game = World())
@@ -252,11 +265,22 @@ namespace Beast.Tests
                 try
                 {
                     var hero = Get<UserModel>().heroes[1];
-                    sns.friends.Insert(0, new Vo3rdUser { id = "200", name = "Ann", picture = "" });
-                    Get<UserModel>().friends.Insert(0, new VoFriend { facebookId = "200", cdEndAt = Now(-1), profile = new VoUserProfile { level = 3 },
-                        arenaHeroTeam = new System.Collections.Generic.List<VoUserHeroSlot> { new VoUserHeroSlot { pos = 1, hero = hero } } });
+                    // Ann is ready, Bob cools down a few seconds more, Cid ten minutes; 201 is a game friend the social list lacks
+                    string[] ids = { "201", "202", "203", "200" }, names = { null, "Cid", "Bob", "Ann" };
+                    int[] cds = { -1, 600, 4, -1 };
+                    for (int i = 0; i < 4; i++)
+                    {
+                        if (names[i] != null) sns.friends.Insert(0, new Vo3rdUser { id = ids[i], name = names[i], picture = "" });
+                        Get<UserModel>().friends.Insert(0, new VoFriend { facebookId = ids[i], cdEndAt = Now(cds[i]), profile = new VoUserProfile { level = 3 },
+                            arenaHeroTeam = new System.Collections.Generic.List<VoUserHeroSlot> { new VoUserHeroSlot { pos = 1, hero = hero } } });
+                    }
                     game.Tap(Ready + "addHeroBtns1");
-                    game.Tap("Root/Canvas/FriendHeroView/list/content/FriendHeroItem(Clone)/confirm");
+                    var list = "Root/Canvas/FriendHeroView/list/content";
+                    Func<int, string, GameObject> item = (i, part) => game.Find(list).transform.GetChild(i).Find(part).gameObject;
+                    game.Until(() => Active(game, list + "/FriendHeroItem(Clone)") && item(1, "confirm").activeSelf, Net, "Bob's cool-down over");
+                    var cid = item(2, "timeTxt").GetComponent<UnityEngine.UI.Text>().text;
+                    game.Until(() => item(2, "timeTxt").GetComponent<UnityEngine.UI.Text>().text != cid, Net, "Cid's countdown going on");
+                    game.Tap(list + "/FriendHeroItem(Clone)/confirm");
                     game.Until(() => Active(game, Ready + "heroGameObjects1"), Net, "the friend's hero");
                     Assert.Same(hero, Home<StageModel>().friendHero);
                 }
