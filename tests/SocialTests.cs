@@ -125,7 +125,6 @@ namespace Beast.Tests
             {
                 var me = game.Me();
                 Connect(game);
-                game.Wait(3); System.Console.WriteLine("DBG srv " + me.L("friends").ToJsonString() + " friends " + Get<UserModel>().friends.Count + " sns " + Get<SNSService>().isLogin + " " + Get<SNSService>().friends.Count); Host.Program.Run("tree Root/Canvas/FriendView", System.Console.Out);
                 game.Until(() => game.Find(Friends + "listViewDs/content").transform.childCount == 1, Net, "the friend");
                 Assert.Equal("Local Test Friend", ItemText(game, Friends + "listViewDs/", 0, "name"));
                 Assert.NotNull(game.Find(Friends + "inviteBtn"));
