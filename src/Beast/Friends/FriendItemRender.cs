@@ -94,7 +94,7 @@ namespace Beast.Friends
             if (!subView)
             {
                 subView = UPool.Instance.Spawn(SubView);
-                ListView listView = subView.GetComponentInChildren<ListView>();
+                ListView listView = subView.GetComponentInChildren<ListView>(true);
                 listView.dispatcher.AddListener(OnClaim);
 
                 listView.SetData(data.tasks);
@@ -117,7 +117,11 @@ namespace Beast.Friends
             Vector2 size = rectTransfrom.sizeDelta;
             size.y = normal.y;
             rectTransfrom.sizeDelta = size;
-            if (subView != null) UPool.Instance.Recycle(subView);
+            if (subView != null)
+            {
+                subView.GetComponentInChildren<ListView>().dispatcher.RemoveListener(OnClaim);
+                UPool.Instance.Recycle(subView);
+            }
             subView = null;
         }
 
