@@ -121,7 +121,7 @@ namespace Beast.Battle
 
 			validBuffs.FindAll (x => {
 				return x.selfGroup == group && x.id == buffId;
-			}).ForEach (x => dispatcher.Dispatch (BuffEvent.Remove, x));
+			}).ForEach (Remove);
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace Beast.Battle
 
 			validBuffs.FindAll (x => {
 				return x.selfGroup == group;
-			}).ForEach (x => dispatcher.Dispatch (BuffEvent.Remove, x));
+			}).ForEach (Remove);
 		}
 
 		/// <summary>
@@ -154,11 +154,12 @@ namespace Beast.Battle
 			int type = data.type;
 			//基于现有type效果，修改模型属性
 			bool stop = false;
-			for (int i = 0; i < validBuffs.Count; i++) {
+			var buffs = validBuffs.ToList ();
+			for (int i = 0; i < buffs.Count; i++) {
 				if (stop) {
 					break;
 				}
-				var buff = validBuffs [i];
+				var buff = buffs [i];
 				if (buff.selfGroup != group)
 					continue;
                 int effectType = buff.effectType;
@@ -286,7 +287,7 @@ namespace Beast.Battle
 			if (validBuffs.Count == 0)
 				return;
 
-			validBuffs.ForEach (x => {
+			validBuffs.ToList ().ForEach (x => {
 				//为None时匹配所有组，否则buff的组一定要和条件的一致
 				if (group == 173 || x.launchGroup == 173 || x.launchGroup == group) {
 					if (x.launchType == cond && x.selfObject == instanceId) {

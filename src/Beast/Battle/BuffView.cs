@@ -139,7 +139,7 @@ namespace Beast.Battle
         public void PlayCellBuffEffect(global::Beast.Data.Buff buff, MGCell cell)
         {
             var startpos = new Vector3(cell.col * CELL_SIZE.x, cell.row * CELL_SIZE.y) + cellContainer.transform.localPosition;
-            for (int i = 0; i < 2; i++)
+            for (int i = 1; i < 3; i++)
             {
                 Vector3 endpos;
                 //二种位置，一种飞到玩家A的位置,即 容器中心， 一种动画终止在buff target值指定的位置， 一种在下落移动到对应的 target位置,如海啸

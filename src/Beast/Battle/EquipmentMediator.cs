@@ -147,6 +147,7 @@ namespace Beast.Battle
 
             var killedEquipmentCells = (e.data as List<MGCell>).FindAll(x => equipmentModel.FindCollectSlot(x.value) != -1).Map(x => new MGCell() { row = x.row, col = x.col, value = x.value });
             var amount = killedEquipmentCells.Count;
+            List<Bullet> list = null;
             Action callback = () =>
             {
                 amount--;
@@ -154,10 +155,14 @@ namespace Beast.Battle
                 {
                     return;
                 }
-                equipmentModel.Collect(killedEquipmentCells);
+                foreach (var group in list.GroupBy(x => x.slot))
+                {
+                    equipmentModel.records.Find(x => x.slot == group.Key).Collect(0, group.Count());
+                    dispatcher.Dispatch(EquipmentEvent.Update, group.Key);
+                }
                 equipmentModel.StartupStart();
             };
-            var list = killedEquipmentCells.Map(x =>
+            list = killedEquipmentCells.Map(x =>
             {
                 var e1 = new Bullet();
                 var slot = equipmentModel.FindCollectSlot(x.value);

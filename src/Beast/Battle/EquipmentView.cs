@@ -134,7 +134,7 @@ namespace Beast.Battle
                 var dy = to.y - from.y;
                 var r = Convert.ToSingle(Math.Sqrt(dx * dx + dy * dy)) * TIME_EMIT;
                 var deg = 0f;
-                if (dy == 0)
+                if (dx == 0)
                 {
                     deg = 90;
                 }

@@ -110,7 +110,7 @@ namespace Beast.Battle
                 HeroBattleData innerdata = new HeroBattleData();
                 innerdata.type = CommonDict.D1_FIGHT_MAKE_DAMAGE;
                 innerdata.value = data.value;
-                innerdata.from = to;
+                innerdata.from = from;
                 innerdata.to = to;
                 dispatcher.Dispatch(HeroEvent.Apply, innerdata);
             }).Wait(TIME_ATTACK_DELAY).Once();

@@ -310,10 +310,13 @@ namespace Beast.Battle
 
     public class RobotPlayer : PlayerBase
     {
+        private GameObject timer;
+
         public override void Start()
         {
             base.Start();
 
+            timer = new GameObject("RobotPlayerTimer");
             Observable.
                 Timer(System.TimeSpan.FromSeconds(apm > 0 ? 1f / apm : int.MaxValue)).
                 RepeatSafe().
@@ -324,7 +327,13 @@ namespace Beast.Battle
                         CollectAttackPower(1);
                     }
                 }).
-                AddTo(new GameObject("RobotPlayerTimer"));
+                AddTo(timer);
+        }
+
+        public override void Stop()
+        {
+            base.Stop();
+            if (timer != null) Object.Destroy(timer);
         }
     }
 

@@ -70,7 +70,7 @@ namespace Beast.Battle
             }
 
             float mana = manas[index];
-            if (mana != sk.startValueGroup.Sum())
+            if (!sk.startValueGroup.Contains(mana))
             {
                 return;
             }
@@ -190,7 +190,7 @@ namespace Beast.Battle
                 bool hitting = false;
                 if (index != -1)
                 {
-                    float begin = skill.startValueGroup.Contains(-1) && skill.startValueGroup.Length < index ? -1 : skill.startValueGroup[index];
+                    float begin = skill.startValueGroup.Contains(-1) && skill.startValueGroup.Length <= index ? -1 : skill.startValueGroup[index];
                     manas[i] += value;
 
                     float mana = manas[i];

@@ -23,6 +23,7 @@ namespace Beast.Battle
                     XlsTarget d = targetData[i];
                     item.SetActive(true);
                     item.GetComponentInChildren<Text>(true).text = d.amount.ToString();
+                    item.GetComponentInChildren<Text>(true).gameObject.SetActive(true);
                     if (d.resType == 1)
                     {
                         item.transform.Find("Image").GetComponent<Image>().Load(Res.CellSprite(d.resId));
