@@ -4,6 +4,7 @@ using System.Text.Json.Nodes;
 using Beast.Arena;
 using Beast.Battle;
 using Beast.Common;
+using Beast.Data;
 using Beast.World;
 using mg;
 using strange.extensions.context.impl;
@@ -342,6 +343,100 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void TheGuardSkillIsReadyOnAnyOfItsStartValues()
+        {
+            using (var game = Arena())
+            {
+                var self = Get<SelfPlayer>();
+                var guards = Get<BattleConf>().Skill.FindAll(x => x.initiativePassive == 12);
+                guards.ForEach(x => x.startValueGroup = new[] { 2f, -1f });
+                self.Damage(10);
+                self.Damage(10);
+                game.Wait(2);
+                Assert.Equal(self.originHp, self.hp);
+                // a -1 among the values stands for the start types past their end
+                guards.ForEach(x => { x.startTypeGroup = new[] { HeroUtil.COND_ATTACK, HeroUtil.COND_RATE_DAMAGE }; x.startValueGroup = new[] { -1f }; });
+                self.Damage(10);
+                game.Wait(2);
+                Assert.Equal(self.originHp, self.hp);
+            }
+        }
+
+        [Fact]
+        public void TheGuardsBuffEndsAfterItsLastLoopAndWithItsHero()
+        {
+            using (var game = Arena())
+            {
+                var self = Get<SelfPlayer>();
+                var robot = Get<RobotPlayer>();
+                var buff = Get<BattleConf>().Buff.Find(x => x.id == 3001);
+                buff.launchType = HeroUtil.COND_RATE_DAMAGE; buff.launchValue = 1; buff.loopCount = 0; // one loop, on the hit that brings it
+                for (int i = 0; i < 3; i++) self.Damage(10);
+                Assert.Equal(5, Get<BattleModel>().coin);
+                buff.effectType = 229; buff.loopCount = 99; // stops its hero's attacks
+                self.Damage(10);
+                self.Damage(self.hp);
+                game.Wait(1);
+                int hp = robot.hp;
+                self.CollectAttackPower(6);
+                game.Wait(1);
+                Assert.True(robot.hp < hp);
+            }
+        }
+
+        [Fact]
+        public void AShieldOnTheRobotsDamageStopsItsAttack()
+        {
+            using (var game = Arena())
+            {
+                var self = Get<SelfPlayer>();
+                var buff = Get<BattleConf>().Buff.Find(x => x.id == 3001);
+                buff.selfGroup = GroupUtils.OPPONNTE_ROBOT; buff.effectType = 224; buff.loopCount = 99; // the guard puts it on the robot: it cancels the robot's damage
+                self.Damage(10);
+                self.Damage(10);
+                game.Wait(2);
+                Get<RobotPlayer>().CollectAttackPower(6);
+                game.Wait(1);
+                Assert.Equal(self.originHp, self.hp);
+            }
+        }
+
+        [Fact]
+        public void KilledCellsFlyToTheHammerThatCollectsThemAndToTheirBuffsTarget()
+        {
+            using (var game = Arena((g, p) =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    var hammer = g.Server.NewEquipment(p, 50001);
+                    p.L("equipments").Add(hammer);
+                    p.L("arenaEquipments")[i]["equipment"] = hammer.DeepClone();
+                }
+            }))
+            {
+                var view = game.Find("Root/Canvas/EquipmentView").GetComponent<EquipmentView>();
+                view.slots[0] = new Vector3(-3, 0, 0);
+                view.slots[1] = new Vector3(-6, 0, 0);
+                SetBoard(Plain());
+                var grid = Get<GridModel>().grid;
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == B).Take(8).ToList());
+                game.Wait(2);
+                var flown = view.GetComponentsInChildren<Transform>(true).Where(x => x.name == "eq_direct").ToList();
+                var records = Get<EquipmentModel>().records;
+                Assert.Equal(8, records.Sum(x => x.num));
+                Assert.Equal(flown.Count(x => System.Math.Round(x.localPosition.x) == -3), records[0].num);
+                Assert.Equal(flown.Count(x => System.Math.Round(x.localPosition.x) == -6), records[1].num);
+                // a killed cell of the hammer's change type plays its buff's flight to the opponent
+                var buff = Get<BattleConf>().Buff.Find(x => x.id == 3001);
+                buff.assetFlight = "eq_direct";
+                buff.outputGroup = GroupUtils.OPPONNTE_ROBOT;
+                Get<EquipmentModel>().confs.ForEach(x => x.buffIdGroup = new[] { 3001 });
+                Context().dispatcher.Dispatch(GridEvent.Kill, grid.FindAll(x => x.value == G).Take(1).ToList());
+                Assert.NotNull(game.Find("Root/Canvas/BuffView/eq_direct"));
+            }
+        }
+
+        [Fact]
         public void ResumeRestartsTheClockAndQuitEndsTheBattle()
         {
             using (var game = Arena())
@@ -356,6 +451,8 @@ namespace Beast.Tests
                 game.Click("Root/Canvas/BattlePauseView/btnQuit");
                 Assert.True(Get<BattleModel>().isGameOver);
                 Assert.Equal(0, Get<BattleModel>().winOrLose);
+                game.Wait(0.1f);
+                Assert.Null(game.Find("RobotPlayerTimer"));
             }
         }
 
