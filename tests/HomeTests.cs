@@ -97,11 +97,24 @@ namespace Beast.Tests
                 Assert.Equal("Full", game.Text(Bar + "heartCd"));
                 var me = game.Me();
                 me.ByItem("properties", 1)["amount"] = 3;
+                me.ByItem("properties", 2)["amount"] = 2500000;
                 me.O("profile")["heartUpdatedAt"] = GameServer.Now(2);
                 game.LogInAgain();
                 game.Until(() => game.Text(Bar + "heartNum") == "3", Net, "3 hearts");
+                Assert.Equal("2500k", game.Text(Bar + "gemNum"));
                 Assert.Matches("^00:0[0-2]$", game.Text(Bar + "heartCd"));
                 game.Until(() => game.Text(Bar + "heartNum") == "4", Net, "the heart that came back");
+            }
+        }
+
+        [Fact]
+        public void TheLegacyTopBarsHomeToggleLeadsHome()
+        {
+            using (var game = Home())
+            {
+                Global.Dispatch(GlobalEvent.LoadScene, "World");
+                game.Tap("Root/Canvas/StaticView/homeTg");
+                game.Until(() => Active(game, Pages + "IncubatorView"), Net, "home again");
             }
         }
 
@@ -118,6 +131,8 @@ namespace Beast.Tests
                     game.Tap(Bar + p[0]);
                     game.Until(() => Active(game, "Root/Canvas/" + p[1]), Net, p[1]);
                 }
+                Beast.Managers.PopupManager.Instance.Hide("UI/InboxView");
+                game.Until(() => !Active(game, "Root/Canvas/InboxView"), Net, "the inbox hidden by its path");
                 var mail = game.Me().L("hintList").First(x => (int)x["hintId"] == 1);
                 game.Until(() => (int)mail["amount"] == 0, Net, "the mail hint cleared");
                 game.Until(() => !Active(game, Bar + "hasNewMail"), Net, "the mail badge off");
@@ -129,7 +144,14 @@ namespace Beast.Tests
         public void TheShowcaseShowsOwnedHeroes()
         {
             using (var game = Home())
+            {
                 game.Until(() => Active(game, "Root/Canvas/HomeView/heroContainer/hero1/ani"), Net, "two heroes");
+                var view = game.Find("Root/Canvas/HomeView").GetComponent<HomeView>();
+                view.SetHeroes(Get<UserModel>().heroes.ConvertAll(x => x.itemId));
+                game.Wait(0.1f);
+                view.Show();
+                Assert.Equal(Get<UserModel>().heroes.Count, game.Find("Root/Canvas/HomeView/heroContainer").transform.childCount);
+            }
         }
 
         [Fact]
@@ -261,6 +283,18 @@ namespace Beast.Tests
                 Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.loop && s.clip.name == "Audios/HomeBgm");
                 game.Tap(Bar + "profileBtn");
                 Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
+                audio.Sfx.Play("Audios/ButtonClick", true);
+                audio.Sfx.Volume = 0.5f;
+                Assert.Contains(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.loop && s.volume == 0.5f && s.clip.name == "Audios/ButtonClick");
+                audio.Sfx.Stop("Audios/ButtonClick");
+                Assert.DoesNotContain(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
+                audio.Sfx.Play("Audios/ButtonClick", true);
+                Get<GlobalModel>().SeSwitch(false);
+                Assert.DoesNotContain(audio.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/ButtonClick");
+                audio.Bgm.Volume = 0.3f;
+                game.Restart();
+                game.PlayToHome();
+                Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Audios/HomeBgm" && s.volume == 0.3f);
             }
         }
 
@@ -353,6 +387,42 @@ namespace Beast.Tests
                     game.Until(() => session, Net, "the new session");
                     game.Tap(Note + "/btnYes");
                     game.Until(() => game.Text(Bar + "userName") == "Again", Net, "the name after the retry");
+                }
+                finally { server.Stop(); }
+            }
+        }
+
+        [Fact]
+        public void AnAnswerThatIsNotJsonDropsItsSuccessCallbacks()
+        {
+            using (var game = Home())
+            {
+                var port = game.Server.Port;
+                game.Server.Stop();
+                var listener = new HttpListener();
+                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                listener.Start();
+                var stale = false;
+                try
+                {
+                    var answered = listener.GetContextAsync().ContinueWith(t =>
+                    {
+                        var body = System.Text.Encoding.UTF8.GetBytes("<html>busy</html>");
+                        t.Result.Response.OutputStream.Write(body, 0, body.Length);
+                        t.Result.Response.Close();
+                    });
+                    Get<HttpService>().Post("01006", new WWWForm().Add("id", "1"), true).Success(() => stale = true);
+                    game.Until(() => answered.IsCompleted, Net, "the answer that is not JSON");
+                    game.Wait(1);
+                }
+                finally { listener.Stop(); listener.Close(); }
+                var server = GameServer.Start(port);
+                try
+                {
+                    var fresh = false;
+                    Get<HttpService>().Post("01006", new WWWForm().Add("id", "1"), true).Success(() => fresh = true);
+                    game.Until(() => fresh, Net, "the next answer");
+                    Assert.False(stale);
                 }
                 finally { server.Stop(); }
             }

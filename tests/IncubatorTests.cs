@@ -203,6 +203,12 @@ namespace Beast.Tests
                 game.Until(() => game.Find(bar + "incubatorProgressTxt") != null, Net, "the energy bar");
                 game.See(bar + "incubatorProgressTxt", "0/40");
                 game.See(bar + "eggInfoTip/items1/numTxt", "40");
+                var starts = 0;
+                ((MVCSContext)GameObject.Find("Root").GetComponent<ContextView>().context).dispatcher.AddListener(IncubatorEvent.Start, () => starts++);
+                Get<UserModel>().userIncubator.amount += 40;
+                for (int i = 0; i < 3; i++) Refresh(0);
+                game.Tap(bar + "StartBtn");
+                Assert.Equal(1, starts);
             }
         }
 

@@ -135,6 +135,7 @@ namespace Beast.Tests
                 UntilLogin(game);
                 Assert.True(string.IsNullOrEmpty(PlayerPrefs.GetString("user3rd")));
                 Assert.False(PlayerPrefs.HasKey("token"));
+                Assert.False(Facebook.Unity.FB.IsLoggedIn);
             }
         }
 

@@ -135,6 +135,17 @@ namespace Beast.Tests
         }
 
         [Fact]
+        public void ACallbackThatRegistersAnotherForItsPidLetsTheOthersRun()
+        {
+            var map = new Beast.Common.HttpCallbackMap<string, LitJson.JsonData>();
+            var calls = 0;
+            map.AddOnce("01006", () => { calls++; map.AddOnce("01006", () => { }); });
+            map.AddOnce("01006", () => calls++);
+            map.Call("01006", null);
+            Assert.Equal(2, calls);
+        }
+
+        [Fact]
         public void LogicMatchesSimilarColoursAndCombinesOnlyFromFive()
         {
             var logic = new MGLogic();

@@ -58,6 +58,7 @@ namespace Beast.Tests
                 Tap(game, view + "backBtn");
                 game.Until(() => game.Find("Root/Canvas/HomeCommonView") != null, what: "home");
                 Assert.Equal(BattleType.Nil, Get<BattleModel>().battleType);
+                Assert.False(Get<BattleModel>().isFighting);
             }
         }
 

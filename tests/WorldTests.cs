@@ -85,6 +85,7 @@ namespace Beast.Tests
                 Assert.Equal(2, GameServer.I(game.Me().ById("worlds", 2), "status"));
                 Assert.Equal(40, Gems(game));
                 game.Until(() => !Active(game, Cell2 + "lockImage"), Net, "world 2 open");
+                Assert.DoesNotContain(Engine.Roots, g => g.name == "0"); // no dot of the rebuilt row is left behind
                 game.Tap(Cell2 + "btn");
                 game.See(Stages + "worldNameTxt", "Ash Peaks");
             }

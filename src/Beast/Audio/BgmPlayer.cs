@@ -13,6 +13,7 @@ namespace Beast.Audio
 				if (this.bgmAudioSource == null)
 				{
 					this.bgmAudioSource = this.gameObject.AddComponent<AudioSource>();
+					this.bgmAudioSource.volume = this.Volume;
 				}
 				return this.bgmAudioSource;
 			}

@@ -9,7 +9,7 @@ namespace Beast.Audio
 		[SerializeField]
 		[Tooltip("Capacity of audiosource caches")]
 		private int capacity = 5;
-		private Stack<AudioSource> usedAudioSources = new Stack<AudioSource>();
+		private List<AudioSource> usedAudioSources = new List<AudioSource>();
 		private Stack<AudioSource> unusedAudioSources = new Stack<AudioSource>();
 
 		public int Capacity
@@ -20,7 +20,7 @@ namespace Beast.Audio
 
 		protected override void SetEnabled(bool value)
 		{
-			if (value)
+			if (!value)
 			{
 				foreach (var audioSource in this.usedAudioSources)
 				{
@@ -56,6 +56,7 @@ namespace Beast.Audio
 			{
                 
 				AudioSource audioSource = this.RentAudioSource();
+				this.usedAudioSources.Add(audioSource);
 
 				audioSource.clip = this.GetAudioClip(file);
 				audioSource.loop = loop;
@@ -100,6 +101,7 @@ namespace Beast.Audio
 
 		protected void ReturnAudioSource(AudioSource audioSource)
 		{
+			this.usedAudioSources.Remove(audioSource);
 			if (this.unusedAudioSources.Count < this.capacity)
 			{
 				this.unusedAudioSources.Push(audioSource);

@@ -71,7 +71,7 @@ namespace Beast.Common
         public void Leave()
         {
             this.timeSpend = 0;
-            this.isFighting = true;
+            this.isFighting = false;
             this.isGameOver = false;
             this.isPaused = false;
             this.cellKillNum = 0;

@@ -29,6 +29,7 @@ namespace Beast.Common
             {
                 rankIcons[i].SetActive((i + 1) == this.data.vo.ranking);
             }
+            StopAllCoroutines();
             StartCoroutine(SetPhoto());
 
             btnView.onClick.RemoveAllListeners();

@@ -21,7 +21,7 @@ namespace Beast.Common
         {
             if (callbacks.ContainsKey(key))
             {
-                foreach (object callback in callbacks[key])
+                foreach (object callback in callbacks[key].ToArray())
                 {
 					if(callback is Action)
 					{

@@ -249,6 +249,7 @@ namespace Beast.Common
                             {
                             });
                             error.RemoveOnce(pid);
+                            success.RemoveOnce(pid);
                             return;
                         }
                         // Guards run first, so they see the response before any pid callback.

@@ -189,6 +189,7 @@ namespace Beast.Common
                         ViewComponent.ShowEggEffect();
 
                         this.icon = egg;
+                        ViewComponent.StartBtn.onClick.RemoveAllListeners();
                         ViewComponent.StartBtn.onClick.AddListener(() =>
                         {
                             dispatcher.Dispatch(IncubatorEvent.Start);

@@ -48,7 +48,7 @@ namespace Beast.Common
         {
             var currentDateTime = DateTime.UtcNow;
             var ts2 = currentDateTime.TimeOfDay - new TimeSpan(0, 0, 0);
-            return ts2.TotalHours == CD_SECOND && ts2.TotalMinutes == CD_SECOND && ts2.TotalSeconds == CD_SECOND;
+            return ts2.Hours == CD_SECOND && ts2.Minutes == CD_SECOND && ts2.Seconds == CD_SECOND;
         }
 
         /// <summary>

@@ -68,8 +68,8 @@ namespace Beast.Common
         }
 
         /// <summary>
-        /// Detaches the previous dots and cursors from this object, then starts fresh lists for the
-        /// new row.
+        /// Detaches and destroys the previous dots and cursors, then starts fresh lists for the new
+        /// row.
         /// </summary>
         private void reset()
         {
@@ -78,7 +78,7 @@ namespace Beast.Common
                 cursors.ForEach(go =>
                 {
                     go.transform.SetParent(null);
-
+                    Destroy(go);
                     go = null;
                 });
             }
@@ -87,6 +87,7 @@ namespace Beast.Common
                 dots.ForEach(go =>
                 {
                     go.transform.SetParent(null);
+                    Destroy(go);
                     go = null;
                 });
             }

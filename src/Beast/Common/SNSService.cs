@@ -62,8 +62,8 @@ namespace Beast.Common
         }
 
         /// <summary>
-        /// The callback is stored in _callBack and read only when the friend query finishes, at the
-        /// end of the init, login and query chain.
+        /// The callback is stored in _callBack and read when the login fails or when the friend query
+        /// finishes, at the end of the init, login and query chain.
         /// </summary>
         public void GetFriends(Action<bool> callback = null)
         {
@@ -140,6 +140,10 @@ namespace Beast.Common
                 {
                     Debug.Log("Login Failed... " + ret.Error);
                     isLogin = false;
+                    if (_callBack != null)
+                    {
+                        _callBack(false);
+                    }
                 }
                 else
                 {
@@ -149,6 +153,7 @@ namespace Beast.Common
                     user.id = ret.AccessToken.UserId;
                     user.token = ret.AccessToken.TokenString;
                     isLogin = true;
+                    platfrom = "facebook";
                     // With no arguments this call binds to the private parameterless GetFriends,
                     // not the public overload, so _callBack keeps the callback stored earlier.
                     GetFriends();
@@ -244,8 +249,8 @@ namespace Beast.Common
                         // for each friend.
                         user.picture = (string)data["picture"]["data"]["url"];
                         // Friends are appended to the existing list, which only Logout replaces.
-                        var friendsData = data["friends"]["data"];
-                        if (friendsData.IsArray)
+                        var friendsData = data.ContainsKey("friends") ? data["friends"]["data"] : null;
+                        if (friendsData != null && friendsData.IsArray)
                         {
                             for (int i = 0; i < friendsData.Count; i++)
                             {

@@ -70,6 +70,8 @@ namespace Beast.Common
 
         protected override void Awake()
         {
+            base.Awake();
+            AddEventListener();
         }
 
         private void AddEventListener()

@@ -52,6 +52,7 @@ namespace Beast.Home {
 				x.transform.SetParent(null);
 				Destroy(x);
 			});
+			heroes.Clear();
 			if (heroContainer) {
 				var positons = new List<Vector3>();
 				var childCount = userHeroes.Count;

@@ -34,7 +34,7 @@ namespace Beast.Home {
 				var newIdx = 0;
 				while (count > 0) {
 					newIdx = UnityEngine.Random.Range(0, heros);
-					if (idx != newIdx) {
+					if (!sourceHeroes.Contains(user.heroes[newIdx])) {
 						idx = newIdx;
 						count--;
 						sourceHeroes.Add(user.heroes[newIdx]);

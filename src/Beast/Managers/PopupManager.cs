@@ -160,9 +160,10 @@ namespace Beast.Managers
 
     public void Hide(string uiType)
     {
-      // Looks up the instance stored under this name and does nothing when the slot is missing or
-      // null.
-      GameObject go; uiDict.TryGetValue(uiType, out go);
+      // Looks up the shown panel under the path's file name, as Popup by path named it, and does
+      // nothing when that name was never shown or no such panel is active.
+      string name = Path.GetFileName(uiType);
+      GameObject go = uiDict.ContainsKey(name) ? GameObject.Find(name) : null;
       if (go != null)
       {
         Hide(go);

@@ -72,9 +72,12 @@ namespace Beast.Tutorial
             dispatcher.Dispatch(GlobalEvent.OffLine);
         }
 
+        private GameObject incubatorView;
+
         private void OnViewEnable()
         {
-            var incubatorView = GameObject.Find("IncubatorView");
+            RemoveButtonListeners();
+            incubatorView = GameObject.Find("IncubatorView");
 
             incubatorView.transform
                             .Find("startBtn")
@@ -99,6 +102,7 @@ namespace Beast.Tutorial
                     OnComplete(0);
                 }
 
+                OnRemove();
                 Destroy(this);
             }
             else
@@ -207,6 +211,16 @@ namespace Beast.Tutorial
             dispatcher.RemoveListener(IncubatorEvent.OnViewEnable, OnViewEnable);
 
             dispatcher.RemoveListener(GlobalEvent.HttpError, OnError);
+            RemoveButtonListeners();
+        }
+
+        private void RemoveButtonListeners()
+        {
+            if (incubatorView != null)
+            {
+                incubatorView.transform.Find("startBtn").GetComponentInChildren<Button>(true).onClick.RemoveListener(OnClaim);
+                incubatorView.transform.Find("finishBtn").GetComponentInChildren<Button>(true).onClick.RemoveListener(OnFinish);
+            }
         }
     }
 }
