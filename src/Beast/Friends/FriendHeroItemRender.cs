@@ -36,6 +36,7 @@ namespace Beast.Friends
             heroData.vo = this.data.hero;
             hero.GetComponent<HeroRenderView>().SetData(heroData);
 
+            StopAllCoroutines();
             StartCoroutine(SetPhoto());
 
             if (TimeUtils.CD(this.data.endAt))
