@@ -30,12 +30,10 @@ namespace Beast.Home {
 			List<Data.VoUserHero> sourceHeroes;
 			if (heros > count) {
 				sourceHeroes = new List<Data.VoUserHero>();
-				var idx = -1;
 				var newIdx = 0;
 				while (count > 0) {
 					newIdx = UnityEngine.Random.Range(0, heros);
 					if (!sourceHeroes.Contains(user.heroes[newIdx])) {
-						idx = newIdx;
 						count--;
 						sourceHeroes.Add(user.heroes[newIdx]);
 					}
