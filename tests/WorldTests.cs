@@ -12,7 +12,7 @@ using static Beast.Tests.Game;
 
 namespace Beast.Tests
 {
-    // The world page and the road to a world battle (jobs W1-W11) as the player does them, and the rules they rest on.
+    // The world page and the road to a world battle as the player does them, and the rules they rest on.
     [Collection("Engine")]
     public class WorldTests
     {
