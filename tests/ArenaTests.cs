@@ -253,7 +253,7 @@ namespace Beast.Tests
             {
                 var user = Get<UserModel>();
                 foreach (var s in new[] { 4, 3600, 7200, -60, -120 }) // the first feud ends in a few seconds, which refreshes the list; two are over
-                    user.userRevange.Add(new VoUserRevange { id = 900 + user.userRevange.Count, attackerFlag = true, endAt = System.DateTime.UtcNow.AddSeconds(s).ToString("yyyy-MM-dd HH:mm:ss"),
+                    user.userRevange.Add(new VoUserRevange { id = 900 + user.userRevange.Count, attackerFlag = true, endAt = System.DateTime.UtcNow.AddSeconds(s).ToString(BeastServer.GameServer.DATE),
                         enemyInfo = user.profile, boxes = Enumerable.Range(1, 3).Select(b => new VoBox { id = b, boxId = b, rank = b }).ToList() });
                 Tap(game, Arena + "revangeBtn");
                 System.Func<string[]> times = () => game.Find("Root/Canvas/RevengeView").GetComponentsInChildren<UnityEngine.UI.Text>().Where(x => x.name == "remainingTimeTxt").Select(x => x.text).ToArray();

@@ -39,7 +39,7 @@ namespace Beast.Tests
         static bool Active(Game game, string path) { return game.Find(path) != null; }
         static T Home<T>() { return ((MVCSContext)UnityEngine.Object.FindObjectOfType<Beast.Home.HomeBootstrap>().context).injectionBinder.GetInstance<T>(); }
         static int Gems(Game game) { return game.Me().Amount(2); }
-        static string Now(int seconds) { return DateTime.UtcNow.AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss"); }
+        static string Now(int seconds) { return DateTime.UtcNow.AddSeconds(seconds).ToString(GameServer.DATE); }
 
         static void PassWorld1(Player p) { p.ById("worlds", 1)["status"] = 3; }
         static void Stage1Done(Player p) { p.ById("worlds", 1)["stages"].AsArray().Add(new JsonObject { ["id"] = 1, ["updated"] = 1, ["stageId"] = 1, ["star"] = 2, ["status"] = 1 }); }
