@@ -152,13 +152,13 @@ namespace Beast.Home
 			}
 			view.SetCDInfo(string.Format("{0}", model.CD()).Substring(0, 8), model.CostItemId(), model.CostItemNum());
 			cdDownCounter = Observable.Timer(TimeSpan.FromSeconds(1.0)).RepeatSafe().SkipWhile((long x) => model.IsIncubatorComplete())
-				.SkipWhile((long x) => user.userIncubator.status == 0)
+				.SkipWhile((long x) => user.userIncubator.status == IncubatorModel.NOT_ENOUGH)
 				.Subscribe(delegate
 				{
 					view.SetCDInfo(string.Format("{0}", model.CD()).Substring(0, 8), model.CostItemId(), model.CostItemNum());
-					if (model.IsIncubatorComplete() && user.userIncubator.status != 0)
+					if (model.IsIncubatorComplete() && user.userIncubator.status != IncubatorModel.NOT_ENOUGH)
 					{
-						user.userIncubator.status = 3;
+						user.userIncubator.status = IncubatorModel.INCUBATED;
 						RefreshView();
 					}
 				})
@@ -227,27 +227,27 @@ namespace Beast.Home
 			}
 			switch (userIncubator.status)
 			{
-			case 0:
+			case IncubatorModel.NOT_ENOUGH:
 				view.SetStatusNotEnough();
 				view.SetEgg(null);
 				break;
-			case 1:
+			case IncubatorModel.NOT_START:
 				view.SetStatusNotStart();
 				view.SetEgg(CfgService._sheets.TbIncubator.Find((XlsIncubator x) => x.level == userIncubator.level).pictureNum);
 				break;
-			case 2:
+			case IncubatorModel.INCUBATING:
 				view.SetStatusIncubating();
 				view.SetEgg(CfgService._sheets.TbIncubator.Find((XlsIncubator x) => x.level == userIncubator.level).pictureNum);
 				TimerManager.Remove(tid);
 				RefreshCD();
 				dispatcher.Dispatch(GlobalEvent.ShowIncubatingEffect);
 				break;
-			case 3:
+			case IncubatorModel.INCUBATED:
 				view.SetStatusIncubated();
 				view.SetEgg(CfgService._sheets.TbIncubator.Find((XlsIncubator x) => x.level == userIncubator.level).pictureNum);
 				dispatcher.Dispatch(GlobalEvent.ShowIncubatedEffect);
 				break;
-			case 4:
+			case IncubatorModel.COMPLETE:
 				view.SetStatusComplete();
 				view.SetEgg(null);
 				break;
