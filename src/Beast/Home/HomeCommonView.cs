@@ -54,8 +54,8 @@ namespace Beast.Home {
 
 		protected override void Awake() {
 			base.Awake();
-			foreach (var nav in nav.items) {
-				nav.onValueChanged.AddListener(OnNav);
+			foreach (var toggle in nav.items) {
+				toggle.onValueChanged.AddListener(OnNav);
 			}
 		}
 
