@@ -95,7 +95,7 @@ namespace Beast.Home {
 			if (value < max) {
 				valueStr = value.ToString();
 			} else {
-				valueStr = ((int)(value / 1000)).ToString() + "k";
+				valueStr = (value / 1000).ToString() + "k";
 			}
 			return valueStr;
 		}
