@@ -304,13 +304,13 @@ namespace Beast.Home {
 					hasNewFriend = x.amount > 0;
 					//未处理的好友
 					user.friends.ForEach(friend => {
-						var tid = friend.friendTask.Find(xxx => xxx.taskId == x.id);
-						if (tid != null) {
-							var progress = tid.progress;
+						var task = friend.friendTask.Find(xxx => xxx.taskId == x.id);
+						if (task != null) {
+							var progress = task.progress;
 							var taskNum = CfgService._sheets.TbTaskDemand.Find(xxx => {
 								return xxx.id == x.id;
 							}).taskNumber;
-							if (progress >= taskNum && !tid.status) {
+							if (progress >= taskNum && !task.status) {
 								friendNotHandleNum++;
 							}
 							
