@@ -26,13 +26,13 @@ namespace Beast.Home {
 
 		private void UpdateShowHeroes() {
 			var count = 3;
-			var heros = user.heroes.Count;
+			var heroCount = user.heroes.Count;
 			List<Data.VoUserHero> sourceHeroes;
-			if (heros > count) {
+			if (heroCount > count) {
 				sourceHeroes = new List<Data.VoUserHero>();
 				var newIdx = 0;
 				while (count > 0) {
-					newIdx = UnityEngine.Random.Range(0, heros);
+					newIdx = UnityEngine.Random.Range(0, heroCount);
 					if (!sourceHeroes.Contains(user.heroes[newIdx])) {
 						count--;
 						sourceHeroes.Add(user.heroes[newIdx]);
