@@ -162,8 +162,7 @@ namespace Beast.Home
 					{
 						var awards = new System.Collections.Generic.List<VoUserItem>();
 						var awardsData = res["display"]["awards"];
-						var ie = awardsData as System.Collections.ICollection;
-						if (ie.Count > 0)
+						if (awardsData.Count > 0)
 						{
 							foreach (JsonData itemData in awardsData)
 							{
@@ -193,8 +192,7 @@ namespace Beast.Home
 					{
 						var awards = new System.Collections.Generic.List<VoUserItem>();
 						var awardsData = res["display"]["awards"];
-						var ie = awardsData as System.Collections.ICollection;
-						if (ie.Count > 0)
+						if (awardsData.Count > 0)
 						{
 							foreach (JsonData itemData in awardsData)
 							{
