@@ -87,16 +87,16 @@ namespace Beast.Tutorial
 
         public void Done(int id, Action<bool> callback)
         {
-            XlsTutorial temp = conf.sheets.TbTutorial.Find(x => x.id == id);
-            if (temp != null)
+            XlsTutorial step = conf.sheets.TbTutorial.Find(x => x.id == id);
+            if (step != null)
             {
                 var data = new DataFirebase();
                 data.type = "tutorial";
-                data.name = "tutorial_v" + temp.version + "_" + temp.id;
+                data.name = "tutorial_v" + step.version + "_" + step.id;
                 dispatcher.Dispatch(GlobalEvent.Firebase, data);
-                if (temp.kid != 0)
+                if (step.kid != 0)
                 {
-                    Commit(temp.kid, callback);
+                    Commit(step.kid, callback);
                 }
                 else
                 {
