@@ -54,8 +54,8 @@ namespace Beast.Home {
 
 		protected override void Awake() {
 			base.Awake();
-			foreach (var nav in nav.items) {
-				nav.onValueChanged.AddListener(OnNav);
+			foreach (var toggle in nav.items) {
+				toggle.onValueChanged.AddListener(OnNav);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace Beast.Home {
 			if (value < max) {
 				valueStr = value.ToString();
 			} else {
-				valueStr = ((int)(value / 1000)).ToString() + "k";
+				valueStr = (value / 1000).ToString() + "k";
 			}
 			return valueStr;
 		}
