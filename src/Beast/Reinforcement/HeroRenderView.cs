@@ -37,17 +37,17 @@ namespace Beast.Reinforcement
 
         void Awake()
         {
-            checkGOs.ForEach((xx) => xx.SetActive(false));
+            checkGOs.ForEach((go) => go.SetActive(false));
             if (Select != null)
             {
                 Select.onValueChanged = ChangeValue;
             }
         }
 
-        void ChangeValue(bool boo)
+        void ChangeValue(bool value)
         {
-            heroData.select = boo;
-            checkGOs.ForEach((xx) => xx.SetActive(heroData.select));
+            heroData.select = value;
+            checkGOs.ForEach((go) => go.SetActive(heroData.select));
             heroData.OnUpdatedData.TryCall(heroData);
         }
 
@@ -60,7 +60,7 @@ namespace Beast.Reinforcement
             if (Select != null)
             {
                 Select.IsOn = heroData.select;
-                checkGOs.ForEach((xx) => xx.SetActive(heroData.select));
+                checkGOs.ForEach((go) => go.SetActive(heroData.select));
             }
             var item = CfgService._sheets.TbCardEvolutionBackground.Find((x) => heroData.vo.star == x.star);
             if (item != null)
@@ -69,12 +69,12 @@ namespace Beast.Reinforcement
             }
             if (heroData.vo.evolveCount > 0)
             {
-                var xxx = CfgService._sheets.TbCardEvolutionBackground.Find((x) => heroData.vo.evolveCount == x.evolutionTimes);
-                if (xxx != null && xxx.iconFrameNumber != "none")
+                var evolution = CfgService._sheets.TbCardEvolutionBackground.Find((x) => heroData.vo.evolveCount == x.evolutionTimes);
+                if (evolution != null && evolution.iconFrameNumber != "none")
                 {
 
-                    FrameBottomLeft.LoadAsnyc(Res.Items(xxx.iconFrameNumber));
-                    FrameTopRight.LoadAsnyc(Res.Items(xxx.iconFrameNumber));
+                    FrameBottomLeft.LoadAsnyc(Res.Items(evolution.iconFrameNumber));
+                    FrameTopRight.LoadAsnyc(Res.Items(evolution.iconFrameNumber));
                     FrameBottomLeft.gameObject.SetActive(true);
                     FrameTopRight.gameObject.SetActive(true);
                 }
@@ -89,7 +89,7 @@ namespace Beast.Reinforcement
             {
                 Select.IsOn = false;
                 heroData.select = false;
-                checkGOs.ForEach((xx) => xx.SetActive(false));
+                checkGOs.ForEach((go) => go.SetActive(false));
             };
         }
 
