@@ -80,8 +80,8 @@ namespace Beast.Reinforcement
 
         void SetNextInfo()
         {
-            var precent = CfgService._sheets.TbConfig.Find((x) => x.key == "HERO_MAX_LEVEL_INCREASE").value;
-            var nextLevel = enhanceHero.maxLevel + precent;
+            var addLevel = CfgService._sheets.TbConfig.Find((x) => x.key == "HERO_MAX_LEVEL_INCREASE").value;
+            var nextLevel = enhanceHero.maxLevel + addLevel;
             var nextAtk = 0;
             var nextHp = 0;
             var evol = CfgService._sheets.TbHeroEvolve.Of(enhanceHero.itemId);
