@@ -81,15 +81,15 @@ namespace Beast.Reinforcement
         {
             list.Sort((a, b) =>
             {
-                var temp1 = (DataMaterialRender)a;
-                var temp2 = (DataMaterialRender)b;
-                if (temp1.grade == temp2.grade)
+                var materialA = (DataMaterialRender)a;
+                var materialB = (DataMaterialRender)b;
+                if (materialA.grade == materialB.grade)
                 {
-                    return temp1.vo.itemId - temp2.vo.itemId;
+                    return materialA.vo.itemId - materialB.vo.itemId;
                 }
                 else
                 {
-                    return temp2.grade - temp1.grade;
+                    return materialB.grade - materialA.grade;
                 }
             });
         }
@@ -127,17 +127,17 @@ namespace Beast.Reinforcement
             levelUpData.materialNums = new List<int>();
             materials.ForEach(x =>
             {
-                var temp = x as DataMaterialRender;
-                if (temp.value > 0)
+                var material = x as DataMaterialRender;
+                if (material.value > 0)
                 {
-                    if (levelUpData.materialIds.Contains(temp.vo.id))
+                    if (levelUpData.materialIds.Contains(material.vo.id))
                     {
-                        levelUpData.materialNums[levelUpData.materialIds.IndexOf(temp.vo.id)] = temp.value;
+                        levelUpData.materialNums[levelUpData.materialIds.IndexOf(material.vo.id)] = material.value;
                     }
                     else
                     {
-                        levelUpData.materialIds.Add(temp.vo.id);
-                        levelUpData.materialNums.Add(temp.value);
+                        levelUpData.materialIds.Add(material.vo.id);
+                        levelUpData.materialNums.Add(material.value);
                     }
                 }
             });
@@ -164,17 +164,17 @@ namespace Beast.Reinforcement
             List<int> consumeMaterialNums = new List<int>();
             materials.ForEach(x =>
             {
-                var temp = x as DataMaterialRender;
-                if (temp.value > 0)
+                var material = x as DataMaterialRender;
+                if (material.value > 0)
                 {
-                    if (consumeMaterialIds.Contains(temp.vo.id))
+                    if (consumeMaterialIds.Contains(material.vo.id))
                     {
-                        consumeMaterialNums[consumeMaterialIds.IndexOf(temp.vo.id)] = temp.value;
+                        consumeMaterialNums[consumeMaterialIds.IndexOf(material.vo.id)] = material.value;
                     }
                     else
                     {
-                        consumeMaterialIds.Add(temp.vo.id);
-                        consumeMaterialNums.Add(temp.value);
+                        consumeMaterialIds.Add(material.vo.id);
+                        consumeMaterialNums.Add(material.value);
                     }
                 }
             });
@@ -183,7 +183,7 @@ namespace Beast.Reinforcement
                 EquipmentLevelUpResult result = reinforceModel.TryLevelUp(equipment.id, consumeMaterialIds, consumeMaterialNums);
 
                 //消耗不足提示检查
-                var temp = user.properties.Find(x => x.itemId == result.costItemId);
+                var costProperty = user.properties.Find(x => x.itemId == result.costItemId);
                 var upConf = CfgService._sheets.TbEquipment.Find(x => x.id == equipment.itemId && x.level == result.level);
                 string effectText = string.Empty;
                 if (upConf != null)
@@ -191,7 +191,7 @@ namespace Beast.Reinforcement
                     effectText = upConf.equipmentEffectDescribe;
                 }
 
-                if (temp.amount >= result.costItemCount)
+                if (costProperty.amount >= result.costItemCount)
                 {
                     isEnoughCoin = true;
                 }
@@ -199,8 +199,8 @@ namespace Beast.Reinforcement
                 {
                     isEnoughCoin = false;
                 }
-                string index = CfgService._sheets.TbCurrency.Of(result.costItemId).pictureNumber;
-                ViewComponent.SetUpgradeInfo(index, result.costItemCount, result.expGet, result.level > equipment.level ? 1 : result.progress, result.level, effectText);
+                string costIcon = CfgService._sheets.TbCurrency.Of(result.costItemId).pictureNumber;
+                ViewComponent.SetUpgradeInfo(costIcon, result.costItemCount, result.expGet, result.level > equipment.level ? 1 : result.progress, result.level, effectText);
             }
             else
             {
