@@ -43,10 +43,10 @@ namespace Beast.Reinforcement
 
         private void InitView()
         {
-            var temp = model.user.heroTeam.Find(x => x.hero != null && x.hero.id == model.SelectedHero.id);
-            if (temp != null)
+            var slot = model.user.heroTeam.Find(x => x.hero != null && x.hero.id == model.SelectedHero.id);
+            if (slot != null)
             {
-                view.SetHero(model.SelectedHero, temp != null ? temp.pos : -1);
+                view.SetHero(model.SelectedHero, slot != null ? slot.pos : -1);
             }
             else
             {
