@@ -187,9 +187,9 @@ namespace Beast.Reinforcement
                     return;
                 }
 
-                HeroLevelUpData data1 = new HeroLevelUpData();
-                data1.heroId = hero.id;
-                data1.consuemHeroIds = consumeHeroIds;
+                HeroLevelUpData levelUpData = new HeroLevelUpData();
+                levelUpData.heroId = hero.id;
+                levelUpData.consuemHeroIds = consumeHeroIds;
                 if (hasSuperHero)
                 {
                     dispatcher.Dispatch(GlobalEvent.Notification, new NSBody()
@@ -200,13 +200,13 @@ namespace Beast.Reinforcement
                             | NSStyle.TipsToggle,
                             callback = (s) =>
                             {
-                                dispatcher.Dispatch(HeroReinforcementEvent.LevelUp, data1);
+                                dispatcher.Dispatch(HeroReinforcementEvent.LevelUp, levelUpData);
                             }
                         });
                 }
                 else
                 {
-                    dispatcher.Dispatch(HeroReinforcementEvent.LevelUp, data1);
+                    dispatcher.Dispatch(HeroReinforcementEvent.LevelUp, levelUpData);
                 }
             }
             else
