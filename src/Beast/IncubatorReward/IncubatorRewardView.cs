@@ -143,9 +143,9 @@ namespace Beast.IncubatorReward {
                 {
                     stage3Shards[index].SetActive(true);
                     stage3Items[index].SetActive(false);
-                    var heroshard = new HeroCardLite(stage3Shards[index]);
+                    var card = new HeroCardLite(stage3Shards[index]);
                     var shard = rewards[index] as TShard;
-                    heroshard.Refresh(shard.vo);
+                    card.Refresh(shard.vo);
                     numTxts[index].text = "X " + shard.vo.amount;
                     numTxts[index].gameObject.SetActive(true);
                 }
@@ -173,8 +173,8 @@ namespace Beast.IncubatorReward {
         {
             itemGO.SetActive(false);
             shardGO.SetActive(true);
-            var heroshard = new HeroCardLite(shardGO.transform.Find("HeroRender").gameObject);
-            heroshard.Refresh(shard.vo);
+            var card = new HeroCardLite(shardGO.transform.Find("HeroRender").gameObject);
+            card.Refresh(shard.vo);
             shardName.text = shard.vo.name.i18n();
             shardPb.SetValue((float)shard.vo.amount / shard.total);
             shardPbTxt.text = shard.vo.amount + " / " + shard.total; 
@@ -235,40 +235,40 @@ namespace Beast.IncubatorReward {
             var rewards = new List<object>();
             globalModel.rewards.ForEach(x => {
                 // 宝箱碎片
-                var hshard = user.shards.Find(xxx => { return xxx.itemId == x.itemId; } );
-                if(hshard != null)
+                var userShard = user.shards.Find(s => { return s.itemId == x.itemId; } );
+                if(userShard != null)
                 {
                     var shard = new TShard();
-                    shard.vo = hshard;
-                    var hero = CfgExt.Of(CfgService._sheets.TbShard, hshard.itemId);
-                    var cshard = CfgExt.Of(CfgService._sheets.TbHeroSynthesis, hero.star, hshard.combinedCount+1);
-                    shard.total = cshard.combineNum;
-                    hshard.name = hero.name;
+                    shard.vo = userShard;
+                    var xlsShard = CfgExt.Of(CfgService._sheets.TbShard, userShard.itemId);
+                    var synthesis = CfgExt.Of(CfgService._sheets.TbHeroSynthesis, xlsShard.star, userShard.combinedCount+1);
+                    shard.total = synthesis.combineNum;
+                    userShard.name = xlsShard.name;
                     rewards.Add(shard);
                 }
 
 
-                var euu= user.equipmentUpgradeMaterials.Find(xxx => { return xxx.itemId == x.itemId; });
-                if(euu != null)
+                var upgradeMaterial= user.equipmentUpgradeMaterials.Find(m => { return m.itemId == x.itemId; });
+                if(upgradeMaterial != null)
                 {
-                    x.icon = euu.icon;
-                    x.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
+                    x.icon = upgradeMaterial.icon;
+                    x.name = CfgService._sheets.TbMaterial.Find(xlsMaterial => { return xlsMaterial.id == x.itemId; }).materialName;
                     rewards.Add(x);
                 }
 
                 // 进化材料
-                var heu = user.heroEvolveMaterials.Find(xxx => { return xxx.itemId == x.itemId; });
-                if (heu != null) {
-                    x.name = CfgService._sheets.TbMaterial.Find(xxxxx => { return xxxxx.id == x.itemId; }).materialName;
-                    x.icon = heu.icon;
+                var evolveMaterial = user.heroEvolveMaterials.Find(m => { return m.itemId == x.itemId; });
+                if (evolveMaterial != null) {
+                    x.name = CfgService._sheets.TbMaterial.Find(xlsMaterial => { return xlsMaterial.id == x.itemId; }).materialName;
+                    x.icon = evolveMaterial.icon;
                     rewards.Add(x);
                 }
                 // 金币、钻石
-                var hp = user.properties.Find(xxx => { return xxx.itemId == x.itemId; });
-                if(hp!= null)
+                var property = user.properties.Find(p => { return p.itemId == x.itemId; });
+                if(property!= null)
                 {
-                    x.name = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).nameEn;
-                    x.icon = CfgService._sheets.TbCurrency.Find(xxxxx => { return xxxxx.id == x.itemId; }).pictureNumber;
+                    x.name = CfgService._sheets.TbCurrency.Find(currency => { return currency.id == x.itemId; }).nameEn;
+                    x.icon = CfgService._sheets.TbCurrency.Find(currency => { return currency.id == x.itemId; }).pictureNumber;
                     rewards.Add(x);
                 }
                 
