@@ -49,24 +49,24 @@ namespace Beast.Friends
             List<object> list = new List<object>();
             user.friends.ForEach(friend =>
             {
-                DataFriendHeroItemRender da = new DataFriendHeroItemRender();
-                da.level = friend.profile.level;
-                da.point = friend.friendPoints;
-                da.endAt = friend.cdEndAt;
+                DataFriendHeroItemRender heroItem = new DataFriendHeroItemRender();
+                heroItem.level = friend.profile.level;
+                heroItem.point = friend.friendPoints;
+                heroItem.endAt = friend.cdEndAt;
                 for (int i = 0; i < friend.arenaHeroTeam.Count; i++)
                 {
                     if (friend.arenaHeroTeam[i].hero != null)
                     {
-                        da.hero = friend.arenaHeroTeam[i].hero;
+                        heroItem.hero = friend.arenaHeroTeam[i].hero;
                         break;
                     }
                 }
-                Vo3rdUser user = sns.friends.Find(x => x.id == friend.facebookId);
-                if (user == null) return;
-                da.facebookId = friend.facebookId;
-                da.name = user.name;
-                da.photo = user.picture;
-                if (da.hero != null) list.Add(da);
+                Vo3rdUser snsFriend = sns.friends.Find(x => x.id == friend.facebookId);
+                if (snsFriend == null) return;
+                heroItem.facebookId = friend.facebookId;
+                heroItem.name = snsFriend.name;
+                heroItem.photo = snsFriend.picture;
+                if (heroItem.hero != null) list.Add(heroItem);
 
             });
             view.list.SetData(list);
