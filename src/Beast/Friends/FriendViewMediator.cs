@@ -122,10 +122,10 @@ namespace Beast.Friends
 
             CfgService._sheets.TbFacebookFriendInvite.ForEach(x =>
             {
-                VoInviteReward mileStone2 = user.mileStones.Find(xxx => xxx.facebookFriendInviteId == x.id);
-                if (user.friends.Count >= x.end && !mileStone2.status)
+                VoInviteReward userMileStone = user.mileStones.Find(m => m.facebookFriendInviteId == x.id);
+                if (user.friends.Count >= x.end && !userMileStone.status)
                 {
-                    mileStone = mileStone2;
+                    mileStone = userMileStone;
                     view.SetRewardState(true);
                     view.SetReward1(x.displayIconId, x.displayNumber);
                 }
@@ -158,11 +158,11 @@ namespace Beast.Friends
                         item.tDes = x.description;
                         item.itemIcon = x.displayIconId;
                         item.itemNum = x.displayNumber;
-                        DataFriendTask task = friend.friendTask.Find(xxx=>xxx.taskId == x.id);
+                        DataFriendTask task = friend.friendTask.Find(t => t.taskId == x.id);
 
                         item.id = task.id;
                         int current = task.progress;
-                        int total = CfgService._sheets.TbTaskDemand.Find(xxx => xxx.id == x.id).taskNumber;
+                        int total = CfgService._sheets.TbTaskDemand.Find(d => d.id == x.id).taskNumber;
                         item.progress = current;
                         item.total = total;
                         if (current >= total)
@@ -201,11 +201,11 @@ namespace Beast.Friends
                             item.tDes = x.description;
                             item.itemIcon = x.displayIconId;
                             item.itemNum = x.displayNumber;
-                            DataFriendTask task = friend.friendTask.Find(xxx => xxx.taskId == x.id);
+                            DataFriendTask task = friend.friendTask.Find(t => t.taskId == x.id);
 
                             item.id = task.id;
                             int current = task.progress;
-                            int total = CfgService._sheets.TbTaskDemand.Find(xxx => xxx.id == x.id).taskNumber;
+                            int total = CfgService._sheets.TbTaskDemand.Find(d => d.id == x.id).taskNumber;
                             item.progress = current;
                             item.total = total;
                             if (current >= total)
