@@ -101,8 +101,8 @@ namespace Beast.Friends
             }
             else
             {
-                ListView l = subView.GetComponentInChildren<ListView>();
-                l.SetData(data.tasks);
+                ListView listView = subView.GetComponentInChildren<ListView>();
+                listView.SetData(data.tasks);
             }
             subView.transform.SetParent(transform);
             subView.transform.localScale = Vector3.one;
