@@ -22,13 +22,13 @@ namespace Beast.Quest
                 if (Success(res))
                 {
                     var rewards = new List<VoUserItem>();
-                    var warr = res["display"]["awards"];
+                    var awards = res["display"]["awards"];
 
-                    if (warr.Count > 0)
+                    if (awards.Count > 0)
                     {
-                        foreach (JsonData w in warr)
+                        foreach (JsonData award in awards)
                         {
-                            rewards.Add(w.ToObject<VoUserItem>());
+                            rewards.Add(award.ToObject<VoUserItem>());
                         }
                     }
 
