@@ -175,11 +175,11 @@ namespace Beast.Quest
                     render.type = cfg.type;
                     render.rewardId = achievement.taskRewardId;
                     if(achievement.completedTimes > achievement.rewardedTimes)
-                        render.status = 2;
+                        render.status = AchievementItemRender.CLAIM_STATUS;
                     else if(achievement.completedTimes == cfg.repeatTimes)
-                        render.status = 3;
+                        render.status = AchievementItemRender.CLAIMED_STATUS;
                     else if(cfg.taskJumpDescription != "none")
-                        render.status = 1;
+                        render.status = AchievementItemRender.GO_STATUS;
                     
                     var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == achievement.taskId);
 
@@ -236,11 +236,11 @@ namespace Beast.Quest
                     render.type = cfg.type;
                     render.rewardId = task.taskRewardId;
                     if(task.completedTimes > task.rewardedTimes)
-                        render.status = render.seconds>=0 ? 2 :4;
+                        render.status = render.seconds>=0 ? QuestItemRender.CLAIM_STATUS :QuestItemRender.EXPIRED;
                     else if(task.completedTimes == cfg.repeatTimes)
-                        render.status = 3;
+                        render.status = QuestItemRender.CLAIMED_STATUS;
                     else if(cfg.taskJumpDescription != "none")
-                        render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? 1 : 4;
+                        render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? QuestItemRender.GO_STATUS : QuestItemRender.EXPIRED;
                     
                     var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == task.taskId);
                     render.total = demandCfg.taskNumber;
@@ -294,11 +294,11 @@ namespace Beast.Quest
                 render.type = cfg.type;
                 render.rewardId = achievement.taskRewardId;
                 if(achievement.completedTimes > achievement.rewardedTimes)
-                    render.status = 2;
+                    render.status = AchievementItemRender.CLAIM_STATUS;
                 else if(achievement.completedTimes == cfg.repeatTimes)
-                    render.status = 3;
+                    render.status = AchievementItemRender.CLAIMED_STATUS;
                 else if(cfg.taskJumpDescription != "none")
-                    render.status = 1;
+                    render.status = AchievementItemRender.GO_STATUS;
                 
                 var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == achievement.taskId);
 
@@ -349,11 +349,11 @@ namespace Beast.Quest
                 render.type = cfg.type;
                 render.rewardId = task.taskRewardId;
                 if(task.completedTimes > task.rewardedTimes)
-                    render.status = render.seconds>=0 ? 2 :4;
+                    render.status = render.seconds>=0 ? QuestItemRender.CLAIM_STATUS :QuestItemRender.EXPIRED;
                 else if(task.completedTimes == cfg.repeatTimes)
-                    render.status = 3;
+                    render.status = QuestItemRender.CLAIMED_STATUS;
                 else if(cfg.taskJumpDescription != "none")
-                    render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? 1 : 4;
+                    render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? QuestItemRender.GO_STATUS : QuestItemRender.EXPIRED;
                 
                 var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == task.taskId);
 
