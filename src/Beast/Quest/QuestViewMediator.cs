@@ -358,8 +358,7 @@ namespace Beast.Quest
                 var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == task.taskId);
 
                 render.total = demandCfg.taskNumber;
-                var tmp = task.taskDemandList[0].curNumber;
-                render.current =  Math.Min(render.total,tmp);
+                render.current =  Math.Min(render.total,task.taskDemandList[0].curNumber);
 
                 quests.Add(render);
             });
