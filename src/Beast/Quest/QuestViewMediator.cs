@@ -147,8 +147,8 @@ namespace Beast.Quest
                 if(achievement.id == this.achievement.id){
                     
                     DataAchievementItemRender render = new DataAchievementItemRender();
-                    var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
-                    var cfg = l[0];
+                    var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
+                    var cfg = cfgs[0];
 
                     render.id = achievement.id;
                     render.title = cfg.nameEn;
@@ -162,10 +162,10 @@ namespace Beast.Quest
 
 
                     render.items.Add(item);
-                    if(l.Count >1)
+                    if(cfgs.Count >1)
                     {
                         item = new ShowItemData();
-                        var cfg2 = l[1];
+                        var cfg2 = cfgs[1];
                         item.displayType = cfg2.displayType; 
                         item.itemImage = cfg2.displayIconId; 
                         item.amount = cfg2.displayNumber; 
@@ -207,8 +207,8 @@ namespace Beast.Quest
                 if(task.id == quest.id){
                     
                     DataQuestItemRender render = new DataQuestItemRender();
-                    var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
-                    var cfg = l[0];
+                    var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
+                    var cfg = cfgs[0];
 
                     render.seconds = quest.seconds;
                     render.id = task.id;
@@ -223,10 +223,10 @@ namespace Beast.Quest
                     render.taskIcon =cfg.pictureNumber;
 
                     render.items.Add(item);
-                    if(l.Count >1)
+                    if(cfgs.Count >1)
                     {
                         item = new ShowItemData();
-                        var cfg2 = l[1];
+                        var cfg2 = cfgs[1];
                         item.displayType = cfg2.displayType; 
                         item.itemImage = cfg2.displayIconId; 
                         item.amount = cfg2.displayNumber; 
@@ -266,8 +266,8 @@ namespace Beast.Quest
             achievements = new List<object>();
             user.achievements.ForEach(achievement =>{
                 DataAchievementItemRender render = new DataAchievementItemRender();
-                var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
-                var cfg = l[0];
+                var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
+                var cfg = cfgs[0];
 
                 render.id = achievement.id;
                 render.title = cfg.nameEn;
@@ -279,10 +279,10 @@ namespace Beast.Quest
                 item.amount = cfg.displayNumber;
                 render.icon = cfg.pictureNumber;
                 render.items.Add(item);
-                if(l.Count >1)
+                if(cfgs.Count >1)
                 {
                     item = new ShowItemData();
-                    var cfg2 = l[1];
+                    var cfg2 = cfgs[1];
                     item.displayType = cfg2.displayType; 
                     item.itemImage = cfg2.displayIconId; 
                     item.amount = cfg2.displayNumber; 
@@ -317,8 +317,8 @@ namespace Beast.Quest
             quests = new List<object>();
             taskList.ForEach(task =>{
                 DataQuestItemRender render = new DataQuestItemRender();
-                var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
-                var cfg = l[0];
+                var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
+                var cfg = cfgs[0];
                 if(cfg.effectiveTimeStart>0){
                     double serverTime =  ( DateTime.UtcNow.TimeOfDay - new TimeSpan(0,0,0)).TotalSeconds;
                     double passTime =  serverTime - cfg.effectiveTimeStart;
@@ -336,10 +336,10 @@ namespace Beast.Quest
                 item.itemImage = cfg.displayIconId;
                 item.amount = cfg.displayNumber;
                 render.items.Add(item);
-                if(l.Count >1)
+                if(cfgs.Count >1)
                 {
                     item = new ShowItemData();
-                    var cfg2 = l[1];
+                    var cfg2 = cfgs[1];
                     item.displayType = cfg2.displayType; 
                     item.itemImage = cfg2.displayIconId; 
                     item.amount = cfg2.displayNumber; 
