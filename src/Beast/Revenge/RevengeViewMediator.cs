@@ -69,20 +69,20 @@ namespace Beast.Revenge
                         int times = rec.startNumberTimes;
                         itemData.atkTimes.Add(times);
                         itemData.rewardStatus.Add(itemData.userTimes >= times);
-                        string icon = CfgService._sheets.TbBox.Find(xxx => x.boxes[idx].boxId == xxx.id).pictureNumber;
+                        string icon = CfgService._sheets.TbBox.Find(box => x.boxes[idx].boxId == box.id).pictureNumber;
                         itemData.boxIcons.Add(icon);
                     }
-                    var cost = CfgService._sheets.TbRevengeConsume.Find(xxx => xxx.winAtkNumber == itemData.userTimes);
+                    var cost = CfgService._sheets.TbRevengeConsume.Find(c => c.winAtkNumber == itemData.userTimes);
                     itemData.costId = cost.currencyId;
                     itemData.costIcon = CfgService._sheets.TbCurrency.Of(cost.currencyId).pictureNumber;
                     itemData.costNum = cost.amount;
 
                     itemData.onSyn = InitView;
                     itemData.rewardDetails = new List<DataRevengeRewardDetail>();
-                    x.boxes.ForEach(xx =>
+                    x.boxes.ForEach(box =>
                     {
                         DataRevengeRewardDetail detailData = new DataRevengeRewardDetail();
-                        var xlsbox = CfgService._sheets.TbBox.Find(xxx => xxx.id == xx.boxId);
+                        var xlsbox = CfgService._sheets.TbBox.Find(b => b.id == box.boxId);
                         detailData.icon = xlsbox.displayPictureId;
                         detailData.num = xlsbox.displayNumber;
                         itemData.rewardDetails.Add(detailData);
