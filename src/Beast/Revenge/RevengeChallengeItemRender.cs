@@ -167,11 +167,11 @@ namespace Beast.Revenge {
             }
 
             for (int i = 0; i < boxBtns.Count; i++) {
-                var tmp = i;
+                var index = i;
 				boxBtns[i].onClick.RemoveAllListeners();
                 boxBtns[i].onClick.AddListener(() => {
-					showIndex = tmp;
-                    revangeRewards[tmp].SetActive(true);
+					showIndex = index;
+                    revangeRewards[index].SetActive(true);
 					canlelBtn.gameObject.SetActive(true);
 					
                 });
