@@ -101,10 +101,10 @@ namespace Beast.World
 
         public override void Execute()
         {
-            int heroPos = (int)evt.data;
-            if (model.HeroCDVerity(heroPos))
+            int heroId = (int)evt.data;
+            if (model.HeroCDVerity(heroId))
             {
-                model.HeroCDFinish(heroPos);
+                model.HeroCDFinish(heroId);
             }
             else
             {
@@ -127,10 +127,10 @@ namespace Beast.World
 
         public override void Execute()
         {
-            int heroPos = (int)evt.data;
-            if (model.WorldCDFinishVerify(heroPos))
+            int worldId = (int)evt.data;
+            if (model.WorldCDFinishVerify(worldId))
             {
-                model.WorldCDFinish(heroPos);
+                model.WorldCDFinish(worldId);
             }
             else
             {
@@ -178,10 +178,10 @@ namespace Beast.World
 
         public override void Execute()
         {
-            int stageId = (int)evt.data;
-            if (model.UnLockVerify(stageId))
+            int worldId = (int)evt.data;
+            if (model.UnLockVerify(worldId))
             {
-                model.WorldUnlock(stageId);
+                model.WorldUnlock(worldId);
             }
             else
             {
