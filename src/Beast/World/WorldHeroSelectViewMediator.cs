@@ -210,7 +210,7 @@ namespace Beast.World
             heroes.ForEach((x) =>
             {
                 var hero = x as DataRadioWorldHeroRender;
-                if ((object)hero.vo != (object)selectedRenderData.vo)
+                if (hero.vo != selectedRenderData.vo)
                 {
                     hero.select = false;
                     hero.OnUpdateRender.TryCall(hero);
