@@ -80,7 +80,7 @@ public class WorldUnlockViewMediator : Mediator
                           // Facebook id in the SNS friend list.
                           if (x.status == 1)
                           {
-                            urls.Add(sns.friends.Find(xxx => xxx.id == x.facebookId).picture);
+                            urls.Add(sns.friends.Find(snsFriend => snsFriend.id == x.facebookId).picture);
                           }
                         });
 
