@@ -115,7 +115,7 @@ public class WorldUnlockViewMediator : Mediator
                                                                  {
                                                                    if (x.worldId == model.SelectWorldId)
                                                                    {
-                                                                     x.status = 2;
+                                                                     x.status = WorldModel.STATUS_WORLD_UNLOCKED;
                                                                    }
                                                                  });
                                              view.Hide();
