@@ -121,7 +121,7 @@ public class WorldStagesViewMediator : Mediator
       if (prevWorld != null)
       {
         var prevUserWorld = user.worlds.Find(x => x.worldId == prevWorld.id);
-        flag = prevUserWorld != null && prevUserWorld.status == 3;
+        flag = prevUserWorld != null && prevUserWorld.status == WorldModel.STATUS_WORLD_COMPLETED;
       }
       if (list.Count > 0 && flag)
       {
@@ -235,7 +235,7 @@ public class WorldStagesViewMediator : Mediator
         if (prevWorld != null)
         {
           var prevUserWorld = user.worlds.Find(x => x.worldId == prevWorld.id);
-          flag = prevUserWorld != null && prevUserWorld.status == 3;
+          flag = prevUserWorld != null && prevUserWorld.status == WorldModel.STATUS_WORLD_COMPLETED;
         }
         if (list.Count > 0 && flag)
         {
