@@ -117,17 +117,17 @@ public class WorldStagesViewMediator : Mediator
       var world = worldModel.Worlds().Find(x => x.id == worldId);
       var prevOrder = world.order - 1;
       var prevWorld = worldModel.Worlds().Find(x => x.order == prevOrder);
-      var flag = true;
+      var prevWorldPassed = true;
       if (prevWorld != null)
       {
         var prevUserWorld = user.worlds.Find(x => x.worldId == prevWorld.id);
-        flag = prevUserWorld != null && prevUserWorld.status == WorldModel.STATUS_WORLD_COMPLETED;
+        prevWorldPassed = prevUserWorld != null && prevUserWorld.status == WorldModel.STATUS_WORLD_COMPLETED;
       }
-      if (list.Count > 0 && flag)
+      if (list.Count > 0 && prevWorldPassed)
       {
         (list[0] as DataStage).isLock = false;
       }
-      if (worldModel.IsOpen(worldId) && flag)
+      if (worldModel.IsOpen(worldId) && prevWorldPassed)
       {
         (list[0] as DataStage).isLock = false;
       }
@@ -231,13 +231,13 @@ public class WorldStagesViewMediator : Mediator
         var world = worldModel.Worlds().Find(x => x.id == worldId);
         var prevOrder = world.order - 1;
         var prevWorld = worldModel.Worlds().Find(x => x.order == prevOrder);
-        var flag = true;
+        var prevWorldPassed = true;
         if (prevWorld != null)
         {
           var prevUserWorld = user.worlds.Find(x => x.worldId == prevWorld.id);
-          flag = prevUserWorld != null && prevUserWorld.status == WorldModel.STATUS_WORLD_COMPLETED;
+          prevWorldPassed = prevUserWorld != null && prevUserWorld.status == WorldModel.STATUS_WORLD_COMPLETED;
         }
-        if (list.Count > 0 && flag)
+        if (list.Count > 0 && prevWorldPassed)
         {
           (list[0] as DataStage).isLock = false;
         }
