@@ -87,12 +87,12 @@ namespace Beast.World
 
             switch (model.Stage.playId)
             {
-                case 1:
+                case BattlePlayType.Time:
                     view.SetTimeAttck(xlsPlay.name, targetTime);
                     break;
                 default:
                     List<DataTargetRender> datas = new List<DataTargetRender>();
-                    if (model.Stage.playId == 2)//目标模式
+                    if (model.Stage.playId == BattlePlayType.Target)//目标模式
                     {
                         var xlsTargets = CfgService._sheets.TbTarget.FindAll(x => x.goalId == model.Stage.goalId);
                         xlsTargets.ForEach((x) =>
