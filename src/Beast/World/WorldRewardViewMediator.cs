@@ -81,7 +81,7 @@ public class WorldRewardViewMediator : Mediator
                     var dataDes = new DataDes();
                     // Each world row's descriptionId is expected to match a description row, and
                     // only its English name and text are used.
-                    var reward = CfgService._sheets.TbWorldRewardDescription.Find(xxx => xxx.id == x.descriptionId);
+                    var reward = CfgService._sheets.TbWorldRewardDescription.Find(description => description.id == x.descriptionId);
                     dataDes.title = reward.nameEn;
                     dataDes.des = reward.descriptionEn;
                     desesList.Add(dataDes);
