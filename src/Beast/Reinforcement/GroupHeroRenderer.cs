@@ -71,12 +71,12 @@ namespace Beast.Reinforcement
         protected override void SetData(object data)
         {
             _data = (GroupHeroRendererData)data;
-            var b = _data.title != null;
+            var isTitle = _data.title != null;
 
-            title.SetActive(b);
-            container.SetActive(!b);
+            title.SetActive(isTitle);
+            container.SetActive(!isTitle);
 
-            if (b)
+            if (isTitle)
             {
                 title.GetComponentInChildren<Beast.i18n.LocaleText>().text = _data.title;
             }
@@ -92,14 +92,14 @@ namespace Beast.Reinforcement
                         if (itm != null && (itm.hero != null || itm.shard != null))
                         {
                             item.SetActive(true);
-                            var c = cards[i];
+                            var card = cards[i];
                             if (itm.isHero)
                             {
-                                c.Refresh(itm.hero);
+                                card.Refresh(itm.hero);
                             }
                             else
                             {
-                                c.Refresh(itm.shard);
+                                card.Refresh(itm.shard);
                             }
                         }
                         else

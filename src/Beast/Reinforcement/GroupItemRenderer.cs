@@ -66,12 +66,12 @@ namespace Beast.Reinforcement
         protected override void SetData(object data)
         {
             _data = (GroupItemRendererData)data;
-            var b = _data.title != null;
+            var isTitle = _data.title != null;
 
-            title.SetActive(b);
-            container.SetActive(!b);
+            title.SetActive(isTitle);
+            container.SetActive(!isTitle);
 
-            if (b)
+            if (isTitle)
             {
                 title.GetComponentInChildren<Beast.i18n.LocaleText>().text = _data.title;
             }
