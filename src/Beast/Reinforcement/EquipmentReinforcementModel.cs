@@ -87,13 +87,13 @@ namespace Beast.Reinforcement
             for (int i = lvCur; i <= lvNew; i++)
             {
                 //一级一级升级
-                var tmpCfg = xlsconfigs.Find(x => x.equipmentGrade == i);
-                int lvExp = tmpCfg.equipmentExpEnd - tmpCfg.equipmentExpStart;
-                equipmentLevelRet.progress = (float)(totalExp - tmpCfg.equipmentExpStart) / lvExp;
-                int expgetx = Mathf.Min(tmpCfg.equipmentExpEnd, totalExp);//需要多升一点
-                int expCurx = Mathf.Max(tmpCfg.equipmentExpStart, equipment.exp);//当前升一级的起始点
-                equipmentLevelRet.costItemCount += (expgetx - expCurx) * (tmpCfg.equipmentExpportion / tmpCfg.equipmentGoldportion);
-                equipmentLevelRet.costItemId = (xlsconfig ?? tmpCfg).equipmentConsumeid;
+                var levelCfg = xlsconfigs.Find(x => x.equipmentGrade == i);
+                int lvExp = levelCfg.equipmentExpEnd - levelCfg.equipmentExpStart;
+                equipmentLevelRet.progress = (float)(totalExp - levelCfg.equipmentExpStart) / lvExp;
+                int expgetx = Mathf.Min(levelCfg.equipmentExpEnd, totalExp);//需要多升一点
+                int expCurx = Mathf.Max(levelCfg.equipmentExpStart, equipment.exp);//当前升一级的起始点
+                equipmentLevelRet.costItemCount += (expgetx - expCurx) * (levelCfg.equipmentExpportion / levelCfg.equipmentGoldportion);
+                equipmentLevelRet.costItemId = (xlsconfig ?? levelCfg).equipmentConsumeid;
             }
 
             if (equipmentLevelRet.progress < 0)
