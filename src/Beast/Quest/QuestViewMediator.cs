@@ -147,8 +147,8 @@ namespace Beast.Quest
                 if(achievement.id == this.achievement.id){
                     
                     DataAchievementItemRender render = new DataAchievementItemRender();
-                    var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
-                    var cfg = l[0];
+                    var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
+                    var cfg = cfgs[0];
 
                     render.id = achievement.id;
                     render.title = cfg.nameEn;
@@ -162,10 +162,10 @@ namespace Beast.Quest
 
 
                     render.items.Add(item);
-                    if(l.Count >1)
+                    if(cfgs.Count >1)
                     {
                         item = new ShowItemData();
-                        var cfg2 = l[1];
+                        var cfg2 = cfgs[1];
                         item.displayType = cfg2.displayType; 
                         item.itemImage = cfg2.displayIconId; 
                         item.amount = cfg2.displayNumber; 
@@ -175,11 +175,11 @@ namespace Beast.Quest
                     render.type = cfg.type;
                     render.rewardId = achievement.taskRewardId;
                     if(achievement.completedTimes > achievement.rewardedTimes)
-                        render.status = 2;
+                        render.status = AchievementItemRender.CLAIM_STATUS;
                     else if(achievement.completedTimes == cfg.repeatTimes)
-                        render.status = 3;
+                        render.status = AchievementItemRender.CLAIMED_STATUS;
                     else if(cfg.taskJumpDescription != "none")
-                        render.status = 1;
+                        render.status = AchievementItemRender.GO_STATUS;
                     
                     var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == achievement.taskId);
 
@@ -207,8 +207,8 @@ namespace Beast.Quest
                 if(task.id == quest.id){
                     
                     DataQuestItemRender render = new DataQuestItemRender();
-                    var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
-                    var cfg = l[0];
+                    var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
+                    var cfg = cfgs[0];
 
                     render.seconds = quest.seconds;
                     render.id = task.id;
@@ -223,10 +223,10 @@ namespace Beast.Quest
                     render.taskIcon =cfg.pictureNumber;
 
                     render.items.Add(item);
-                    if(l.Count >1)
+                    if(cfgs.Count >1)
                     {
                         item = new ShowItemData();
-                        var cfg2 = l[1];
+                        var cfg2 = cfgs[1];
                         item.displayType = cfg2.displayType; 
                         item.itemImage = cfg2.displayIconId; 
                         item.amount = cfg2.displayNumber; 
@@ -236,11 +236,11 @@ namespace Beast.Quest
                     render.type = cfg.type;
                     render.rewardId = task.taskRewardId;
                     if(task.completedTimes > task.rewardedTimes)
-                        render.status = render.seconds>=0 ? 2 :4;
+                        render.status = render.seconds>=0 ? QuestItemRender.CLAIM_STATUS :QuestItemRender.EXPIRED;
                     else if(task.completedTimes == cfg.repeatTimes)
-                        render.status = 3;
+                        render.status = QuestItemRender.CLAIMED_STATUS;
                     else if(cfg.taskJumpDescription != "none")
-                        render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? 1 : 4;
+                        render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? QuestItemRender.GO_STATUS : QuestItemRender.EXPIRED;
                     
                     var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == task.taskId);
                     render.total = demandCfg.taskNumber;
@@ -266,8 +266,8 @@ namespace Beast.Quest
             achievements = new List<object>();
             user.achievements.ForEach(achievement =>{
                 DataAchievementItemRender render = new DataAchievementItemRender();
-                var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
-                var cfg = l[0];
+                var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == achievement.taskId);
+                var cfg = cfgs[0];
 
                 render.id = achievement.id;
                 render.title = cfg.nameEn;
@@ -279,10 +279,10 @@ namespace Beast.Quest
                 item.amount = cfg.displayNumber;
                 render.icon = cfg.pictureNumber;
                 render.items.Add(item);
-                if(l.Count >1)
+                if(cfgs.Count >1)
                 {
                     item = new ShowItemData();
-                    var cfg2 = l[1];
+                    var cfg2 = cfgs[1];
                     item.displayType = cfg2.displayType; 
                     item.itemImage = cfg2.displayIconId; 
                     item.amount = cfg2.displayNumber; 
@@ -294,11 +294,11 @@ namespace Beast.Quest
                 render.type = cfg.type;
                 render.rewardId = achievement.taskRewardId;
                 if(achievement.completedTimes > achievement.rewardedTimes)
-                    render.status = 2;
+                    render.status = AchievementItemRender.CLAIM_STATUS;
                 else if(achievement.completedTimes == cfg.repeatTimes)
-                    render.status = 3;
+                    render.status = AchievementItemRender.CLAIMED_STATUS;
                 else if(cfg.taskJumpDescription != "none")
-                    render.status = 1;
+                    render.status = AchievementItemRender.GO_STATUS;
                 
                 var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == achievement.taskId);
 
@@ -317,8 +317,8 @@ namespace Beast.Quest
             quests = new List<object>();
             taskList.ForEach(task =>{
                 DataQuestItemRender render = new DataQuestItemRender();
-                var l = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
-                var cfg = l[0];
+                var cfgs = CfgService._sheets.TbTaskSuccessData.FindAll(x=>x.id == task.taskId);
+                var cfg = cfgs[0];
                 if(cfg.effectiveTimeStart>0){
                     double serverTime =  ( DateTime.UtcNow.TimeOfDay - new TimeSpan(0,0,0)).TotalSeconds;
                     double passTime =  serverTime - cfg.effectiveTimeStart;
@@ -336,10 +336,10 @@ namespace Beast.Quest
                 item.itemImage = cfg.displayIconId;
                 item.amount = cfg.displayNumber;
                 render.items.Add(item);
-                if(l.Count >1)
+                if(cfgs.Count >1)
                 {
                     item = new ShowItemData();
-                    var cfg2 = l[1];
+                    var cfg2 = cfgs[1];
                     item.displayType = cfg2.displayType; 
                     item.itemImage = cfg2.displayIconId; 
                     item.amount = cfg2.displayNumber; 
@@ -349,17 +349,16 @@ namespace Beast.Quest
                 render.type = cfg.type;
                 render.rewardId = task.taskRewardId;
                 if(task.completedTimes > task.rewardedTimes)
-                    render.status = render.seconds>=0 ? 2 :4;
+                    render.status = render.seconds>=0 ? QuestItemRender.CLAIM_STATUS :QuestItemRender.EXPIRED;
                 else if(task.completedTimes == cfg.repeatTimes)
-                    render.status = 3;
+                    render.status = QuestItemRender.CLAIMED_STATUS;
                 else if(cfg.taskJumpDescription != "none")
-                    render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? 1 : 4;
+                    render.status = ( render.seconds>=0 && render.seconds<cfg.effectiveTimeLong ) ? QuestItemRender.GO_STATUS : QuestItemRender.EXPIRED;
                 
                 var demandCfg = CfgService._sheets.TbTaskDemand.Find(x=>x.taskId == task.taskId);
 
                 render.total = demandCfg.taskNumber;
-                var tmp = task.taskDemandList[0].curNumber;
-                render.current =  Math.Min(render.total,tmp);
+                render.current =  Math.Min(render.total,task.taskDemandList[0].curNumber);
 
                 quests.Add(render);
             });
