@@ -78,21 +78,21 @@ namespace Beast.Battle
         private void OnHeroDataValid(IEvent evt)
         {
             var map = evt.data as HeroBattleData;
-            var isSelf = map.from == 171;
+            var isSelf = map.from == GroupUtils.SELF;
 
             switch (map.type)
             {
-                case 222:
+                case CommonDict.D1_FIGHT_HEAL:
 
-                case 232:
-                    isSelf = map.to == 171;
+                case CommonDict.D1_FIGHT_MAKE_DAMAGE:
+                    isSelf = map.to == GroupUtils.SELF;
                     view.UpdateHpBar(isSelf, isSelf ?
                         (float)selfPlayer.hp / selfPlayer.originHp :
                         (float)robotPlayer.hp / robotPlayer.originHp);
                     break;
 
                     // 卸下卡牌
-                case 29:
+                case CommonDict.D1_FIGHT_DIE:
 
                     // 卡牌的位置
                     var spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).pos;
@@ -104,7 +104,7 @@ namespace Beast.Battle
                     break;
 
                     // 卡牌使用
-                case 21:
+                case CommonDict.D1_FIGHT_GO_FIGHT:
 
                     // 卡牌的位置
                     spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).pos;
@@ -122,7 +122,7 @@ namespace Beast.Battle
                     }
                     break;
 
-                case 28:
+                case CommonDict.D1_FIGHT_CHANGE_SKILL:
                     view.HeroSkillStartup(isSelf);
                     break;
                 default:
@@ -182,7 +182,7 @@ namespace Beast.Battle
         {
             var map = evt.data as HeroBattleData;
 
-            if (map.from == 171)
+            if (map.from == GroupUtils.SELF)
             {
                 view.UpdateSuper(false);
             }
