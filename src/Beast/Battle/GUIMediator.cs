@@ -77,15 +77,15 @@ namespace Beast.Battle
 
         private void OnHeroDataValid(IEvent evt)
         {
-            var map = evt.data as HeroBattleData;
-            var isSelf = map.from == GroupUtils.SELF;
+            var data = evt.data as HeroBattleData;
+            var isSelf = data.from == GroupUtils.SELF;
 
-            switch (map.type)
+            switch (data.type)
             {
                 case CommonDict.D1_FIGHT_HEAL:
 
                 case CommonDict.D1_FIGHT_MAKE_DAMAGE:
-                    isSelf = map.to == GroupUtils.SELF;
+                    isSelf = data.to == GroupUtils.SELF;
                     view.UpdateHpBar(isSelf, isSelf ?
                         (float)selfPlayer.hp / selfPlayer.originHp :
                         (float)robotPlayer.hp / robotPlayer.originHp);
@@ -95,7 +95,7 @@ namespace Beast.Battle
                 case CommonDict.D1_FIGHT_DIE:
 
                     // 卡牌的位置
-                    var spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).pos;
+                    var spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == data.value).pos;
                     view.UpdateSlot(isSelf, false, spellPos - 1);
 
                     if (isSelf)
@@ -107,8 +107,8 @@ namespace Beast.Battle
                 case CommonDict.D1_FIGHT_GO_FIGHT:
 
                     // 卡牌的位置
-                    spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).pos;
-                    var spellHero = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).hero;
+                    spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == data.value).pos;
+                    var spellHero = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == data.value).hero;
 
                     view.UpdateSlot(isSelf, true, spellPos - 1);
 
@@ -133,11 +133,11 @@ namespace Beast.Battle
         private void OnBattleEquipmentPowerChange(IEvent e)
         {
             var slot = (int)e.data;
-            var valid = battleEquipmentModel.records.Find(x => x.slot == slot);
+            var record = battleEquipmentModel.records.Find(x => x.slot == slot);
 
-            if (valid != null)
+            if (record != null)
             {
-                view.UpdateEquipmentProgress(slot, valid.ratio);
+                view.UpdateEquipmentProgress(slot, record.ratio);
             }
         }
 
@@ -180,9 +180,9 @@ namespace Beast.Battle
 
         private void OnSkillCD(IEvent evt)
         {
-            var map = evt.data as HeroBattleData;
+            var data = evt.data as HeroBattleData;
 
-            if (map.from == GroupUtils.SELF)
+            if (data.from == GroupUtils.SELF)
             {
                 view.UpdateSuper(false);
             }
