@@ -37,30 +37,30 @@ namespace Beast.Battle
 			var outputPlayer = outputGroup == selfPlayer.group ? (global::Beast.Battle.PlayerBase)selfPlayer : robotPlayer;
 			var inputPlayer = inputGroup == selfPlayer.group ? (global::Beast.Battle.PlayerBase)selfPlayer : robotPlayer;
 			switch (effectType) {
-			case 221:
+			case CommonDict.D1_FIGHT_BUFF_ATK:
 				outputPlayer.SetAtk ((int)Calc.Eval (inputPlayer.originAtk, buffdata.effectValue, buffdata.effectOperator));
 				break;
-			case 222:
+			case CommonDict.D1_FIGHT_BUFF_HP:
 				HeroBattleData heroBattleData = new HeroBattleData ();
 				heroBattleData.from = outputPlayer.group;
 				heroBattleData.to = outputPlayer.group;
-				heroBattleData.type = 222;
+				heroBattleData.type = CommonDict.D1_FIGHT_HEAL;
 				heroBattleData.value = (int)Calc.Eval (inputPlayer.originHp, buffdata.effectValue, buffdata.effectOperator);
 
 				outputPlayer.Heal (heroBattleData.value);
 				dispatcher.Dispatch (HeroEvent.Valid, heroBattleData);
 				break;
-			case 228:
+			case CommonDict.D1_FIGHT_BUFF_ABSORB:
 				HeroBattleData healData = new HeroBattleData ();
 				healData.from = outputPlayer.group;
 				healData.to = outputPlayer.group;
-				healData.type = 222;
+				healData.type = CommonDict.D1_FIGHT_HEAL;
 				healData.value = (int)Calc.Eval (inputPlayer.originHp, buffdata.effectValue, buffdata.effectOperator);
 
 				outputPlayer.Heal (healData.value);
 				dispatcher.Dispatch (HeroEvent.Valid, healData);
 				break;
-			case 223:
+			case FieldConst.EFFECT_GOLD_ADD:
                 //收集x钱
                 var dice = (int)Calc.Eval(0, buffdata.effectValue, buffdata.effectOperator);
                 battleModel.coin += dice;
