@@ -62,8 +62,8 @@ namespace Beast.Battle
 				break;
 			case FieldConst.EFFECT_GOLD_ADD:
                 //收集x钱
-                var dice = (int)Calc.Eval(0, buffdata.effectValue, buffdata.effectOperator);
-                battleModel.coin += dice;
+                var coin = (int)Calc.Eval(0, buffdata.effectValue, buffdata.effectOperator);
+                battleModel.coin += coin;
                 break;
 			default:
 				break;
