@@ -71,22 +71,22 @@ namespace Beast.Battle
 
             buff.selfObject = instanceId;
             var toGroup = GroupUtils.Oppoent (fromGroup);
-            if (buff.selfGroup != 173) {
-                buff.selfGroup = buff.selfGroup == 171 ? fromGroup : toGroup;
+            if (buff.selfGroup != GroupUtils.BATTLE) {
+                buff.selfGroup = buff.selfGroup == GroupUtils.SELF ? fromGroup : toGroup;
             }
-            if (buff.inputGroup != 173) {
-                buff.inputGroup = buff.inputGroup == 171 ? fromGroup : toGroup;
+            if (buff.inputGroup != GroupUtils.BATTLE) {
+                buff.inputGroup = buff.inputGroup == GroupUtils.SELF ? fromGroup : toGroup;
             }
-            if (buff.outputGroup != 173) {
-                buff.outputGroup = buff.outputGroup == 171 ? fromGroup : toGroup;
+            if (buff.outputGroup != GroupUtils.BATTLE) {
+                buff.outputGroup = buff.outputGroup == GroupUtils.SELF ? fromGroup : toGroup;
             }
-            if (buff.launchGroup != 173) {
-                buff.launchGroup = buff.launchGroup == 171 ? fromGroup : toGroup;
+            if (buff.launchGroup != GroupUtils.BATTLE) {
+                buff.launchGroup = buff.launchGroup == GroupUtils.SELF ? fromGroup : toGroup;
             }
 
             invalidBuffs.RemoveAll (x => {
 				//解决同一个人，上buff，会导致效果叠加, 同id的，没有生效的，要替换成最新的效果
-				if(x.id == buffId && x.selfGroup == buff.selfGroup && x.effectType != 223) {
+				if(x.id == buffId && x.selfGroup == buff.selfGroup && x.effectType != FieldConst.EFFECT_GOLD_ADD) {
                     dispatcher.Dispatch(BuffEvent.Removed, x);
                     return true;
                 }
@@ -164,7 +164,7 @@ namespace Beast.Battle
 					continue;
                 int effectType = buff.effectType;
 				switch (type) {
-				case 28:
+				case CommonDict.D1_FIGHT_CHANGE_SKILL:
 					switch (effectType) {
 					case 230:
 						data = null;
@@ -173,10 +173,10 @@ namespace Beast.Battle
 						break;                    
 					}
 					break;
-				case 24:
+				case CommonDict.D1_FIGHT_ATTACK:
 					switch (effectType) {
-					case 221:
-					case 226:
+					case CommonDict.D1_FIGHT_BUFF_ATK:
+					case CommonDict.D1_FIGHT_BUFF_ATK_CHANGE:
 						data.value = (int)Calc.Eval (data.value, buff.effectValue, buff.effectOperator);
 						Effect (buff);
 						break;
@@ -187,24 +187,24 @@ namespace Beast.Battle
 						break;
 					}
 					break;
-				case 232:
+				case CommonDict.D1_FIGHT_MAKE_DAMAGE:
 					switch (effectType) {
-					case 224:
+					case FieldConst.EFFECT_GOD:
 						Effect (buff);
                         data = null;
                         stop = true;
                         break;
-                    case 225:
+                    case FieldConst.EFFECT_REFLECT_ATK:
 						data.to = GroupUtils.Oppoent (data.to);
 						data.from = GroupUtils.Oppoent (data.to);
 						Effect (buff);
 						stop = true;
 						break;
-					case 227:
-						data.to = 173;
+					case FieldConst.EFFECT_REFLECT_DAMAGE:
+						data.to = GroupUtils.BATTLE;
 						Effect (buff);
 						break;
-					case 228:
+					case CommonDict.D1_FIGHT_BUFF_ABSORB:
 						Effect (buff);
 						break;
 					}
@@ -266,7 +266,7 @@ namespace Beast.Battle
 				return;
 			
 			invalidBuffs.ForEach (x => {
-				if (group == 173 || x.selfGroup == 173 || x.selfGroup == group) {
+				if (group == GroupUtils.BATTLE || x.selfGroup == GroupUtils.BATTLE || x.selfGroup == group) {
 					if (x.startType == cond && instanceId == x.selfObject) {
 						x.startValue--;
 					}
@@ -289,7 +289,7 @@ namespace Beast.Battle
 
 			validBuffs.ToList ().ForEach (x => {
 				//为None时匹配所有组，否则buff的组一定要和条件的一致
-				if (group == 173 || x.launchGroup == 173 || x.launchGroup == group) {
+				if (group == GroupUtils.BATTLE || x.launchGroup == GroupUtils.BATTLE || x.launchGroup == group) {
 					if (x.launchType == cond && x.selfObject == instanceId) {
 						if (x.loopType == 23) {//全部效果只触发一次的
 							x.loopCount--;
@@ -308,7 +308,7 @@ namespace Beast.Battle
 								lanchAmount [x] = a;
 							}
 						}
-					} else if (x.loopType == 23 && cond == 23) {//其他状态下，loop仍然执行
+					} else if (x.loopType == 23 && cond == ConditionType.BATTLE_CELL) {//其他状态下，loop仍然执行
 						x.loopCount--;
 					}
 				}
