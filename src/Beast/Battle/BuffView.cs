@@ -69,7 +69,7 @@ namespace Beast.Battle
                 var obj = assets.Create(buff.assetEffect);
                 obj.SetActive(true);
                 obj.transform.SetParent(this.transform);
-                obj.transform.localScale = new Vector3(buff.selfGroup == 171 ? 1 : -1, 1, 1);
+                obj.transform.localScale = new Vector3(buff.selfGroup == GroupUtils.SELF ? 1 : -1, 1, 1);
                 obj.transform.localPosition = Vector3.zero;
 
                 Observable.Timer(TimeSpan.FromSeconds(0.5)).Subscribe(_ =>
@@ -87,7 +87,7 @@ namespace Beast.Battle
                 var obj = assets.Create(buff.assetMain);
                 obj.SetActive(true);
                 obj.transform.SetParent(this.transform);
-                obj.transform.localScale = new Vector3(buff.selfGroup == 171 ? 1 : -1, 1, 1);
+                obj.transform.localScale = new Vector3(buff.selfGroup == GroupUtils.SELF ? 1 : -1, 1, 1);
                 obj.transform.localPosition = Vector3.zero;
 
                 buffs.Add(buff, obj);
@@ -143,18 +143,18 @@ namespace Beast.Battle
             {
                 Vector3 endpos;
                 //二种位置，一种飞到玩家A的位置,即 容器中心， 一种动画终止在buff target值指定的位置， 一种在下落移动到对应的 target位置,如海啸
-                if (((i == 1) && (buff.outputGroup == 171)) || buff.outputGroup == 173)
+                if (((i == 1) && (buff.outputGroup == GroupUtils.SELF)) || buff.outputGroup == GroupUtils.BATTLE)
                 {
                     endpos = buffContainers[0].transform.localPosition;
                 }
-                else if (((i == 2) && (buff.outputGroup == 172)) || buff.outputGroup == 173)
+                else if (((i == 2) && (buff.outputGroup == GroupUtils.OPPONNTE_ROBOT)) || buff.outputGroup == GroupUtils.BATTLE)
                 {
                     switch (buff.outputObject)
                     {
-                        case 76:
+                        case FieldConst.TARGET_CELL_SELF:
                             endpos = startpos;
                             break;
-                        case 75:
+                        case FieldConst.TARGET_HOER_ON_STAGE:
                             endpos = buffContainers[0].transform.localPosition;
                             break;
                         default :
