@@ -99,7 +99,7 @@ namespace Beast.Battle
                         {
                             dispatcher.Dispatch(BuffEvent.Create, new BuffCreateInfo
                             {
-                                fromGroup = 171,
+                                fromGroup = GroupUtils.SELF,
                                 buffId = x,
                                 instanceId = cells[i].cid
                             });
@@ -149,10 +149,10 @@ namespace Beast.Battle
             var mgGrid = gridModel.grid;
             switch (econf.changeRule)
             {
-                case 101:
+                case FieldConst.METHOD_ALL:
                     cells = mgGrid.FindAll(x => oldValue.Contains(x.value) && mgGrid.IsIdle(x));
                     break;
-                case 102:
+                case FieldConst.METHOD_RANDOM:
                     cells = mgGrid.FindAll(x => oldValue.Contains(x.value) && mgGrid.IsIdle(x)).Shuffle();
                     break;
                 default:
