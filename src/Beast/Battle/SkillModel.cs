@@ -45,7 +45,7 @@ namespace Beast.Battle
         public void PerformanceSkill(int group)
         {
             Skill skill = (group == GroupUtils.LEFT ? skillList[0] : skillList[1])
-                .Find(x => x.initiativePassive == 11);
+                .Find(x => x.initiativePassive == FieldConst.INITIATIVE);
             if (skill != null)
             {
                 PerformanceSkill(group, skill.id);
@@ -102,7 +102,7 @@ namespace Beast.Battle
         public void ForcePerformanceSkill(int group)
         {
             Skill skill = (group == GroupUtils.LEFT ? skillList[0] : skillList[1])
-                .Find(x => x.initiativePassive == 11);
+                .Find(x => x.initiativePassive == FieldConst.INITIATIVE);
             if (skill != null)
             {
                 ForcePerformanceSkill(group, skill.id);

@@ -18,7 +18,7 @@ namespace Beast.Battle
             Skill s = bdata.skill;
             if (bdata.from == GroupUtils.LEFT)
             {
-                if (s.initiativePassive == 12)
+                if (s.initiativePassive == FieldConst.PASSIVE)
                 {
                     skillModel.PerformanceSkill(bdata.from, s.id);
                 }
