@@ -63,7 +63,7 @@ namespace Beast.Battle
 
             if (sk == null || skillList.Count == 0) return;
             int c = counts[index];
-            if (sk.skillRepeat == 452
+            if (sk.skillRepeat == FieldConst.SKILL_LIMIT_COUNT
                 && c > 0)
             {
                 return;
@@ -120,7 +120,7 @@ namespace Beast.Battle
 
             if (sk == null || skillList.Count == 0) return;
             int c = counts[index];
-            if (sk.skillRepeat == 452
+            if (sk.skillRepeat == FieldConst.SKILL_LIMIT_COUNT
                 && c > 0)
             {
                 return;
@@ -181,7 +181,7 @@ namespace Beast.Battle
                         groupFrom) == false)
                         continue;
                 }
-                if (skill.skillRepeat == 452
+                if (skill.skillRepeat == FieldConst.SKILL_LIMIT_COUNT
                     && c > 0)
                 {
                     continue;
