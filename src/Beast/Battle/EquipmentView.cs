@@ -140,7 +140,7 @@ namespace Beast.Battle
                 }
                 else
                 {
-                    deg = Mathf.Atan(dy / dx) * 57.29578f + (dx > 0 ? 360 : -180);
+                    deg = Mathf.Atan(dy / dx) * Mathf.Rad2Deg + (dx > 0 ? 360 : -180);
                 }              
 
                 var conf = confs[x.slot - 1]; ;
