@@ -30,7 +30,7 @@ namespace Beast.Battle
             {
                 try
                 {
-                    obj = (GameObject)GameObject.Instantiate(id2prefab[kind]);
+                    obj = GameObject.Instantiate(id2prefab[kind]);
                 }
                 catch
                 {
