@@ -169,14 +169,14 @@ namespace Beast.Battle
                 originHp = vohero.hp;
                 originAtk = vohero.atk;
 
-                var _data = new HeroBattleData
+                var data = new HeroBattleData
                 {
                     from = group,
                     to = group,
                     type = CommonDict.D1_FIGHT_GO_FIGHT,
                     value = vohero.id
                 };
-                dispatcher.Dispatch(HeroEvent.GoFight, _data);
+                dispatcher.Dispatch(HeroEvent.GoFight, data);
                 dispatcher.Dispatch(CommonEvent.Condition, new ConditionData
                 {
                     from = group,
