@@ -20,11 +20,11 @@ namespace Beast.Battle
 
 		public override void Execute ()
 		{
-			var objs = evt.data as List<MGCell>;
+			var cells = evt.data as List<MGCell>;
 
 			var count = limitModel.hasLitmit 
-					? objs.FindAll(x=>limitModel.IsValid(x.value)).Count 
-						: objs.Count;
+					? cells.FindAll(x=>limitModel.IsValid(x.value)).Count 
+						: cells.Count;
 
 
 			if (count > 0)
@@ -34,19 +34,19 @@ namespace Beast.Battle
 
 			if (targetModel.hasTarget)
 			{
-				targetModel.CollectCellTargets (objs.ConvertAll (x=>x.value));
+				targetModel.CollectCellTargets (cells.ConvertAll (x=>x.value));
 			}
 
-			battleModel.cellKillNum += objs.Count;
+			battleModel.cellKillNum += cells.Count;
 
 			dispatcher.Dispatch (CommonEvent.Condition,new ConditionData
 				{
 					from = selfPlayer.group,
 					cond = ConditionType.BATTLE_CELL,
-					value = objs.Count
+					value = cells.Count
 				});
 
-			objs.ForEach (x => dispatcher.Dispatch (CommonEvent.Condition,new ConditionData
+			cells.ForEach (x => dispatcher.Dispatch (CommonEvent.Condition,new ConditionData
 				{
 					from = selfPlayer.group,
 					cond = x.value,
