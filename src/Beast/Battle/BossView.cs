@@ -12,10 +12,10 @@ namespace Beast.Battle
 
         public void Show()
         {
-            GameObject reseve = GameObject.Instantiate(Resources.Load<GameObject>(@"effect/UI_effect_067"), transform);
-            reseve.transform.localPosition = Vector3.zero;
+            GameObject effect = GameObject.Instantiate(Resources.Load<GameObject>(@"effect/UI_effect_067"), transform);
+            effect.transform.localPosition = Vector3.zero;
 
-            Animator an = reseve.GetComponent<Animator>();
+            Animator an = effect.GetComponent<Animator>();
             GameObject.Destroy(this.gameObject, 2f);
         }
     }
