@@ -29,12 +29,12 @@ namespace Beast.BattleResult
 
 		public bool IsWin()
 		{
-			return this.battle.winOrLose == 1;
+			return this.battle.winOrLose == WIN;
 		}
 
 		public bool IsLose()
 		{
-			return this.battle.winOrLose == 0;
+			return this.battle.winOrLose == LOSE;
 		}
 
 		public List<VoUserHero> WorldBattleHeroes()
