@@ -375,9 +375,9 @@ namespace Beast.BattleResult
             }
         }
 
-        IEnumerator ShowStar(float ms, int psIndex)
+        IEnumerator ShowStar(float delay, int psIndex)
         {
-            yield return new WaitForSeconds(ms);
+            yield return new WaitForSeconds(delay);
             stars[psIndex].gameObject.SetActive(true);
 
             // OnStart sets the star to double size just before the appended tween shrinks it back
@@ -385,9 +385,9 @@ namespace Beast.BattleResult
             DOTween.Sequence().OnStart(() => stars[psIndex].transform.localScale = Vector3.one * 2).Append(stars[psIndex].transform.DOScale(1, 0.5f).SetEase(Ease.OutBounce));
         }
 
-        IEnumerator ShowArenaStar(float ms, int psIndex)
+        IEnumerator ShowArenaStar(float delay, int psIndex)
         {
-            yield return new WaitForSeconds(ms);
+            yield return new WaitForSeconds(delay);
             arenaStars[psIndex].gameObject.SetActive(true);
 
             DOTween.Sequence().OnStart(() => arenaStars[psIndex].transform.localScale = Vector3.one * 2).Append(arenaStars[psIndex].transform.DOScale(1, 0.5f).SetEase(Ease.OutBounce));
