@@ -216,15 +216,13 @@ namespace Beast.BattleResult
             // layout as placed in the scene.
             for (int i = 0; i < smallStars.Count; i++)
             {
-                var tempOrginalPos = smallStars[i].transform.localPosition;
-                orginalPositions.Add(tempOrginalPos);
+                orginalPositions.Add(smallStars[i].transform.localPosition);
 
             }
 
             for (int i = 0; i < arenaSmallStars.Count; i++)
             {
-                var tempOrginalPos = arenaSmallStars[i].transform.localPosition;
-                arenaOrginalPositions.Add(tempOrginalPos);
+                arenaOrginalPositions.Add(arenaSmallStars[i].transform.localPosition);
 
             }
 
