@@ -28,16 +28,16 @@ namespace Beast.Sattlement
             view.shareBtn.onClick.AddListener(OnFacebookShare);
             view.continueBtn.onClick.AddListener(OnContinue);
 
-            var model = battleResultModel.BattleReward;
+            var reward = battleResultModel.BattleReward;
 
-            view.SetStars(model.star);
-            view.SetWinStreak(model.winningStreak);
+            view.SetStars(reward.star);
+            view.SetWinStreak(reward.winningStreak);
             view.SetSelfSummery(userModel.profile);
             view.SetOpponentSummery(globalModel.oppentProfile);
 
             view.SetHeroes(battleResultModel.ArenaBattleHeroes());
 
-            view.SetUserRewardInfo(userModel.profile.name, userModel.profile.AvatarIcon(), model.awards.ItemsToRewards());
+            view.SetUserRewardInfo(userModel.profile.name, userModel.profile.AvatarIcon(), reward.awards.ItemsToRewards());
 
             globalModel.ArenaGotStar = battleResultModel.BattleReward.star;
 
