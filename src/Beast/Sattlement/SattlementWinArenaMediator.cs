@@ -47,19 +47,19 @@ namespace Beast.Sattlement
 
         void SetSelfGradeInfo()
         {
-            var oldArena = userModel.arena;
-            var oldRd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(oldArena.rank, 1));
+            var arena = userModel.arena;
+            var rd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(arena.rank, 1));
             // if rank changed
-            if (oldArena.rank > globalModel.ArenaRank)
+            if (arena.rank > globalModel.ArenaRank)
             {
                 var lastRd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(globalModel.ArenaRank, 1));
                 view.SetSelfGradeInfo(lastRd.pictureNumber, globalModel.ArenaScore, lastRd.end, true,
-                    oldRd.pictureNumber, oldArena.score, oldRd.end);
+                    rd.pictureNumber, arena.score, rd.end);
             }
             else
             {
-                view.SetSelfGradeInfo(oldRd.pictureNumber, globalModel.ArenaScore, oldRd.end, false,
-                    oldRd.pictureNumber, oldArena.score, oldRd.end);
+                view.SetSelfGradeInfo(rd.pictureNumber, globalModel.ArenaScore, rd.end, false,
+                    rd.pictureNumber, arena.score, rd.end);
             }
         }
 
