@@ -81,9 +81,9 @@ namespace Beast.Sattlement {
             bool gradeChanged = false, string newRes = null, int newScore = 0, int newTotalScore = 0) {
             selfGradeView.gradeImage.LoadAsnyc(Res.Items(oldRes));
             if (gradeChanged) {
-                var isUpgrade = selfGradeView.gradeImage.transform.GetChild(0);
+                var upgradeMark = selfGradeView.gradeImage.transform.GetChild(0);
                 selfGradeView.gradeImage.LoadAsnyc(Res.Items(newRes));
-                isUpgrade.gameObject.SetActive(true);
+                upgradeMark.gameObject.SetActive(true);
             }
 
             selfGradeView.gradeProgress.SetValue((float)oldScore / oldTotalScore);
