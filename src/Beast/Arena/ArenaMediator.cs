@@ -353,7 +353,7 @@ namespace Beast.Arena
             if (info!=null&&info.number>0)
             {
                 var vo= userModel.arenaEquipments.Find(x => x.pos == info.place-1);
-                if (info.place<=1||vo!=null&&vo.status!=0)
+                if (info.place<=1||vo!=null&&vo.status!=LOCK)
                 {
                     dispatcher.Dispatch(ArenaEvent.UnlockEquipmentSlot,info.place);
                     Debug.Log("unclock"+info.place);
