@@ -45,7 +45,7 @@ namespace Beast.Arena
             {
                 List<VoUserItem> rewards = new List<VoUserItem>();
                 JsonData awards = res["display"]["awards"];
-                if (((System.Collections.ICollection)awards).Count > 0)
+                if (awards.Count > 0)
                 {
                     foreach (JsonData j in awards)
                     {
