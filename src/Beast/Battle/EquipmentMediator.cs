@@ -164,13 +164,13 @@ namespace Beast.Battle
             };
             list = killedEquipmentCells.Map(x =>
             {
-                var e1 = new Bullet();
+                var bullet = new Bullet();
                 var slot = equipmentModel.FindCollectSlot(x.value);
-                e1.from = new Vector2(x.col * EquipmentView.GRID_WIDTH, x.row * EquipmentView.GRID_HEIGHT);
-                e1.to = view.slots[slot - 1];
-                e1.slot = slot;
-                e1.callback = callback;
-                return e1;
+                bullet.from = new Vector2(x.col * EquipmentView.GRID_WIDTH, x.row * EquipmentView.GRID_HEIGHT);
+                bullet.to = view.slots[slot - 1];
+                bullet.slot = slot;
+                bullet.callback = callback;
+                return bullet;
             });
             if (list.Count > 0)
             {
