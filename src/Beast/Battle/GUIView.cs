@@ -227,12 +227,12 @@ namespace Beast.Battle
 
             for (var i = 0; i < heroes.Count; i++)
             {
-                var pos = heroes[i];
+                var battleHero = heroes[i];
 
-                if (pos != null && pos.hero != null)
+                if (battleHero != null && battleHero.hero != null)
                 {
-                    var idx = pos.pos;
-                    var hero = pos.hero;
+                    var idx = battleHero.pos;
+                    var hero = battleHero.hero;
                     var temp = heroSlots[idx + start - 1];
 
                     temp.fighting.gameObject.SetActive(false);
