@@ -232,23 +232,23 @@ namespace Beast.Battle
                     for (int i = 0; i < 2; i++)
                     {
 
-                        var skill = new HeroBattleData();
-                        skill.type = type;
-                        skill.from = from;
-                        skill.to = i == 0 ? CommonDict.D1_SELF : CommonDict.D1_OPPONENT;
-                        skill.value = value;
-                        dispatcher.Dispatch(HeroEvent.Apply, skill);
+                        var data = new HeroBattleData();
+                        data.type = type;
+                        data.from = from;
+                        data.to = i == 0 ? CommonDict.D1_SELF : CommonDict.D1_OPPONENT;
+                        data.value = value;
+                        dispatcher.Dispatch(HeroEvent.Apply, data);
 
                     }
                 }
                 else
                 {
-                    var skill = new HeroBattleData();
-                    skill.type = type;
-                    skill.from = from;
-                    skill.to = to;
-                    skill.value = value;
-                    dispatcher.Dispatch(HeroEvent.Apply, skill);
+                    var data = new HeroBattleData();
+                    data.type = type;
+                    data.from = from;
+                    data.to = to;
+                    data.value = value;
+                    dispatcher.Dispatch(HeroEvent.Apply, data);
                 }
             }).Wait(TIME_SKILL_DELAY).Once();
         }
