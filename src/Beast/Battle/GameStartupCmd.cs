@@ -196,18 +196,18 @@ namespace Beast.Battle
 
         void PreLoadCellRes()
         {
-            string[] cast = { "bead_effect_disappear_001", "bead_effect_disappear_002", "bead_effect_disappear_003", "bead_effect_disappear_004", "bead_effect_disappear_006", "bead_effect_disappear_005", "bead_effect_disappear_007" };
-            var first = new List<int>() { 2, 4, 8, 16, 32, 64, 128, 256, 512, 1024 };
+            string[] disappearEffects = { "bead_effect_disappear_001", "bead_effect_disappear_002", "bead_effect_disappear_003", "bead_effect_disappear_004", "bead_effect_disappear_006", "bead_effect_disappear_005", "bead_effect_disappear_007" };
+            var cellValues = new List<int>() { 2, 4, 8, 16, 32, 64, 128, 256, 512, 1024 };
 
-            first.ForEach(x => assets.Add(x.ToString(), Resources.Load<GameObject>("cell/" + x), count: 20, preload: 10));
+            cellValues.ForEach(x => assets.Add(x.ToString(), Resources.Load<GameObject>("cell/" + x), count: 20, preload: 10));
 
-            for (int i = 0; i < cast.Length; i++)
+            for (int i = 0; i < disappearEffects.Length; i++)
             {
-                string castName = cast[i];
+                string effectName = disappearEffects[i];
 
-                int x = first[i];
+                int x = cellValues[i];
 
-                assets.Add(castName, Resources.Load<GameObject>("effect/" + castName), count: 20, preload: x < 32 ? 10 : 1);
+                assets.Add(effectName, Resources.Load<GameObject>("effect/" + effectName), count: 20, preload: x < 32 ? 10 : 1);
             }
         }
 
