@@ -77,25 +77,25 @@ namespace Beast.Battle
 
         private void OnHeroDataValid(IEvent evt)
         {
-            var map = evt.data as HeroBattleData;
-            var isSelf = map.from == 171;
+            var data = evt.data as HeroBattleData;
+            var isSelf = data.from == GroupUtils.SELF;
 
-            switch (map.type)
+            switch (data.type)
             {
-                case 222:
+                case CommonDict.D1_FIGHT_HEAL:
 
-                case 232:
-                    isSelf = map.to == 171;
+                case CommonDict.D1_FIGHT_MAKE_DAMAGE:
+                    isSelf = data.to == GroupUtils.SELF;
                     view.UpdateHpBar(isSelf, isSelf ?
                         (float)selfPlayer.hp / selfPlayer.originHp :
                         (float)robotPlayer.hp / robotPlayer.originHp);
                     break;
 
                     // 卸下卡牌
-                case 29:
+                case CommonDict.D1_FIGHT_DIE:
 
                     // 卡牌的位置
-                    var spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).pos;
+                    var spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == data.value).pos;
                     view.UpdateSlot(isSelf, false, spellPos - 1);
 
                     if (isSelf)
@@ -104,11 +104,11 @@ namespace Beast.Battle
                     break;
 
                     // 卡牌使用
-                case 21:
+                case CommonDict.D1_FIGHT_GO_FIGHT:
 
                     // 卡牌的位置
-                    spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).pos;
-                    var spellHero = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == map.value).hero;
+                    spellPos = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == data.value).pos;
+                    var spellHero = (isSelf ? battleModel.self : battleModel.opponent).heroes.Find(x => x.hero.id == data.value).hero;
 
                     view.UpdateSlot(isSelf, true, spellPos - 1);
 
@@ -122,7 +122,7 @@ namespace Beast.Battle
                     }
                     break;
 
-                case 28:
+                case CommonDict.D1_FIGHT_CHANGE_SKILL:
                     view.HeroSkillStartup(isSelf);
                     break;
                 default:
@@ -133,11 +133,11 @@ namespace Beast.Battle
         private void OnBattleEquipmentPowerChange(IEvent e)
         {
             var slot = (int)e.data;
-            var valid = battleEquipmentModel.records.Find(x => x.slot == slot);
+            var record = battleEquipmentModel.records.Find(x => x.slot == slot);
 
-            if (valid != null)
+            if (record != null)
             {
-                view.UpdateEquipmentProgress(slot, valid.ratio);
+                view.UpdateEquipmentProgress(slot, record.ratio);
             }
         }
 
@@ -180,9 +180,9 @@ namespace Beast.Battle
 
         private void OnSkillCD(IEvent evt)
         {
-            var map = evt.data as HeroBattleData;
+            var data = evt.data as HeroBattleData;
 
-            if (map.from == 171)
+            if (data.from == GroupUtils.SELF)
             {
                 view.UpdateSuper(false);
             }

@@ -45,7 +45,7 @@ namespace Beast.Battle
         public void PerformanceSkill(int group)
         {
             Skill skill = (group == GroupUtils.LEFT ? skillList[0] : skillList[1])
-                .Find(x => x.initiativePassive == 11);
+                .Find(x => x.initiativePassive == FieldConst.INITIATIVE);
             if (skill != null)
             {
                 PerformanceSkill(group, skill.id);
@@ -63,7 +63,7 @@ namespace Beast.Battle
 
             if (sk == null || skillList.Count == 0) return;
             int c = counts[index];
-            if (sk.skillRepeat == 452
+            if (sk.skillRepeat == FieldConst.SKILL_LIMIT_COUNT
                 && c > 0)
             {
                 return;
@@ -102,7 +102,7 @@ namespace Beast.Battle
         public void ForcePerformanceSkill(int group)
         {
             Skill skill = (group == GroupUtils.LEFT ? skillList[0] : skillList[1])
-                .Find(x => x.initiativePassive == 11);
+                .Find(x => x.initiativePassive == FieldConst.INITIATIVE);
             if (skill != null)
             {
                 ForcePerformanceSkill(group, skill.id);
@@ -120,7 +120,7 @@ namespace Beast.Battle
 
             if (sk == null || skillList.Count == 0) return;
             int c = counts[index];
-            if (sk.skillRepeat == 452
+            if (sk.skillRepeat == FieldConst.SKILL_LIMIT_COUNT
                 && c > 0)
             {
                 return;
@@ -181,7 +181,7 @@ namespace Beast.Battle
                         groupFrom) == false)
                         continue;
                 }
-                if (skill.skillRepeat == 452
+                if (skill.skillRepeat == FieldConst.SKILL_LIMIT_COUNT
                     && c > 0)
                 {
                     continue;

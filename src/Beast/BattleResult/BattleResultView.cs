@@ -216,15 +216,13 @@ namespace Beast.BattleResult
             // layout as placed in the scene.
             for (int i = 0; i < smallStars.Count; i++)
             {
-                var tempOrginalPos = smallStars[i].transform.localPosition;
-                orginalPositions.Add(tempOrginalPos);
+                orginalPositions.Add(smallStars[i].transform.localPosition);
 
             }
 
             for (int i = 0; i < arenaSmallStars.Count; i++)
             {
-                var tempOrginalPos = arenaSmallStars[i].transform.localPosition;
-                arenaOrginalPositions.Add(tempOrginalPos);
+                arenaOrginalPositions.Add(arenaSmallStars[i].transform.localPosition);
 
             }
 
@@ -375,9 +373,9 @@ namespace Beast.BattleResult
             }
         }
 
-        IEnumerator ShowStar(float ms, int psIndex)
+        IEnumerator ShowStar(float delay, int psIndex)
         {
-            yield return new WaitForSeconds(ms);
+            yield return new WaitForSeconds(delay);
             stars[psIndex].gameObject.SetActive(true);
 
             // OnStart sets the star to double size just before the appended tween shrinks it back
@@ -385,9 +383,9 @@ namespace Beast.BattleResult
             DOTween.Sequence().OnStart(() => stars[psIndex].transform.localScale = Vector3.one * 2).Append(stars[psIndex].transform.DOScale(1, 0.5f).SetEase(Ease.OutBounce));
         }
 
-        IEnumerator ShowArenaStar(float ms, int psIndex)
+        IEnumerator ShowArenaStar(float delay, int psIndex)
         {
-            yield return new WaitForSeconds(ms);
+            yield return new WaitForSeconds(delay);
             arenaStars[psIndex].gameObject.SetActive(true);
 
             DOTween.Sequence().OnStart(() => arenaStars[psIndex].transform.localScale = Vector3.one * 2).Append(arenaStars[psIndex].transform.DOScale(1, 0.5f).SetEase(Ease.OutBounce));

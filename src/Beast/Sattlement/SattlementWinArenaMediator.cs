@@ -28,16 +28,16 @@ namespace Beast.Sattlement
             view.shareBtn.onClick.AddListener(OnFacebookShare);
             view.continueBtn.onClick.AddListener(OnContinue);
 
-            var model = battleResultModel.BattleReward;
+            var reward = battleResultModel.BattleReward;
 
-            view.SetStars(model.star);
-            view.SetWinStreak(model.winningStreak);
+            view.SetStars(reward.star);
+            view.SetWinStreak(reward.winningStreak);
             view.SetSelfSummery(userModel.profile);
             view.SetOpponentSummery(globalModel.oppentProfile);
 
             view.SetHeroes(battleResultModel.ArenaBattleHeroes());
 
-            view.SetUserRewardInfo(userModel.profile.name, userModel.profile.AvatarIcon(), model.awards.ItemsToRewards());
+            view.SetUserRewardInfo(userModel.profile.name, userModel.profile.AvatarIcon(), reward.awards.ItemsToRewards());
 
             globalModel.ArenaGotStar = battleResultModel.BattleReward.star;
 
@@ -47,19 +47,19 @@ namespace Beast.Sattlement
 
         void SetSelfGradeInfo()
         {
-            var oldArena = userModel.arena;
-            var oldRd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(oldArena.rank, 1));
+            var arena = userModel.arena;
+            var rd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(arena.rank, 1));
             // if rank changed
-            if (oldArena.rank > globalModel.ArenaRank)
+            if (arena.rank > globalModel.ArenaRank)
             {
                 var lastRd = CfgService._sheets.TbRankdata.Find(x => x.id == System.Math.Max(globalModel.ArenaRank, 1));
                 view.SetSelfGradeInfo(lastRd.pictureNumber, globalModel.ArenaScore, lastRd.end, true,
-                    oldRd.pictureNumber, oldArena.score, oldRd.end);
+                    rd.pictureNumber, arena.score, rd.end);
             }
             else
             {
-                view.SetSelfGradeInfo(oldRd.pictureNumber, globalModel.ArenaScore, oldRd.end, false,
-                    oldRd.pictureNumber, oldArena.score, oldRd.end);
+                view.SetSelfGradeInfo(rd.pictureNumber, globalModel.ArenaScore, rd.end, false,
+                    rd.pictureNumber, arena.score, rd.end);
             }
         }
 
