@@ -24,10 +24,9 @@ namespace Beast.Common
         private Direct direct = Direct.Horizontal;
 		public void OnPointerClick(PointerEventData eventData)
 		{
-            // Here dy is the change in x and dx the change in y; the click passes on only when
-            // both are under 30.
-            var dy = eventData.position.x - eventData.pressPosition.x;
-            var dx = eventData.position.y - eventData.pressPosition.y;
+            // The click passes on only when the changes in x and in y are both under 30.
+            var dx = eventData.position.x - eventData.pressPosition.x;
+            var dy = eventData.position.y - eventData.pressPosition.y;
 
             if (Mathf.Abs(dx) < length && Mathf.Abs(dy) < length)
             {// 没有滚动
@@ -47,15 +46,15 @@ namespace Beast.Common
 		{
             if (this.direct == Direct.Horizontal)
             {
-                var dy = eventData.position.x - eventData.pressPosition.x;
+                var dx = eventData.position.x - eventData.pressPosition.x;
                 // A drag right of more than 30 goes to the previous page, and a drag left goes to
                 // the next; moves of 30 or less do nothing. From x 500 to 420 gives -80, so
                 // JumpNext runs.
-                if (dy > length)
+                if (dx > length)
                 {// 左
                     pn.JumpPrev();
                 }
-                else if (dy < -length)
+                else if (dx < -length)
                 {// 右
                     pn.JumpNext();
                 }
@@ -64,12 +63,12 @@ namespace Beast.Common
             {
                 // Screen y grows upward, so an upward drag of more than 30 goes back a page and a
                 // downward drag goes forward.
-                var dx = eventData.position.y - eventData.pressPosition.y;
-                if (dx > length)
+                var dy = eventData.position.y - eventData.pressPosition.y;
+                if (dy > length)
                 {//  上
                     pn.JumpPrev();
                 }
-                else if (dx < -length)
+                else if (dy < -length)
                 {//  下
                     pn.JumpNext();
                 }
