@@ -2,7 +2,7 @@
  * Shows a data list one page at a time in a grid of reused cells, and each cell must carry an
  * IPaginationCellView component. The first Initialized call wires the previous and next buttons
  * and builds one container (Effect.None) or two (Effect.Normal), each holding cellNumber cells;
- * later calls only swap the data and page. JumpTo fills the cells for currentPageINdex, shows the
+ * later calls only swap the data and page. JumpTo fills the cells for currentPageIndex, shows the
  * right container, then updates the buttons, the paging dots and OnValueChange. The buttons and
  * PaginationDrager move pages through JumpPrev and JumpNext.
  */
@@ -53,7 +53,7 @@ namespace Beast.Common
         /// Zero-based page on display. JumpTo renders whatever this holds, so callers change it
         /// before calling JumpTo.
         /// </summary>
-        private int currentPageINdex;
+        private int currentPageIndex;
 
         private PagingDots pagingDots;
 
@@ -175,7 +175,7 @@ namespace Beast.Common
                 // already selected page 0 before this call.
                 if (totalPage > 0)
                 {
-                    this.pagingDots.SetPageIndex(currentPageINdex);
+                    this.pagingDots.SetPageIndex(currentPageIndex);
                 }
             }
         }
@@ -202,12 +202,12 @@ namespace Beast.Common
                 SetContainers();
             }
             this.Data = data;
-            this.currentPageINdex = pageIndex;
-            JumpTo(currentPageINdex);
+            this.currentPageIndex = pageIndex;
+            JumpTo(currentPageIndex);
             SetPagingDots();
         }
         /// <summary>
-        /// index only picks the container by parity; the cells are filled from currentPageINdex.
+        /// index only picks the container by parity; the cells are filled from currentPageIndex.
         /// Under Normal, page 3 is odd, so Container2 is shown and Container1 hidden. Under None,
         /// the single container stays active.
         /// </summary>
@@ -243,9 +243,9 @@ namespace Beast.Common
             if (nextBtn)
                 nextBtn.interactable = HasNext();
             if (pagingDots)
-                pagingDots.SetPageIndex(currentPageINdex);
+                pagingDots.SetPageIndex(currentPageIndex);
             // Listeners hear of the page after the cells, buttons and dots already show it.
-            OnValueChange.TryCall(currentPageINdex);
+            OnValueChange.TryCall(currentPageIndex);
         }
         public int TotalPage()
         {
@@ -258,29 +258,29 @@ namespace Beast.Common
         {
             if (HasPrev())
             {
-                this.currentPageINdex--;
-                JumpTo(currentPageINdex);
+                this.currentPageIndex--;
+                JumpTo(currentPageIndex);
             }
         }
         public void JumpNext()
         {
             if (HasNext())
             {
-                this.currentPageINdex++;
-                JumpTo(currentPageINdex);
+                this.currentPageIndex++;
+                JumpTo(currentPageIndex);
             }
         }
 
         public bool HasPrev()
         {
-            return this.currentPageINdex > 0;
+            return this.currentPageIndex > 0;
         }
 
         public bool HasNext()
         {
             // True while the next page would start inside the data. With 10 items at 4 per page,
             // page 1 gives 2*4 = 8 < 10, so page 2 exists; on page 2, 12 < 10 fails.
-            return (this.currentPageINdex + 1) * this.cellNumber < this.Data.Count;
+            return (this.currentPageIndex + 1) * this.cellNumber < this.Data.Count;
         }
 
         private void SetView(List<GameObject> list)
@@ -292,9 +292,9 @@ namespace Beast.Common
                 GameObject go = list[i];
                 if (go)
                 {
-                    if (this.Data.Count > i + this.currentPageINdex * this.cellNumber)
+                    if (this.Data.Count > i + this.currentPageIndex * this.cellNumber)
                     {
-                        object data = this.Data[i + this.currentPageINdex * this.cellNumber];
+                        object data = this.Data[i + this.currentPageIndex * this.cellNumber];
                         go.SetActive(true);
                         go.GetComponent<IPaginationCellView>().SetData(data);
                     }
