@@ -217,23 +217,20 @@ namespace Beast.Common
             switch (effect)
             {
                 case Effect.None:
-                    var container = this.dic.ElementAt(0);
-                    SetView(container.Value);
+                    SetView(this.dic.ElementAt(0).Value);
                     break;
                 case Effect.Normal:
                     if (index % 2 == 0)
                     {
                         this.dic.ElementAt(1).Key.SetActive(false);
                         this.dic.ElementAt(0).Key.SetActive(true);
-                        var container1 = this.dic.ElementAt(0);
-                        SetView(container1.Value);
+                        SetView(this.dic.ElementAt(0).Value);
                     }
                     else
                     {
                         this.dic.ElementAt(0).Key.SetActive(false);
                         this.dic.ElementAt(1).Key.SetActive(true);
-                        var container1 = this.dic.ElementAt(1);
-                        SetView(container1.Value);
+                        SetView(this.dic.ElementAt(1).Value);
                     }
                     break;
             }
@@ -251,8 +248,7 @@ namespace Beast.Common
         {
             // Ceiling division: 10 items at 4 per page give 2 remainder 2, so 3 pages. Eight items
             // give exactly 2, and an empty list gives 0.
-            int pageNum = this.Data.Count % this.cellNumber == 0 ? this.Data.Count / this.cellNumber : this.Data.Count / this.cellNumber + 1;
-            return pageNum;
+            return this.Data.Count % this.cellNumber == 0 ? this.Data.Count / this.cellNumber : this.Data.Count / this.cellNumber + 1;
         }
         public void JumpPrev()
         {
