@@ -132,7 +132,7 @@ namespace Beast.Common
 
             for (int i = 0; i < this.cellNumber; i++)
             {
-                GameObject cell = Instantiate(this.cellPrefab) as GameObject;
+                GameObject cell = Instantiate(this.cellPrefab);
                 // Cells are named by their slot index, 0 to cellNumber minus 1, within each
                 // container.
                 cell.name = i.ToString();

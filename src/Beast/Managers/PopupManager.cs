@@ -111,7 +111,7 @@ namespace Beast.Managers
 
       if (go == null)
       {
-        go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(uiType));
+        go = GameObject.Instantiate(Resources.Load<GameObject>(uiType));
         go.name = name;
       }
 
