@@ -255,7 +255,7 @@ namespace Beast.Common
 						break;
                     case 1:
                         {
-                            XlsShard shard = (XlsShard)CfgService._sheets.TbShard.Of(x.itemId);
+                            XlsShard shard = CfgService._sheets.TbShard.Of(x.itemId);
                             if(shard != null ) {
                                 XlsHero hero = CfgService._sheets.TbHero.Of(shard.dstId);
                                 if(hero != null ) {
@@ -299,7 +299,7 @@ namespace Beast.Common
                     break;
                 case 1:
                     {
-                        XlsShard shard = (XlsShard)CfgService._sheets.TbShard.Of(itemId);
+                        XlsShard shard = CfgService._sheets.TbShard.Of(itemId);
                         if (shard != null)
                         {
                             XlsHero hero = CfgService._sheets.TbHero.Of(shard.dstId);
