@@ -81,7 +81,7 @@ namespace Beast.Common
             this.coin = 0;
             this.isBossStage = false;
             this.battleType = BattleType.Nil;
-            this.playType = 1;
+            this.playType = BattlePlayType.Time;
         }
     }
 }
