@@ -55,12 +55,12 @@ namespace Beast.Common
                     var selectedRenderData = selected as DataProfileItemRender;
                     selectedFlag = selectedRenderData;
                     list.ForEach(x => {
-                        var renderData2 = x as DataProfileItemRender;
+                        var item = x as DataProfileItemRender;
 
-                        if (renderData2.id != selectedRenderData.id)
+                        if (item.id != selectedRenderData.id)
                         {
-                            renderData2.select = false;
-                            renderData2.OnUpdateRender.TryCall(renderData2);
+                            item.select = false;
+                            item.OnUpdateRender.TryCall(item);
                         }
                     });
                 };
