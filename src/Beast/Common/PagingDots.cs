@@ -49,8 +49,8 @@ namespace Beast.Common
                 dot.GetComponent<RectTransform>().sizeDelta = this.dotSprite.rect.size;
 
                 GameObject cursor = new GameObject(i.ToString());
-                var image1 = cursor.AddComponent<Image>();
-                image1.sprite = this.cursorSprite;
+                var cursorImage = cursor.AddComponent<Image>();
+                cursorImage.sprite = this.cursorSprite;
                 cursor.transform.localPosition = Vector3.zero;
                 cursor.GetComponent<RectTransform>().sizeDelta = this.cursorSprite.rect.size;
                 // As a child of its dot, the cursor moves with the dot and draws after it.
