@@ -47,8 +47,8 @@ namespace Beast.Common
         public bool IsCDComplete()
         {
             var currentDateTime = DateTime.UtcNow;
-            var ts2 = currentDateTime.TimeOfDay - new TimeSpan(0, 0, 0);
-            return ts2.Hours == CD_SECOND && ts2.Minutes == CD_SECOND && ts2.Seconds == CD_SECOND;
+            var ts = currentDateTime.TimeOfDay - new TimeSpan(0, 0, 0);
+            return ts.Hours == CD_SECOND && ts.Minutes == CD_SECOND && ts.Seconds == CD_SECOND;
         }
 
         /// <summary>
