@@ -232,14 +232,14 @@ namespace Beast.Common
                 }
                 else
                 {
-                    var code = response.DataAsText;
-                    if (logEnabled) UnityEngine.Debug.Log(string.Format("success-{0}-{1}-...etc", uri, code));
-                    if (responseCheck == null || responseCheck(code))
+                    var text = response.DataAsText;
+                    if (logEnabled) UnityEngine.Debug.Log(string.Format("success-{0}-{1}-...etc", uri, text));
+                    if (responseCheck == null || responseCheck(text))
                     {
                         JsonData dat = null;
                         try
                         {
-                            dat = JsonMapper.ToObject(code);
+                            dat = JsonMapper.ToObject(text);
                         }
                         catch
                         {
