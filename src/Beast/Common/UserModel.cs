@@ -512,8 +512,8 @@ namespace Beast.Common
                 return;
             }
             //Json结构不完整进行返回
-            ICollection<string> iJsonData = o.Keys;
-            if (iJsonData.Contains(OP_KEY) && iJsonData.Contains(ID))
+            ICollection<string> keys = o.Keys;
+            if (keys.Contains(OP_KEY) && keys.Contains(ID))
             {
                 int op = (int)o[OP_KEY];
                 int id = (int)o[ID];
