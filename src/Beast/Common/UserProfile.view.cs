@@ -154,18 +154,18 @@ namespace Beast.Common
 					starImage.LoadAsnyc(Res.Stars(hero.star));
 					levelTxt.text = "Lv " + hero.level.ToString();
 					slotTxt.text = "H" + (i + 1).ToString();
-					var bCfg = CfgService._sheets.TbCardEvolutionBackground.Find(x => x.star == hero.star);
-					if (bCfg != null)
-						heroBg.LoadAsnyc(Res.Items(bCfg.pictureNumber));
+					var bgCfg = CfgService._sheets.TbCardEvolutionBackground.Find(x => x.star == hero.star);
+					if (bgCfg != null)
+						heroBg.LoadAsnyc(Res.Items(bgCfg.pictureNumber));
 					if (hero.evolveCount > 0)
 					{
-						var bbCfg = CfgService._sheets.TbCardEvolutionBackground.Find(x => x.evolutionTimes == hero.evolveCount);
-						if (bbCfg != null && bbCfg.iconFrameNumber != "none")
+						var frameCfg = CfgService._sheets.TbCardEvolutionBackground.Find(x => x.evolutionTimes == hero.evolveCount);
+						if (frameCfg != null && frameCfg.iconFrameNumber != "none")
 						{
 							bottomLeftTag.gameObject.SetActive(true);
 							topRightTag.gameObject.SetActive(true);
-							bottomLeftTag.LoadAsnyc(Res.Items(bbCfg.iconFrameNumber));
-							topRightTag.LoadAsnyc(Res.Items(bbCfg.iconFrameNumber));
+							bottomLeftTag.LoadAsnyc(Res.Items(frameCfg.iconFrameNumber));
+							topRightTag.LoadAsnyc(Res.Items(frameCfg.iconFrameNumber));
 						}
 						else
 						{
