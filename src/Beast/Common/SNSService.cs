@@ -182,12 +182,12 @@ namespace Beast.Common
             dispatcher.Dispatch(GlobalEvent.ShowLoading);
             MonoSingleton<Screenshot>.Instance.Excute(delegate(byte[] screenshot)
             {
-                WWWForm wWWForm = new WWWForm();
-                wWWForm.AddBinaryData("image", screenshot, "Screenshot.png");
+                WWWForm form = new WWWForm();
+                form.AddBinaryData("image", screenshot, "Screenshot.png");
                 // The photo is uploaded unpublished and only its link field is requested, so the
                 // upload serves just to get an image link for the feed share.
-                wWWForm.AddField("published", "false");
-                wWWForm.AddField("fields", "link");
+                form.AddField("published", "false");
+                form.AddField("fields", "link");
                 try
                 {
                     global::Facebook.Unity.FB.API("me/photos", global::Facebook.Unity.HttpMethod.POST, delegate(global::Facebook.Unity.IGraphResult res)
@@ -208,7 +208,7 @@ namespace Beast.Common
                             }
                         }
                     },
-                        wWWForm);
+                        form);
                 }
                 catch
                 {
