@@ -195,12 +195,12 @@ namespace Beast.Common
                         dispatcher.Dispatch(GlobalEvent.HideLoading);
                         if (res != null && !res.Cancelled)
                         {
-                            string arg = (string)res.ResultDictionary["link"];
+                            string photoLink = (string)res.ResultDictionary["link"];
                             try
                             {
                                 // The uploaded photo's link becomes the picture of the feed post,
                                 // next to the caller's link, name and description.
-                                global::Facebook.Unity.FB.FeedShare(string.Empty, link, linkName, string.Empty, linkDescription, new Uri(arg), string.Empty, null);
+                                global::Facebook.Unity.FB.FeedShare(string.Empty, link, linkName, string.Empty, linkDescription, new Uri(photoLink), string.Empty, null);
                             }
                             catch
                             {
