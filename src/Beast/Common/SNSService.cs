@@ -130,12 +130,10 @@ namespace Beast.Common
 
         private void Login()
         {
-            global::Facebook.Unity.ILoginResult ret = null;
             // Asks for profile, email and friend-list read permissions; the friends part of the
             // query in GetFriends depends on user_friends being granted.
-            global::Facebook.Unity.FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email", "user_friends" }, delegate(global::Facebook.Unity.ILoginResult x)
+            global::Facebook.Unity.FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email", "user_friends" }, delegate(global::Facebook.Unity.ILoginResult ret)
             {
-                ret = x;
                 if (ret.Cancelled || ret.Error != null)
                 {
                     Debug.Log("Login Failed... " + ret.Error);
@@ -219,7 +217,6 @@ namespace Beast.Common
 
         private void GetFriends()
         {
-            global::Facebook.Unity.IGraphResult ret = null;
             // Without an initialised, logged-in SDK the query is skipped and the callback gets
             // false.
             if (global::Facebook.Unity.FB.IsInitialized && global::Facebook.Unity.FB.IsLoggedIn)
@@ -229,7 +226,6 @@ namespace Beast.Common
                 // each friend's id, name and picture.
                 global::Facebook.Unity.FB.API("me?fields=locale,name,id,picture,friends.fields(id,name,picture)", global::Facebook.Unity.HttpMethod.GET, delegate(global::Facebook.Unity.IGraphResult x)
                 {
-                    ret = x;
                     if (x.Cancelled || x.Error != null)
                     {
                         Debug.Log("Get friends info failed!" + x.Error);
@@ -327,7 +323,6 @@ namespace Beast.Common
                 string.Empty,
                 delegate(global::Facebook.Unity.IAppRequestResult x)
                 {
-                    global::Facebook.Unity.IResult ret = x;
                     if (x.Cancelled || x.Error != null)
                     {
                         if (callback != null)
