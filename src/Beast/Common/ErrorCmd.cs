@@ -72,9 +72,7 @@ namespace Beast.Common
 
         public override void Execute()
         {
-            string type = evt.type.ToString();
             object data = evt.data;
-            string info = evt.type.ToString();
             if (data is int)
                 NetWorkError((int)data);
             else

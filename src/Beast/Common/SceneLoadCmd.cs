@@ -16,7 +16,6 @@ namespace Beast.Common
 
         public override void Execute()
         {
-            string current = SceneManager.GetActiveScene().name;
             string target = evt.data.ToString();
             switch (target)
             {
