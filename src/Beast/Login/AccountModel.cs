@@ -57,7 +57,6 @@ namespace Beast.Login {
 			}
             else if((int)res["code"] == CODE_REBIND){
                 Debug.Log("Account rebind required");
-                var users = res["display"]["users"];
                 var uList = new List<DataUser>();
                 foreach(JsonData user in res["display"]["users"]){
                     uList.Add(user.ToObject<DataUser>());
