@@ -32,7 +32,7 @@ namespace Beast.Common
         /// <summary>
         /// The renderer treats a card as fully starred when this equals totalStarNum.
         /// </summary>
-        public int currentStarNUm;
+        public int currentStarNum;
         public int status;
         public bool isLock;
         public bool isFirstComplete;
@@ -141,13 +141,13 @@ namespace Beast.Common
         {
 
             // Current over total, for example "2/3".
-            starInfoTxt.text = data.currentStarNUm + "/" + data.totalStarNum;
+            starInfoTxt.text = data.currentStarNum + "/" + data.totalStarNum;
             quality.state = data.quality;
 
             // With 3 of 3 stars and isFirstQuality set, the star count shows for 0.5 s, then the
             // quality effect for 0.75 s, then the badge. With 3 of 3 and no flag, the badge shows
             // at once. With 2 of 3, only the star count shows.
-            if (data.currentStarNUm == data.totalStarNum)
+            if (data.currentStarNum == data.totalStarNum)
             { //完成3星
                 if (data.isFirstQuality)
                 {

@@ -84,7 +84,7 @@ namespace Beast.World
                 status = status,
                 isComplete = status == WorldModel.STATUS_WORLD_COMPLETED,
                 totalStarNum = stages.Count * 3,
-                currentStarNUm = userWorld == null || userWorld.stages == null ? 0 : userWorld.stages.Sum(x => x.star),
+                currentStarNum = userWorld == null || userWorld.stages == null ? 0 : userWorld.stages.Sum(x => x.star),
                 isLock = !Playable(world.id, status),
                 onSelect = OnSelect
             };
