@@ -2,6 +2,6 @@ namespace Beast.Common
 {
     public interface IPaginationCellView
     {
-        void SetData(object ob);
+        void SetData(object data);
     }
 }
