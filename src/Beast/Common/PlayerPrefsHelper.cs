@@ -101,8 +101,7 @@ namespace Beast.Common
             oldAccount = value;
             // Stored as 1 or 0 because PlayerPrefs has no bool type; ReadLocalData reads only 1 as
             // true.
-            int val = (value) ? 1 : 0;
-            PlayerPrefs.SetInt(OLD_ACCOUNT, val);
+            PlayerPrefs.SetInt(OLD_ACCOUNT, value ? 1 : 0);
             return this;
         }
 
