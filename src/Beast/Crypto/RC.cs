@@ -61,8 +61,7 @@ namespace Beast.Crypto
 			rc2.Padding = padding;
 			ICryptoTransform iCTrans = rc2.CreateDecryptor();
 			byte[] res = iCTrans.TransformFinalBlock(src, 0, src.Length);
-			string result = Encoding.UTF8.GetString(res);
-			return result;
+			return Encoding.UTF8.GetString(res);
 		}
 	}
 }
