@@ -130,12 +130,10 @@ namespace Beast.Common
 
         private void Login()
         {
-            global::Facebook.Unity.ILoginResult ret = null;
             // Asks for profile, email and friend-list read permissions; the friends part of the
             // query in GetFriends depends on user_friends being granted.
-            global::Facebook.Unity.FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email", "user_friends" }, delegate(global::Facebook.Unity.ILoginResult x)
+            global::Facebook.Unity.FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email", "user_friends" }, delegate(global::Facebook.Unity.ILoginResult ret)
             {
-                ret = x;
                 if (ret.Cancelled || ret.Error != null)
                 {
                     Debug.Log("Login Failed... " + ret.Error);
@@ -182,12 +180,12 @@ namespace Beast.Common
             dispatcher.Dispatch(GlobalEvent.ShowLoading);
             MonoSingleton<Screenshot>.Instance.Excute(delegate(byte[] screenshot)
             {
-                WWWForm wWWForm = new WWWForm();
-                wWWForm.AddBinaryData("image", screenshot, "Screenshot.png");
+                WWWForm form = new WWWForm();
+                form.AddBinaryData("image", screenshot, "Screenshot.png");
                 // The photo is uploaded unpublished and only its link field is requested, so the
                 // upload serves just to get an image link for the feed share.
-                wWWForm.AddField("published", "false");
-                wWWForm.AddField("fields", "link");
+                form.AddField("published", "false");
+                form.AddField("fields", "link");
                 try
                 {
                     global::Facebook.Unity.FB.API("me/photos", global::Facebook.Unity.HttpMethod.POST, delegate(global::Facebook.Unity.IGraphResult res)
@@ -195,12 +193,12 @@ namespace Beast.Common
                         dispatcher.Dispatch(GlobalEvent.HideLoading);
                         if (res != null && !res.Cancelled)
                         {
-                            string arg = (string)res.ResultDictionary["link"];
+                            string photoLink = (string)res.ResultDictionary["link"];
                             try
                             {
                                 // The uploaded photo's link becomes the picture of the feed post,
                                 // next to the caller's link, name and description.
-                                global::Facebook.Unity.FB.FeedShare(string.Empty, link, linkName, string.Empty, linkDescription, new Uri(arg), string.Empty, null);
+                                global::Facebook.Unity.FB.FeedShare(string.Empty, link, linkName, string.Empty, linkDescription, new Uri(photoLink), string.Empty, null);
                             }
                             catch
                             {
@@ -208,7 +206,7 @@ namespace Beast.Common
                             }
                         }
                     },
-                        wWWForm);
+                        form);
                 }
                 catch
                 {
@@ -219,7 +217,6 @@ namespace Beast.Common
 
         private void GetFriends()
         {
-            global::Facebook.Unity.IGraphResult ret = null;
             // Without an initialised, logged-in SDK the query is skipped and the callback gets
             // false.
             if (global::Facebook.Unity.FB.IsInitialized && global::Facebook.Unity.FB.IsLoggedIn)
@@ -229,7 +226,6 @@ namespace Beast.Common
                 // each friend's id, name and picture.
                 global::Facebook.Unity.FB.API("me?fields=locale,name,id,picture,friends.fields(id,name,picture)", global::Facebook.Unity.HttpMethod.GET, delegate(global::Facebook.Unity.IGraphResult x)
                 {
-                    ret = x;
                     if (x.Cancelled || x.Error != null)
                     {
                         Debug.Log("Get friends info failed!" + x.Error);
@@ -327,7 +323,6 @@ namespace Beast.Common
                 string.Empty,
                 delegate(global::Facebook.Unity.IAppRequestResult x)
                 {
-                    global::Facebook.Unity.IResult ret = x;
                     if (x.Cancelled || x.Error != null)
                     {
                         if (callback != null)
