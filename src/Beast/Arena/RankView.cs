@@ -131,7 +131,7 @@ namespace Beast.Arena
                 var data = new DataRankRender();
                 data.vo = x;
 
-                var friend = sns.friends.Find(xxx => xxx.id == x.facebookId);
+                var friend = sns.friends.Find(snsFriend => snsFriend.id == x.facebookId);
 
                 if (friend != null || (friend == null && x.facebookId == sns.user.id))
                 {

@@ -166,7 +166,7 @@ namespace Beast.BattleResult
 			{
 				view.SetArenaHeroes (model.ArenaBattleHeroes());
 				model.BattleReward.expHeroes.ForEach( x => {
-					var before = user.heroes.Find (xx => xx.id == x.id);
+					var before = user.heroes.Find (hero => hero.id == x.id);
 					var increaseProgress = CfgExt.GetProgress(before);
 					var decreaseProgress = CfgExt.GetHeroProgress(before.star,CfgExt.GetLevel(before.star,before.exp - x.exp),before.exp - x.exp);
 					var list = model.ArenaBattleHeroes();
@@ -187,7 +187,7 @@ namespace Beast.BattleResult
 			{
 				view.SetWorldHeroes (model.WorldBattleHeroes());
 				model.BattleReward.expHeroes.ForEach( x => {
-					var before = user.heroes.Find (xx => xx.id == x.id);
+					var before = user.heroes.Find (hero => hero.id == x.id);
 					var increaseProgress = CfgExt.GetProgress(before);
 					var decreaseProgress = CfgExt.GetHeroProgress(before.star,CfgExt.GetLevel(before.star,before.exp - x.exp),before.exp - x.exp);
 

@@ -82,7 +82,7 @@ namespace Beast.Hero
             List<int> heroItemIds = new List<int>();
             heroes.ForEach(x =>
             {
-                if (!heroItemIds.Exists(xx=> xx == x.itemId))
+                if (!heroItemIds.Exists(id=> id == x.itemId))
                 {
                     heroItemIds.Add(x.itemId);
                 }

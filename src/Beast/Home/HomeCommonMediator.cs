@@ -290,8 +290,8 @@ namespace Beast.Home {
 					view.SetHasNewMail(x.amount > 0);
 					hasNewMail = x.amount > 0;
 					if (x.amount == 0) {
-                        user.userMails.ForEach(xxx => {
-                            if (xxx.status < 4) {
+                        user.userMails.ForEach(mail => {
+                            if (mail.status < 4) {
                                 mailNum++;
                             }
                         });
@@ -304,11 +304,11 @@ namespace Beast.Home {
 					hasNewFriend = x.amount > 0;
 					//未处理的好友
 					user.friends.ForEach(friend => {
-						var task = friend.friendTask.Find(xxx => xxx.taskId == x.id);
+						var task = friend.friendTask.Find(t => t.taskId == x.id);
 						if (task != null) {
 							var progress = task.progress;
-							var taskNum = CfgService._sheets.TbTaskDemand.Find(xxx => {
-								return xxx.id == x.id;
+							var taskNum = CfgService._sheets.TbTaskDemand.Find(d => {
+								return d.id == x.id;
 							}).taskNumber;
 							if (progress >= taskNum && !task.status) {
 								friendNotHandleNum++;

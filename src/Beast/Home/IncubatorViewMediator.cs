@@ -177,30 +177,30 @@ namespace Beast.Home
 					hasNewQuest = x.amount > 0;
 					if (x.amount == 0)
 					{
-						user.achievements.ForEach(delegate(VoQuest xxx)
+						user.achievements.ForEach(delegate(VoQuest quest)
 						{
-							if (xxx.completedTimes > xxx.rewardedTimes)
+							if (quest.completedTimes > quest.rewardedTimes)
 							{
 								questNum++;
 							}
 						});
-						user.dailyTasks.ForEach(delegate(VoQuest xxx)
+						user.dailyTasks.ForEach(delegate(VoQuest quest)
 						{
-							if (xxx.completedTimes > xxx.rewardedTimes)
+							if (quest.completedTimes > quest.rewardedTimes)
 							{
 								questNum++;
 							}
 						});
-						user.eventTasks.ForEach(delegate(VoQuest xxx)
+						user.eventTasks.ForEach(delegate(VoQuest quest)
 						{
-							if (xxx.completedTimes > xxx.rewardedTimes)
+							if (quest.completedTimes > quest.rewardedTimes)
 							{
 								questNum++;
 							}
 						});
-						user.mealTasks.ForEach(delegate(VoQuest xxx)
+						user.mealTasks.ForEach(delegate(VoQuest quest)
 						{
-							if (xxx.completedTimes > xxx.rewardedTimes)
+							if (quest.completedTimes > quest.rewardedTimes)
 							{
 								questNum++;
 							}

@@ -73,8 +73,8 @@ namespace Beast.Shop
 			List<DataShardItemRender> data = new List<DataShardItemRender>();
 			userModel.userShopShard.ForEach(x =>{
 				DataShardItemRender d = new DataShardItemRender();
-				var shop = CfgService._sheets.TbShopShard.Find(xxx => xxx.place == x.place);
-				var com = CfgService._sheets.TbCommodityShard.Find(xxx => xxx.id == x.itemId);
+				var shop = CfgService._sheets.TbShopShard.Find(s => s.place == x.place);
+				var com = CfgService._sheets.TbCommodityShard.Find(c => c.id == x.itemId);
 				var shard = CfgService._sheets.TbShard.Of(x.itemId);
 				if(shard != null){
 					var hero = CfgService._sheets.TbHero.Of(shard.dstId);
