@@ -22,12 +22,12 @@ public class UPool : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject _= GameObject.Find("UPool");
-				if (_==null){
-					_=new GameObject("UPool");
+				GameObject go= GameObject.Find("UPool");
+				if (go==null){
+					go=new GameObject("UPool");
 				}
-				_instance = _.GetComponent<UPool>();
-				if (!_instance) _instance = _.AddComponent<UPool>();
+				_instance = go.GetComponent<UPool>();
+				if (!_instance) _instance = go.AddComponent<UPool>();
 			}
 
 			return _instance;
