@@ -210,11 +210,11 @@ namespace Beast.Parttern
           action(key, obj);
         }
       }
-      foreach (var key in used.Keys)
+      foreach (var obj in used.Keys)
       {
         // In used, the dictionary key is the object and the value is its pool key, hence the
         // swapped arguments.
-        action(used[key], key);
+        action(used[obj], obj);
       }
     }
     /// <summary>
@@ -223,10 +223,10 @@ namespace Beast.Parttern
     public List<TObj> GetUsed(Tkey kind)
     {
       List<TObj> ret = new List<TObj>();
-      foreach (var key in used.Keys)
+      foreach (var obj in used.Keys)
       {
-        if (used[key].Equals(kind))
-          ret.Add(key);
+        if (used[obj].Equals(kind))
+          ret.Add(obj);
       }
       return ret;
     }
