@@ -87,12 +87,12 @@ namespace mg
             List<MGCell> ret = new List<MGCell>();
             List<MGCell> list2 = new List<MGCell>();
 
-            List<MGCell> xxx = grid.RowItems(cell.row);
-            List<MGCell> yyy = grid.ColItems(cell.col);
+            List<MGCell> rowCells = grid.RowItems(cell.row);
+            List<MGCell> colCells = grid.ColItems(cell.col);
             
 
-            ret.AddRange(xxx.FindAll(x => !grid.logic.IsEmpty(x.value) && grid.IsIdle(x)));
-            ret.AddRange(yyy.FindAll(x => x.cid != cell.cid && !grid.logic.IsEmpty(x.value) && grid.IsIdle(x)));
+            ret.AddRange(rowCells.FindAll(x => !grid.logic.IsEmpty(x.value) && grid.IsIdle(x)));
+            ret.AddRange(colCells.FindAll(x => x.cid != cell.cid && !grid.logic.IsEmpty(x.value) && grid.IsIdle(x)));
 
             return ret;
         }
