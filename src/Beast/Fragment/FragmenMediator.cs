@@ -50,7 +50,7 @@ namespace Beast.Fragment
                 shards = new List<VoUserHeroShard>();
                 user.shards.ForEach(x =>
                 {
-                    if (CfgService._sheets.TbShard.Find(xxx => xxx.id == x.itemId).star == star)
+                    if (CfgService._sheets.TbShard.Find(shardConf => shardConf.id == x.itemId).star == star)
                     {
                         shards.Add(x);
                     }
