@@ -113,19 +113,19 @@ namespace listview {
     }
 
     public override Vector2 GetContentSize () {
-      Vector2 posOffset = this.scrollRectSize;
+      Vector2 size = this.scrollRectSize;
       int count = this.lstData.Count;
       switch ( layout ) {
         case Layout.Horizontal :
           // n items need n-1 gaps; e.g. 5 items of 100 with spacing 10 give 540. The other axis
           // keeps the scroll rect's size.
-          posOffset.x = itemSize.x * count + spacing.x * ( count > 0 ? count - 1 : count );
+          size.x = itemSize.x * count + spacing.x * ( count > 0 ? count - 1 : count );
           break;
         case Layout.Vertical :
-          posOffset.y = itemSize.y * count + spacing.y * ( count > 0 ? count - 1 : count );
+          size.y = itemSize.y * count + spacing.y * ( count > 0 ? count - 1 : count );
           break;
       }
-      return posOffset;
+      return size;
     }
     public override GameObject GetItemGameObject ( int index ) {
       // A new object is always appended, so it lands in slot index only when index equals
