@@ -227,7 +227,6 @@ public class CurveListView : MonoBehaviour
             // if the list has one there.
             var index = (hid + ITEM_RENDER_COUNT - dir * i) % ITEM_RENDER_COUNT;
             var render = _renders[index];
-            float angl = _rotations.Count;
             var ind = direction == DIRECTION.PAGE_UP ? (1 + i) : (_rotations.Count - 1 - 1 - i);
             //自旋转
             render.transform.DORotateQuaternion(_rotations[ind], duration);

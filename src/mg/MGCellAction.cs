@@ -85,7 +85,6 @@ namespace mg
         public override List<MGCell> Excute(MGCell cell)
         {
             List<MGCell> ret = new List<MGCell>();
-            List<MGCell> list2 = new List<MGCell>();
 
             List<MGCell> rowCells = grid.RowItems(cell.row);
             List<MGCell> colCells = grid.ColItems(cell.col);

@@ -53,10 +53,7 @@ namespace ralvoria.fsm  {
 					if (stateStartTime < 0) {
 						stateStartTime = time;
 					}
-					var ld = time - stateStartTime;
 					var lf = 0f;
-					var dr = 0f;
-					dr = time - stateStartTime;
 
 					lf = (time - stateStartTime) / currentBehaviour.life.Value;
 					currentBehaviour.Process (context, data);
