@@ -53,12 +53,12 @@ namespace ralvoria.fsm  {
 					if (stateStartTime < 0) {
 						stateStartTime = time;
 					}
-					var lf = 0f;
+					var progress = 0f;
 
-					lf = (time - stateStartTime) / currentBehaviour.life.Value;
+					progress = (time - stateStartTime) / currentBehaviour.life.Value;
 					currentBehaviour.Process (context, data);
 
-					if (lf >= 1) {
+					if (progress >= 1) {
 						if (currentBehaviour.NextStateSelector != null) {
 							MoveTo(currentBehaviour.NextStateSelector(), default(TData));
 						}
