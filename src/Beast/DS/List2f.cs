@@ -276,23 +276,20 @@ namespace Beast.DS
         #region Set-Value: These functions do not check the range
         public static T Set<T>(this List<List<T>> lst2, int row, int col, T value)
         {
-            T t = value;
-            lst2[row][col] = t;
-            return t;
+            lst2[row][col] = value;
+            return value;
         }
 
         public static T Set<T>(this T[][] lst2, int row, int col, T value)
         {
-            T t = value;
-            lst2[row][col] = t;
-            return t;
+            lst2[row][col] = value;
+            return value;
         }
 
         public static T Set<T>(this T[,] lst2, int row, int col, T value)
         {
-            T t = value;
-            lst2[row, col] = t;
-            return t;
+            lst2[row, col] = value;
+            return value;
         }
         #endregion
 
@@ -302,8 +299,7 @@ namespace Beast.DS
             var nrows = lst2.Count;
             var ncols = (nrows > 0) ? lst2[0].Count : 0;
 
-            var size = new V2 { r = nrows, c = ncols };
-            return size;
+            return new V2 { r = nrows, c = ncols };
         }
 
         public static V2 GetSize<T>(this T[][] lst2)
@@ -311,8 +307,7 @@ namespace Beast.DS
             var nrows = lst2.Length;
             var ncols = (nrows > 0) ? lst2[0].Length : 0;
 
-            var size = new V2 { r = nrows, c = ncols };
-            return size;
+            return new V2 { r = nrows, c = ncols };
         }
 
         public static V2 GetSize<T>(this T[,] lst2)
@@ -320,8 +315,7 @@ namespace Beast.DS
             var nrows = lst2.GetLength(0);
             var ncols = lst2.GetLength(1);
 
-            var size = new V2 { r = nrows, c = ncols };
-            return size;
+            return new V2 { r = nrows, c = ncols };
         }
 
         public static bool InRange<T>(this List<List<T>> lst2, int row, int col)
