@@ -7,8 +7,7 @@ namespace mg
 		public MGSwapMatcher (MGGrid grid) : base (grid) { }
 
 		public override List<List<MGCell>> Excute (List<MGCell> cells) {
-			var result = base.Excute (cells);
-			return result;
+			return base.Excute (cells);
 		}
 	}
 }
