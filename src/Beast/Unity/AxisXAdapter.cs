@@ -44,8 +44,7 @@ namespace Beast.Unity
             float realHeight = designHeight / 2;
             // Example: size 6.67 on a 1080×2340 screen gives realWidth 6.157 and realHeight 6.67,
             // so the new size is 6.67 × 7.5 / 6.157 ≈ 8.125.
-            float realAHeight = realHeight * (designWidth / realWidth);
-            camera.orthographicSize = realAHeight;
+            camera.orthographicSize = realHeight * (designWidth / realWidth);
         }
     }
 }
