@@ -46,7 +46,7 @@ namespace mg
 
 		public override void Enter (MGContext cnx, object data = null) {
 			this.helpers = cnx.grid.helpers;
-			this.grid = (MGGrid) cnx.grid;
+			this.grid = cnx.grid;
 			this.actor = cnx.actor;
 			this.fsm = (MGMachine) cnx.fsm;
 		}
