@@ -20,6 +20,7 @@ namespace Beast.Tests
 
         static string ItemText(Game game, string list, int i, string child) { return game.Find(list + "content").transform.GetChild(i).Find(child).GetComponent<UnityEngine.UI.Text>().text; }
         static void TapItem(Game game, string list, int i, string child) { game.Wait(0.1f); Host.Program.Click(game.Find(list + "content").transform.GetChild(i).Find(child).gameObject); }
+        static void OpenInbox(Game game) { game.Tap(Bar + "mailBtn"); game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails"); }
 
         /// <summary>Connects Facebook from the friend view (the home scene comes back with the friend the uploaded list holds)
         /// and opens the friend view again.</summary>
@@ -39,8 +40,7 @@ namespace Beast.Tests
             using (var game = Home())
             {
                 game.See(Bar + "numTxt", "2");
-                game.Tap(Bar + "mailBtn");
-                game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
+                OpenInbox(game);
                 Assert.Equal("Welcome", ItemText(game, Inbox + "listDS/", 0, "titleTxt"));
                 Assert.Equal("News", ItemText(game, Inbox + "listDS/", 1, "titleTxt"));
             }
@@ -51,8 +51,7 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Tap(Bar + "mailBtn");
-                game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
+                OpenInbox(game);
                 TapItem(game, Inbox + "listDS/", 1, "first");
                 game.See(Bar + "numTxt", "1");
                 Assert.Equal(2, GameServer.I(game.Me().L("mails")[1], "status"));
@@ -107,8 +106,7 @@ namespace Beast.Tests
         {
             using (var game = Home())
             {
-                game.Tap(Bar + "mailBtn");
-                game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
+                OpenInbox(game);
                 TapItem(game, Inbox + "listDS/", 1, "first");
                 game.See("InboxDetailItem(Clone)/btnTxt", "Yes");
                 game.Tap("InboxDetailItem(Clone)/claimBtn");
@@ -124,8 +122,7 @@ namespace Beast.Tests
             {
                 game.Me().L("mails")[0]["expiredAt"] = GameServer.Now(5 * 3600 + 60);
                 game.Me().L("mails")[1]["expiredAt"] = GameServer.Now(10 * 60 + 30);
-                game.Tap(Bar + "mailBtn");
-                game.Until(() => game.Find(Inbox + "listDS/content").transform.childCount == 2, Net, "two mails");
+                OpenInbox(game);
                 Assert.Equal("Valid time:5 hours", ItemText(game, Inbox + "listDS/", 0, "validTxt"));
                 Assert.Equal("Valid time:10 minutes", ItemText(game, Inbox + "listDS/", 1, "validTxt"));
             }
